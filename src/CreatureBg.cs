@@ -1,0 +1,10 @@
+using UnityEngine;
+/// <summary>
+/// Has no behaviour.
+/// </summary>
+public class CreatureBg : MonoBehaviour {
+	private void Start() {
+	}
+	private void Update() {
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class EventDungeonEnterBtn : MonoBehaviour 
+{
+    public void OnClick()
+    {
+
+    }
+
+}

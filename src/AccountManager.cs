@@ -430,7 +430,7 @@ public class AccountManager : MonoSingleInstance<AccountManager>
     /// A zero price always passes. Real-money purchases are never checked here, since billing
     /// handles them.
     /// </summary>
-    public bool checkForResource(Item.ENUM_ITEM_BUY_TYPE BuyType, float price, bool IsMessage)
+    public bool checkForResource(Item.ENUM_ITEM_BUY_TYPE BuyType, float price, bool IsMessage = true)
     {
         if (price == 0)
             return true;
@@ -572,7 +572,7 @@ public class AccountManager : MonoSingleInstance<AccountManager>
     /// only on the first popup opened; it returns false and never calls Callback when no banner
     /// matches.
     /// </summary>
-    public bool ShowBanner(Banner.ENUM_VIEW_TYPE ViewType, Action Callback)
+    public bool ShowBanner(Banner.ENUM_VIEW_TYPE ViewType, Action Callback = null)
     {
         Common_Popup ResultPopup = null;
         GameObject PackagePrefab = null;

@@ -1,6 +1,4 @@
-using FrameWork;
 using UnityEngine;
-using Battle;
 using System;
 using System.Collections.Generic;
 using System.Collections;

@@ -1,6 +1,4 @@
-using FrameWork;
 using UnityEngine;
-using Battle;
 
 /// <summary>
 /// Routes battle action states and events to the creature's actionDector.

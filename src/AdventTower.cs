@@ -103,7 +103,7 @@ public class AdventTower : MonoBehaviour {
 		if (_towerState != TowerState.idle) {
 			return;
 		}
-		PopupInstance<Popup_AdventDungeonEnter> popup = PopupInstance<Popup_AdventDungeonEnter>.Show ();
+		Popup_AdventDungeonEnter popup = PopupInstance<Popup_AdventDungeonEnter>.Show ();
 		popup.SetPopup (this,mAdventDungeonData);
 	}
 	public void PlayAniFromState(){

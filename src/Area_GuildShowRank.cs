@@ -189,7 +189,7 @@ public class Area_GuildShowRank : Common_Init
 
         if (IsMakeAip)
         {
-            SingleInstance<NetworkManager>.Instance.requestApi<JSONNode>("game_guild/guild_top_list.php", reqDic, ResponseGuildRankData, Popup_Loading.LoadingType.Basic, WWWEx.ENUM_PROGRESS_TYPE.API);
+            SingleInstance<NetworkManager>.Instance.requestApi("game_guild/guild_top_list.php", reqDic, ResponseGuildRankData, Popup_Loading.LoadingType.Basic, WWWEx.ENUM_PROGRESS_TYPE.API);
         }
         // Assigned after the comparison above, since that comparison needs the previous selection.
         SelectButton = targetButton;

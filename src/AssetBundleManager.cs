@@ -1,9 +1,7 @@
-using FrameWork;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class AssetBundleManager : MonoSingleInstance<AssetBundleManager>
 {

@@ -318,7 +318,7 @@ public class AutoActionDetecter : MonoBehaviour
         creatureBasic.milleWaitRange = milleWaitRange;
     }
     
-    protected void BasicAwake(Vector2 colSize,Vector2 colCenter)
+    protected void BasicAwake(Vector2 colSize,Vector2 colCenter = default(Vector2))
     {
         ChaColSize = colSize;
         ChaColCenter = colCenter;
@@ -1580,7 +1580,7 @@ public class AutoActionDetecter : MonoBehaviour
         return trgCreature;
     }
 
-    protected CreatureBasic FindFrontBackOtherTeam(bool isFront)
+    protected CreatureBasic FindFrontBackOtherTeam(bool isFront = true)
     {
         CreatureBasic trgCreature = null;
         //도발체크 - 도발이면 무조건 the One임.
@@ -1595,7 +1595,7 @@ public class AutoActionDetecter : MonoBehaviour
         return trgCreature;
     }
 
-    protected int GetEtcTargetCount(BattleInfos.EnumAction action, int etcInfoNo)
+    protected int GetEtcTargetCount(BattleInfos.EnumAction action, int etcInfoNo = 1)
     {
         string targetActStr = string.Empty;
         switch(action)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DragonBones;
 
 public class BasicCameraAction : MonoBehaviour {
 	protected float basicCameraSize;

@@ -1,9 +1,5 @@
 #region
 
-using mCommon;
-using mEnum;
-using mRecord;
-using mStaticData;
 using SimpleJSON;
 using Spine;
 using System;
@@ -760,6 +756,12 @@ public class BattleDataManager : SingleInstance<BattleDataManager>
     public int MinMilleDistance
     {
         get { return 100; }
+    }
+
+    // How far ahead of the body a basic hit box is centred, as a share of its width (350 wide: 105).
+    public float BasicAttSpanRate
+    {
+        get { return 0.3f; }
     }
 
     #endregion
@@ -2391,7 +2393,7 @@ public class BattleDataManager : SingleInstance<BattleDataManager>
     }
     #endregion
     #region 버프/디버프 패시브 설정
-    public bool SetAddBuffDebuff(EtcOption targetEtc, CreatureBasic targetCreature, CreatureBasic executeCreature)
+    public bool SetAddBuffDebuff(EtcOption targetEtc, CreatureBasic targetCreature, CreatureBasic executeCreature = null)
     {
         if (targetEtc == null)
         {
@@ -2498,7 +2500,7 @@ public class BattleDataManager : SingleInstance<BattleDataManager>
         return etcOption;
     }
 
-    public EtcOption CheckEtcOptionLevelInfo(CreatureBasic executeCreature, BattleInfos.EnumAction executeAction, int etcInfoNo)
+    public EtcOption CheckEtcOptionLevelInfo(CreatureBasic executeCreature, BattleInfos.EnumAction executeAction, int etcInfoNo = 1)
     {
         EtcOption returnValue = null;
         string strAction = string.Empty;
@@ -2914,7 +2916,7 @@ public class BattleDataManager : SingleInstance<BattleDataManager>
     }
 
     // 패시브 데이타값, 패시브를 발동시킨 크리쳐(타겟), 패시브 대상 크리쳐.
-    public EtcOption CheckPassiveOptionValue(EtcOption targetOption, CreatureBasic passiveExecuteCreature, CreatureBasic debuffTarget)
+    public EtcOption CheckPassiveOptionValue(EtcOption targetOption, CreatureBasic passiveExecuteCreature, CreatureBasic debuffTarget = null)
     {
         // copy 처리
         EtcOption etcOption = new EtcOption(targetOption.OptionNo, targetOption.OptionRateOrigin, targetOption.OptionDuration, targetOption.OptionValue, targetOption.OptionValueType);
@@ -3324,7 +3326,7 @@ public class BattleDataManager : SingleInstance<BattleDataManager>
             CreaturePassive passive = creatures[j].ability.getCreaturePassive(true);
             if (passive != null)
             {
-                if (passive.PassiveTrigger != CreaturePassive.ENUM_PASSIVE_TRIGGER_CONDITION.None || passive.IsPlayGameBuff == true)
+                if (passive.PassiveTrigger != CreaturePassive.ENUM_PASSIVE_TRIGGER.NONE || passive.IsPlayGameBuff == true)
                 {
                     // 몬스터 부활 처리하면서 초기화 처리하면 부활시에 OptionData가 복사되서 터지는 경우가 발생함..
                     passive = passive.Clone() as CreaturePassive;
@@ -3369,7 +3371,7 @@ public class BattleDataManager : SingleInstance<BattleDataManager>
                 {
                     if (CombiList[k] != null)
                     {
-                        if (CombiList[k].PassiveTrigger != CreaturePassive.ENUM_PASSIVE_TRIGGER_CONDITION.None || CombiList[k].IsPlayGameBuff == true)
+                        if (CombiList[k].PassiveTrigger != CreaturePassive.ENUM_PASSIVE_TRIGGER.NONE || CombiList[k].IsPlayGameBuff == true)
                         {
                             CreatureBasic targetCreature = listBattleParty.Find((CreatureBasic target) => target.ability.mInfo.CharNo == CombiList[k].CombiCreatureNo);
                             // Combo passives apply only when the chain is active and the partner

@@ -1,4 +1,6 @@
+global using static BattleInfos;
 using UnityEngine;
+using System.Collections.Generic;
 
 public class BattleInfos : MonoBehaviour {
 
@@ -69,5 +71,58 @@ public class BattleInfos : MonoBehaviour {
         toNone = 8
     }
 
+    public struct NoteActionInfo
+    {
+        public EnumAction action;
+        public int trigeredDoneCount;
+        public int customThrowDoneCount;
+    }
 
+    // distance is the whole-unit view of targetDistance.
+    public struct DistanceCreature
+    {
+        public CreatureBasic targetCreature;
+        public float targetDistance;
+        public Vector3 targetLocalPos;
+        public int distance { get { return (int)targetDistance; } set { targetDistance = value; } }
+    }
+
+    public struct AttackInfos
+    {
+        public CreatureBasic attackerCreature;
+        public NoteActionInfo noteAction;
+        public int damage;
+        public int damageAbleCount;
+        public int trigeredDoneCount;
+        public AttackEffectType attType;
+        public ATTACK_FORCE_KIND attForceType;
+        public float addForceToX;
+        public float addForceToY;
+        public float dotAttackRate;
+        public float dotDuration;
+        public int waveDuration;
+        public bool isDownAttack;
+        public bool isShockAttack;
+        public bool isBlockResist;
+        public bool isPassDamage;
+        public bool isProvoke;
+        public List<EtcOption> etcOptionList;
+        public List<CreatureBasic> forceTargetList;
+    }
+
+    public struct AddForceVelocity
+    {
+        public float onTime;
+        public float pastTime;
+        public float MaxForce;
+        public float MaxSpeed;
+        public bool isReducing;
+        public bool isPreventAutoStop;
+    }
+
+    public enum ATTACK_FORCE_KIND { NONE, BASIC }
+
+    public enum ENUM_ATTACK_TYPE { MILLE, RANGE }
+
+    public enum AttackEffectType { NONE, MILLE, RANGE, DOT, WAVE, REFLECT_DAMAGE }
 }

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using jp.ixvorio.kube.enter;
-using jp.ixvorio.kube.resource;
 using SimpleJSON;
-using jp.ixvorio.kube.tutorial;
 using LitJson;
 
 public class BattleSceneManager : SingleInstance<BattleSceneManager>

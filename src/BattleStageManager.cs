@@ -2,8 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using AssetBundles;
-using CommonNew;
+using static CommonNew;
 using SimpleJSON;
 
 using UnityEngine;
@@ -774,8 +773,8 @@ public class BattleStageManager : SingleInstance<BattleStageManager>
                 
 			case BattleStageMode.GIANT_BATTLE:
 				int giantHp = 0;
-				for( int i=0; i<SingleInstance<CreateCharacterManager>.Instance.getKindCreatures ().Count; ++i ){
-					CreatureBasic creature = SingleInstance<CreateCharacterManager>.Instance.getKindCreatures() [ i ];
+				for( int i=0; i<SingleInstance<CreateCharacterManager>.Instance.getKindCreatures (false).Count; ++i ){
+					CreatureBasic creature = SingleInstance<CreateCharacterManager>.Instance.getKindCreatures(false) [ i ];
 					// Uses the first giant found; a negative HP is reported as 0.
 					if( creature != null && creature.isGiantCreature ) {
 						giantHp = creature.battleOrigin.hp;
@@ -874,7 +873,7 @@ public class BattleStageManager : SingleInstance<BattleStageManager>
         var RumbleAbility = myInfo.Player.Bag.SelectCreatureList(ENUM_TEAM_TYPE.RUMBLE_BATTLE);
         for (int i = 0; i < RumbleAbility.Count; ++i)
         {
-            RumbleAbility[i].setCreatureTeamPos(ENUM_TEAM_TYPE.RUMBLE_BATTLE, ENUM_TEAM_POS.PVE_0);
+            RumbleAbility[i].setCreatureTeamPos(ENUM_TEAM_TYPE.RUMBLE_BATTLE, 0);
         }
 
 		SingleInstance<PlayGameManager>.Instance.jsonNode = data;
@@ -1142,7 +1141,7 @@ public class BattleStageManager : SingleInstance<BattleStageManager>
 		bool isEffectRollback = true;
 		switch (MonoSingleInstance<ScenarioManager>.Instance.executeScenario.scenarioNo) {
 			//튜토리얼일때는 이펙트 돌리지않는다. 수동으로 돌려주어야한다.
-		case (uint)ENUM_SCENARIO_TYPE.TUTORIAL_MAIN:
+		case 0:
 			// Tutorial step 8 keeps battle status on; it has to be turned off manually there.
 			switch (MonoSingleInstance<ScenarioManager>.Instance.executeScenario.scenarioStepNo) {
 			case 8:
@@ -1185,7 +1184,7 @@ public class BattleStageManager : SingleInstance<BattleStageManager>
         chaPosNo--;
         float range  = 100.0f;
 
-        var pos = SingleInstance<BattleDataManager>.Instance.getBasicSpawnPos(BattleWaveNo);
+        var pos = SingleInstance<BattleDataManager>.Instance.getBasicSpawnPos(BattleWaveNo, true);
         pos.x = pos.x + (-range) * chaPosNo;
 
         return pos;
@@ -1369,7 +1368,7 @@ public class BattleStageManager : SingleInstance<BattleStageManager>
         List<Creature> abList = new List<Creature>();
 
 		// Tutorial steps before 11 use a fixed three-creature party at level 30.
-		if (MonoSingleInstance<ScenarioManager>.Instance.executeScenario.scenarioNo == (uint)ENUM_SCENARIO_TYPE.TUTORIAL_MAIN
+		if (MonoSingleInstance<ScenarioManager>.Instance.executeScenario.scenarioNo == 0
 			&& MonoSingleInstance<ScenarioManager>.Instance.executeScenario.scenarioStepNo < (uint)11 ) {
 
 			//튜토리얼은 기본 캐릭을 강제지정한다.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static CommonNew;
 
 public class Cell_BattleBuff : Cell_ItemDefaultInfo
 {

@@ -32,7 +32,7 @@ public class Cell_CostumeCardInShop : Cell_CostumeCard
     /// </summary>
     protected virtual void ClickCostume()
     {
-        PopupInstance<Popup_CreatureCostumeInfo>.Show().setPopup(m_Creature, Popup_CreatureCostumeInfo.ENUM_CREATUREINFO_TYPE.ACTION, costumeFromShop:m_Data);
+        PopupInstance<Popup_CreatureCostumeInfo>.Show().setPopup(m_Creature, Popup_CreatureCostumeInfo.ENUM_CREATUREINFO_TYPE.ACTION, _costumefrom_Shop:m_Data);
     }
 
     private void SetAbilityToLabel()

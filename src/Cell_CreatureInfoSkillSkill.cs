@@ -193,7 +193,7 @@ public class Cell_CreatureInfoSkillSkill : Cell_CreatureInfoSkillPassive
 
             ResultSkillPrice = CalculateSkillPrice(Skillprice);
 
-            Price.setPrice((float)ResultSkillPrice);
+            Price.setPrice((float)ResultSkillPrice, Item.ENUM_ITEM_BUY_TYPE.GOLD);
         }
     }
 

@@ -327,7 +327,7 @@ public class Cell_GuildCreate : Common_Init
                 PopupInstance<Popup_GuildNew>.Hide();
                 MonoSingleInstance<AccountManager>.Instance.Player.GuildData.setGuildTopUser(json["guild_top"]);
                 SingleInstance<GuildManager>.Instance.SetGuildLobbyMasterUser(json);
-                Scene.ShowScene("GuildLobbyScene");
+                Scene.ShowScene("GuildLobbyScene", true);
             }
         }
     }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using CommonEnum;
 
 public class Cell_GuildGreatBattleBasic : Common_Init
 {
@@ -133,7 +132,7 @@ public class Cell_GuildGreatBattleBasic : Common_Init
         // previous user's text.
         guildMemberTitleLabel.text = string.Empty;
 
-        CommonEnum.Guild.ENUM_GUILD_CLASS classValue = user.UserGuildData.GuildClass;
+        Guild.ENUM_GUILD_CLASS classValue = user.UserGuildData.GuildClass;
 
         switch (classValue)
         {

@@ -174,8 +174,8 @@ public class Cell_GuildGreatBattleSquad : Common_Init
 			levelLabel.cachedTransform.localPosition = pos;
 			
 			
-			skill1.setUserCreatureSkill(ability, CommonEnum.Skill.ENUM_SKILL_TYPE.ACTION, false, true);
-			skill2.setUserCreatureSkill(ability, CommonEnum.Skill.ENUM_SKILL_TYPE.SKILL, false, true);
+			skill1.setUserCreatureSkill(ability, Skill.ENUM_SKILL_TYPE.ACTION, false, true);
+			skill2.setUserCreatureSkill(ability, Skill.ENUM_SKILL_TYPE.SKILL, false, true);
 			
 			// A filled slot stops being first without calling blink, so any running blink tween
 			// keeps going.
@@ -209,7 +209,7 @@ public class Cell_GuildGreatBattleSquad : Common_Init
         bool isChain = false;
         bool isAreaChain = false;
 
-        isChain = ability != null && (ability.IsChain(CommonEnum.Skill.ENUM_SKILL_TYPE.PASSIVE_COMBI1) || ability.IsChain(CommonEnum.Skill.ENUM_SKILL_TYPE.PASSIVE_COMBI2));
+        isChain = ability != null && (ability.IsChain(Skill.ENUM_SKILL_TYPE.PASSIVE_COMBI1) || ability.IsChain(Skill.ENUM_SKILL_TYPE.PASSIVE_COMBI2));
         // The last slot never shows an area-chain marker.
         isAreaChain = ability != null && !IsLastCell && ability.IsAreaChain(TeamType);
 

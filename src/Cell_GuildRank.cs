@@ -109,7 +109,7 @@ public class Cell_GuildRank : Common_Init
         Dictionary<string, string> reqDic = new Dictionary<string, string>();
         reqDic.Add("guild_no", _GuildInfoData.GuildInfo.No.ToString());
 
-        SingleInstance<NetworkManager>.Instance.requestApi<JSONNode>("game_guild/guild_user_list.php", reqDic, ResponseGuildMasterData, Popup_Loading.LoadingType.Basic, WWWEx.ENUM_PROGRESS_TYPE.API);
+        SingleInstance<NetworkManager>.Instance.requestApi("game_guild/guild_user_list.php", reqDic, ResponseGuildMasterData, Popup_Loading.LoadingType.Basic, WWWEx.ENUM_PROGRESS_TYPE.API);
     }
 
     /// <summary>

@@ -43,7 +43,7 @@ public class Cell_LevelSpecialPackage : Common_Init
     {
         base.onStart();
 
-        itemInfo.setItemInfo(isItemInfoClick: true);
+        itemInfo.setItemInfo(true);
     }
 
     /// <summary>

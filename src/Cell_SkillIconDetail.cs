@@ -4,7 +4,7 @@ public class Cell_SkillIconDetail : Cell_SkillIcon
 {
 	public UILabel	SkillNameLabel;
 	public UILabel	SkillCommentLabel;
-	public override void setUserCreatureSkill( Creature creature, Skill.ENUM_SKILL_TYPE SkillType, bool IsChain, bool IsViewLock )
+	public override void setUserCreatureSkill( Creature creature, Skill.ENUM_SKILL_TYPE SkillType, bool IsChain = false, bool IsViewLock = true )
 	{
 		base.setUserCreatureSkill(creature, SkillType, IsChain, IsViewLock);
 

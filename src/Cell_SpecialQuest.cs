@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using SimpleJSON;
-using CommonNew;
+using static CommonNew;
 
 /// <summary>
 /// List cell for one special quest; assigning specialQuest refreshes every widget, and onInit must

@@ -16,7 +16,7 @@ public class Cell_StageDropItem : Cell_ItemDefaultInfo
             base.UserObj = value;
             // Only materials show an owned count; for other items the count label keeps whatever
             // state the base class gave it.
-            if (UserObj != null && UserObj.Type == CommonObj.ENUM_OBJ_TYPE.ITEM)
+            if (UserObj != null && UserObj.Type == CommonObj.ENUM_COMMON_TYPE.ITEM)
             {
                 Item NowItem = UserObj as Item;
                 if (NowItem.ItemType == Item.ENUM_ITEM_TYPE.MATERIAL)

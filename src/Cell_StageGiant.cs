@@ -1,4 +1,5 @@
 using UnityEngine;
+using static CommonNew;
 
 /// <summary>
 /// Thumbnail cell for a giant; the icon and button sprite come from the giant number.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using static CommonNew;
 
 /// <summary>
 /// Stage list cell; assigning UserStage redraws background, bonus icon, stars, boss and lock tint.

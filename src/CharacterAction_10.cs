@@ -9,7 +9,7 @@ public class CharacterAction_10 : AutoActionDetecter
 		BasicAwake(new Vector2(300f, 260f), new Vector2(0f, 0f));
 		
 		// The basic attack is melee, with a reach set by the battle's minimum melee distance.
-		BasicAttType(Common.ENUM_ATTACK_TYPE.MILLE, 1, SingleInstance<BattleDataManager>.Instance.MinMilleDistance);
+		BasicAttType(ENUM_ATTACK_TYPE.MILLE, 1, SingleInstance<BattleDataManager>.Instance.MinMilleDistance);
 		
 		//기본 Ability 조정.
 		creatureBasic.ability.mAbility.nMoveForce = 20;
@@ -301,7 +301,7 @@ public class CharacterAction_10 : AutoActionDetecter
 		switch(actionInfo.action)
 		{
 		case BattleInfos.EnumAction.toTouch:
-			attInfos.attForceType = Common.ATTACK_FORCE_KIND.BASIC;
+			attInfos.attForceType = ATTACK_FORCE_KIND.BASIC;
 			attInfos.addForceToX = 0;
 			attInfos.addForceToY = 0;
 			break;
@@ -315,8 +315,8 @@ public class CharacterAction_10 : AutoActionDetecter
 			break;
 		case BattleInfos.EnumAction.ToSkill_1:
 			
-			attInfos.attType = Common.AttackEffectType.RANGE;
-			attInfos.attForceType = Common.ATTACK_FORCE_KIND.NONE;
+			attInfos.attType = AttackEffectType.RANGE;
+			attInfos.attForceType = ATTACK_FORCE_KIND.NONE;
 			
 			throwInfos.throwKind = ThrowObject.THROW_KIND.NONE;
 			
@@ -481,7 +481,7 @@ public class CharacterAction_10 : AutoActionDetecter
 		base.BasicSkillEventFunc(strEvent);
 	}
 	
-	public override void BasicActionEventFunc(Common.NoteActionInfo pAction, string[] strEvent)
+	public override void BasicActionEventFunc(NoteActionInfo pAction, string[] strEvent)
 	{
 		base.BasicActionEventFunc(pAction, strEvent);
 	}

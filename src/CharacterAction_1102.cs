@@ -1,5 +1,4 @@
 using UnityEngine;
-using ActioNodeEditor;
 using System.Collections.Generic;
 
 public class CharacterAction_1102 : AutoActionDetecter

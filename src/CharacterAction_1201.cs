@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Spine.Unity;
 using Spine;
-using avalon.Module.Input;
 
 public class CharacterAction_1201 : AutoActionDetecter
 {

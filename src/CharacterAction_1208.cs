@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using BattleInfos;
+using static BattleInfos;
 using System.Collections.Generic;
 using Spine;
-using Unit_AI;
-using SPINE_SKELETON;
 
 /// <summary>
 /// Ranged fighter whose basic shot flies straight ahead, whose Action1 drops shots on up to two

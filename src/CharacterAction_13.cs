@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using BattleInfos;
+using static BattleInfos;
 using System.Collections.Generic;
 using Spine;
-using Unit_AI;
-using SPINE_SKELETON;
 
 /// <summary>
 /// Melee fighter with a small forward lunge on touch, a knock-up Action1 and a screen-wide skill

@@ -445,12 +445,12 @@ private void setThrowAttack(NoteActionInfo actionInfo){
             case BattleInfos.EnumAction.ToSkill_1:
 
             // 살아 있는 캐릭터 중 체력이 SkillHealMinHpRate 이하인 캐릭터가 하나라도 있으면 스킬 사용.
-            int num = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreatureCount(CharAlignType.Character);
+            int num = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreatureCount();
             // Creatures are fetched by index i + 1, so the manager's indices run from 1 to the
             // count inclusive. The scan stops at the first living ally at or below the threshold.
             for (int i = 0; i < num; i++)
             {
-                CreatureBasic creature = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreature(i+1, CharAlignType.Character);
+                CreatureBasic creature = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreature(i+1);
                 // Null and dead entries are skipped. hpAmount is compared directly against
                 // SkillHealMinHpRate, so both must use the same scale: a rate of 30 matches an
                 // ally with hpAmount 30 or less.

@@ -37,7 +37,7 @@ public class CharacterAction_1402 : AutoActionDetecter
         // Up to four pooled projectiles; the skill spawns one per target and touch and Action1
         // spawn one each, so a skill with more targets than free pool entries depends on how
         // getAbleThrowObj handles exhaustion.
-        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, ability: creatureBasic.ability, maxCount: 4, isDontGroundTriger: true);
+        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 4, true);
         SingleInstance<PrefabManager>.Instance.InitEffectDic(creatureBasic, creatureBasic.ability);
     }
 

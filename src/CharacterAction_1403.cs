@@ -31,7 +31,7 @@ public class CharacterAction_1403 : AutoActionDetecter
         // allies.
         actionDistance.Skill1 = 0;
         // Only one pooled projectile, enough because only the touch attack throws.
-        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, ability: creatureBasic.ability, maxCount: 1, isDontGroundTriger: true);
+        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 1, true);
     }
 
     void Start()

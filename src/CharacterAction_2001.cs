@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Spine;
-using BattleInfos;
+using static BattleInfos;
 
 ///////////////////////////////////////////////////////
 public class CharacterAction_2001 : AutoActionDetecter

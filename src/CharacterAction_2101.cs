@@ -274,10 +274,10 @@ public class CharacterAction_2101 : AutoActionDetecter
 			case BattleInfos.EnumAction.toTouch:
                 // The hit box is 350 wide with its centre offset 105 forward and half the body
                 // height up, so it spans the fighter's full height.
-                setAttFinish (new Vector2 (350f, ChaColSize.y), new Vector2 (105.00001f, ChaColSize.y * 0.5f), permitTbSize: 0.1f);
+                setAttFinish (new Vector2 (350f, ChaColSize.y), new Vector2 (105.00001f, ChaColSize.y * 0.5f), fWaitTime: 0.1f);
 				break;
 			case BattleInfos.EnumAction.Action1:
-                setAttFinish (new Vector2 (350f, ChaColSize.y), new Vector2 (105.00001f, ChaColSize.y * 0.5f), permitTbSize: 0.1f);
+                setAttFinish (new Vector2 (350f, ChaColSize.y), new Vector2 (105.00001f, ChaColSize.y * 0.5f), fWaitTime: 0.1f);
 				break;
 			case BattleInfos.EnumAction.Action2:
 				break;
@@ -288,7 +288,7 @@ public class CharacterAction_2101 : AutoActionDetecter
 			case BattleInfos.EnumAction.ToSkill_1:
                 // The skill box is wider (400) and 1.5 times the body height, centred at 0.75 of
                 // the body height.
-                setAttFinish (new Vector2 (400f, ChaColSize.y * 1.5f), new Vector2 (120.00001f, ChaColSize.y * 1.5f * 0.5f), permitTbSize: 0.1f);
+                setAttFinish (new Vector2 (400f, ChaColSize.y * 1.5f), new Vector2 (120.00001f, ChaColSize.y * 1.5f * 0.5f), fWaitTime: 0.1f);
 				break;
 		}
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleInfos;
+using static BattleInfos;
 using Spine;
 
 public class CharacterAction_22 : AutoActionDetecter
@@ -646,7 +646,7 @@ public class CharacterAction_22 : AutoActionDetecter
 	}
 
 
-	public override List<CommonBattleInfos.DistanceCreature> SkillTargetSearch()
+	public override List<DistanceCreature> SkillTargetSearch()
 	{
 		base.SkillTargetSearch ();
 
@@ -1416,7 +1416,7 @@ public class CharacterAction_2202 : AutoActionDetecter
 		base.BasicActionEventFunc (pAction, strEvent);
 	}
 
-	public override List<CommonBattleInfos.DistanceCreature> SkillTargetSearch()
+	public override List<DistanceCreature> SkillTargetSearch()
 	{
 		base.SkillTargetSearch ();
 

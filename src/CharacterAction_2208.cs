@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using Spine.Unity;
 using Spine;
-using BattleInfos;
+using static BattleInfos;
 
 //마카롱 만사바
 public class CharacterAction_2208 : AutoActionDetecter

@@ -1,11 +1,10 @@
 using UnityEngine;
 using System.Collections;
-using BattleInfos;
+using static BattleInfos;
 using System.Collections.Generic;
 
 using Spine.Unity;
 using Spine;
-using EZObjectPools;
 
 
 public class CharacterAction_2301 : AutoActionDetecter

@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleInfos;
+using static BattleInfos;
 using Spine;
-using ManagerSpace;
 
 /// <summary>
 /// Melee fighter. The base class drives each action through the Ready, Start, Done and Finish hooks

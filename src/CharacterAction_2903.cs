@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleInfos;
-using BattleInfos.Datas;
+using static BattleInfos;
 
 public class CharacterAction_2903 : AutoActionDetecter {
 

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleInfos;
+using static BattleInfos;
 using Spine;
-using ManagerSpace;
-using WelvoVo.Common;
 
 /// <summary>
 /// Ranged supporter. Its touch action buffs a teammate at the done stage instead of opening a hit

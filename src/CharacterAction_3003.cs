@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleInfos;
-using BattleDefines;
-using PathFinding;
+using static BattleInfos;
 
 /// <summary>
 /// Melee fighter 3003. Awake fixes its stats, OnEnable drives BasicUpdate every frame, and the

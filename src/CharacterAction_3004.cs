@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleInfos;
-using BattleDefines;
-using PathFinding;
+using static BattleInfos;
 
 /// <summary>
 /// Melee fighter 3004. It has the same frame as 3003 but a smaller first vector, attack type value

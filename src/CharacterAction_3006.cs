@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using BattleInfos;
+using static BattleInfos;
 using System.Collections.Generic;
-using Util;
 
 /// <summary>
 /// Melee fighter whose normal hits use a collider box and whose skill hits the nearest enemies

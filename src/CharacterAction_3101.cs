@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using BattleInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Melee fighter whose stats are set in Awake and whose hits land through hit boxes opened when an
@@ -15,7 +15,7 @@ public class CharacterAction_3101 : AutoActionDetecter {
 
         // Melee attack type; the minimum melee distance comes from the shared BattleDataManager,
         // so both fighters here read the same value.
-        BasicAttType(Enemy.ENUM_ATTACK_TYPE.MILLE, 5, SingleInstance<BattleDataManager>.Instance.MinMilleDistance);
+        BasicAttType(ENUM_ATTACK_TYPE.MILLE, 5, SingleInstance<BattleDataManager>.Instance.MinMilleDistance);
 
         // BasicAwake 함수 이후부터 본인의 어빌리티 수치 적용
         this.creatureBasic.ability.mAbility.nMoveForce              = 20;     // 오브젝트 힘
@@ -174,7 +174,7 @@ public class CharacterAction_3101 : AutoActionDetecter {
                 if (pStatus != EnumActionStatus.toReady1) return;
 
                 Spine.Animation anim_1 = creatureBasic.isExistAnimation(creatureBasic.actionStruct.act_dash_front);
-                con.AddForceVelocity pPower1;
+                AddForceVelocity pPower1;
                 // The push lasts exactly as long as the dash animation, so it ends when the
                 // animation does.
                 pPower1.onTime = anim_1.Duration;
@@ -194,7 +194,7 @@ public class CharacterAction_3101 : AutoActionDetecter {
                 if (pStatus != EnumActionStatus.toReady1) return;
 
                 Spine.Animation anim_2 = creatureBasic.isExistAnimation(creatureBasic.actionStruct.act_dash_back);
-                con.AddForceVelocity pPower2;
+                AddForceVelocity pPower2;
                 pPower2.onTime = anim_2.Duration;
                 pPower2.MaxForce = DashForce * getDashDirect(creatureBasic.DashKind);    // 최대력
                 pPower2.MaxSpeed = DashMaxSpeed;                 // 최대속력
@@ -321,12 +321,12 @@ public class CharacterAction_3101 : AutoActionDetecter {
         switch (actionInfo.action)
 		{
 			case EnumAction.toTouch:
-                attInfos.attForceType = AttInfos.ATTACK_FORCE_KIND.BASIC;
+                attInfos.attForceType = ATTACK_FORCE_KIND.BASIC;
                 // Knockback along X for this hit; Action1 pushes harder at 70.
                 attInfos.addForceToX = 50;
                 break;
 			case EnumAction.Action1:
-                attInfos.attForceType = AttInfos.ATTACK_FORCE_KIND.BASIC;
+                attInfos.attForceType = ATTACK_FORCE_KIND.BASIC;
                 attInfos.addForceToX = 70;
                 break;
 			case EnumAction.Action2:

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using BattleInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Melee fighter on the same frame as 3101 with a taller body (200 × 270), longer use distances, a
@@ -13,7 +13,7 @@ public class CharacterAction_3103 : AutoActionDetecter {
         // 현재상황에서 공통적으로 들어가야할 함수
         BasicAwake(new Vector2(200, 270), new Vector2(0, 0));
 
-        BasicAttType(Enemy.ENUM_ATTACK_TYPE.MILLE, 5, SingleInstance<BattleDataManager>.Instance.MinMilleDistance);
+        BasicAttType(ENUM_ATTACK_TYPE.MILLE, 5, SingleInstance<BattleDataManager>.Instance.MinMilleDistance);
 
         // BasicAwake 함수 이후부터 본인의 어빌리티 수치 적용
         this.creatureBasic.ability.mAbility.nMoveForce              = 20;     // 오브젝트 힘
@@ -166,7 +166,7 @@ public class CharacterAction_3103 : AutoActionDetecter {
                 if (pStatus != EnumActionStatus.toReady1) return;
 
                 Spine.Animation anim_1 = creatureBasic.isExistAnimation(creatureBasic.actionStruct.act_dash_front);
-                con.AddForceVelocity pPower1;
+                AddForceVelocity pPower1;
                 // The push ends with the dash animation.
                 pPower1.onTime = anim_1.Duration;
                 // Direction comes from DashKind through getDashDirect; this line is the same in
@@ -185,7 +185,7 @@ public class CharacterAction_3103 : AutoActionDetecter {
                 if (pStatus != EnumActionStatus.toReady1) return;
 
                 Spine.Animation anim_2 = creatureBasic.isExistAnimation(creatureBasic.actionStruct.act_dash_back);
-                con.AddForceVelocity pPower2;
+                AddForceVelocity pPower2;
                 pPower2.onTime = anim_2.Duration;
                 pPower2.MaxForce = DashForce * getDashDirect(creatureBasic.DashKind);    // 최대력
                 pPower2.MaxSpeed = DashMaxSpeed;                 // 최대속력
@@ -312,11 +312,11 @@ public class CharacterAction_3103 : AutoActionDetecter {
         switch (actionInfo.action)
 		{
 			case EnumAction.toTouch:
-                attInfos.attForceType = AttInfos.ATTACK_FORCE_KIND.BASIC;
+                attInfos.attForceType = ATTACK_FORCE_KIND.BASIC;
                 attInfos.addForceToX = 50;
                 break;
 			case EnumAction.Action1:
-                attInfos.attForceType = AttInfos.ATTACK_FORCE_KIND.BASIC;
+                attInfos.attForceType = ATTACK_FORCE_KIND.BASIC;
                 attInfos.addForceToX = 70;
                 // Marks this hit as a knockdown on top of the X knockback of 70.
                 attInfos.isDownAttack = true;
@@ -341,7 +341,7 @@ public class CharacterAction_3103 : AutoActionDetecter {
                         // this action, then appended to the hit's option list.
                         attInfos.etcOptionList.Add(SingleInstance<BattleDataManager>.Instance.CheckEtcOptionLevelInfo(creatureBasic, actionInfo.action));
 
-                        attInfos.attForceType = AttInfos.ATTACK_FORCE_KIND.BASIC;
+                        attInfos.attForceType = ATTACK_FORCE_KIND.BASIC;
                         attInfos.addForceToX = 200;
                         
                         creatureBasic.setShake(0.3f, 15, 1f, false);

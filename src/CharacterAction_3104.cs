@@ -18,7 +18,7 @@ public class CharacterAction_3104 : AutoActionDetecter
 		BasicAwake (new Vector2 (250, 320), new Vector2 (0, 0));
 		// Engagement distance is 150 beyond the shared melee minimum, so this character starts
 		// attacking from farther out than 3105.
-		BasicAttType (CharacterAction_3104.ENUM_ATTACK_TYPE.MILLE, 9, SingleInstance<BattleDataManager>.Instance.MinMilleDistance + 150);
+		BasicAttType (ENUM_ATTACK_TYPE.MILLE, 9, SingleInstance<BattleDataManager>.Instance.MinMilleDistance + 150);
 
         creatureBasic.ability.mAbility.nMoveForce = 20f;
 		creatureBasic.ability.mAbility.fMaxSpeed = 1.2f;

@@ -16,7 +16,7 @@ public class CharacterAction_3105 : AutoActionDetecter
     {
 		BasicAwake (new Vector2 (200, 230), new Vector2 (0, 0));
 		// Engages at the plain melee minimum, 150 closer than 3104.
-		BasicAttType (CharacterAction_3105.ENUM_ATTACK_TYPE.MILLE, 5, SingleInstance<BattleDataManager>.Instance.MinMilleDistance);
+		BasicAttType (ENUM_ATTACK_TYPE.MILLE, 5, SingleInstance<BattleDataManager>.Instance.MinMilleDistance);
 
         creatureBasic.ability.mAbility.nMoveForce = 20f;
 		// Top speed is 1.6, against 1.2 for 3104, with the same move force of 20.

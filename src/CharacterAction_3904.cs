@@ -335,7 +335,7 @@ public class CharacterAction_3904 : AutoActionDetecter {
     public override List<DistanceCreature> SkillTargetSearch()
     {           // 스킬 범위안에 +-1 팀 캐릭터 (아군 / 적군 / 전체)  것중 타겟팅 하여 결과 리스트 출력      
         base.SkillTargetSearch();
-        List<DistanceCreature> srchTargetList = getOtherTeamNearOrderList(ENUM_DISTANCE.NEAR, ENUM_FLAG.CONTAIN_N, true);     // 가까운대상/n초과/드론포함  일 경우 근거리는 1캐릭               
+        List<DistanceCreature> srchTargetList = getOtherTeamNearOrderList(0, 0, true);     // 가까운대상/n초과/드론포함  일 경우 근거리는 1캐릭               
         skillRangeTargetList.Clear();
 
         return skillRangeTargetList;

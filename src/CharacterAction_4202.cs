@@ -1,4 +1,4 @@
-using BattleInfos;
+using static BattleInfos;
 using UnityEngine;
 
 /// <summary>

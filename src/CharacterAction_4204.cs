@@ -355,7 +355,7 @@ public class CharacterAction_4204 : AutoActionDetecter
                 attInfos.attForceType = ATTACK_FORCE_KIND.NONE;
                 // Action1 adds a DOWN option at the level for this action; the add happens each
                 // time the info is set, so the list depends on BasicAttackInfo clearing it.
-                attInfos.etcOptionList.Add(SingleInstance<BattleDataManager>.Instance.CheckEtcOptionLevelInfo(creatureBasic, actionInfo.action, EtcOptionInfos.EtcOption.DOWN));
+                attInfos.etcOptionList.Add(SingleInstance<BattleDataManager>.Instance.CheckEtcOptionLevelInfo(creatureBasic, actionInfo.action, 1));
                 throwInfos.throwKind = ThrowObject.THROW_KIND.HIT_APEAR;
                 throwInfos.ThrowSizeX = 200;
                 throwInfos.ThrowSizeY = 200;

@@ -59,7 +59,7 @@ public class CharacterAction_4902 : AutoActionDetecter
 		// values from before this hit.
 		base.setTargetAttack(colCreature, actionInfo, throwObj);
 		setAttackInfo(actionInfo);
-		colCreature.setDamaged(attInfos, isTriggerAttributeEffect: true);
+		colCreature.setDamaged(attInfos, true);
 	}
 
 	public override void BasicActionStartFunc(NoteActionInfo actionInfo)
@@ -73,11 +73,11 @@ public class CharacterAction_4902 : AutoActionDetecter
 			// when facing left.
 			if (base.creatureBasic.facingRight)
 			{
-				base.creatureBasic.setCreatureAddForce(new Vector2(50f, 0f), isHorizonReset: true, 1, 0f);
+				base.creatureBasic.setCreatureAddForce(new Vector2(50f, 0f), true, 1, 0f);
 			}
 			else
 			{
-				base.creatureBasic.setCreatureAddForce(new Vector2(-50f, 0f), isHorizonReset: true, 1, 0f);
+				base.creatureBasic.setCreatureAddForce(new Vector2(-50f, 0f), true, 1, 0f);
 			}
 			break;
 		}
@@ -119,7 +119,7 @@ public class CharacterAction_4902 : AutoActionDetecter
 			{
 				break;
 			}
-			CharacterRigidBody2DDetection.AddForceVelocity force = default(CharacterRigidBody2DDetection.AddForceVelocity);
+			AddForceVelocity force = default(AddForceVelocity);
 			// Duration is read without a null check, so the dash clip must exist.
 			Spine.Animation spine_animi = base.creatureBasic.isExistAnimation(base.creatureBasic.actionStruct.act_dash_front);
 			// The push lasts as long as the clip, so a 0.4 s clip gives a 0.4 s push.
@@ -140,7 +140,7 @@ public class CharacterAction_4902 : AutoActionDetecter
 			{
 				break;
 			}
-			CharacterRigidBody2DDetection.AddForceVelocity force2 = default(CharacterRigidBody2DDetection.AddForceVelocity);
+			AddForceVelocity force2 = default(AddForceVelocity);
 			// This matches the front dash except that the clip length comes from act_dash_back.
 			Spine.Animation spine_animi2 = base.creatureBasic.isExistAnimation(base.creatureBasic.actionStruct.act_dash_back);
 			force2.onTime = spine_animi2.Duration;
@@ -240,10 +240,10 @@ public class CharacterAction_4902 : AutoActionDetecter
 		case BattleInfos.EnumAction.toTouch:
 			// In both zones the y offset is half the height, e.g. 400 tall with offset 200 for
 			// Action1.
-			setAttFinish(new Vector2(350f, ChaColSize.y), new Vector2(105.00001f, ChaColSize.y * 0.5f), active: false, 0.1f);
+			setAttFinish(new Vector2(350f, ChaColSize.y), new Vector2(105.00001f, ChaColSize.y * 0.5f), false, 0.1f);
 			break;
 		case BattleInfos.EnumAction.Action1:
-			setAttFinish(new Vector2(400f, 400f), new Vector2(120.00001f, 200f), active: false, 0.1f);
+			setAttFinish(new Vector2(400f, 400f), new Vector2(120.00001f, 200f), false, 0.1f);
 			break;
 		}
 	}

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using AllIn1SpriteShader;
-using BattleInfos;
+using static BattleInfos;
 using Spine;
 using Spine.Unity;
 using UnityEngine;

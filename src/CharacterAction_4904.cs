@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Ranged character that heals or buffs through its basic attack and dashes using its own animation

@@ -225,7 +225,7 @@ public class CharacterAction_5 : AutoActionDetecter
                 AddForceVelocity addForce;
                 addForce.onTime = (anim_time.Duration);
                 // getDashDirect maps DashKind to a sign, so the same DashForce drives both dashes.
-                addForce.MaxForce = DashForce * getDashDirect((CREATURE_CONST.EnumDirection)creatureBasic.DashKind);
+                addForce.MaxForce = DashForce * getDashDirect(creatureBasic.DashKind);
                 addForce.MaxSpeed = DashMaxSpeed;
                 addForce.pastTime = 0f;
                 addForce.isReducing = false;
@@ -240,7 +240,7 @@ public class CharacterAction_5 : AutoActionDetecter
 
                 AddForceVelocity addForce1;
                 addForce1.onTime = (anim_time1.Duration);
-                addForce1.MaxForce = DashForce * getDashDirect((CREATURE_CONST.EnumDirection)creatureBasic.DashKind);
+                addForce1.MaxForce = DashForce * getDashDirect(creatureBasic.DashKind);
                 addForce1.MaxSpeed = DashMaxSpeed;
                 addForce1.pastTime = 0f;
                 addForce1.isReducing = false;

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Spine;
 using System.Collections.Generic;
-using BattleInfos;
-using ConstVariableScript;
-using Anima2D;
+using static BattleInfos;
 
 public class CharacterAction_5102 : AutoActionDetecter
 {

@@ -9,7 +9,7 @@ public class CharacterAction_5201 : AutoActionDetecter
 	private void Awake()
 	{
 		this.BasicAwake(new Vector2(140f, 260f), new Vector2(0f, 0f));
-		this.BasicAttType(AutoActionDetecter.ENUM_ATTACK_TYPE.RANGE, 1, 100);
+		this.BasicAttType(ENUM_ATTACK_TYPE.RANGE, 1, 100);
 		this.creatureBasic.ability.mAbility.nMoveForce = 20f;
 		this.creatureBasic.ability.mAbility.fMaxSpeed = 1.3f;
 		// One target per attack, which matches the HIT_ONE projectile set in setAttackInfo.
@@ -129,7 +129,7 @@ public class CharacterAction_5201 : AutoActionDetecter
 			else
 			{
 				Spine.Animation animation = this.creatureBasic.isExistAnimation(this.creatureBasic.actionStruct.act_dash_front);
-				Common_Cached.AddForceVelocity pAddForceVelocity;
+				AddForceVelocity pAddForceVelocity;
 				// The push lasts exactly as long as the dash animation, and its sign comes from
 				// getDashDirect. The front and back dashes differ only in which animation sets
 				// that duration.
@@ -149,7 +149,7 @@ public class CharacterAction_5201 : AutoActionDetecter
 			else
 			{
 				Spine.Animation animation2 = this.creatureBasic.isExistAnimation(this.creatureBasic.actionStruct.act_dash_back);
-				Common_Cached.AddForceVelocity pAddForceVelocity2;
+				AddForceVelocity pAddForceVelocity2;
 				pAddForceVelocity2.onTime = animation2.Duration;
 				pAddForceVelocity2.MaxForce = this.DashForce * this.getDashDirect(this.creatureBasic.DashKind);
 				pAddForceVelocity2.MaxSpeed = this.DashMaxSpeed;
@@ -382,7 +382,7 @@ public class CharacterAction_5201 : AutoActionDetecter
 		base.BasicActionEventFunc(pAction, strEvent);
 	}
 
-	public override List<AutoActionDetecter.DistanceCreature> SkillTargetSearch()
+	public override List<DistanceCreature> SkillTargetSearch()
 	{
 		base.SkillTargetSearch();
 		// The list length comes from multiAttackToSkill, taken from the far-ordered list of the

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleInfos;
-using ThrowObject;
-using SAS.Pooling;
+using static BattleInfos;
 using Spine;
 
 /// <summary>
@@ -88,7 +86,7 @@ public class CharacterAction_5301 : AutoActionDetecter {
 		ActionTriggerEnter2D(col, activeAction);
 	}
 
-    public override void setTargetAttack(CreatureBasic colCreature, NoteActionInfo actionInfo, ThrowObject.ThrowObject throwObj = null) {
+    public override void setTargetAttack(CreatureBasic colCreature, NoteActionInfo actionInfo, ThrowObject throwObj = null) {
         base.setTargetAttack(colCreature, actionInfo, throwObj);
 
         // The attack info must be built before setDamaged, which reads attInfos for this hit.
@@ -337,7 +335,7 @@ public class CharacterAction_5301 : AutoActionDetecter {
 
         // HIT_ONE means the projectile hits a single target. Its box is 150 by 120, centred on the
         // projectile, with no extra radius.
-        throwInfos.throwKind = ThrowObject.ThrowObject.THROW_KIND.HIT_ONE;
+        throwInfos.throwKind = ThrowObject.THROW_KIND.HIT_ONE;
         throwInfos.ThrowSizeX = 150.0f;
         throwInfos.ThrowSizeY = 120.0f;
         throwInfos.ThrowCenterX = 0.0f;
@@ -371,7 +369,7 @@ public class CharacterAction_5301 : AutoActionDetecter {
     // fills for this action.
     setAttackInfo(actionInfo);
     if(SingleInstance<PrefabManager>.IsInstanceNotNull()){
-      ThrowObject.ThrowObject throwObj = SingleInstance<PrefabManager>.Instance.getAbleThrowObj(creatureBasic);
+      ThrowObject throwObj = SingleInstance<PrefabManager>.Instance.getAbleThrowObj(creatureBasic);
             Vector3 startPos = this.creatureBasic.creatureTransform.localPosition;
             float field_height = Mathf.Abs(startPos.y);
       switch(actionInfo.action){
@@ -466,7 +464,7 @@ public class CharacterAction_5301 : AutoActionDetecter {
 	}
 
   /* 스킬 타겟팅 */
-  public override List<AttributeBasic.DistanceCreature> SkillTargetSearch() {
+  public override List<DistanceCreature> SkillTargetSearch() {
     base.SkillTargetSearch();
     // Skill targets are teammates, capped by multiAttackToSkill.
     return getTeamList(true, creatureBasic.ability.mAbility.multiAttackToSkill);

@@ -1,8 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using BattleInfos;
-using BoltInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Ranged creature. toTouch lunges and then throws one projectile. Action1 and the skill apply

@@ -1,8 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using BattleInfos;
-using BoltInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Ranged creature. toTouch throws a projectile, Action1 buffs or debuffs listed creatures and

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Ranged character: the basic attack fires one projectile, Action1 applies a buff and an effect to

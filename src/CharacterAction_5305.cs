@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Ranged character that leaves a dust effect while walking on the ground, and whose Action1 sends

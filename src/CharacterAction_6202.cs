@@ -393,7 +393,7 @@ public class CharacterAction_6202 : AutoActionDetecter
 						// the time scale changes.
 						inst_arrow.skeletonAnimation.IgnoreTimeScale = true;
 						
-						Vector3 tempPos = creatureBasic.cachedTransform.localPosition;
+						tempPos = creatureBasic.cachedTransform.localPosition;
 						tempPos.y = tempPos.y + 170f;
 						tempPos.x = tempPos.x+(180*direct);
 						inst_arrow.cachedTransform.localPosition = tempPos;

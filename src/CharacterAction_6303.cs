@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Spine;
-using BattleInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Ranged fighter whose touch fires a single-hit projectile, whose Action1 applies entry 1 to a
@@ -171,7 +171,7 @@ public class CharacterAction_6303 : AutoActionDetecter
 				if (pStatus != BattleInfos.EnumActionStatus.toReady1) return;
 
 				float length = this.creatureBasic.isExistAnimation(this.creatureBasic.actionStruct.act_dash_front).Duration;
-				Common_Basic.AddForceVelocity forceVelo;
+				AddForceVelocity forceVelo;
 				// The push lasts as long as the dash animation.
 				forceVelo.onTime = length;
 				// The sign of the force comes from getDashDirect(DashKind), not from which dash
@@ -188,7 +188,7 @@ public class CharacterAction_6303 : AutoActionDetecter
 				if (pStatus != BattleInfos.EnumActionStatus.toReady1) return;
 				
 				float length2 = this.creatureBasic.isExistAnimation(this.creatureBasic.actionStruct.act_dash_back).Duration;
-				Common_Basic.AddForceVelocity forceVelo2;
+				AddForceVelocity forceVelo2;
 				forceVelo2.onTime = length2;
 				forceVelo2.MaxForce = DashForce * getDashDirect(this.creatureBasic.DashKind);
 				forceVelo2.MaxSpeed = DashMaxSpeed;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Spine;
-using BattleInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Ranged fighter like 6303, but Action1 picks random enemies, plays a dust effect under each one,
@@ -199,7 +199,7 @@ public class CharacterAction_6304 : AutoActionDetecter
 				if (pStatus != BattleInfos.EnumActionStatus.toReady1) return;
 
 				float length = this.creatureBasic.isExistAnimation(this.creatureBasic.actionStruct.act_dash_front).Duration;
-				Common_Basic.AddForceVelocity forceVelo;
+				AddForceVelocity forceVelo;
 				// The push lasts as long as the dash animation and starts with pastTime 0.
 				forceVelo.onTime = length;
 				// The sign of the force comes from getDashDirect(DashKind), not from which dash
@@ -215,7 +215,7 @@ public class CharacterAction_6304 : AutoActionDetecter
 				if (pStatus != BattleInfos.EnumActionStatus.toReady1) return;
 				
 				float length2 = this.creatureBasic.isExistAnimation(this.creatureBasic.actionStruct.act_dash_back).Duration;
-				Common_Basic.AddForceVelocity forceVelo2;
+				AddForceVelocity forceVelo2;
 				forceVelo2.onTime = length2;
 				// The back dash also takes its sign from DashKind.
 				forceVelo2.MaxForce = DashForce * getDashDirect(this.creatureBasic.DashKind);

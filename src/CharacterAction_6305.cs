@@ -441,11 +441,11 @@ public class CharacterAction_6305 : AutoActionDetecter
 						break;
 				
 				case BattleInfos.EnumAction.ToSkill_1:
-						int healerCount = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreatureCount (CreateCharacterManager.ENUM_KIND.HERO);
+						int healerCount = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreatureCount ();
 						for (int i = 0; i < healerCount; i++) {
 								// Hero slots are read from index 1, so slots 1 to count are
 								// checked.
-								CreatureBasic healer = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreature (i + 1, CreateCharacterManager.ENUM_KIND.HERO);
+								CreatureBasic healer = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreature (i + 1);
 								// Any living hero at or below SkillHealMinHpRate allows the skill,
 								// and the first match ends the search. With no heroes, the result
 								// stays false.

@@ -441,10 +441,10 @@ public class CharacterAction_6306 : AutoActionDetecter
 						break;
 				
 				case BattleInfos.EnumAction.ToSkill_1:
-						int healerCount = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreatureCount (CreateCharacterManager.ENUM_KIND.HERO);
+						int healerCount = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreatureCount ();
 						for (int i = 0; i < healerCount; i++) {
 								// Hero slots are numbered from 1, hence i + 1.
-								CreatureBasic healer = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreature (i + 1, CreateCharacterManager.ENUM_KIND.HERO);
+								CreatureBasic healer = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreature (i + 1);
 								// A living hero at or under SkillHealMinHpRate is enough, and
 								// equal counts. The search stops at the first match, and with zero
 								// heroes the result is false.

@@ -3,8 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 
-using BattleInfos;
-using SkillActionInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Close-range fighter. Every hook override calls its base version first, then adds behaviour keyed

@@ -3,8 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 
-using BattleInfos;
-using SkillActionInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Ranged fighter. Its basic attack deals damage through a pooled projectile launched on the Done

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using BattleInfos;
+using static BattleInfos;
 using System.Collections.Generic;
 
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BattleInfos;
+using static BattleInfos;
 using UnityEngine;
 /// <summary>
 /// Battle behaviour for one ranged character: a straight projectile as the touch attack, a
@@ -14,7 +14,7 @@ public class CharacterAction_7303 : AutoActionDetecter
         // Collider size 140 by 240 with no offset; the Action1 hit box below is built from
         // ChaColSize, so changing this also moves and resizes that box.
         BasicAwake(new Vector2(140f, 240f), new Vector2(0f, 0f));
-        BasicAttType(ENUM_ATTACK_TYPE.RANGE, MultiTarget: true, 100);
+        BasicAttType(ENUM_ATTACK_TYPE.RANGE, 1, 100);
         // Movement and range stats are written after BasicAwake, so these values win over anything
         // that call sets on the same fields.
         creatureBasic.ability.mAbility.nMoveForce = 20f;
@@ -31,7 +31,7 @@ public class CharacterAction_7303 : AutoActionDetecter
         actionDistance.SkillMaxRange = 0;
         // One throw object is pooled with reset, which is enough for a single projectile per touch
         // attack; more shots in flight at once would need a larger pool.
-        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 1, reset: true);
+        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 1, true);
     }
 
     private void Start()
@@ -106,7 +106,7 @@ public class CharacterAction_7303 : AutoActionDetecter
                 if (actionInfo.trigeredDoneCount == 1)
                 {
                     attInfos.etcOptionList.Add(SingleInstance<BattleDataManager>.Instance.CheckEtcOptionLevelInfo(creatureBasic, actionInfo.action));
-                    creatureBasic.setShake(1f, 30f, 1f, reset: true);
+                    creatureBasic.setShake(1f, 30f, 1f, true);
                 }
                 break;
             case EnumAction.Action1:
@@ -371,7 +371,7 @@ public class CharacterAction_7303 : AutoActionDetecter
                         // a character at x 0 facing left launches from x -180.
                         localPosition.x += 180f * (float)direct;
                         // Launch speed is 350 in the facing direction with a slight upward 30.
-                        parThrowObj.SetThrowTypeBasic(localPosition, new Vector3(1f, 1f, 1f), new Vector2((float)direct * 350f, 30f), forced: true, 1.1f);
+                        parThrowObj.SetThrowTypeBasic(localPosition, new Vector3(1f, 1f, 1f), new Vector2((float)direct * 350f, 30f), true, 1.1f);
                         break;
                     }
                 case EnumAction.Action1:
@@ -395,6 +395,6 @@ public class CharacterAction_7303 : AutoActionDetecter
         base.SkillTargetSearch();
         // Skill targets are the nearest enemies up to the multi-skill count, shuffled, so the same
         // closest foe is not always picked first.
-        return getOtherTeamNearOrderList(creatureBasic.ability.mAbility.multiAttackToSkill, 0, randList: true);
+        return getOtherTeamNearOrderList(creatureBasic.ability.mAbility.multiAttackToSkill, 0, true);
     }
 }

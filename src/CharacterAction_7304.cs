@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BattleInfos;
+using static BattleInfos;
 using UnityEngine;
 /// <summary>
 /// Ranged character whose touch attack fires a projectile, whose Action1 debuffs enemies and plays
@@ -12,7 +12,7 @@ public class CharacterAction_7304 : AutoActionDetecter
     private void Awake()
     {
         BasicAwake(new Vector2(140f, 240f), new Vector2(0f, 0f));
-        BasicAttType(ENUM_ATTACK_TYPE.RANGE, MultiTarget: true, 100);
+        BasicAttType(ENUM_ATTACK_TYPE.RANGE, 1, 100);
         creatureBasic.ability.mAbility.nMoveForce = 20f;
         creatureBasic.ability.mAbility.fMaxSpeed = 1.2f;
         creatureBasic.ability.mAbility.nAttMaxCount = 1;
@@ -24,7 +24,7 @@ public class CharacterAction_7304 : AutoActionDetecter
         actionDistance.SkillMaxRange = 0;
         // Three throw objects and five effect objects are pooled; Action1 takes one effect per
         // target, so more than five targets at once depends on how the pool handles overflow.
-        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 3, reset: true);
+        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 3, true);
         SingleInstance<PrefabManager>.Instance.InitEffectDic(creatureBasic, creatureBasic.ability, 5);
     }
 
@@ -138,7 +138,7 @@ public class CharacterAction_7304 : AutoActionDetecter
             case EnumAction.Action1:
                 {
                     // Enemy targets, skipping dead ones, up to the count set for this action.
-                    List<DistanceCreature> parList = getTeamList(getOther: true, GetEtcTargetCount(actionInfo.action, 1), skipDead: true);
+                    List<DistanceCreature> parList = getTeamList(false, GetEtcTargetCount(actionInfo.action, 1), true);
                     CreatureBasic targetCreature;
                     for (int i = 0; i < parList.Count; i++)
                     {
@@ -171,7 +171,7 @@ public class CharacterAction_7304 : AutoActionDetecter
                 {
                     // The skill buffs allies on this character's own team, again skipping the
                     // dead; an empty list leaves the action with nothing applied.
-                    List<DistanceCreature> parList2 = getTeamList(getOther: false, GetEtcTargetCount(actionInfo.action, 1), skipDead: true);
+                    List<DistanceCreature> parList2 = getTeamList(true, GetEtcTargetCount(actionInfo.action, 1), true);
                     if (parList2.Count <= 0)
                     {
                         break;
@@ -350,7 +350,7 @@ public class CharacterAction_7304 : AutoActionDetecter
                         parSkeleton2.state.SetAnimation(0, "attack1_1", loop: true);
                         localPosition.y += 180f;
                         localPosition.x += 180f * (float)direct;
-                        parThrowObj.SetThrowTypeBasic(localPosition, new Vector3(1f, 1f, 1f), new Vector2((float)direct * 350f, 30f), forced: true, 1.1f);
+                        parThrowObj.SetThrowTypeBasic(localPosition, new Vector3(1f, 1f, 1f), new Vector2((float)direct * 350f, 30f), true, 1.1f);
                         break;
                     }
                 case EnumAction.Action1:
@@ -374,6 +374,6 @@ public class CharacterAction_7304 : AutoActionDetecter
         base.SkillTargetSearch();
         // Skill targets come from the etc target count of ToSkill_1 rather than the multi-skill
         // ability value, in shuffled nearest order.
-        return getOtherTeamNearOrderList(GetEtcTargetCount(EnumAction.ToSkill_1, 1), 0, randList: true);
+        return getOtherTeamNearOrderList(GetEtcTargetCount(EnumAction.ToSkill_1, 1), 0, true);
     }
 }

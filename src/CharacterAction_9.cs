@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Melee fighter that pushes forward on its touch attack and hits with two hit boxes and a skill.

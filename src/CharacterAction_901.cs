@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BattleInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Large fighter whose hits shake the screen, whose skill buffs its own team, and whose knockdown

@@ -35,8 +35,8 @@ public class CharacterEnter : Common_Cached
 		targetCreature.battleOrigin.hpTotal = tHp + ability.mAddAbility.nHp;
 		targetCreature.battleOrigin.att = (int)(tAtt + ability.mAddAbility.nAtt);
 		targetCreature.battleOrigin.def = tDef + ability.mAddAbility.nDef;
-		targetCreature.battleOrigin.cri = ability.mAbility.fCriRate + ability.mAddAbility.fCriRate;
-		targetCreature.battleOrigin.block = ability.mAbility.fBlockRate + ability.mAddAbility.fBlockRate;
+		targetCreature.battleOrigin.cri = (int)(ability.mAbility.fCriRate + ability.mAddAbility.fCriRate);
+		targetCreature.battleOrigin.block = (int)(ability.mAbility.fBlockRate + ability.mAddAbility.fBlockRate);
 
 		float valuePower = 1f;
 		targetCreature.IsAreaChainStatus = false;

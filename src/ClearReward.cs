@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using jp.ixvorio.kube.enter;
-using jp.ixvorio.kube.resource;
 using SimpleJSON;
 
 public class ClearReward

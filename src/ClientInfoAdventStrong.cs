@@ -1,5 +1,5 @@
 using UnityEngine;
-using BattleInfos;
+using static BattleInfos;
 using SimpleJSON;
 /// <summary>
 /// Client info advent strong.

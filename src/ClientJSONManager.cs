@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SimpleJSON;
-using BattleInfos;
-using SyvaTec.Engine.Collections;
-using Lang = SyvaTec.Common.Localization.Lang;
+using static BattleInfos;
 
 //---------------------------------//
 // Description : 클라이언트 json 처리 매니저입니다.

@@ -14,7 +14,7 @@ public class Common_Action : Common_Cached
     //============================================
     // Public Methods
     //============================================
-    public void ActionMove(ActionKind kind, ActionType type, ActionEaseType easeType, Common_Cached targetCached, Vector3 moveVec, float delay, float duration, ActionFinishDelegate finishDelefate, bool isIgnoreTimeScale, bool isLocal = true, float speedValue = 1f)
+    public void ActionMove(ActionKind kind, ActionType type, ActionEaseType easeType, Common_Cached targetCached, Vector3 moveVec, float delay, float duration, ActionFinishDelegate finishDelefate = null, bool isIgnoreTimeScale = false, bool isLocal = true, float speedValue = 1f)
     {
         // StartCoroutine fails on an inactive object, so the request is dropped silently instead
         // of queued.
@@ -29,7 +29,7 @@ public class Common_Action : Common_Cached
         }
     }
 
-    public void ActionScale(ActionKind kind, ActionType type, ActionEaseType easeType, Common_Cached targetCached, Vector3 scaleVec, float delay, float duration, ActionFinishDelegate finishDelefate, bool isIgnoreTimeScale, float speedValue = 1f)
+    public void ActionScale(ActionKind kind, ActionType type, ActionEaseType easeType, Common_Cached targetCached, Vector3 scaleVec, float delay, float duration, ActionFinishDelegate finishDelefate = null, bool isIgnoreTimeScale = false, float speedValue = 1f)
     {
         if (cachedGameObject.activeSelf)
         {
@@ -41,7 +41,7 @@ public class Common_Action : Common_Cached
         }
     }
 
-    public void ActionAlpha(ActionType type, ActionEaseType easeType, UIWidget targetWiget, float alphaValue, float delay, float duration, ActionFinishDelegate finishDelefate, bool isIgnoreTimeScale)
+    public void ActionAlpha(ActionType type, ActionEaseType easeType, UIWidget targetWiget, float alphaValue, float delay, float duration, ActionFinishDelegate finishDelefate = null, bool isIgnoreTimeScale = false)
     {
         if (cachedGameObject.activeSelf)
         {
@@ -466,3 +466,8 @@ public class Common_Action : Common_Cached
     }
     #endregion
 }
+
+public enum ActionKind { move, scale }
+public enum ActionType { actionTo, actionBy }
+public enum ActionEaseType { linear, easeIn, easeOut, easeInOut }
+public delegate void ActionFinishDelegate(GameObject targetObj);

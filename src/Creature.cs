@@ -1145,7 +1145,7 @@ public class Creature : CommonObj, ProductInterface, LoginProcessInterface
 		System.Text.StringBuilder SubBuilder = new System.Text.StringBuilder();
 		
 		string Result = Builder.AppendFormat(SingleInstance<StringManager>.Instance.getString(
-						SubBuilder.AppendFormat("CreatureInfoTransmission_{0}", type.ToString())
+						SubBuilder.AppendFormat("CreatureInfoTransmission_{0}", type.ToString()).ToString()
 					).ToString(), Value).ToString();
 		
 		return Result;

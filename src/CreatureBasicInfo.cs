@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using AssemblyCSharp;
-using BattleInfos;
-using STDReader;
+using static BattleInfos;
 
 
 public class CreatureBasicInfo : Common_Cached {

@@ -16,6 +16,10 @@ public partial class CreatureBasic : BuffControl
 		Skill = 1,
 	}
 
+	// Battle physics layers by name: the detect layers (12, 13) that CreateCharacterManager
+	// gives each side, and the layers of physical projectiles.
+	public enum CreatureLayerName { CharacterDected = 12, MonsterDected = 13, MyThrowInfo = 19, EnemyThrowInfo = 20 }
+
 	public bool IsSkillExecuteReady
 	{
 		get { return skillExecuteReady; }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System;
 
 using SimpleJSON;
-using CommonNew;
+using static CommonNew;
 
 /// <summary>
 /// Costume definition built from one data row: price, unlock rule, bonus options and the atlas
@@ -341,7 +341,7 @@ public class CreatureCostume
     /// <summary>
     /// An empty option list yields an empty string; otherwise _iIndex must be within Option.Count.
     /// </summary>
-    public string GetStringAbility(int _iIndex)
+    public string GetStringAbility(int _iIndex = 0)
     {
         if(Option.Count == 0)
         {

@@ -140,6 +140,6 @@ public class CreatureSortFilterArea : Common_Init
 	{
 		var data = SingleInstance<ClientDataManager>.Instance.getCreatureSortFilter(_filterType);
 		// The arrow shows the order direction: ▲ for descending, ▼ otherwise.
-		filterButton.titlelabel.text = CommonNew.StrBuilder.AppendFormat("{0} {1}", SingleInstance<StringManager>.Instance.getString("CreatureFilter_" + data.orderCat.ToString()), data.orderDesc == CreatureSortFilter.OrderDesc.Desc ? "▲" : "▼").ToString();
+		filterButton.titlelabel.text = CommonNew.StrBuilder.AppendFormat("{0} {1}", SingleInstance<StringManager>.Instance.getString("CreatureFilter_" + data.orderCat.ToString()), data.orderDesc == CreatureSortFilter.ENUM_ORDER_DESC.DESC ? "▲" : "▼").ToString();
 	}
 }

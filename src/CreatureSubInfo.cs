@@ -1,6 +1,6 @@
 using System;
 using SimpleJSON;
-using BattleInfos;
+using static BattleInfos;
 
 /// <summary>
 /// Holds AI type and attack range from creature JSON; a default struct with no node reports MILLE

@@ -92,7 +92,7 @@ public class EffectObject : PrefabBasic
 
     public ParticleControl throwParticleControl(CreatureBasic attCreature, BattleInfos.EnumAction actionInfo)
     {
-        if (attCreature == null || actionInfo == BattleInfos.EnumAction.NONE)
+        if (attCreature == null || actionInfo == BattleInfos.EnumAction.NoneAction)
             return null;
 
         ParticleControl retParticle = null;

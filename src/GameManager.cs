@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using SimpleJSON;
-using Kakera;
 
 public class GameManager : SingleInstance<GameManager>
 {
@@ -748,7 +747,7 @@ public class GameManager : SingleInstance<GameManager>
 	}
 	
 	/** 레어도 초기화..??*/
-	public List<UISprite> InitRarityGrid(UIGrid grid, float scale)
+	public List<UISprite> InitRarityGrid(UIGrid grid, float scale = 1f)
 	{
 		string starName = CommonNew.StrBuilder.AppendFormat(DefaultStarName, 1).ToString();
 		UIAtlas icons = MonoSingleInstance<AssetBundleManager>.Instance.getBundleObjectForGameObject<UIAtlas>(RarityAtlas, RarityAtlas, true);

@@ -37,10 +37,10 @@ public class GateDefence {
             SimpleJSON.JSONNode RewardJsonNode = SimpleJSON.JSON.Parse((string)row["gate_rewards"]);
             for (int i = 0; i < RewardJsonNode.Count; i++)
             {
-                // Reward entries that MakeObj does not turn into TYPE_ITEM are dropped, so
+                // Reward entries that MakeObj does not turn into ITEM are dropped, so
                 // RewardList may hold fewer entries than the JSON array.
                 CommonObj obj = (CommonObj)SingleInstance<GameManager>.Instance.MakeObj(RewardJsonNode[i]);
-                if (obj.Type == CommonObj.ENUM_OBJ_TYPE.TYPE_ITEM)
+                if (obj.Type == CommonObj.ENUM_COMMON_TYPE.ITEM)
                 {
                     RewardList.Add((Item)obj);
                 }

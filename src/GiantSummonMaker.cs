@@ -119,9 +119,9 @@ public class GiantSummonMaker: Common_Cached
         // This loads the per-giant voice and the common summon sound ahead of time, so SoundEvent
         // can play them as soon as the events fire.
         string audioName1 = CommonNew.StrBuilder.AppendFormat(strValue2, giantNo).ToString();
-        MonoSingleInstance<AssetBundleManager>.Instance.getBundleObject<AudioClip>(audioName1);
+        MonoSingleInstance<AssetBundleManager>.Instance.getBundleObject<AudioClip>(audioName1, null);
         string audioName2 = strValue3;
-        MonoSingleInstance<AssetBundleManager>.Instance.getBundleObject<AudioClip>(audioName2);
+        MonoSingleInstance<AssetBundleManager>.Instance.getBundleObject<AudioClip>(audioName2, null);
     }
 
     public void SetGiantStartEffect()

@@ -45,6 +45,9 @@ public class InterfaceSkill : InterfaceBasic
 		}
 	}
 
+	// Interface number 0 is the main creature, which InterfaceNo keeps by default.
+	enum keyName { MAIN }
+
     private void setInerfaceDeadStatus(CreatureBasic creature, ref bool deadStatus)
 	{
 		if (creature != null)

@@ -4,7 +4,7 @@ using System.IO;
 using System.Collections;
 using System.Collections.Generic;
 using Spine;
-using CommonNew;
+using static CommonNew;
 
 /// <summary>
 /// Opening scene driver: route check, version check, locale and platform init, resource download
@@ -393,6 +393,7 @@ public class Intro_Animation : MonoBehaviour
 	private void initData()
 	{
 		SingleInstance<NetworkManager>.Instance.IntroScript = this;
+		SingleInstance<DBManager>.Instance.UpdateDB();
 	}
 
 	private void requestDataSets()

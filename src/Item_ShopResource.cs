@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using static CommonNew;
 
 /// <summary>
 /// A currency or resource shop product whose display name is built by formatting the base item name

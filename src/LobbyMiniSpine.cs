@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using CommonNew;
 using UnityEngine;
 
 public class LobbyMiniSpine : Common_Init

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class NGUIManager
+public static class NGUIManager
 {
 	/// <summary>
 	/// Lays out active direct children in one horizontal row; widgets is filled but the row uses
@@ -83,7 +83,7 @@ public class NGUIManager
 	/// Rounds halves upward for positive values; for negative values the cast truncates toward
 	/// zero, so -1.5 gives -1.
 	/// </summary>
-	public static int RoundToInt(float value)
+	public static int RoundToInt(this float value)
 	{
 		float num = value - (float)(int)value;
 		if ((double)num >= 0.5)

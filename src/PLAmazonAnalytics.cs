@@ -1,6 +1,5 @@
 using Amazon;
 using Amazon.CognitoIdentity;
-using Amazon.Runtime;
 using Amazon.MobileAnalytics.MobileAnalyticsManager;
 using UnityEngine;
 

@@ -100,17 +100,17 @@ public class Popup_AdventBossEnter : PopupInstance<Popup_AdventBossEnter>, IUseC
 	/// This is the only entry action that closes this popup after opening the enter popup.
 	/// </summary>
 	public void OnClickReadyBattle(){
-		PopupInstance<Popup_AdventDungeonEnter> popup = PopupInstance<Popup_AdventDungeonEnter>.Show ();
+		Popup_AdventDungeonEnter popup = PopupInstance<Popup_AdventDungeonEnter>.Show ();
 		popup.SetPopup (mAdventDungeonData.BossData.BossID,BossInfo);
 		onClickExit ();
 	}
 	public void OnClickReciveReward(){
-		PopupInstance<Popup_AdventDungeonEnter> popup = PopupInstance<Popup_AdventDungeonEnter>.Show ();
+		Popup_AdventDungeonEnter popup = PopupInstance<Popup_AdventDungeonEnter>.Show ();
 		popup.SetPopup (MAdventDungeonData.BossData.BossID,BossInfo);
 	}
 
 	public void OnClickTip(){
-		PopupInstance<Popup_AdventDungeonEnter> popup = PopupInstance<Popup_AdventDungeonEnter>.Show ();
+		Popup_AdventDungeonEnter popup = PopupInstance<Popup_AdventDungeonEnter>.Show ();
 		popup.SetPopup (MAdventDungeonData.BossData.BossID,BossInfo);
 	}
 

@@ -180,7 +180,7 @@ public abstract class Popup_Battle<T> : Popup_SquadSetting<T> where T : Popup_Sq
 		return price;
 	}
 
-	protected bool CheckBuffPrice(bool IsMessage)
+	protected bool CheckBuffPrice(bool IsMessage = true)
 	{
 		// Costs are grouped by currency so each resource is checked against its own balance.
 		Dictionary<Item.ENUM_ITEM_BUY_TYPE,float> haveData = new Dictionary<Item.ENUM_ITEM_BUY_TYPE, float>();

@@ -283,7 +283,7 @@ public class Popup_Confirm : PopupInstance<Popup_Confirm> {
 	}
 	
 	
-	public void setPopupConfirm ( string SpecialMsg, Color specialColor, string Msg, string ConfirmMsg, System.Action _Callback ) 
+	public void setPopupConfirm ( string SpecialMsg, Color specialColor, string Msg, string ConfirmMsg, System.Action _Callback = null ) 
 	{
 		setTitle ( null );
 		

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonNew;
+using SimpleJSON;
 
 /// <summary>
 /// Country picker shown while registering a guest nickname; confirming sends the nickname and

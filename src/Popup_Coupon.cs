@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonNew;
+using SimpleJSON;
+using static CommonNew;
 
 /// <summary>
 /// Coupon entry popup: sends the typed key to the server and maps each error code to a message.

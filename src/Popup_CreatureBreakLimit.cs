@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommonIL;
 using System;
 using System.Collections.Generic;
 using System.Collections;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using AssetBundles;
 using SimpleJSON;
 using Spine;
 
@@ -283,7 +282,7 @@ public class Popup_CreatureCostumeInfo : PopupInstance<Popup_CreatureCostumeInfo
 			c_btnEquip.cachedGameObject.SetActive(_costumeCard.GetCostume().CostumeNo != m_CostumeTempOrigin.CostumeNo);
 			c_btnCantEquip.cachedGameObject.SetActive(false);
 		}
-		else if (_costumeCard.GetCostume().getCostumeStatus(UserChar) == CreatureCostume.ENUM_COSTUME_STATUS.LOCK)
+		else if (_costumeCard.GetCostume().getCostumeStatus(UserChar) == CreatureCostume.ENUM_COSTUME_STATUS.DENY)
 		{
 			c_btnBuy.cachedGameObject.SetActive(false);
 			c_btnEquip.cachedGameObject.SetActive(false);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using SimpleJSON;
 using UnityEngine;
-using DG.Tweening;
 #endregion
 
 public class Popup_CreatureLevelup : Popup_UpDownAnimation<Popup_CreatureLevelup>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using SimpleJSON;
-using CommonNew;
 
 public class Popup_CreatureTransmission : PopupInstance<Popup_CreatureTransmission>
 {

@@ -81,14 +81,14 @@ public class Popup_DayDungeonEnterScene : Popup_Battle<Popup_DayDungeonEnterScen
             {
                 Vector3 temp = BuffCellList[i].cachedTransform.localPosition;
                 temp.y = -20;
-                // Potion buffs are laid out from x = -50 in 100-unit steps, ground buffs from x =
+                // Potion buffs are laid out from x = -50 in 100-unit steps, stat buffs from x =
                 // -150, both at y = -20.
                 temp.x = -50 + 100 * Count;
                 BuffCellList[i].cachedTransform.localPosition = temp;
                 Count++;
             }
 
-            if (BuffCellList[i].UserBuff.BuffDetailType == Buff.ENUM_BUFF_DETAIL_TYPE.GROUND)
+            if (BuffCellList[i].UserBuff.BuffDetailType == Buff.ENUM_BUFF_DETAIL_TYPE.BUFF)
             {
                 Vector3 temp = BuffCellList[i].cachedTransform.localPosition;
                 temp.y = -20;

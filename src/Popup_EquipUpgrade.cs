@@ -389,7 +389,7 @@ public class Popup_EquipUpgrade : PopupInstance<Popup_EquipUpgrade>
 	private void ResponseEquipUpgrade(SimpleJSON.JSONNode data)
 	{
 		Popup_EventFocus popup_EventFocus = PopupInstance<Popup_EventFocus>.Show();
-		popup_EventFocus.AddObject(EquipTargetBg.cachedGameObject);
+		popup_EventFocus.AddObject(EquipTargetBg.cachedGameObject, null);
 		int num = 0;
 		// Filled slots are highlighted; empty slots are detached and hidden so they are left out
 		// of the effect. ResetMaterialCellList puts them back.
@@ -397,7 +397,7 @@ public class Popup_EquipUpgrade : PopupInstance<Popup_EquipUpgrade>
 		{
 			if (MaterialSlotList[i].UserObj != null)
 			{
-				popup_EventFocus.AddObject(MaterialSlotList[i].cachedGameObject);
+				popup_EventFocus.AddObject(MaterialSlotList[i].cachedGameObject, null);
 				num++;
 			}
 			else
@@ -580,7 +580,7 @@ public class Popup_EquipUpgrade : PopupInstance<Popup_EquipUpgrade>
 			EquipResultUpgradeExpSprite.fillAmount = 0f;
 			EquipNowUpgradeExpSprite.fillAmount = getEquipNowExpPercent(UserUpgradeBeforeEquip);
 		}
-		PopupInstance<Popup_EventFocus>.ActivePopup().ExitFocus();
+		PopupInstance<Popup_EventFocus>.ActivePopup().ExitFocus(null);
 	}
 
 	private void ShineFinishEvent()

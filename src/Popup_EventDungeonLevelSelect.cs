@@ -103,7 +103,7 @@ public class Popup_EventDungeonLevelSelect : PopupInstance<Popup_EventDungeonLev
 		m_ultiScrol.InvalidateList(m_dungeonLevels);
 
 
-		toggleCtrl.SetActiveToggle((string)data["event_type"]);
+		toggleCtrl.SetActiveToggle((string)data["event_type"], true);
 
 
 		// Selects the first level so that a boss, rewards and enter state show at once.

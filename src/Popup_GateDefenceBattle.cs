@@ -57,7 +57,7 @@ public class Popup_GateDefenceBattle : Popup_Battle<Popup_GateDefenceBattle> {
         int tmpSkillIndex = 0;
         for (int i = 0; i < BuffCellList.Count; i++)
         {
-            // Buffs are laid out in two rows by type: potions start at x -50, skills at x -150,
+            // Buffs are laid out in two rows by type: potions start at x -50, stat buffs at x -150,
             // 100 units apart.
             BuffCellList[i].cachedTransform.localScale = new Vector3(scale, scale, 1);
 
@@ -70,7 +70,7 @@ public class Popup_GateDefenceBattle : Popup_Battle<Popup_GateDefenceBattle> {
                 tmpPotionIndex++;
             }
 
-            if (BuffCellList[i].UserBuff.BuffDetailType == Buff.ENUM_BUFF_DETAIL_TYPE.SKILL)
+            if (BuffCellList[i].UserBuff.BuffDetailType == Buff.ENUM_BUFF_DETAIL_TYPE.BUFF)
             {
                 Vector3 tmpPos = BuffCellList[i].cachedTransform.localPosition;
                 tmpPos.y = -20;

@@ -194,7 +194,7 @@ public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>
 
         int remainPoint = 1004;
 
-        this.guildRemainUpgradePointLabel.text = this.CommonNew.StrBuilder.Append(SingleInstance<StringManager>.Instance.getString("GuildRemainUpdragePoint"))
+        this.guildRemainUpgradePointLabel.text = CommonNew.StrBuilder.Append(SingleInstance<StringManager>.Instance.getString("GuildRemainUpdragePoint"))
             .AppendFormat(" {0}pt", remainPoint.ToString("N0")).ToString();
 
 
@@ -202,7 +202,7 @@ public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>
         this.guildPointLabel.text = string.Format("{0}pt", guildPoint.ToString("N0"));
 
         int convertCoin = 210000;
-        this.guildConvertCoinLabel.text = this.CommonNew.StrBuilder.AppendFormat("{0}pt", convertCoin.ToString("N0")).ToString();
+        this.guildConvertCoinLabel.text = CommonNew.StrBuilder.AppendFormat("{0}pt", convertCoin.ToString("N0")).ToString();
 
         this.guildUpgradeSlideSprite.fillAmount = 0.5f;
 
@@ -394,13 +394,13 @@ public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>
 
         // All three labels in this method share StrBuilder2, so CommonNew presumably clears it
         // when it is read. Otherwise the labels would run into each other.
-        this.guildPointLabel.text = this.CommonNew.StrBuilder2.AppendFormat("{0}pt", accruePoint).ToString();
-        this.guildRemainUpgradePointLabel.text = this.CommonNew.StrBuilder2.AppendFormat("{0}pt", differenceValue).ToString();
+        this.guildPointLabel.text = CommonNew.StrBuilder2.AppendFormat("{0}pt", accruePoint).ToString();
+        this.guildRemainUpgradePointLabel.text = CommonNew.StrBuilder2.AppendFormat("{0}pt", differenceValue).ToString();
 
         // 다음 업그레이드까지 남은 거리 포지션 조정
         this.guildRemainUpgradePointTitleLabel.cachedTransform.localPosition = new Vector3(257, 103, 0);
 
-        this.guildConvertCoinLabel.text = this.CommonNew.StrBuilder2.AppendFormat("{0}coin", myGuildData.GuildInfo.AccrueCoin).ToString();
+        this.guildConvertCoinLabel.text = CommonNew.StrBuilder2.AppendFormat("{0}coin", myGuildData.GuildInfo.AccrueCoin).ToString();
 
         myWeekData.SetMyDonationData(ENUM_TYPE_DATE.WEEK, this.myUserGuildData);
         myTotalData.SetMyDonationData(ENUM_TYPE_DATE.TOTAL, this.myUserGuildData);

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using AWSSDK.Examples;
-using GameDataEditor;
-using Protocol;
 using SimpleJSON;
 using UnityEngine;
 
@@ -409,7 +406,7 @@ public class Popup_GuildGreatBattle : PopupInstance<Popup_GuildGreatBattle> {
 			JSONNode reward = json["nantoo_reward"];
 			for (int i = 0; i < reward.Count; i++) {
 				CommonObj commonObj = SingleInstance<GameManager>.Instance.MakeObj(reward[i]);
-				if (commonObj.Type == CommonObj.ENUM_TYPE.ITEM) {
+				if (commonObj.Type == CommonObj.ENUM_COMMON_TYPE.ITEM) {
 					Item rewardItem = commonObj as Item;
 					// GUILD_COIN is shown as the coin amount, not as an item cell. If several coin
 					// entries appear, the last one wins. Rewards that are not items are dropped.

@@ -127,7 +127,7 @@ public class Popup_GuildGreatBattleReady : PopupInstance<Popup_GuildGreatBattleR
 
     protected override void UIUpdate() {
         base.UIUpdate();
-        popupScript.AddGlobalNavi(_isResultView ? SingleInstance<StringManager>.Instance.getString("GuildGreatBattleResult") : SingleInstance<StringManager>.Instance.getString("GuildGreatBattleTitle"), _isResultView ? GlobalNavigation.ENUM_NAVI_TYPE.NO_BACKGROUND : GlobalNavigation.ENUM_NAVI_TYPE.HELP, true, new Item.ENUM_ITEM_BUY_TYPE[]{Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.GUILD_COIN});
+        popupScript.AddGlobalNavi(_isResultView ? SingleInstance<StringManager>.Instance.getString("GuildGreatBattleResult") : SingleInstance<StringManager>.Instance.getString("GuildGreatBattleTitle"), _isResultView ? GlobalNavigation.ENUM_NAVI_TYPE.NONE : GlobalNavigation.ENUM_NAVI_TYPE.TEXT, true, new Item.ENUM_ITEM_BUY_TYPE[]{Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.GUILD_COIN});
 
         // Every creature still placed in the attack squad has its team position reset to 0 first.
         // The slots are then emptied, so a reopened popup starts with no attack squad even though

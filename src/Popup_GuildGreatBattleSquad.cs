@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using CommonNew;
+using static CommonNew;
 using SimpleJSON;
 using UnityEngine;
 

@@ -116,7 +116,7 @@ public class Popup_GuildNotice : PopupInstance<Popup_GuildNotice>
 				{
 					case "ban_nick":
 						PopupInstance<Popup_Message>.Show()
-							.setPopupCancel(SingleInstance<StringManager>.Instance.getString("GuildNickErrorBanName"));
+							.setPopupCancel(SingleInstance<StringManager>.Instance.getString("GuildNickErrorBanName"), null);
 						break;
 					case "already_guild_drop":
 						System.Action _guildDropFunc = SingleInstance<GuildManager>.Instance.ExitGuildScene;

@@ -71,7 +71,7 @@ public class Popup_GuildTransferMaster : PopupInstance<Popup_GuildTransferMaster
                 Dictionary<string, string> reqDic = new Dictionary<string, string>();
                 reqDic.Add("target_user_no", TargetUserNo.ToString());
 
-                SingleInstance<NetworkManager>.Instance.requestApi<JSONNode>("game_guild/guild_boss_change.php", reqDic, ResponseGuildData, Popup_Loading.LoadingType.Basic, WWWEx.ENUM_PROGRESS_TYPE.API);
+                SingleInstance<NetworkManager>.Instance.requestApi("game_guild/guild_boss_change.php", reqDic, ResponseGuildData, Popup_Loading.LoadingType.Basic, WWWEx.ENUM_PROGRESS_TYPE.API);
             }
         }
         else if (targetButton == _CencelButton)

@@ -56,7 +56,7 @@ public class Popup_LevelDungeonEnter : Popup_Battle<Popup_LevelDungeonEnter>, IU
 				BuffCellList[i].cachedTransform.localPosition = localPosition;
 				potion++;
 			}
-			if (BuffCellList[i].UserBuff.BuffDetailType == Buff.ENUM_BUFF_DETAIL_TYPE.CLASS) {
+			if (BuffCellList[i].UserBuff.BuffDetailType == Buff.ENUM_BUFF_DETAIL_TYPE.BUFF) {
 				Vector3 localPosition = BuffCellList[i].cachedTransform.localPosition;
 				localPosition.y = -20f;
 				localPosition.x = - (150) + (100 * classes);
@@ -198,7 +198,7 @@ public class Popup_LevelDungeonEnter : Popup_Battle<Popup_LevelDungeonEnter>, IU
 
 		// "#,#" adds thousands separators; a point value of zero gives an empty string.
 		TeamBattlePoint.text = Point.ToString("#,#");
-		NGUIManager.WidgetsSort(TeamBattlePointParent);
+		NGUIManager.WidgetsSort(TeamBattlePointParent, 5f);
 
 		// The buff level is read before UpdateStageLevel so that UpdateBuffPrice gets the earlier
 		// value.

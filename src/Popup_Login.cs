@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommonNew;
 
 public class Popup_Login : Popup_UpDownAnimation<Popup_Login> {
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonNew;
+using static CommonNew;
 using SimpleJSON;
 
 /// <summary>
@@ -214,11 +214,11 @@ public class Popup_Mail : Popup_UpDownAnimation<Popup_Mail>
 		
 		for(int i = 0; i < MailList.Count; ++i)
 		{
-			// Only Item mail of CURRENCY type is collected; other kinds are left for one-by-one
+			// Only Item mail of a resource (currency) item is collected; other kinds are left for one-by-one
 			// claiming.
 			Item item = MailList[i].MailItem as Item;
 
-			if(item != null && item.ItemType == Item.ENUM_ITEM_TYPE.CURRENCY)
+			if(item != null && item.IsResource)
 			{
 				tags.Add(new JSONData(MailList[i].MailNo));
 			}

@@ -111,7 +111,7 @@ public class Popup_Message : PopupInstance<Popup_Message>
         RepositionMessage();
     }
 
-    public void setPopupConfirm(string Message, System.Action _ConfirmCallback, System.Action _CancelCallback, string ConfirmString = null, string CancelString = null, string TitleString = null)
+    public void setPopupConfirm(string Message, System.Action _ConfirmCallback = null, System.Action _CancelCallback = null, string ConfirmString = null, string CancelString = null, string TitleString = null)
     {
         setTitle(TitleString);
 

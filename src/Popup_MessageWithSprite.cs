@@ -101,7 +101,7 @@ public class Popup_MessageWithSprite : PopupInstance<Popup_MessageWithSprite>
         RepositionMessage();
     }
 
-    public void setPopupConfirm(string Message, UIAtlas Atlas, string SpriteName, float scale, System.Action _ConfirmCallback, System.Action _CancelCallback, string ConfirmString = null, string CancelString = null, string TitleString = null)
+    public void setPopupConfirm(string Message, UIAtlas Atlas, string SpriteName, float scale, System.Action _ConfirmCallback, System.Action _CancelCallback = null, string ConfirmString = null, string CancelString = null, string TitleString = null)
     {
         setTitle(TitleString);
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonNew;
 using SimpleJSON;
 
 public class Popup_RumbleBattleDefender : Popup_SquadSetting<Popup_RumbleBattleDefender>

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using CommonNew;
+using static CommonNew;
 using SimpleJSON;
 
 /// <summary>

@@ -24,7 +24,7 @@ public class Popup_ScenarioFocus : Popup_EventFocusParent<Popup_ScenarioFocus>
 		ScenarioFocusSprite.cachedGameObject.SetActive (false);
 	}
 
-    public void AddObjectForScenario(GameObject obj, EventDelegate del, bool IsEnd = false)
+    public void AddObjectForScenario(GameObject obj, EventDelegate del = null, bool IsEnd = false)
     {
 		// Only one overlay sprite is registered; further calls just add the object's handlers and
 		// move the sprite.

@@ -12,6 +12,8 @@ public abstract class Popup_ShopIndex<T, R> : PopupInstance<T>, Popup_ShopIndexI
 {
 	protected ShopInterface ShopData;
 
+	public abstract Popup_ShopIndex_Cell GetSelectedCell();
+
     /// <summary>
     /// -1 means no shop data is set; the request then goes out with shop_no -1.
     /// </summary>

@@ -57,7 +57,7 @@ public class Popup_SlotFull : PopupInstance<Popup_SlotFull>
     //============================
     #region UI 정보 입력
 
-    public void setFullType(ENUM_SLOT_FULL_TYPE _Type, System.Action _ConfirmCallback)
+    public void setFullType(ENUM_SLOT_FULL_TYPE _Type, System.Action _ConfirmCallback = null)
     {
         string strMessage = null;
         string strConfirm = null;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SimpleJSON;
+using static CommonNew;
 
 /// <summary>
 /// Stage entry popup: stamina cost, buffs and potions, team power, difficulty badge and repeat

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using CommonEnum;
 using Spine;
 
 public class Popup_SummonResult : PopupInstance<Popup_SummonResult>

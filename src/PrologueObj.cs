@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CommonNew;
 using Common;
 
 public class PrologueObj : Common_Cached {

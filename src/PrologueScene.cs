@@ -1,6 +1,5 @@
 using UnityEngine;
 using Spine;
-using CommonNew;
 using Common;
 
 public class PrologueScene : Common_Init {

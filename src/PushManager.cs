@@ -46,7 +46,7 @@ public class PushManager : MonoSingleInstance<PushManager>
 				OneSignal.builder.InFocusDisplaying(OneSignal.OSInFocusDisplayOption.Notification);
 				break;
 
-			case GameManager.ENUM_GAME_DEVELOP_TYPE.LIVE:
+			case GameManager.ENUM_GAME_DEVELOP_TYPE.RELEASE:
 				OneSignal.StartInit("ONESIGNAL_LIVE_APP_ID", "GOOGLE_PROJECT_NUMBER").InFocusDisplaying(OneSignal.OSInFocusDisplayOption.Notification).HandleNotificationOpened(HandleNotificationOpened).EndInit();
 
 				// In Focus

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections;
-using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
 public class QuestBeginerManager : MonoSingleInstance<QuestBeginerManager>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using SimpleJSON;
+using static CommonNew;
 
 /// <summary>
 /// Box whose possible contents and per-entry count ranges come from client data by ItemParam.

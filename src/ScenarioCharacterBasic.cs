@@ -87,7 +87,7 @@ public class ScenarioCharacterBasic : PopupInstance<ScenarioCharacterBasic>
 		
 	}
 
-	public virtual void SetScenarioTalkEvent(int mainNo, int subNo, int talkCount, string eventInfo)
+	public virtual void SetScenarioTalkEvent(int mainNo, int subNo, int talkCount, string eventInfo = null)
 	{
 
 	}

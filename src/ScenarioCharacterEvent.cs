@@ -49,7 +49,7 @@ public class ScenarioCharacterEvent : ScenarioCharacterBasic
 
 	}
 
-	public override void SetScenarioTalkEvent(int mainNo, int subNo, int talkCount, string eventInfo)
+	public override void SetScenarioTalkEvent(int mainNo, int subNo, int talkCount, string eventInfo = null)
 	{
 		MonoSingleInstance<ScenarioManager>.Instance.scenarioCharacterEvent = this;
 		scMainNo = mainNo;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using UnityExtend;
 
 public class ScenarioCharacterEvent_1_19 : ScenarioCharacterEvent {
     static ScenarioCharacterEvent_1_19() {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CharacterEventSystem;
 
 
 public class ScenarioCharacterEvent_1_31 : ScenarioCharacterEvent

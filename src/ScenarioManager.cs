@@ -4,11 +4,8 @@ using System.Data;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using static DataStorageData;
-using Clustering4U;
 using SimpleJSON;
 using UnityEngine.UI;
-using GameDB;
 public class ScenarioManager : MonoSingleInstance<ScenarioManager> {
     public ScenarioCharacterEvent scenarioCharacterEvent;
 

@@ -1066,7 +1066,7 @@ public abstract class SceneControl : SceneObj
 
             for (int i = 0; i < buffdatas.Count; i++)
             {
-                if (buffdatas[i].BuffDetailType == Buff.ENUM_BUFF_DETAIL_TYPE.ETC_BUFF && this.UserBuffSprite.Length > userBuffCount)
+                if (buffdatas[i].BuffDetailType == Buff.ENUM_BUFF_DETAIL_TYPE.BUFF && this.UserBuffSprite.Length > userBuffCount)
                 {
                     SingleInstance<GameManager>.Instance.setItemImage(this.UserBuffSprite[userBuffCount], buffdatas[i]);
                     this.UserBuffSprite[userBuffCount].cachedGameObject.SetActive(true);
@@ -2650,7 +2650,7 @@ public abstract class SceneControl : SceneObj
 
     public void SetAllMonsterForceDead(CreatureBasic withOutCreature)
     {
-        List<CreatureBasic> creatureList = SingleInstance<CreateCharacterManager>.Instance.getCreatureList();
+        List<CreatureBasic> creatureList = SingleInstance<CreateCharacterManager>.Instance.getCreatureList(false);
 
         for (int i = 0; i < creatureList.Count; i++)
         {
@@ -2676,7 +2676,7 @@ public abstract class SceneControl : SceneObj
             if (t_creature.cachedGameObject != null && t_creature.cachedGameObject.activeSelf)
             {
                 t_creature.PreventAllControl = true;
-                t_creature.StopCretureUpdateRutine(ignoreTimeStop: true);
+                t_creature.StopCretureUpdateRutine(true);
             }
         }
         
@@ -3807,7 +3807,7 @@ public abstract class SceneControl : SceneObj
             for (int i = 0; i < targetCreatureList.Count; i++)
             {
                 CreatureBasic tempCreature = targetCreatureList[i];
-                if (tempCreature.cachedGameObject.activeSelf == true && tempCreature.IsDead == false && tempCreature.ability.mInfo.CharType == ENUM_CREATURE_TYPE.TANK)
+                if (tempCreature.cachedGameObject.activeSelf == true && tempCreature.IsDead == false && tempCreature.ability.mInfo.CharType == ENUM_CREATURE_TYPE.TANKER)
                 {
                     target = tempCreature;
                     break;

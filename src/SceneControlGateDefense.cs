@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using SimpleJSON;
-using BestHTTP;
 
 /// <summary>
 /// Gate defense controller: a win with a "stage" entry still present carries the surviving party's

@@ -51,7 +51,7 @@ public class SeasonReward
 		{
 			// Only ITEM objects are kept; other object types in the reward data are dropped.
 			CommonObj _item = GameManager.Instance.MakeObj(RewardJson[i]);
-			if(_item.Type == CommonObj.ObjType.ITEM)
+			if(_item.Type == CommonObj.ENUM_COMMON_TYPE.ITEM)
 			{
 				_RewardList.Add(_item as Item);
 			}

@@ -155,7 +155,7 @@ public class ShineEffect : PopupInstance<ShineEffect>
 	/// fRateFadeOn is the share of the duration spent fading in; with 2s total and 0.7, after the
 	/// 0.5s hold the fade-in takes 1.05s and the fade-out 0.45s.
 	/// </summary>
-	public void SetShineEffect(float eventDelay, float eventDuration, System.Action done, System.Action finish, float fRateFadeOn = 0.7f)
+	public void SetShineEffect(float eventDelay, float eventDuration, System.Action done, System.Action finish = null, float fRateFadeOn = 0.7f)
 	{
 		rateStartShineFadeIn = fRateFadeOn;
 		SetShineEffect(eventDelay, eventDuration, done, finish, Color.white);

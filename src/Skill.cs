@@ -11,6 +11,7 @@ public abstract class Skill : System.ICloneable
 {
     public enum ENUM_SKILL_TYPE
     {
+        NONE = -1,
         SKILL,
         ACTION,
         PASSIVE,

@@ -512,7 +512,7 @@ public class SoundManager : SingleInstance< SoundManager >
         }
     }
 
-    public void playSoundEvent( int charNo, string eventName, AudioSource source, bool IsOneShot = false )
+    public void playSoundEvent( int charNo, string eventName, AudioSource source = null, bool IsOneShot = false )
     {
         // The source argument is always replaced by a pooled source. The passed-in value is
         // ignored.

@@ -74,7 +74,7 @@ public class SpawnMonster
 
 	{
 
-		Vector3 vec3SpawnPos = SingleInstance<BattleDataManager>.Instance.getBasicSpawnPos();
+		Vector3 vec3SpawnPos = SingleInstance<BattleDataManager>.Instance.getBasicSpawnPos(SingleInstance<BattleStageManager>.Instance.BattleWaveNo, false);
 
 		// Spawns 500 units to the right of the basic spawn position.
 		vec3SpawnPos.x = vec3SpawnPos.x + 500f;

@@ -226,7 +226,7 @@ public class SpineManager : SingleInstance<SpineManager>
         skeletonAni.Reset();
     }
 
-    public void ChangeSpine(SkeletonAnimation spine, string BundleName, string dataAssetName, string initAction = null)
+    public void ChangeSpine(SkeletonAnimation spine, string BundleName, string dataAssetName = "SkeletonData", string initAction = null)
     {
         // The bundle name doubles as the registry key.
         ChangeSpine(spine, BundleName, BundleName, dataAssetName, initAction);

@@ -6,7 +6,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Spine;
-using BattleInfos;
+using static BattleInfos;
 using LitJson;
 using Spine.Unity;
 
@@ -26,6 +26,9 @@ using Spine.Unity;
 /// </summary>
 public class ThrowObject : PrefabBasic
 {
+    // Characters whose projectiles have their own effects, by creature number (CharNo); the numbers of these creatures are not in this code base.
+    enum SpecialCharacter { Inner_Rimette, Inner_Cande, Inner_Levy, Inner_Lapice, Levy_Young, Inner_MinyolN, Age_Muulan }
+
     private static int StaticThrowObjectNo;
     private int ThrowObjectNo;
     public GameObject throwPhysicObj;
@@ -1063,7 +1066,7 @@ public class ThrowObject : PrefabBasic
         }
     }
 
-    public void SetThrowTypeBasic(Vector3 startPos, Vector3 startScale, Vector2 addForce, bool isTrigerOn ,float gravity = 0f, int forceOrder = 0)
+    public void SetThrowTypeBasic(Vector3 startPos, Vector3 startScale, Vector2 addForce, bool isTrigerOn = true, float gravity = 0f, int forceOrder = 0)
     {
         thisTransform.localPosition = startPos;
         thisTransform.localScale = startScale;

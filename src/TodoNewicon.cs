@@ -448,8 +448,8 @@ public class TodoNewicon : UpdatePopup
                     });
                     for (int i = 0; i < CreatureList.Count; i++)
                     {
-                        if (MonoSingleInstance<AccountManager>.Instance.checkForResource(Item.ENUM_ITEM_BUY_TYPE.GOLD, Popup_CreatureEvolution.getEvolutionGoldPrice(CreatureList[i].CharRarity)) == true &&
-                            MonoSingleInstance<AccountManager>.Instance.checkForResource(Item.ENUM_ITEM_BUY_TYPE.BEYOND, Popup_CreatureEvolution.getEvolutionBeyondPrice(CreatureList[i].CharRarity)) == true)
+                        if (MonoSingleInstance<AccountManager>.Instance.checkForResource(Item.ENUM_ITEM_BUY_TYPE.GOLD, Popup_CreatureEvolution.getEvolutionGoldPrice(CreatureList[i].CharRarity), false) == true &&
+                            MonoSingleInstance<AccountManager>.Instance.checkForResource(Item.ENUM_ITEM_BUY_TYPE.BEYOND, Popup_CreatureEvolution.getEvolutionBeyondPrice(CreatureList[i].CharRarity), false) == true)
                         {
                             First = true;
                             EvolutionCreature = CreatureList[i];

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using CommonNew;
 using SimpleJSON;
 using System.Security.Cryptography;
 
@@ -2588,7 +2587,7 @@ public class User
         // etc objects go to the item popup. Both popups can open at once.
         for (int i = 0; i < Bag.GetObjs.Count; i++)
         {
-            if (Bag.GetObjs[i].Type == CommonObj.ENUM_OBJ_TYPE.ITEM)
+            if (Bag.GetObjs[i].Type == CommonObj.ENUM_COMMON_TYPE.ITEM)
             {
                 Item item = Bag.GetObjs[i] as Item;
                 if (item.ItemType == Item.ENUM_ITEM_TYPE.EQUIP)

@@ -252,7 +252,7 @@ public class UserBag : LoginProcessInterface
 					// line.
 					if( type == Item.ENUM_ITEM_TYPE.MATERIAL_RECIPE || type == Item.ENUM_ITEM_TYPE.MATERIAL )
 					{
-						getItem = GetList.Find( target=>{ return target.Type == CommonObj.eObjType.ITEM && ( target as Item ).ItemNo == ItemNo; } ) as Item;
+						getItem = GetList.Find( target=>{ return target.Type == CommonObj.ENUM_COMMON_TYPE.ITEM && ( target as Item ).ItemNo == ItemNo; } ) as Item;
 						if( getItem == null )
 						{
 							getItem = SingleInstance<GameManager>.Instance.makeItem( ItemNo );
@@ -1403,8 +1403,8 @@ public class UserBag : LoginProcessInterface
 	/// </summary>
 	private static int DefaultCreatureSort( Creature x, Creature y, ENUM_TEAM_TYPE TeamType, bool IsPreventDown )
 	{
-		if( x.mInfo.EnableType == ENUM_CHAR_ENABLE_TYPE.COMMON && y.mInfo.EnableType != ENUM_CHAR_ENABLE_TYPE.COMMON ) return -1;
-		if( x.mInfo.EnableType != ENUM_CHAR_ENABLE_TYPE.COMMON && y.mInfo.EnableType == ENUM_CHAR_ENABLE_TYPE.COMMON ) return 1;
+		if( x.mInfo.EnableType == CharInfoStruct.ENUM_ENABLE_TYPE.COMMON && y.mInfo.EnableType != CharInfoStruct.ENUM_ENABLE_TYPE.COMMON ) return -1;
+		if( x.mInfo.EnableType != CharInfoStruct.ENUM_ENABLE_TYPE.COMMON && y.mInfo.EnableType == CharInfoStruct.ENUM_ENABLE_TYPE.COMMON ) return 1;
 		
 		if( IsPreventDown == true )
 		{

@@ -11,7 +11,7 @@ using SimpleJSON;
 public class UserGuild
 {
     int _GuildNo = 0;														// 유저가 가입한 고신
-    Guild.ENUM_GUILD_CLASS _GuildClass = Guild.ENUM_GUILD_CLASS.MEMBER;     // 유저의 등급
+    Guild.ENUM_GUILD_CLASS _GuildClass = Guild.ENUM_GUILD_CLASS.PERSONAL;     // 유저의 등급
 	Dictionary<int, int> _GuildDailyDonationDic;							//일일 기여도
 	Dictionary<int, int> _GuildWeeklyDonationDic;                              // 주간 기여도
     Dictionary<int, int> _GuildAccrueDonationDic;                              // 누적 기여도

@@ -209,6 +209,6 @@ public class WorldMapObj : SceneObj
 	{
 		AudioClip click = Resources.Load<AudioClip>(SoundManager.ButtonClickPath);
 		SingleInstance<SoundManager>.Instance.playEffect(click, true);
-		Scene.ShowScene("LobbyScene");
+		Scene.ShowScene("LobbyScene", false);
 	}
 }

@@ -7,9 +7,9 @@ using UnityEngine;
 [ExecuteInEditMode]
 public class EtcEffectObject : PrefabBasic
 {
-    private SkillOption.EtcOption etcInfo;
+    private EtcOption etcInfo;
 
-    public SkillOption.EtcOption EtcInfo
+    public EtcOption EtcInfo
     {
         get
         {
@@ -52,7 +52,7 @@ public class EtcEffectObject : PrefabBasic
         bAlreadyAdded = false;
     }
 
-    public void SetStartEffect(CreatureBasic targetCreature, SkillOption.EtcOption data, string strBundle, string strData, bool isLoop = true, string strAction = "play")
+    public void SetStartEffect(CreatureBasic targetCreature, EtcOption data, string strBundle, string strData, bool isLoop = true, string strAction = "play")
     {
         basicTargetCreature = targetCreature;
         basicTargetCreature.AddEtcEffect(etcInfo, this);
@@ -159,11 +159,11 @@ public class EtcEffectObject : PrefabBasic
         Destroy(cachedGameObject);
     }
 
-    internal void InitSpinData_FromEtcOptionKey(SkillKeyOption.ENUM_ETC_OPTION eKey)
+    internal void InitSpinData_FromEtcOptionKey(ENUM_ETC_OPTION eKey)
     {
         // Reflect-damage plays its hit animation once; every other option loops "play".
-        SkillOption.EtcOption data = new SkillOption.EtcOption((int)eKey, 0, 0, 0, SkillOption.EtcOption.ENUM_ETC_VALUE_TYPE.DEFAULT, false);
-        if (eKey == SkillKeyOption.ENUM_ETC_OPTION.BUFF_REFLECT_DAMAGE)
+        EtcOption data = new EtcOption((int)eKey, 0, 0, 0, EtcOption.ENUM_ETC_VALUE_TYPE.DEFAULT, false);
+        if (eKey == ENUM_ETC_OPTION.BUFF_REFLECT_DAMAGE)
         {
             string strEffectType = CommonNew.StrBuilder.AppendFormat("EtcEffect_{0}", (int)eKey).ToString();
             Init_EtcOptionSpine(data, strEffectType, "EtcSkeletonData", false, "play_hit");
@@ -174,7 +174,7 @@ public class EtcEffectObject : PrefabBasic
             Init_EtcOptionSpine(data, strEffectType, "EtcSkeletonData", true, "play");
         }
     }
-    public void Init_EtcOptionSpine(SkillOption.EtcOption data, string strBundle, string strData, bool isLoop = true, string strAction = "play")
+    public void Init_EtcOptionSpine(EtcOption data, string strBundle, string strData, bool isLoop = true, string strAction = "play")
     {
         etcInfo = data;
 

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using SimpleJSON;
+
+/// <summary>
+/// One arena round: [0] opponent user number, [1] result, [2] reward count. The opponent comes
+/// from the payload's user list.
+/// </summary>
+public class ArenaHistory
+{
+	public enum ENUM_RESULT_TYPE
+	{
+		WIN,
+		LOSE,
+		DRAW,
+	}
+
+	public ArenaHistory(JSONNode data, List<User> UserList)
+	{
+		if (UserList != null)
+		{
+			TargetUser = UserList.Find(target => target.No == data[0].AsInt);
+		}
+		Result = (ENUM_RESULT_TYPE)data[1].AsInt;
+		RewardCount = data[2].AsInt;
+	}
+
+	public User TargetUser { get; private set; }
+	public ENUM_RESULT_TYPE Result { get; private set; }
+	public int RewardCount { get; private set; }
+}

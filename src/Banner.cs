@@ -1,0 +1,45 @@
+using UnityEngine;
+using SimpleJSON;
+
+/// <summary>
+/// A banner shown as a popup on one screen, ordered by ViewDepth. A daily banner can be hidden
+/// until the next day; the hide-until time is kept per user under BannerKey.
+/// </summary>
+public class Banner : BannerParent
+{
+	public enum ENUM_VIEW_TYPE
+	{
+		LOBBY,
+		SHOP,
+	}
+
+	int UserNo;
+	ENUM_VIEW_TYPE ViewType;
+
+	public Banner(JSONNode data, int UserNo) : base(data)
+	{
+		this.UserNo = UserNo;
+		BannerNo = data["b_no"].AsInt;
+		ViewType = (ENUM_VIEW_TYPE)data["view_type"].AsInt;
+		ViewDepth = data["depth"].AsInt;
+		IsDaily = data["is_daily"].AsBool;
+	}
+
+	public int BannerNo { get; private set; }
+	public int ViewDepth { get; private set; }
+	public bool IsDaily { get; private set; }
+
+	public string BannerKey
+	{
+		get { return CommonNew.StrBuilder.AppendFormat("Banner_{0}_{1}", UserNo, BannerNo).ToString(); }
+	}
+
+	public bool IsEnableView(ENUM_VIEW_TYPE Type)
+	{
+		if (Type != ViewType)
+			return false;
+
+		string HideTime = SingleInstance<ClientDataManager>.Instance.getUserClientData(BannerKey);
+		return string.IsNullOrEmpty(HideTime) || SingleInstance<GameManager>.Instance.NowTime >= int.Parse(HideTime);
+	}
+}

@@ -1,0 +1,68 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Logs in with the saved login type: a guest by the guest key kept in client data, Android or
+/// iOS through the platform sign-in and its token. With no usable account the fail callback runs.
+/// </summary>
+public class Cell_PlatformLogin : Common_Cached
+{
+	public const string GuestKey = "GuestKey";
+
+	public void PlatformLogin(Action failCallback, bool IsAutoLogin)
+	{
+		GameManager.ENUM_LOGIN_PLATFORM loginType = SingleInstance<GameManager>.Instance.LoginType;
+		switch (loginType)
+		{
+		case GameManager.ENUM_LOGIN_PLATFORM.GUEST:
+			{
+				string guestKey = SingleInstance<ClientDataManager>.Instance.getUserClientData(GuestKey);
+				if (string.IsNullOrEmpty(guestKey))
+					failCallback();
+				else
+					MonoSingleInstance<AccountManager>.Instance.RequestLogin(guestKey, loginType, failCallback);
+			}
+			break;
+		case GameManager.ENUM_LOGIN_PLATFORM.ANDROID:
+		case GameManager.ENUM_LOGIN_PLATFORM.IOS:
+			// A login the player asked for blocks the screen while the platform is open, as the
+			// setting popup's link does.
+			if (!IsAutoLogin)
+				MonoSingleInstance<PlatformManager>.Instance.PlatformEvent(true, failCallback);
+
+			if (PLServiceManager.GamePlatformInstance.IsLoggedIn)
+				RequestPlatformLogin(loginType, failCallback);
+			else
+				PLServiceManager.GamePlatformInstance.signIn(() => { RequestPlatformLogin(loginType, failCallback); }, () =>
+				{
+					MonoSingleInstance<PlatformManager>.Instance.PlatformEvent(false);
+					failCallback();
+				});
+			break;
+		default:
+			failCallback();
+			break;
+		}
+	}
+
+	/// <summary>
+	/// Switches to the device's platform account instead of making a new guest.
+	/// </summary>
+	public void PlatformSwitch(Action failCallback)
+	{
+		SingleInstance<GameManager>.Instance.LoginType = Application.platform == RuntimePlatform.IPhonePlayer ? GameManager.ENUM_LOGIN_PLATFORM.IOS : GameManager.ENUM_LOGIN_PLATFORM.ANDROID;
+		PlatformLogin(failCallback, false);
+	}
+
+	void RequestPlatformLogin(GameManager.ENUM_LOGIN_PLATFORM loginType, Action failCallback)
+	{
+		MonoSingleInstance<PlatformManager>.Instance.PlatformEvent(false);
+		PLServiceManager.GamePlatformInstance.LoginToken((string Token) =>
+		{
+			if (string.IsNullOrEmpty(Token))
+				failCallback();
+			else
+				MonoSingleInstance<AccountManager>.Instance.RequestLogin(Token, loginType, failCallback);
+		});
+	}
+}

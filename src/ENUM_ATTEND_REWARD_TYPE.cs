@@ -1,0 +1,6 @@
+public enum ENUM_ATTEND_REWARD_TYPE
+{
+	ALREADY,
+	GET,
+	NOT,
+}

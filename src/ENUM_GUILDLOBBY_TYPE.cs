@@ -1,0 +1,6 @@
+public enum ENUM_GUILDLOBBY_TYPE
+{
+	NONE,
+	GUILDLOBBY,
+	BATTLEMODE,
+}

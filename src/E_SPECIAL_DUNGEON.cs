@@ -1,0 +1,5 @@
+public enum E_SPECIAL_DUNGEON
+{
+	EVENT_DUNGEON,
+	ADVENT_DUNGEON,
+}

@@ -1,0 +1,15 @@
+using SimpleJSON;
+
+/// <summary>
+/// A point event level: each clear gives ClearPoint points for the event's exchange shop.
+/// </summary>
+public class EventDungeonLevel_Point : SpecialDungeon.DungeonLevel
+{
+	public EventDungeonLevel_Point(JSONNode json) : base(json)
+	{
+		m_EventType = DungeonEventType.POINT_DUNGEON;
+		_dungeonName = json["dungeon_name"].Value;
+		phpFinishBattle = "game_special_dungeon/event_dungeon_battle_end.php";
+		_clearPoint = json["clear_point"].AsInt;
+	}
+}

@@ -1,0 +1,3 @@
+public class GuildBattleModeGate : Common_Init
+{
+}

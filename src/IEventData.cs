@@ -1,0 +1,4 @@
+public interface IEventData
+{
+	EventData GetEvent();
+}

@@ -1,0 +1,5 @@
+public interface IEventPoint
+{
+	PoinDungeonData PointDungeon { get; }
+	int Price { get; }
+}

@@ -1,0 +1,5 @@
+public interface IEventTracking
+{
+	void trackEvent(TrackingEventType eventToken);
+	void trackStageClearEvent(int MainNo, int SubNo, int level);
+}

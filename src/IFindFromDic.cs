@@ -1,0 +1,4 @@
+public interface IFindFromDic<T>
+{
+	T Find(string key);
+}

@@ -1,0 +1,4 @@
+public interface IInvalidate
+{
+	void InvalidateObj(object _obj);
+}

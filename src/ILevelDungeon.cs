@@ -1,0 +1,4 @@
+public interface ILevelDungeon
+{
+	SpecialDungeon.DungeonLevel GetDungeonLevel();
+}

@@ -1,0 +1,4 @@
+public interface IRevenueTracking
+{
+	void trackRevenueEvent(string PayKey);
+}

@@ -1,0 +1,4 @@
+public interface IStaminaInfo
+{
+	CommonPrice Stamina { get; }
+}

@@ -1,0 +1,4 @@
+public interface IUseAdventBossInfo
+{
+	AdventBossData BossInfo { get; }
+}

@@ -1,0 +1,4 @@
+public interface IUseCreature
+{
+	Creature GetUsingCreature();
+}

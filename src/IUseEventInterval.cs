@@ -1,0 +1,5 @@
+public interface IUseEventInterval
+{
+	string GetStartDate();
+	string GetEndDate();
+}

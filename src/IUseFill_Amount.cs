@@ -1,0 +1,4 @@
+public interface IUseFill_Amount
+{
+	float GetAmount();
+}

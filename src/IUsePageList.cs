@@ -1,0 +1,5 @@
+public interface IUsePageList
+{
+	void Click(UIButton _btn);
+	bool IsOn();
+}

@@ -1,0 +1,4 @@
+public interface IUsePrcieValue
+{
+	int getPriceValue();
+}

@@ -1,0 +1,4 @@
+public interface IUseSort
+{
+	SortTab.SortData[] GetSortTaps();
+}

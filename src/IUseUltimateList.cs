@@ -1,0 +1,5 @@
+public interface IUseUltimateList
+{
+	System.Collections.IList List { get; }
+	UltimateScrollForPrefab.LastIndexCallback LastIndexCallback { get; }
+}

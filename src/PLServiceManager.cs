@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+using Selberix;
+
+/// <summary>
+/// The platform services the game talks to: sign-in, Adjust tracking, the store, Lobi and the web
+/// view. Init makes them once, on one object kept across scenes.
+/// </summary>
+public static class PLServiceManager
+{
+	public static PLLoginPlatform GamePlatformInstance { get; private set; }
+	public static PLAdjust Adjust { get; private set; }
+	public static PLStore StoreInstance { get; private set; }
+	public static PLLobi Lobi { get; private set; }
+	public static PLWebViewPlugin WebView { get; private set; }
+
+	public static void Init(Action callback)
+	{
+		if (GamePlatformInstance == null)
+		{
+			GameObject obj = new GameObject("PLServiceManager");
+			UnityEngine.Object.DontDestroyOnLoad(obj);
+			GamePlatformInstance = obj.AddComponent<PLGamePlatform>();
+			Lobi = obj.AddComponent<PLLobi>();
+			WebView = obj.AddComponent<PLWebViewPlugin>();
+
+			Adjust = new PLAdjust();
+			Adjust.start();
+			MonoSingleInstance<Analytics>.Instance.AddTracking(Adjust);
+			MonoSingleInstance<Analytics>.Instance.AddRevenue(Adjust);
+
+			StoreInstance = new PLStore();
+			StoreInstance.init((result, message) => { });
+		}
+
+		if (callback != null)
+			callback();
+	}
+
+	/// <summary>
+	/// Registers the payment products of the loaded game data with the store.
+	/// </summary>
+	public static void InitInAppProduct()
+	{
+		StoreInstance.AddMapSku(SingleInstance<ClientDataManager>.Instance.getPaymentKeyList());
+	}
+}

@@ -1,0 +1,27 @@
+using SimpleJSON;
+
+/// <summary>
+/// The friends' advent bosses the player can join; the list is fetched each time the popup opens.
+/// </summary>
+public class Popup_FriendAdventList : PopupInstance<Popup_FriendAdventList>
+{
+	public UltimateScrollForPrefab m_ultiScroll;
+
+	static Popup_FriendAdventList()
+	{
+		_IsBg = true;
+		_IsBgExit = false;
+		_IsPreventTouch = true;
+		_PopupName = "Prefabs/UI/Popup/Popup_AdventDungeon/Popup_FriendAdventList";
+	}
+
+	protected override void ShowProcess()
+	{
+		SingleInstance<NetworkManager>.Instance.requestApi("game_special_dungeon/advent_dungeon_friend_boss_list.php", null,
+			(JSONNode json) => {
+				m_ultiScroll.InvalidateList(SingleInstance<SpecialDungeonMgr>.Instance.GetAdventDungeon().FriendBossUpdate(json["advent_dungeon"]["friend_boss_list"]));
+				base.ShowProcess();
+			},
+			Popup_Loading.LoadingType.Basic, WWWEx.ENUM_PROGRESS_TYPE.API, true);
+	}
+}

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Guild attendance calendar for the guild's grade. Shown on the day's first lobby visit, it stamps
+/// today's reward, which the server has already sent by mail, and then closes.
+/// </summary>
+public class Popup_GuildAttendReward : PopupInstance<Popup_GuildAttendReward>
+{
+	public UIGrid RewardGrid;
+
+	List<AttendReward> AttendList;
+
+	public Action AnimationCallback { get; set; }
+
+	static Popup_GuildAttendReward()
+	{
+		_IsBg = true;
+		_IsBgExit = false;
+		_IsPreventTouch = true;
+		_PopupName = "Prefabs/UI/Popup/Popup_Guild/GuildAttendReward/Popup_GuildAttendReward";
+	}
+
+	protected override void onInit()
+	{
+		base.onInit();
+
+		AttendList = new List<AttendReward>();
+		List<Item> Rewards = SingleInstance<ClientDataManager>.Instance.getGuildAttendData((int)SingleInstance<GuildManager>.Instance.PlayerGuildData.GuildInfo.Grade);
+		GameObject clone = Resources.Load("Prefabs/UI/Popup/Popup_AttendReward/AttendReward") as GameObject;
+
+		for (int i = 0; Rewards != null && i < Rewards.Count; i++)
+		{
+			AttendReward attend = NGUITools.AddChild(RewardGrid.cachedGameObject, clone).GetComponent<AttendReward>();
+			attend.setAttendDay(Rewards[i], i + 1);
+			AttendList.Add(attend);
+		}
+
+		RewardGrid.Reposition();
+	}
+
+	/// <summary>
+	/// Days before GuildAttendDay are stamped and later days are not; today is stamped with the
+	/// animation when IsGet is set.
+	/// </summary>
+	public void setAttend(bool IsGet)
+	{
+		int AttendDay = MonoSingleInstance<AccountManager>.Instance.Player.GuildAttendDay;
+		AttendReward TodayAttend = null;
+
+		for (int i = 0; i < AttendList.Count; i++)
+		{
+			ENUM_ATTEND_REWARD_TYPE rewardType = ENUM_ATTEND_REWARD_TYPE.ALREADY;
+			if (AttendList[i].Day > AttendDay)
+			{
+				rewardType = ENUM_ATTEND_REWARD_TYPE.NOT;
+			}
+			else if (AttendList[i].Day == AttendDay && IsGet)
+			{
+				rewardType = ENUM_ATTEND_REWARD_TYPE.GET;
+				TodayAttend = AttendList[i];
+			}
+			AttendList[i].setAttend(rewardType);
+		}
+
+		if (TodayAttend != null)
+		{
+			TodayAttend.AttendAnimation(FinishAnimation);
+		}
+	}
+
+	void FinishAnimation()
+	{
+		MonoSingleInstance<AccountManager>.Instance.Player.ItemMailGetShow(AnimationCallback, true);
+		onClickExit();
+	}
+}

@@ -1,0 +1,3 @@
+public class Popup_ShopIndex_Cell : Common_Init
+{
+}

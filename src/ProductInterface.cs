@@ -1,0 +1,20 @@
+/// <summary>
+/// Something the player can buy or sell (items, creatures, shop entries), as the price label, the
+/// confirm popup, billing and AccountManager read it.
+/// </summary>
+public interface ProductInterface
+{
+	Item.ENUM_ITEM_BUY_TYPE ProductBuyType { get; }
+	float ProductBuyPrice { get; }
+	string ProductBuyPriceString { get; }
+	string ProductName { get; }
+	bool ProductIsBuyFree { get; }
+	bool ProductIsLimit { get; }
+	string ProductTypeString { get; }
+	string ProductSellMessage { get; }
+	int ProductSellPrice { get; }
+	int ProductPayKey { get; }
+	int ShopNo { get; }
+	int ProductTag(ENUM_PRODUCT_ACTION_TYPE Type);
+	bool IsProductLock(bool IsMessage = true);
+}

@@ -1,0 +1,7 @@
+public enum ScenarioEaseType
+{
+	linear,
+	easeIn,
+	easeOut,
+	easeInOut
+}

@@ -1,0 +1,5 @@
+public enum ScenarioFace
+{
+	right,
+	left
+}

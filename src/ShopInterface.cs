@@ -1,0 +1,4 @@
+public interface ShopInterface
+{
+	int ShopNo { get; }
+}

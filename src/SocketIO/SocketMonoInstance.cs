@@ -1,0 +1,68 @@
+using UnityEngine;
+
+namespace SocketIO
+{
+	/// <summary>
+	/// A socket component kept as one shared instance: the one in the scene, else a new object of
+	/// its own kept across scene loads. InitData sets the subclass up (address, handlers) on Awake
+	/// and again before each connect; Destroy removes its object.
+	/// </summary>
+	public class SocketMonoInstance<T> : SocketIOComponent where T : SocketMonoInstance<T>
+	{
+		static T _Instance;
+
+		public static T Instance
+		{
+			get
+			{
+				if (_Instance == null)
+				{
+					_Instance = FindObjectOfType(typeof(T)) as T;
+					if (_Instance == null)
+					{
+						GameObject obj = new GameObject(typeof(T).Name);
+						DontDestroyOnLoad(obj);
+						_Instance = obj.AddComponent<T>();
+					}
+				}
+				return _Instance;
+			}
+		}
+
+		GameObject mGo;
+		public GameObject cachedGameObject
+		{
+			get
+			{
+				if (mGo == null)
+					mGo = gameObject;
+				return mGo;
+			}
+		}
+
+		protected override void Awake()
+		{
+			base.Awake();
+			if (_Instance == null)
+				_Instance = (T)this;
+			InitData();
+		}
+
+		protected virtual void InitData()
+		{
+		}
+
+		public override void Connect()
+		{
+			InitData();
+			base.Connect();
+		}
+
+		public virtual void Destroy()
+		{
+			if (_Instance == this)
+				_Instance = null;
+			Destroy(gameObject);
+		}
+	}
+}

@@ -1,0 +1,4 @@
+public interface SummonRarityInterface
+{
+	int MinRarity { get; }
+}

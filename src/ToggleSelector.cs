@@ -1,0 +1,17 @@
+/// <summary>
+/// The selection marker of one group; SelectorMgr moves it under the selected slot.
+/// </summary>
+public class ToggleSelector : Common_Cached
+{
+	public int iGroup;
+
+	void Awake()
+	{
+		MonoSingleInstance<SelectorMgr>.Instance.ResisterSelector(this);
+	}
+
+	void OnDestroy()
+	{
+		MonoSingleInstance<SelectorMgr>.Instance.UnResisterSelector(this);
+	}
+}

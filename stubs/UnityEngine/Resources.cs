@@ -1,0 +1,94 @@
+// Stands in for UnityEngine.Resources: prefabs built from the game's classes, blank assets for the rest.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		const int PrefabDepth = 2;
+		internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
+		// The script that a prefab carries where it is not named after it, by path (the Player fills it from the game's own tables).
+		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
+		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
+
+		public static Object Load(string path)
+		{
+			string name = path.Split('/').Last();
+			return Load(path, ComponentType(name) != null || !folders.TryGetValue(path.Split('/')[0], out Type t) ? typeof(GameObject) : t);
+		}
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+		public static Object Load(string path, Type type)
+		{
+			string key = type.FullName + ":" + path;
+			if (prefabs.TryGetValue(key, out Object cached) && cached) return cached;
+			string name = path.Split('/').Last();
+			Object asset;
+			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				Type comp = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? type : Scripts.TryGetValue(path, out Type script) ? script : ComponentType(name);
+				GameObject g = Prefab(name, comp, 0);
+				asset = type == typeof(GameObject) ? g : (Object)g.GetComponent(type);
+			}
+			else
+			{
+				asset = type == typeof(Object) ? new Object() : (Object)Activator.CreateInstance(type, true);
+				asset.name = name;
+				if (asset is TextAsset ta)
+					foreach (string ext in new[] { ".txt", ".bytes", ".json", ".csv" })
+					{
+						string file = Path.Combine(Application.dataPath, "Resources", path + ext);
+						if (File.Exists(file)) { ta.text = File.ReadAllText(file); break; }
+					}
+			}
+			return prefabs[key] = asset;
+		}
+		public static Object[] LoadAll(string path) { return new Object[0]; }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
+
+		internal static Type ComponentType(string name)
+		{
+			if (types.TryGetValue(name, out Type found)) return found;
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().OrderBy(a => a.GetName().Name == "Assembly-CSharp" ? 0 : 1))
+			{
+				Type[] all;
+				try { all = a.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types.Where(t => t != null).ToArray(); }
+				found = all.FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters);
+				if (found != null) break;
+			}
+			return types[name] = found;
+		}
+
+		static GameObject Prefab(string name, Type type, int depth)
+		{
+			bool ui = type != null && type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == typeof(RectTransform) || f.FieldType.Namespace == "UnityEngine.UI");
+			GameObject g = new GameObject(name, ui ? new RectTransform() : new Transform()) { asset = true };
+			Component c = type == null ? null : type.IsAssignableFrom(typeof(Transform)) ? g.transform : Add(g, type);
+			if (c == null || depth >= PrefabDepth) return g;
+			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false)) continue;
+					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft)); continue; }
+					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o) continue;
+					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
+					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, depth + 1);
+					child.transform.SetParent(g.transform, false);
+					f.SetValue(c, ft == typeof(GameObject) ? child : (object)child.GetComponent(ft));
+				}
+			return g;
+		}
+
+		static Component Add(GameObject g, Type type)
+		{
+			if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour)) return null;
+			try { return g.AddComponent(type); }
+			catch (MissingMethodException) { return null; }
+		}
+	}
+}

@@ -1,0 +1,50 @@
+// Stands in for Unity's uGUI (UnityEngine.UI Graphic, Text, Image), text enums, mesh filter and audio mixer: plain holders of what is set on them.
+using UnityEngine.Audio;
+
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public class Mesh : Object { public Bounds bounds { get; set; } }
+	public sealed class MeshFilter : Component
+	{
+		public Mesh mesh { get; set; } = new Mesh();
+	}
+	public partial class AudioSource
+	{
+		public AudioMixerGroup outputAudioMixerGroup { get; set; }
+		public AudioRolloffMode rolloffMode { get; set; }
+	}
+}
+
+namespace UnityEngine.Audio
+{
+	public class AudioMixerGroup : Object { }
+	public class AudioMixer : Object
+	{
+		public AudioMixerGroup[] FindMatchingGroups(string subPath) { return new[] { new AudioMixerGroup { name = subPath } }; }
+	}
+}
+
+namespace UnityEngine.UI
+{
+	[RequireComponent(typeof(RectTransform))]
+	public class Graphic : Behaviour
+	{
+		public Color color { get; set; } = Color.white;
+		public RectTransform rectTransform { get { return transform as RectTransform; } }
+	}
+	public class Text : Graphic
+	{
+		public string text { get; set; } = "";
+		public int fontSize { get; set; } = 14;
+		public FontStyle fontStyle { get; set; }
+		public TextAnchor alignment { get; set; }
+	}
+	public class Image : Graphic
+	{
+		public Sprite sprite { get; set; }
+		public float fillAmount { get; set; } = 1;
+	}
+}

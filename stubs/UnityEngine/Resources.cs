@@ -11,8 +11,10 @@ namespace UnityEngine
 	{
 		const int PrefabDepth = 2;
 		internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
-		// The script that a prefab carries where it is not named after it, by path (the Player fills it from the game's own tables).
+		// What the game's prefabs carry beyond their names, set by the Player: the script of a prefab not named after it, by path
+		// (or by folder, a path ending in '/'), and the scripts that sit beside a script (or its base class) on its object.
 		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
+		public static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
 
@@ -30,7 +32,7 @@ namespace UnityEngine
 			Object asset;
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
-				Type comp = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? type : Scripts.TryGetValue(path, out Type script) ? script : ComponentType(name);
+				Type comp = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? type : Scripts.TryGetValue(path, out Type script) ? script : ComponentType(name) ?? Scripts.FirstOrDefault(s => s.Key.EndsWith("/") && path.StartsWith(s.Key)).Value;
 				GameObject g = Prefab(name, comp, 0);
 				asset = type == typeof(GameObject) ? g : (Object)g.GetComponent(type);
 			}
@@ -67,8 +69,13 @@ namespace UnityEngine
 		{
 			bool ui = type != null && type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == typeof(RectTransform) || f.FieldType.Namespace == "UnityEngine.UI");
 			GameObject g = new GameObject(name, ui ? new RectTransform() : new Transform()) { asset = true };
-			Component c = type == null ? null : type.IsAssignableFrom(typeof(Transform)) ? g.transform : Add(g, type);
-			if (c == null || depth >= PrefabDepth) return g;
+			Component first = type == null ? null : type.IsAssignableFrom(typeof(Transform)) ? g.transform : Add(g, type);
+			if (first == null) return g;
+			List<Component> own = new List<Component> { first };
+			for (Type b = first.GetType(); b != null; b = b.BaseType)
+				if (Beside.TryGetValue(b, out Type[] more)) own.AddRange(more.Select(m => Add(g, m)).Where(m => m != null));
+			if (depth >= PrefabDepth) return g;
+			foreach (Component c in own)
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{

@@ -1,0 +1,171 @@
+// Stands in for the Unity player: starts the game server stand-in, builds the game's scenes, runs frames and plays a player's commands from standard input.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+static class Program
+{
+	// Each scene is the UI root with its camera and the object that carries the scene's script, built as Resources.Load builds prefabs.
+	static readonly Dictionary<string, string> Scenes = new Dictionary<string, string> { { "IntroScene", "Intro_Animation" }, { "GameScene", "Scene" } };
+	// The game's prefabs as far as its code needs more of them than Resources builds from their names and fields:
+	// the script of a prefab not named after it (or of a folder's prefabs), then the scripts beside a script on its object.
+	static readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>
+	{
+		{ "Prefabs/UI/Popup/Common/Popup_Panel", "PopupScript" },
+		{ "Prefabs/UI/Popup/Common/Popup_Bg", "UISprite" },
+		{ "SpineAni/ChaSkeletonAnimation", "SkeletonAnimation" },
+		{ "Prefabs/Particle/", "ParticleControl" },
+	};
+	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
+	{
+		{ "PopupScript", "UIPanel" },
+		{ "Popup_UserNickName", "UIInput" },
+		{ "Common_Popup", "UISprite" },
+		{ "LobbyScene", "LobbyObj" },
+		{ "CreatureSpineInfo", "UIWidget" },
+		{ "NewContentsOpen", "SkeletonAnimation" },
+	};
+	static string route;
+
+	static void Main()
+	{
+		GameServer.Server server = null;
+		route = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+		if (string.IsNullOrEmpty(route)) route = (server = GameServer.Server.Start()).Url;
+		route = route.TrimEnd('/');
+		Console.WriteLine("Game server: " + route);
+		// A popup's prefab carries the popup's own script, whatever the prefab is named.
+		foreach (Type t in typeof(Scene).Assembly.GetTypes())
+			if (!t.IsAbstract && !t.ContainsGenericParameters && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(PopupInstance<>))
+			{
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				string path = (string)t.BaseType.GetField("_PopupName", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+				if (path != null) Resources.Scripts[path] = t;
+			}
+		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
+		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = p.Value.Split(' ').Select(Script).ToArray();
+		SceneManager.SceneBuilder = Build;
+		SceneManager.LoadScene("IntroScene");
+
+		BlockingCollection<string> lines = new BlockingCollection<string>();
+		new Thread(() => { for (string l; (l = Console.ReadLine()) != null; ) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
+		// Frames run in real time while the player thinks; a command runs as soon as its line comes.
+		for (string line; !lines.IsCompleted; )
+		{
+			if (!lines.TryTake(out line, (int)(Engine.Step * 1000))) { Engine.Frame(); continue; }
+			line = line.Trim();
+			if (line.Length == 0) continue;
+			Console.WriteLine("> " + line);
+			string[] cmd = line.Split(new[] { ' ' }, 2);
+			string arg = cmd.Length > 1 ? cmd[1].Trim() : "";
+			if (cmd[0] == "quit") break;
+			try { Run(cmd[0], arg); }
+			catch (Exception e) when (e is ArgumentException || e is FormatException) { Console.WriteLine(cmd[0] + ": " + e.Message); }
+			catch (Exception e) { Debug.LogException(e is TargetInvocationException ? e.InnerException : e); }
+		}
+		if (server != null) server.Dispose();
+	}
+
+	static Type Script(string name)
+	{
+		return typeof(Scene).Assembly.GetType(name, true);
+	}
+
+	static void Build(string name)
+	{
+		if (!Scenes.ContainsKey(name)) { Debug.LogError("Scene '" + name + "' couldn't be loaded."); return; }
+		// A log-out rebuilds the NetworkManager with its own address, so the route is set again with the opening scene.
+		if (name == "IntroScene") SingleInstance<NetworkManager>.Instance.ChangeRoute(route);
+		GameObject root = new GameObject("UIRoot", typeof(UIRoot));
+		GameObject cam = NGUITools.AddChild(root);
+		cam.name = "Camera";
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.AddComponent<UICamera>();
+		NGUITools.AddChild(root, (GameObject)Resources.Load(Scenes[name]));
+	}
+
+	static void Run(string cmd, string arg)
+	{
+		switch (cmd)
+		{
+		case "wait":
+			Engine.RunFor(float.Parse(arg, CultureInfo.InvariantCulture));
+			return;
+		case "tap":
+			Tap(arg);
+			break;
+		case "type":
+			string[] part = arg.Split(new[] { ' ' }, 2);
+			GameObject go = Find(part[0]);
+			UIInput input = go == null ? null : go.GetComponentInChildren<UIInput>();
+			if (input == null) throw new ArgumentException("no active input '" + part[0] + "'");
+			input.value = part.Length > 1 ? part[1] : "";
+			EventDelegate.Execute(input.onSubmit);
+			break;
+		case "screen":
+			Show();
+			return;
+		default:
+			Console.WriteLine("commands: tap <object path or name>, tap <object>.<handler>, type <object> <text>, wait <seconds>, screen, quit");
+			return;
+		}
+		// What a tap or a typed text starts (popups, requests) runs for a second before the next line.
+		Engine.RunFor(1f);
+	}
+
+	// An active object is clicked; "<object>.<handler>" calls the handler that the object's button would call, where the game's
+	// prefab wired a button to it.
+	static void Tap(string what)
+	{
+		GameObject go = Find(what);
+		if (go != null) { UICamera.Click(go); return; }
+		int dot = what.LastIndexOf('.');
+		go = dot > 0 ? Find(what.Substring(0, dot)) : null;
+		foreach (MonoBehaviour m in go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
+			for (Type t = m.GetType(); t != null && t.Assembly == typeof(Scene).Assembly; t = t.BaseType)
+			{
+				MethodInfo handler = t.GetMethod(what.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				if (handler == null) continue;
+				handler.Invoke(m, null);
+				return;
+			}
+		throw new ArgumentException("nothing active to tap named '" + what + "'");
+	}
+
+	// By path, else by name: the one in the topmost popup, then the newest.
+	static GameObject Find(string what)
+	{
+		if (what.Contains("/")) return GameObject.Find(what);
+		return Object.FindObjectsOfType<Transform>().Where(t => t.name == what || t.name == what + "(Clone)").Select(t => t.gameObject).Reverse().OrderByDescending(Depth).FirstOrDefault();
+	}
+
+	static int Depth(GameObject go)
+	{
+		PopupScript popup = NGUITools.FindInParents<PopupScript>(go);
+		return popup == null ? -1 : popup.popupDepth;
+	}
+
+	// The Unity scene, the game's scenes, then the popups from the bottom up, each with the text of its active labels.
+	static void Show()
+	{
+		List<Component> owners = new List<Component> { null };
+		owners.AddRange(Object.FindObjectsOfType<SceneParent>());
+		owners.AddRange(Object.FindObjectsOfType<Common_Popup>().OrderBy(p => Depth(p.gameObject)));
+		ILookup<Component, UILabel> labels = Object.FindObjectsOfType<UILabel>().Where(l => l.text.Length > 0)
+			.ToLookup(l => (Component)NGUITools.FindInParents<Common_Popup>(l.gameObject) ?? NGUITools.FindInParents<SceneParent>(l.gameObject));
+		foreach (Component owner in owners)
+		{
+			Console.WriteLine(owner == null ? "scene " + SceneManager.GetActiveScene().name : owner is SceneParent s ? "scene " + (s.SceneName ?? s.name) : "popup " + owner.GetType().Name);
+			foreach (UILabel l in labels[owner]) Console.WriteLine("  " + l.name + ": " + l.text.Replace("\n", " "));
+		}
+	}
+}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Keeps the MonoSingleInstance components registered through AddInterface, so a logout can
@@ -17,6 +18,21 @@ public static class MonoInstanceControl
 	public static void Remove(Action destroy)
 	{
 		DestroyList.Remove(destroy);
+	}
+
+	/// <summary>
+	/// The component of that type in the scene, else a new object of its own kept across scene loads.
+	/// </summary>
+	public static T FindOrCreate<T>() where T : Component
+	{
+		T instance = UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
+		if (instance == null)
+		{
+			GameObject obj = new GameObject(typeof(T).Name);
+			UnityEngine.Object.DontDestroyOnLoad(obj);
+			instance = obj.AddComponent<T>();
+		}
+		return instance;
 	}
 
 	public static void AllDestroy()

@@ -13,15 +13,7 @@ public class MonoSingleInstance<T> : MonoBehaviour where T : MonoSingleInstance<
 		get
 		{
 			if (_Instance == null)
-			{
-				_Instance = FindObjectOfType(typeof(T)) as T;
-				if (_Instance == null)
-				{
-					GameObject obj = new GameObject(typeof(T).Name);
-					DontDestroyOnLoad(obj);
-					_Instance = obj.AddComponent<T>();
-				}
-			}
+				_Instance = MonoInstanceControl.FindOrCreate<T>();
 			return _Instance;
 		}
 	}

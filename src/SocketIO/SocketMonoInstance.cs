@@ -16,15 +16,7 @@ namespace SocketIO
 			get
 			{
 				if (_Instance == null)
-				{
-					_Instance = FindObjectOfType(typeof(T)) as T;
-					if (_Instance == null)
-					{
-						GameObject obj = new GameObject(typeof(T).Name);
-						DontDestroyOnLoad(obj);
-						_Instance = obj.AddComponent<T>();
-					}
-				}
+					_Instance = MonoInstanceControl.FindOrCreate<T>();
 				return _Instance;
 			}
 		}

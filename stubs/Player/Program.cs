@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 
-static class Program
+public static class Program
 {
 	// Each scene is the UI root with its camera and the object that carries the scene's script, built as Resources.Load builds prefabs.
 	static readonly Dictionary<string, string> Scenes = new Dictionary<string, string> { { "IntroScene", "Intro_Animation" }, { "GameScene", "Scene" } };
@@ -42,16 +42,7 @@ static class Program
 		if (string.IsNullOrEmpty(route)) route = (server = GameServer.Server.Start()).Url;
 		route = route.TrimEnd('/');
 		Console.WriteLine("Game server: " + route);
-		// A popup's prefab carries the popup's own script, whatever the prefab is named.
-		foreach (Type t in typeof(Scene).Assembly.GetTypes())
-			if (!t.IsAbstract && !t.ContainsGenericParameters && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(PopupInstance<>))
-			{
-				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
-				string path = (string)t.BaseType.GetField("_PopupName", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-				if (path != null) Resources.Scripts[path] = t;
-			}
-		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
-		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = p.Value.Split(' ').Select(Script).ToArray();
+		RegisterPrefabs();
 		SceneManager.SceneBuilder = Build;
 		SceneManager.LoadScene("IntroScene");
 
@@ -72,6 +63,20 @@ static class Program
 			catch (Exception e) { Debug.LogException(e is TargetInvocationException ? e.InnerException : e); }
 		}
 		if (server != null) server.Dispose();
+	}
+
+	// Tells Resources what the game's prefabs carry: a popup's prefab carries the popup's own script, whatever the prefab is named.
+	public static void RegisterPrefabs()
+	{
+		foreach (Type t in typeof(Scene).Assembly.GetTypes())
+			if (!t.IsAbstract && !t.ContainsGenericParameters && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(PopupInstance<>))
+			{
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				string path = (string)t.BaseType.GetField("_PopupName", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+				if (path != null) Resources.Scripts[path] = t;
+			}
+		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
+		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = p.Value.Split(' ').Select(Script).ToArray();
 	}
 
 	static Type Script(string name)

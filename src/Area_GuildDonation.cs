@@ -1,6 +1,3 @@
-/// <summary>
-/// The guild's gold, medal and cash donations for the week or in total.
-/// </summary>
 public class Area_GuildDonation : Common_Cached
 {
 	public UILabel GoldLabel;

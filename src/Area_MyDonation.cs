@@ -1,7 +1,4 @@
-/// <summary>
-/// The player's gold, medal and cash donations with the point and coin they earned, for the week
-/// or in total. Donation numbers are 1 gold, 2 medal, 3 cash.
-/// </summary>
+// Donation numbers: 1 gold, 2 medal, 3 cash.
 public class Area_MyDonation : Common_Cached
 {
 	public UILabel GoldLabel;

@@ -1,9 +1,5 @@
 using SimpleJSON;
 
-/// <summary>
-/// The player's arena state: entries used today, the round reached (up to five), and the entry
-/// price, which grows with the player's level.
-/// </summary>
 public class Arena
 {
 	public class ArenaStmina
@@ -35,9 +31,7 @@ public class Arena
 	public bool IsArenaDraftReward { get; set; }
 	public int UserArenaResultReward { get; set; }
 
-	/// <summary>
-	/// Client data "ArenaStamina" is [buy type, price per level].
-	/// </summary>
+	// Client data "ArenaStamina": [buy type, price per level].
 	public ArenaStmina ArenaStaminaData
 	{
 		get
@@ -73,17 +67,11 @@ public class Arena
 		get { return RemainCount > 0; }
 	}
 
-	/// <summary>
-	/// UserArenaRound is the round last played, so a sixth round never follows the fifth.
-	/// </summary>
 	public bool IsNextRound
 	{
 		get { return UserArenaRound < MaxRound; }
 	}
 
-	/// <summary>
-	/// The reward shown for a round, from client data "ArenaReward" as [kind, number, count].
-	/// </summary>
 	public CommonObj ArenaReward
 	{
 		get

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using SimpleJSON;
 
-/// <summary>
-/// One arena round: [0] opponent user number, [1] result, [2] reward count. The opponent comes
-/// from the payload's user list.
-/// </summary>
+// data: [opponent user number, result, reward count].
 public class ArenaHistory
 {
 	public enum ENUM_RESULT_TYPE

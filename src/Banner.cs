@@ -1,10 +1,7 @@
 using UnityEngine;
 using SimpleJSON;
 
-/// <summary>
-/// A banner shown as a popup on one screen, ordered by ViewDepth. A daily banner can be hidden
-/// until the next day; the hide-until time is kept per user under BannerKey.
-/// </summary>
+// A daily banner the player hides stays hidden until the time saved under BannerKey.
 public class Banner : BannerParent
 {
 	public enum ENUM_VIEW_TYPE

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using SimpleJSON;
 
-/// <summary>
-/// A banner selling up to two store products; KeyList holds their payment key numbers and each may
-/// be bought EnableBuyCount times.
-/// </summary>
 public class BannerPackage : Banner
 {
 	public BannerPackage(JSONNode data) : base(data, MonoSingleInstance<AccountManager>.Instance.UserNo)

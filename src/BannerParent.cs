@@ -2,10 +2,6 @@ using System.IO;
 using UnityEngine;
 using SimpleJSON;
 
-/// <summary>
-/// A banner image downloaded from ImageUrl into ExternalAssetPath/FolderName/ImageName, with the
-/// link it opens when clicked.
-/// </summary>
 public class BannerParent
 {
 	string Link;
@@ -36,10 +32,6 @@ public class BannerParent
 		ClickedUrl.Open(Link, LinkType);
 	}
 
-	/// <summary>
-	/// Loads a downloaded image from a path under the external asset folder; a missing file gives
-	/// null.
-	/// </summary>
 	public Texture GetTexture(string sPath)
 	{
 		string FilePath = CommonNew.StrBuilder.AppendFormat("{0}/{1}", GameManager.ExternalAssetPath, sPath).ToString();

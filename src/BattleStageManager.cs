@@ -869,7 +869,7 @@ public class BattleStageManager : SingleInstance<BattleStageManager>
 	private void responseRumbleBattleResult(JSONNode data)
 	{
         var myInfo = MonoSingleInstance<AccountManager>.Instance;
-        // After a rumble result, the player's rumble creatures are reset to position PVE_0.
+        // After a rumble result, the player's rumble creatures are reset to position 0.
         var RumbleAbility = myInfo.Player.Bag.SelectCreatureList(ENUM_TEAM_TYPE.RUMBLE_BATTLE);
         for (int i = 0; i < RumbleAbility.Count; ++i)
         {

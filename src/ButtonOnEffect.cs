@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Glow ring shown on a button while its mode is on; it turns by Speed degrees a second, clockwise
-/// for a negative Direction.
-/// </summary>
 public class ButtonOnEffect : Common_Cached
 {
 	public UISprite EffectSprite;

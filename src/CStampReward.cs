@@ -1,6 +1,3 @@
-/// <summary>
-/// A stamp reward: the object given and the clear count that earns it.
-/// </summary>
 public class CStampReward
 {
 	public CStampReward(CommonObj commonObj, int iNum)

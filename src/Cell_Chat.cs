@@ -1,8 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// One line of the chat popup's list. A split message names its talker only on its first piece.
-/// </summary>
+// A split message names its talker only on its first piece.
 public class Cell_Chat : Common_Init
 {
 	public UILabel TalkerLabel;

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Guild list of the join tab. Its sort tab switches between the top guilds and the guilds the
-/// player asked to join; rows are recycled Cell_GuildJoinData cells.
-/// </summary>
 public class Cell_GuildList : Common_Init, IUseSort
 {
 	public enum ENUM_GUILD_SORT_TYPE
@@ -22,9 +18,7 @@ public class Cell_GuildList : Common_Init, IUseSort
 	private List<Cell_GuildJoinData> Cell_GuildJoinDataList;
 	private UIButton JoinAreaButton;
 
-	/// <summary>
-	/// The sort entries are added in enum order, so the tab's index is the sort type.
-	/// </summary>
+	// GetSortTaps adds the tabs in enum order.
 	public ENUM_GUILD_SORT_TYPE SelectSortType
 	{
 		get { return (ENUM_GUILD_SORT_TYPE)SortTabObj.SelectedIndex; }
@@ -56,9 +50,7 @@ public class Cell_GuildList : Common_Init, IUseSort
 		Cell_GuildJoinDataList[CellIndex].TargetData = GuildDataList[index];
 	}
 
-	/// <summary>
-	/// A null join button keeps the one given before, which the rows enable after a cancel.
-	/// </summary>
+	// A null JoinButton keeps the one given before.
 	public void setGuildList(bool IsReposition, List<GuildData> guildList, UIButton JoinButton)
 	{
 		GuildDataList = guildList;

@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// Logs in with the saved login type: a guest by the guest key kept in client data, Android or
-/// iOS through the platform sign-in and its token. With no usable account the fail callback runs.
-/// </summary>
 public class Cell_PlatformLogin : Common_Cached
 {
 	public const string GuestKey = "GuestKey";
@@ -25,8 +21,7 @@ public class Cell_PlatformLogin : Common_Cached
 			break;
 		case GameManager.ENUM_LOGIN_PLATFORM.ANDROID:
 		case GameManager.ENUM_LOGIN_PLATFORM.IOS:
-			// A login the player asked for blocks the screen while the platform is open, as the
-			// setting popup's link does.
+			// A login the player asked for blocks the screen while the platform is open.
 			if (!IsAutoLogin)
 				MonoSingleInstance<PlatformManager>.Instance.PlatformEvent(true, failCallback);
 
@@ -45,9 +40,6 @@ public class Cell_PlatformLogin : Common_Cached
 		}
 	}
 
-	/// <summary>
-	/// Switches to the device's platform account instead of making a new guest.
-	/// </summary>
 	public void PlatformSwitch(Action failCallback)
 	{
 		SingleInstance<GameManager>.Instance.LoginType = Application.platform == RuntimePlatform.IPhonePlayer ? GameManager.ENUM_LOGIN_PLATFORM.IOS : GameManager.ENUM_LOGIN_PLATFORM.ANDROID;

@@ -353,8 +353,8 @@ public class CharacterAction_4204 : AutoActionDetecter
             case BattleInfos.EnumAction.Action1:
                 attInfos.attType = AttackEffectType.RANGE;
                 attInfos.attForceType = ATTACK_FORCE_KIND.NONE;
-                // Action1 adds a DOWN option at the level for this action; the add happens each
-                // time the info is set, so the list depends on BasicAttackInfo clearing it.
+                // Action1 adds its first etc option at the level for this action; the add happens
+                // each time the info is set, so the list depends on BasicAttackInfo clearing it.
                 attInfos.etcOptionList.Add(SingleInstance<BattleDataManager>.Instance.CheckEtcOptionLevelInfo(creatureBasic, actionInfo.action, 1));
                 throwInfos.throwKind = ThrowObject.THROW_KIND.HIT_APEAR;
                 throwInfos.ThrowSizeX = 200;

@@ -393,8 +393,7 @@ public class CharacterAction_7303 : AutoActionDetecter
     public override List<DistanceCreature> SkillTargetSearch()
     {
         base.SkillTargetSearch();
-        // Skill targets are the nearest enemies up to the multi-skill count, shuffled, so the same
-        // closest foe is not always picked first.
+        // Skill targets are the nearest enemies up to the multi-skill count.
         return getOtherTeamNearOrderList(creatureBasic.ability.mAbility.multiAttackToSkill, 0, true);
     }
 }

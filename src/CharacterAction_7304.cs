@@ -373,7 +373,7 @@ public class CharacterAction_7304 : AutoActionDetecter
     {
         base.SkillTargetSearch();
         // Skill targets come from the etc target count of ToSkill_1 rather than the multi-skill
-        // ability value, in shuffled nearest order.
+        // ability value, in nearest order.
         return getOtherTeamNearOrderList(GetEtcTargetCount(EnumAction.ToSkill_1, 1), 0, true);
     }
 }

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// How a banner link opens: in the game's web view, in the device browser, or as a game screen
-/// named by the link.
-/// </summary>
 public static class ClickedUrl
 {
 	public enum ViewOnline

@@ -1,7 +1,5 @@
 namespace Common
 {
-	/// <summary>
-	/// Asked by the prologue and tooltip screens whether their exit button may close them.
-	/// </summary>
+	// Asked by the prologue and tooltip screens whether their exit button may close them.
 	public delegate bool Check();
 }

@@ -1,8 +1,5 @@
 using System;
 
-/// <summary>
-/// What PlatformManager forwards to the device's manager (AndroidManager, iOSManager).
-/// </summary>
 public interface CommonPlatform
 {
 	string UserKey { get; }

@@ -10,9 +10,6 @@ public class Ctrl_GameEvent
 		EventList = new List<GameEvent>();
 	}
 
-	/// <summary>
-	/// A payload with "game_event" replaces the whole list; without it the list is kept.
-	/// </summary>
 	public void setJsonData(JSONNode data)
 	{
 		JSONNode EventData = data["game_event"];
@@ -26,9 +23,6 @@ public class Ctrl_GameEvent
 		}
 	}
 
-	/// <summary>
-	/// The running event of this type, or null when none runs now.
-	/// </summary>
 	public GameEvent getEvent(GameEvent.ENUM_EVENT_TYPE Type)
 	{
 		return EventList.Find(target => target.EventType == Type && target.IsEnableEvent);

@@ -1,4 +1,3 @@
-// The game's shared numeric constants, each worth what its name says.
 public static class Define
 {
 	public const int I_VALUE_0 = 0, I_VALUE_2 = 2, I_VALUE_10 = 10;

@@ -1,7 +1,4 @@
-/// <summary>
-/// An int (or the bits of a float) kept XOR-ed with EncryptManager.secretXor, so memory never holds
-/// the plain value. A default instance holds 0 and reads back as the key itself.
-/// </summary>
+// An int (or a float's bits) XOR-ed with EncryptManager.secretXor; a default one reads back as the key.
 [System.Serializable]
 public struct EncData
 {

@@ -1,6 +1,3 @@
-/// <summary>
-/// Encodes and decodes EncData with the session key that GameManager sets once at start.
-/// </summary>
 public static class EncryptManager
 {
 	public static int secretXor;

@@ -1,8 +1,5 @@
 using SimpleJSON;
 
-/// <summary>
-/// A point event level: each clear gives ClearPoint points for the event's exchange shop.
-/// </summary>
 public class EventDungeonLevel_Point : SpecialDungeon.DungeonLevel
 {
 	public EventDungeonLevel_Point(JSONNode json) : base(json)

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using SimpleJSON;
 
-/// <summary>
-/// A stamp event level: first-clear rewards, and a reward for each clear, where entry i is earned
-/// by the (i+1)-th clear.
-/// </summary>
 public class EventDungeonLevel_Stamp : SpecialDungeon.DungeonLevel
 {
 	public List<CommonObj> m_listFirstClearReward;

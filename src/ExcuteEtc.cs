@@ -1,7 +1,6 @@
 using UnityEngine;
 
-// Per-option behaviour attached to a creature for a skill's extra option; Etc_<option> classes
-// derive from it, and ExcuteOldEtc serves options that have none.
+// A skill's extra option on a creature; ExcuteOldEtc serves options with no Etc_<option> class.
 public class ExcuteEtc : MonoBehaviour
 {
 	protected AutoActionDetecter actionDetecter;

@@ -1,7 +1,3 @@
-/// <summary>
-/// A scenario position (number and step), the step's data and whether it is playing. A struct, so
-/// ScenarioManager's current and last positions are separate copies.
-/// </summary>
 public struct ExecuteScenarioInfo
 {
 	public bool isRunning;

@@ -1,9 +1,7 @@
 using System;
 using SimpleJSON;
 
-/// <summary>
-/// A timed bonus or discount event. Rate is a percent, e.g. 20 for a 20% discount.
-/// </summary>
+// Rate is a percent.
 public class GameEvent
 {
 	public enum ENUM_EVENT_TYPE

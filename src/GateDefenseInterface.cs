@@ -613,7 +613,7 @@ public class GateDefenseInterface : Common_Cached
 
 		if(SingleInstance<PlayGameManager>.Instance.IsEnableGateAutoSkill == false)
 		{
-			SingleInstance<PlayGameManager>.Instance.GetAutoBtn().SetOffBtn();
+			SingleInstance<PlayGameManager>.Instance.GetAutoBtn().AutoControl(false);
 			SingleInstance<GameManager>.Instance.IsAutoStatus = false;
 		}
 	}

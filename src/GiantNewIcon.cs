@@ -13,7 +13,7 @@ public class GiantNewIcon : NewIcon
 		System.Collections.Generic.List<Giant> rgiantList = MonoSingleInstance<AccountManager>.Instance.Player.GiantList;
 		for (int i = 0; i < rgiantList.Count; i++)
 		{
-			if (MonoSingleInstance<AccountManager>.Instance.checkForResource(Item.ENUM_ITEM_BUY_TYPE.GIANT_PIECE, rgiantList[i].GiantBuyPiece) == true)
+			if (MonoSingleInstance<AccountManager>.Instance.checkForResource(Item.ENUM_ITEM_BUY_TYPE.GIANT_PIECE, rgiantList[i].GiantBuyPiece, false) == true)
 			{
 				bNewGiant = true;
 				break;

@@ -32,7 +32,7 @@ public class GiantSelectNewIcon : NewIcon
             return;
         }
 
-        if( MonoSingleInstance<AccountManager>.Instance.checkForResource(Item.ENUM_ITEM_BUY_TYPE.GIANT_PIECE, UserGiant.GiantBuyPiece) == true )
+        if( MonoSingleInstance<AccountManager>.Instance.checkForResource(Item.ENUM_ITEM_BUY_TYPE.GIANT_PIECE, UserGiant.GiantBuyPiece, false) == true )
         {
             IsNew =  true;
         }

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Keeps the MonoSingleInstance components registered through AddInterface, so a logout can
-/// destroy them all; each is made afresh on its next use.
-/// </summary>
+// Destroys the MonoSingleInstances registered with AddInterface, at logout.
 public static class MonoInstanceControl
 {
 	static List<Action> DestroyList = new List<Action>();
@@ -20,9 +17,6 @@ public static class MonoInstanceControl
 		DestroyList.Remove(destroy);
 	}
 
-	/// <summary>
-	/// The component of that type in the scene, else a new object of its own kept across scene loads.
-	/// </summary>
 	public static T FindOrCreate<T>() where T : Component
 	{
 		T instance = UnityEngine.Object.FindObjectOfType(typeof(T)) as T;

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Shared component: the one in the scene, else a new object of its own kept across scene loads.
-/// Destroy removes its object, so the next use makes a fresh one.
-/// </summary>
 public class MonoSingleInstance<T> : MonoBehaviour where T : MonoSingleInstance<T>
 {
 	public static T _Instance;
@@ -24,9 +20,6 @@ public class MonoSingleInstance<T> : MonoBehaviour where T : MonoSingleInstance<
 			_Instance = (T)this;
 	}
 
-	/// <summary>
-	/// Registers the instance with MonoInstanceControl, whose AllDestroy (at logout) destroys it.
-	/// </summary>
 	protected static void AddInterface(MonoSingleInstance<T> instance)
 	{
 		MonoInstanceControl.Add(instance.Destroy);

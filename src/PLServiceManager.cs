@@ -2,10 +2,6 @@ using System;
 using UnityEngine;
 using Selberix;
 
-/// <summary>
-/// The platform services the game talks to: sign-in, Adjust tracking, the store, Lobi and the web
-/// view. Init makes them once, on one object kept across scenes.
-/// </summary>
 public static class PLServiceManager
 {
 	public static PLLoginPlatform GamePlatformInstance { get; private set; }
@@ -37,9 +33,6 @@ public static class PLServiceManager
 			callback();
 	}
 
-	/// <summary>
-	/// Registers the payment products of the loaded game data with the store.
-	/// </summary>
 	public static void InitInAppProduct()
 	{
 		StoreInstance.AddMapSku(SingleInstance<ClientDataManager>.Instance.getPaymentKeyList());

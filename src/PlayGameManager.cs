@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using SimpleJSON;
 
-// Readies and ends a battle ("play game") and keeps what the battle classes read and what carries from one battle to the next.
+// Readies and ends a battle; holds what the battle classes read and what carries to the next one.
 public class PlayGameManager : SingleInstance<PlayGameManager>
 {
 	public enum ENUM_PLAY_GAME_POSITION { FRONT = 1, LEFT, RIGHT }

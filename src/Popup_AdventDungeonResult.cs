@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using SimpleJSON;
 
-/// <summary>
-/// Result of a normal advent dungeon battle: the coins gained and the reward boxes.
-/// </summary>
 public class Popup_AdventDungeonResult : PopupInstance<Popup_AdventDungeonResult>, IUsePrcieValue, IFindFromDic<List<StageRewardBox>>
 {
 	JSONNode mjsReward;

@@ -1,6 +1,3 @@
-/// <summary>
-/// Help page of the advent dungeon; its text is in the prefab.
-/// </summary>
 public class Popup_AdventTip : PopupInstance<Popup_AdventTip>
 {
 	static Popup_AdventTip()

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// Moves the chat to the channel typed in. The chat server's "channel" answer hides the prevent
-/// popup shown here.
-/// </summary>
 public class Popup_ChannelChange : PopupInstance<Popup_ChannelChange>
 {
 	public UIInput ChannelInput;

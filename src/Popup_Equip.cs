@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Equipment screen: the bag tab, and a make tab for each equip type listing the recipes of that
-/// type; a recipe opens Popup_EquipMakeDetail. The tabs follow ENUM_EQUIP_TYPE after the bag tab.
-/// </summary>
 public class Popup_Equip : PopupInstance<Popup_Equip>
 {
 	public GameObject TabObj;
@@ -16,9 +12,6 @@ public class Popup_Equip : PopupInstance<Popup_Equip>
 	public GameObject EquipMakeArea;
 	public UltimateScroll MakeScroll;
 
-	/// <summary>
-	/// The tab opened when the popup shows; the bag tab unless set after Show.
-	/// </summary>
 	public UIButton FirstSelectTab { get; set; }
 
 	TabList TypeTab;
@@ -58,9 +51,6 @@ public class Popup_Equip : PopupInstance<Popup_Equip>
 		onClickTab(FirstSelectTab);
 	}
 
-	/// <summary>
-	/// Opened to make room in a full bag, only the bag is shown, without the tabs.
-	/// </summary>
 	public void setViewTab(bool IsViewTab)
 	{
 		TabObj.SetActive(IsViewTab);

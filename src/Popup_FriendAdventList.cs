@@ -1,8 +1,5 @@
 using SimpleJSON;
 
-/// <summary>
-/// The friends' advent bosses the player can join; the list is fetched each time the popup opens.
-/// </summary>
 public class Popup_FriendAdventList : PopupInstance<Popup_FriendAdventList>
 {
 	public UltimateScrollForPrefab m_ultiScroll;

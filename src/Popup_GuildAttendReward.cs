@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Guild attendance calendar for the guild's grade. Shown on the day's first lobby visit, it stamps
-/// today's reward, which the server has already sent by mail, and then closes.
-/// </summary>
 public class Popup_GuildAttendReward : PopupInstance<Popup_GuildAttendReward>
 {
 	public UIGrid RewardGrid;
@@ -40,10 +36,6 @@ public class Popup_GuildAttendReward : PopupInstance<Popup_GuildAttendReward>
 		RewardGrid.Reposition();
 	}
 
-	/// <summary>
-	/// Days before GuildAttendDay are stamped and later days are not; today is stamped with the
-	/// animation when IsGet is set.
-	/// </summary>
 	public void setAttend(bool IsGet)
 	{
 		int AttendDay = MonoSingleInstance<AccountManager>.Instance.Player.GuildAttendDay;

@@ -1,7 +1,3 @@
-/// <summary>
-/// Tells a player expelled from the guild the reason the master chose (1 to 4) and the master's
-/// memo; closing it leaves the guild lobby.
-/// </summary>
 public class Popup_GuildBanNoti : PopupInstance<Popup_GuildBanNoti>
 {
 	public UILabel ReasonLabel;

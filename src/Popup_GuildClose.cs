@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using SimpleJSON;
 
-/// <summary>
-/// Asks the master to close the guild. The server starts the members' vote and the closing date,
-/// which the lobby then shows.
-/// </summary>
 public class Popup_GuildClose : PopupInstance<Popup_GuildClose>
 {
 	public UIButton ConfirmButton;

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using SimpleJSON;
 
-/// <summary>
-/// A member's vote on the master's request to close the guild. After the vote the lobby label shows
-/// the days left until the closing date.
-/// </summary>
 public class Popup_GuildCloseAgree : PopupInstance<Popup_GuildCloseAgree>
 {
 	public UILabel MessageLabel;
@@ -35,9 +31,6 @@ public class Popup_GuildCloseAgree : PopupInstance<Popup_GuildCloseAgree>
 		DisagreeButton.onClick.Add(disagree);
 	}
 
-	/// <summary>
-	/// Callback runs when the popup closes, after the vote.
-	/// </summary>
 	public void SetGuildLobbyDatas(UILabel CloseLabel, Action Callback)
 	{
 		this.CloseLabel = CloseLabel;

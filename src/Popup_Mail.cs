@@ -214,8 +214,8 @@ public class Popup_Mail : Popup_UpDownAnimation<Popup_Mail>
 		
 		for(int i = 0; i < MailList.Count; ++i)
 		{
-			// Only Item mail of a resource (currency) item is collected; other kinds are left for one-by-one
-			// claiming.
+			// Only Item mail of a resource (currency) item is collected; other kinds are left for
+			// one-by-one claiming.
 			Item item = MailList[i].MailItem as Item;
 
 			if(item != null && item.IsResource)

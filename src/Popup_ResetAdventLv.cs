@@ -1,8 +1,5 @@
 using System;
 
-/// <summary>
-/// Asks to reset the advent dungeon to level 1 for a cash cost.
-/// </summary>
 public class Popup_ResetAdventLv : PopupInstance<Popup_ResetAdventLv>
 {
 	public CommonPrice ResetPrice;

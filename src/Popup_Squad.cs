@@ -1,15 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Creature management screen: the three PVE teams above the player's creature list. Tapping a
-/// creature opens its info popup, from which it joins or leaves the selected team.
-/// </summary>
 public class Popup_Squad : Popup_SquadSetting<Popup_Squad>
 {
-	/// <summary>
-	/// One creature book from INFO_BOOK_ETC. book_type was is_area before, so 1 is an area book.
-	/// </summary>
+	// book_type was is_area, so 1 is an area book.
 	public class BookTab
 	{
 		public enum ENUM_BOOK_TYPE
@@ -80,10 +74,6 @@ public class Popup_Squad : Popup_SquadSetting<Popup_Squad>
 		resetMatrialScroll(true);
 	}
 
-	/// <summary>
-	/// Opened from the menu the team tabs show; opened to make room in a full bag, only the
-	/// creature list does.
-	/// </summary>
 	public void setViewTab(bool IsViewTab)
 	{
 		TeamTypeTabObj.SetActive(IsViewTab);

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Player level-up notice with the rewards of every level gained since the last level.
-/// </summary>
 public class Popup_UserLevelUp : PopupInstance<Popup_UserLevelUp>
 {
 	public UILabel LevelLabel;

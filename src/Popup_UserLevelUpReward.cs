@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// The rewards waiting at the player's next level.
-/// </summary>
 public class Popup_UserLevelUpReward : PopupInstance<Popup_UserLevelUpReward>
 {
 	public UILabel LevelLabel;

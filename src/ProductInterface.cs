@@ -1,7 +1,3 @@
-/// <summary>
-/// Something the player can buy or sell (items, creatures, shop entries), as the price label, the
-/// confirm popup, billing and AccountManager read it.
-/// </summary>
 public interface ProductInterface
 {
 	Item.ENUM_ITEM_BUY_TYPE ProductBuyType { get; }

@@ -1,6 +1,3 @@
-/// <summary>
-/// Scenario numbers of the character event scenes.
-/// </summary>
 public static class ScenarioCharacterTable
 {
 	public enum enumMain

@@ -1,6 +1,3 @@
-/// <summary>
-/// Named scenario numbers and steps, as the ints ScenarioManager compares.
-/// </summary>
 public static class ScenarioCommonData
 {
 	public static class ENUM_SCENARIO

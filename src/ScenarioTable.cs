@@ -1,6 +1,3 @@
-/// <summary>
-/// Step numbers of scenario 2 that have a character event scene.
-/// </summary>
 public static class ScenarioTable
 {
 	public enum EnumTable_2

@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Shared instance of a plain class, made on first use. Destroy drops it, so the next use makes a
-/// fresh one.
-/// </summary>
 public class SingleInstance<T> : Object where T : SingleInstance<T>, new()
 {
 	private static T _Instance;

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using SimpleJSON;
 
-/// <summary>
-/// A special shop package: a monthly pass, a level package with rewards per player level, or a
-/// plain package with a sale end date. Buy counts are kept per "BannerNo-Index" key.
-/// </summary>
+// Buy counts are kept per "BannerNo-Index" key.
 public class SpecialPackage : BannerPackage
 {
 	public SpecialPackage(JSONNode data) : base(data)
@@ -43,10 +40,6 @@ public class SpecialPackage : BannerPackage
 		get { return levelPackageObjsDic.Count > 0; }
 	}
 
-	/// <summary>
-	/// The monthly pass can be bought again only after it ends; other packages until the key's buy
-	/// count reaches EnableBuyCount.
-	/// </summary>
 	public bool IsEnableBuy(int Index)
 	{
 		if (isMonthlyPack)

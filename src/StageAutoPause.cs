@@ -122,11 +122,6 @@ public class StageAutoPause : Common_Cached
 		SingleInstance<ClientDataManager>.Instance.setUserClientData("BattleAutoSkill", onOffStatus);
 	}
 
-	public void SetOffBtn()
-	{
-		AutoControl(false);
-	}
-
 	string strOnStatus = "on";
 	string strOffStatus = "off";
 	private void setAutoImg(bool isOn)

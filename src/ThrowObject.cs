@@ -26,8 +26,9 @@ using Spine.Unity;
 /// </summary>
 public class ThrowObject : PrefabBasic
 {
-    // Characters whose projectiles have their own effects, by creature number (CharNo); the numbers of these creatures are not in this code base.
-    enum SpecialCharacter { Inner_Rimette, Inner_Cande, Inner_Levy, Inner_Lapice, Levy_Young, Inner_MinyolN, Age_Muulan }
+    // Characters whose projectiles have their own effects, by creature number (CharNo). Their numbers
+    // are not in this code base, so they sit below every real one (the tutorial fields creatures 4 and 5).
+    enum SpecialCharacter { Inner_Rimette = -7, Inner_Cande, Inner_Levy, Inner_Lapice, Levy_Young, Inner_MinyolN, Age_Muulan }
 
     private static int StaticThrowObjectNo;
     private int ThrowObjectNo;

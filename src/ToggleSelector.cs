@@ -1,6 +1,3 @@
-/// <summary>
-/// The selection marker of one group; SelectorMgr moves it under the selected slot.
-/// </summary>
 public class ToggleSelector : Common_Cached
 {
 	public int iGroup;

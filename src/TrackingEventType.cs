@@ -1,6 +1,3 @@
-/// <summary>
-/// Game events that Analytics passes to its trackers.
-/// </summary>
 public enum TrackingEventType
 {
 	Token_First_Team_setting,

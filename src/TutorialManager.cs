@@ -4,13 +4,6 @@ using System.Data;
 using SimpleJSON;
 using UnityEngine;
 
-/// <summary>
-/// Runs the INFO_TUTORIAL tutorials. A tutorial starts from its key (a stage key after a battle,
-/// a scenario step's execute_tutorial) or, in the lobby, after the tutorial its limit key names;
-/// it then walks its focus targets one tap at a time. A finished tutorial's number goes to the
-/// server with the next request, and the server lists it in the player's Tutorial data. A content
-/// with a tutorial is usable once that tutorial is done or running.
-/// </summary>
 public class TutorialManager : SingleInstance<TutorialManager>
 {
 	public enum TutorialStartTrigger
@@ -48,10 +41,7 @@ public class TutorialManager : SingleInstance<TutorialManager>
 		TutorialStep10 = 10
 	}
 
-	/// <summary>
-	/// One INFO_TUTORIAL row. tutorial_focus_target is a JSON array of [key, index?] focus targets;
-	/// tutorial_target_data is JSON the screens read while the tutorial runs.
-	/// </summary>
+	// tutorial_focus_target: a JSON array of [key, index] focus targets.
 	public class TutorialInfoData
 	{
 		public int No;
@@ -77,9 +67,6 @@ public class TutorialManager : SingleInstance<TutorialManager>
 			IsExitPopup = (int)row["tutorial_exit_popup"] == 1;
 		}
 
-		/// <summary>
-		/// Orders by tutorial_order, lowest first.
-		/// </summary>
 		public class RecerseDisc_Tutorial : IComparer<TutorialInfoData>
 		{
 			public int Compare(TutorialInfoData x, TutorialInfoData y)
@@ -91,14 +78,10 @@ public class TutorialManager : SingleInstance<TutorialManager>
 
 	public TutorialInfoData ExecuteTutoData { get; private set; }
 
-	/// <summary>
-	/// Index of the next focus target of the running tutorial.
-	/// </summary>
+	// Next focus target of the running tutorial.
 	int FocusStep;
 
-	/// <summary>
-	/// Finished tutorial numbers the player's data does not list yet, and the one still to send.
-	/// </summary>
+	// Finished here but not yet in the player's Tutorial data.
 	List<string> FinishList = new List<string>();
 	string SendTutorialNo;
 
@@ -116,10 +99,6 @@ public class TutorialManager : SingleInstance<TutorialManager>
 	public bool IsRunningTutorial(eTutorialID no) { return IsRunningTutorial((int)no); }
 	public bool IsRunningTutorial(ENUM_CURRENT_TUTORIAL_TYPE no) { return IsRunningTutorial((int)no); }
 
-	/// <summary>
-	/// A content without a tutorial is always usable; one with a tutorial once it is done, or
-	/// while it runs unless IsIncludeRunning is false.
-	/// </summary>
 	public bool IsAbleContent(int no, bool IsIncludeRunning = true)
 	{
 		TutorialInfoData info = null;
@@ -139,9 +118,6 @@ public class TutorialManager : SingleInstance<TutorialManager>
 		return FinishList.Contains(no) || MonoSingleInstance<AccountManager>.Instance.Player.TutorialData.ContainsKey(no);
 	}
 
-	/// <summary>
-	/// A tutorial may start when none runs, it is not done and the tutorial its limit key names is.
-	/// </summary>
 	bool IsAbleStart(TutorialInfoData info)
 	{
 		if (ExecuteTutoData != null || IsCompleteTutorial(info))
@@ -153,11 +129,7 @@ public class TutorialManager : SingleInstance<TutorialManager>
 		return IsCompleteTutorial(limitInfo);
 	}
 
-	/// <summary>
-	/// Starts the tutorial the trigger names, then shows the running tutorial's next focus target,
-	/// a frame later when IsNextFrame is set so the screen that called can set up its targets
-	/// first. Returns true while a tutorial runs.
-	/// </summary>
+	// IsNextFrame waits a frame so the calling screen can set up its targets first.
 	public bool CheckTutorial(string key = "", TutorialStartTrigger trigger = TutorialStartTrigger.Doing, bool IsNextFrame = false)
 	{
 		if (ExecuteTutoData == null && trigger != TutorialStartTrigger.Doing)
@@ -204,10 +176,7 @@ public class TutorialManager : SingleInstance<TutorialManager>
 		CheckFocusStep();
 	}
 
-	/// <summary>
-	/// While a focus is up nothing more is shown. Otherwise the next target is focused if it is on
-	/// screen; once every target has been shown and the last focus closed, the tutorial ends.
-	/// </summary>
+	// The tutorial ends once every target has been shown and the last focus closed.
 	void CheckFocusStep()
 	{
 		if (ExecuteTutoData == null || PopupInstance<Popup_ScenarioFocus>.IsActive)
@@ -239,19 +208,13 @@ public class TutorialManager : SingleInstance<TutorialManager>
 		ExecuteTutoData = null;
 	}
 
-	/// <summary>
-	/// A battle scene has none of the screens a tutorial points at, so a tutorial still running
-	/// when one starts is dropped unfinished and can start again from its trigger.
-	/// </summary>
+	// A battle scene has none of a tutorial's targets, so a running one is dropped unfinished.
 	public void CheckAutoInitTutorial()
 	{
 		ExecuteTutoData = null;
 	}
 
-	/// <summary>
-	/// Adds the finished tutorial's number to the next game API request as tutorial_no; resource
-	/// and image downloads (full URLs) carry no form.
-	/// </summary>
+	// Downloads (full URLs) send no form, so the number waits for a game API request.
 	public void CheckNetworkTutorialData(string strApi, ref Dictionary<string, string> datas)
 	{
 		if (string.IsNullOrEmpty(SendTutorialNo) || strApi.StartsWith("http"))

@@ -2,10 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// UltimateScroll over a data list: the pooled cells are clones of CellPrefab carrying a Cell_Base,
-/// and each cell is handed the list entry it shows.
-/// </summary>
 public class UltimateScrollForPrefab : UltimateScroll
 {
 	public delegate void LastIndexCallback(int index);
@@ -17,9 +13,6 @@ public class UltimateScrollForPrefab : UltimateScroll
 
 	IList m_List;
 
-	/// <summary>
-	/// The owner whose list is shown, set by InvalidateObj.
-	/// </summary>
 	public IUseUltimateList IHaveListObj { get; private set; }
 
 	public void InvalidateList(IList list, bool IsResetPosition = true)
@@ -34,10 +27,7 @@ public class UltimateScrollForPrefab : UltimateScroll
 		CallNotiAllCell();
 	}
 
-	/// <summary>
-	/// Receiver of the "InvalidateObj" broadcast: an IUseUltimateList sender becomes the owner and
-	/// its list is shown.
-	/// </summary>
+	// Receiver of the "InvalidateObj" broadcast.
 	public void InvalidateObj(object _obj)
 	{
 		IUseUltimateList useList = _obj as IUseUltimateList;
@@ -53,9 +43,6 @@ public class UltimateScrollForPrefab : UltimateScroll
 		return m_List == null ? -1 : m_List.IndexOf(_data);
 	}
 
-	/// <summary>
-	/// Runs the delegate once per cell, with the cell as its first parameter.
-	/// </summary>
 	public void Excute_In_CellList(EventDelegate _delegate)
 	{
 		for (int i = 0; i < m_GenericList.Count; i++)
@@ -70,9 +57,6 @@ public class UltimateScrollForPrefab : UltimateScroll
 		return m_List == null ? 0 : m_List.Count;
 	}
 
-	/// <summary>
-	/// Fills a cell; showing the last entry asks the owner for more through its LastIndexCallback.
-	/// </summary>
 	void ListNotification(int CellIndex, int index)
 	{
 		m_GenericList[CellIndex].SetCell(m_List[index]);

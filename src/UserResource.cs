@@ -1,9 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// One resource in the navigation bar: the player's amount of ResourceType plus ResourceGapValue,
-/// which a popup sets to preview a pending spend.
-/// </summary>
 public class UserResource : Common_Cached
 {
 	public Item.ENUM_ITEM_BUY_TYPE ResourceType;
@@ -11,6 +7,7 @@ public class UserResource : Common_Cached
 	public UISprite BgSprite;
 	public BoxCollider ButtonCollider;
 
+	// Set by a popup to preview a pending spend.
 	[HideInInspector]
 	public int ResourceGapValue;
 

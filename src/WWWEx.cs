@@ -2,10 +2,6 @@ using System.Collections.Generic;
 using SimpleJSON;
 using UnityEngine;
 
-/// <summary>
-/// One queued NetworkManager request: its address and form, the WWW that carries it, and how
-/// many times it has been retried since the last reset.
-/// </summary>
 public class WWWEx
 {
 	public enum ENUM_PROGRESS_TYPE
@@ -48,10 +44,6 @@ public class WWWEx
 		IsUpdateAlarm = isUpdateAlarm;
 	}
 
-	/// <summary>
-	/// Sends a fresh WWW: a form post when there are fields, else a plain get. A retry counts
-	/// toward MaxTryCount.
-	/// </summary>
 	public void StartApi(bool IsRetry)
 	{
 		if (IsRetry)

@@ -1,10 +1,6 @@
 using System.IO;
 using System.IO.Compression;
 
-/// <summary>
-/// Unzips a downloaded pack held in memory into a folder on a worker thread; the main thread
-/// polls isEnd and Progress.
-/// </summary>
 public class ZipThread : System.IDisposable
 {
 	MemoryStream Stream;

@@ -1,8 +1,5 @@
 namespace Selberix
 {
-	/// <summary>
-	/// A sign-in service (Google Play Games, Google sign-in) as PLServiceManager.GamePlatformInstance.
-	/// </summary>
 	public interface PLLoginPlatform
 	{
 		bool IsLoggedIn { get; }

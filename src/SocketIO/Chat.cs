@@ -1,9 +1,6 @@
 namespace SocketIO
 {
-	/// <summary>
-	/// One chat cell: a talk line (user or game master) with its talker, or a system line. ChetNo
-	/// is the arrival order; LineNo numbers the pieces of a split message from 1, 0 when unsplit.
-	/// </summary>
+	// LineNo numbers the pieces of a split message from 1, 0 when unsplit.
 	public class Chat
 	{
 		public class ChatUserTalk

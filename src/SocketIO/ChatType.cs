@@ -1,9 +1,6 @@
 namespace SocketIO
 {
-	/// <summary>
-	/// A chat message's kind; the first three are the server's "type" numbers, Ban and TooMuch are
-	/// set by the client for the "block" and "too_much_talk" events.
-	/// </summary>
+	// Ban and TooMuch stand for the "block" and "too_much_talk" events.
 	public enum ChatType
 	{
 		UserTalk = 0,

@@ -2,11 +2,7 @@ using UnityEngine;
 
 namespace SocketIO
 {
-	/// <summary>
-	/// A socket component kept as one shared instance: the one in the scene, else a new object of
-	/// its own kept across scene loads. InitData sets the subclass up (address, handlers) on Awake
-	/// and again before each connect; Destroy removes its object.
-	/// </summary>
+	// InitData runs on Awake and again before each Connect.
 	public class SocketMonoInstance<T> : SocketIOComponent where T : SocketMonoInstance<T>
 	{
 		static T _Instance;

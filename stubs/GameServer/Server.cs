@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -17,8 +18,6 @@ namespace GameServer
 {
 	public sealed class Server : IDisposable
 	{
-		sealed class Account { public string Key, Token; public JsonObject User; }
-
 		static readonly JsonSerializerOptions Json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 		static readonly Regex NickRegex = new Regex(@"^[a-zA-Z0-9一-龯ぁ-んァ-ンー-ーㄱ-힣]*$");
 		const int NickLimit = 10;
@@ -26,8 +25,8 @@ namespace GameServer
 		readonly HttpListener listener = new HttpListener();
 		readonly JsonObject data;
 		readonly long infoTime;
-		readonly List<Account> accounts = new List<Account>();
-		readonly Dictionary<string, Func<NameValueCollection, Account, JsonObject>> calls;
+		readonly Dictionary<string, JsonObject> users = new Dictionary<string, JsonObject>();
+		readonly Dictionary<string, Func<NameValueCollection, JsonObject, JsonObject>> calls;
 
 		public string Url { get; private set; }
 
@@ -38,17 +37,17 @@ namespace GameServer
 			data = JsonNode.Parse(File.ReadAllText(path)).AsObject();
 			// The game data is stamped with the file's time, so a client holding an older copy gets it again.
 			infoTime = new DateTimeOffset(File.GetLastWriteTimeUtc(path)).ToUnixTimeSeconds();
-			calls = new Dictionary<string, Func<NameValueCollection, Account, JsonObject>>
+			calls = new Dictionary<string, Func<NameValueCollection, JsonObject, JsonObject>>
 			{
-				{ "gamedata/check_route", (f, a) => new JsonObject() },
+				{ "gamedata/check_route", (f, u) => new JsonObject() },
 				{ "gamedata/check_version", CheckVersion },
-				{ "gamedata/access_terms", (f, a) => int.Parse(f["AccessTime"]) < (int)data["terms"]["time"] ? new JsonObject { ["access_terms"] = new JsonArray(Terms(), (int)data["terms"]["time"]) } : new JsonObject() },
-				{ "gamedata/setting_access_terms", (f, a) => f["UpdateDate"] != (string)data["terms"]["date"] ? new JsonObject { ["access_terms"] = new JsonArray(Terms()) } : new JsonObject() },
-				{ "gamedata/load_game_resource", (f, a) => new JsonObject { ["resources"] = new JsonArray() } },
+				{ "gamedata/access_terms", (f, u) => int.Parse(f["AccessTime"]) < (int)data["terms"]["time"] ? new JsonObject { ["access_terms"] = new JsonArray(Terms(), (int)data["terms"]["time"]) } : new JsonObject() },
+				{ "gamedata/setting_access_terms", (f, u) => f["UpdateDate"] != (string)data["terms"]["date"] ? new JsonObject { ["access_terms"] = new JsonArray(Terms()) } : new JsonObject() },
+				{ "gamedata/load_game_resource", (f, u) => new JsonObject { ["resources"] = new JsonArray() } },
 				{ "gamedata/load_info_db", LoadInfoDb },
 				{ "game_user/user_register", Register },
 				{ "game_user/user_login_v2", Login },
-				{ "game_user/user_status", (f, a) => new JsonObject { ["User"] = Pick(a.User, "No", "Level", "Resource", "StatusCount") } },
+				{ "game_user/user_status", (f, u) => new JsonObject { ["User"] = Pick(u, "No", "Level", "Resource", "StatusCount") } },
 			};
 		}
 
@@ -61,7 +60,7 @@ namespace GameServer
 				url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
 				probe.Stop();
 			}
-			Server server = new Server(url.TrimEnd('/'));
+			Server server = new Server(url);
 			server.listener.Prefixes.Add(server.Url + "/");
 			server.listener.Start();
 			new Thread(server.Loop) { IsBackground = true, Name = "GameServer" }.Start();
@@ -103,13 +102,13 @@ namespace GameServer
 			using (StreamReader reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
 			NameValueCollection form = HttpUtility.ParseQueryString(body);
 			JsonObject result;
-			Func<NameValueCollection, Account, JsonObject> call;
-			Account account = accounts.Find(a => a.User["No"].ToString() == form["un"] && a.Token == form["token"]);
+			Func<NameValueCollection, JsonObject, JsonObject> call;
+			JsonObject user = users.Values.FirstOrDefault(u => u["No"].ToString() == form["un"] && (string)u["Token"] == form["token"]);
 			if (!calls.TryGetValue(name, out call)) result = new JsonObject { ["rs"] = -1 };
-			else if (account == null && name.StartsWith("game_") && name != "game_user/user_register" && name != "game_user/user_login_v2") result = new JsonObject { ["rs"] = -3 };
+			else if (user == null && name.StartsWith("game_") && name != "game_user/user_register" && name != "game_user/user_login_v2") result = new JsonObject { ["rs"] = -3 };
 			else
 			{
-				try { result = call(form, account); result["rs"] = 0; }
+				try { result = call(form, user); result["rs"] = 0; }
 				catch (Exception) { result = new JsonObject { ["rs"] = -2 }; }
 			}
 			result["ti"] = Now;
@@ -136,8 +135,7 @@ namespace GameServer
 				foreach (KeyValuePair<string, JsonNode> category in texts) result[category.Key] = category.Key;
 			else if (name == "get_locale.php" && ctx.Request.QueryString["token"] != null && texts.ContainsKey(ctx.Request.QueryString["token"]))
 				result = texts[ctx.Request.QueryString["token"]].DeepClone().AsObject();
-			ctx.Response.Headers["X-Locale"] = ctx.Request.Headers["Accept-Language"] ?? "en-us";
-			ctx.Response.Headers["Date"] = DateTime.UtcNow.ToString("r");
+			ctx.Response.Headers["X-Locale"] = ctx.Request.Headers["Accept-Language"];
 			Reply(ctx, 200, result.ToJsonString(Json));
 		}
 
@@ -147,7 +145,7 @@ namespace GameServer
 			return new JsonArray((string)terms["personal"], (string)terms["service"], (string)terms["date"]);
 		}
 
-		JsonObject CheckVersion(NameValueCollection f, Account a)
+		JsonObject CheckVersion(NameValueCollection f, JsonObject u)
 		{
 			JsonObject result = new JsonObject();
 			if (new Version(f["version"]) < new Version((string)data["min_version"])) result["update"] = (string)data["store_url"];
@@ -155,7 +153,7 @@ namespace GameServer
 		}
 
 		// Batch 0 carries the info tables and batch 1 the flexible ones, each only when the client's copy is older.
-		JsonObject LoadInfoDb(NameValueCollection f, Account a)
+		JsonObject LoadInfoDb(NameValueCollection f, JsonObject u)
 		{
 			JsonObject result = new JsonObject { ["InfoUpdatedTime"] = infoTime, ["FlexibleUpdatedTime"] = infoTime, ["InfoVersion"] = (string)data["info_version"] };
 			string set = null;
@@ -169,33 +167,32 @@ namespace GameServer
 			return result;
 		}
 
-		JsonObject Register(NameValueCollection f, Account a)
+		JsonObject Register(NameValueCollection f, JsonObject u)
 		{
 			string nick = f["user_nick"];
 			string error = null;
 			if (string.IsNullOrEmpty(nick) || nick.Length > NickLimit) error = "nick_count";
 			else if (!NickRegex.IsMatch(nick)) error = "nick_pattern";
-			else if (accounts.Exists(x => (string)x.User["Nick"] == nick)) error = "duplicate_nick";
+			else if (users.Values.Any(x => (string)x["Nick"] == nick)) error = "duplicate_nick";
 			if (error != null) return new JsonObject { ["error"] = error };
 
 			JsonObject user = data["new_user"].DeepClone().AsObject();
-			user["No"] = accounts.Count + 1;
+			user["No"] = users.Count + 1;
 			user["Nick"] = nick;
-			user["user_country"] = f["user_country"] ?? "us";
+			user["user_country"] = f["user_country"];
 			user["UniqueCode"] = Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
-			Account account = new Account { Key = Guid.NewGuid().ToString("N"), User = user };
-			accounts.Add(account);
-			return new JsonObject { ["guest_platform_key"] = account.Key };
+			string key = Guid.NewGuid().ToString("N");
+			users.Add(key, user);
+			return new JsonObject { ["guest_platform_key"] = key };
 		}
 
-		JsonObject Login(NameValueCollection f, Account a)
+		JsonObject Login(NameValueCollection f, JsonObject u)
 		{
-			Account account = accounts.Find(x => x.Key == f["user_key"]);
-			if (account == null) return new JsonObject { ["error"] = "not_found_user" };
-			account.Token = Guid.NewGuid().ToString("N");
-			account.User["Token"] = account.Token;
-			account.User["LastConnect"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-			return new JsonObject { ["User"] = account.User.DeepClone() };
+			JsonObject user;
+			if (!users.TryGetValue(f["user_key"], out user)) return new JsonObject { ["error"] = "not_found_user" };
+			user["Token"] = Guid.NewGuid().ToString("N");
+			user["LastConnect"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			return new JsonObject { ["User"] = user.DeepClone() };
 		}
 
 		static JsonObject Pick(JsonObject from, params string[] keys)

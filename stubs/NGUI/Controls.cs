@@ -18,15 +18,13 @@ public class UIButton : UIButtonColor
 {
 	public struct EffectSoundStruct
 	{
-		public string bundle, name;
-		public EffectSoundStruct(string bundle, string name) { this.bundle = bundle; this.name = name; }
+		public EffectSoundStruct(string bundle, string name) { }
 	}
 
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public UISprite BtnSprite, titleSprite;
 	public UILabel titlelabel;
 	public bool IsPlayButtonEffect = true;
-	public EffectSoundStruct clickSound, pushSound;
 	public string hoverSprite, pressedSprite, disabledSprite;
 	string mNormalSprite;
 	bool mIsEnabled = true;
@@ -43,8 +41,8 @@ public class UIButton : UIButtonColor
 		set { mIsEnabled = value; state = value ? State.Normal : State.Disabled; }
 	}
 
-	public void setEffectSound(EffectSoundStruct sound) { clickSound = sound; }
-	public void PushEffectSound(EffectSoundStruct sound) { pushSound = sound; }
+	public void setEffectSound(EffectSoundStruct sound) { }
+	public void PushEffectSound(EffectSoundStruct sound) { }
 
 	void OnClick()
 	{

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIGrid : UIWidgetContainer
 {
-	public enum Arrangement { Horizontal, Vertical }
+	public enum Arrangement { Horizontal }
 	public Arrangement arrangement;
 	public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
 	public int maxPerLine;
@@ -32,14 +32,13 @@ public class UIGrid : UIWidgetContainer
 		foreach (Transform t in list)
 		{
 			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, z) : new Vector3(cellWidth * y, -cellHeight * x, z);
+			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
 			maxX = Mathf.Max(maxX, x); maxY = Mathf.Max(maxY, y);
 			if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
 		}
 		if (pivot == UIWidget.Pivot.TopLeft) return;
 		Vector2 po = UIWidget.PivotOffset(pivot);
-		bool h = arrangement == Arrangement.Horizontal;
-		float fx = Mathf.Lerp(0f, (h ? maxX : maxY) * cellWidth, po.x), fy = Mathf.Lerp(-(h ? maxY : maxX) * cellHeight, 0f, po.y);
+		float fx = Mathf.Lerp(0f, maxX * cellWidth, po.x), fy = Mathf.Lerp(-maxY * cellHeight, 0f, po.y);
 		foreach (Transform t in list) t.localPosition -= new Vector3(fx, fy, 0f);
 	}
 }

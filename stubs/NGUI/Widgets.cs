@@ -10,7 +10,7 @@ public abstract class UIRect : Common_Cached
 public class UIWidget : UIRect
 {
 	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
-	public enum AspectRatioSource { Free, BasedOnWidth, BasedOnHeight }
+	public enum AspectRatioSource { Free, BasedOnHeight }
 
 	public Color color = Color.white;
 	public Pivot pivot = Pivot.Center;

@@ -32,6 +32,7 @@ public static class Program
 		{ "LobbyScene", "LobbyObj" },
 		{ "CreatureSpineInfo", "UIWidget" },
 		{ "NewContentsOpen", "SkeletonAnimation" },
+		{ "Cell_SkillIcon", "UISprite" },
 	};
 	static string route;
 
@@ -76,7 +77,7 @@ public static class Program
 				if (path != null) Resources.Scripts[path] = t;
 			}
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
-		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = p.Value.Split(' ').Select(Script).ToArray();
+		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
 	}
 
 	static Type Script(string name)

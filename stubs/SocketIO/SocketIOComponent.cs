@@ -35,13 +35,12 @@ namespace SocketIO
 		public JSONObject data;
 	}
 
-	// No server: Connect leaves it unconnected, Emit sends nothing, and no event arrives for the handlers it holds.
+	// No server: Connect leaves it unconnected, Emit sends nothing, and no event arrives for the handlers it is given.
 	public class SocketIOComponent : MonoBehaviour
 	{
 		public string url;
 		public int reconnectDelay;
 		public float ackExpirationTime, pingInterval, pingTimeout;
-		Dictionary<string, List<Action<SocketIOEvent>>> handlers = new Dictionary<string, List<Action<SocketIOEvent>>>();
 
 		public bool IsConnected { get { return false; } }
 
@@ -50,11 +49,7 @@ namespace SocketIO
 		protected virtual void Update() { }
 		protected virtual void OnApplicationQuit() { }
 
-		public void On(string ev, Action<SocketIOEvent> callback)
-		{
-			if (!handlers.ContainsKey(ev)) handlers[ev] = new List<Action<SocketIOEvent>>();
-			handlers[ev].Add(callback);
-		}
+		public void On(string ev, Action<SocketIOEvent> callback) { }
 
 		public void Emit(string ev, JSONObject data) { }
 

@@ -14,7 +14,7 @@ public class SkeletonDataAsset : ScriptableObject
 {
 	SkeletonData data;
 
-	public SkeletonData GetSkeletonData(bool quiet)
+	public SkeletonData GetSkeletonData()
 	{
 		if (data == null) data = new SkeletonData();
 		return data;
@@ -31,7 +31,6 @@ public class SkeletonRenderer : Common_Cached
 	[NonSerialized] public MeshFilter meshFilter;
 	public float WhiteValue;
 	public Action CallbackReset;
-	SpineCurrentIndex shaderIndex;
 
 	public Color SpineColor
 	{
@@ -39,7 +38,7 @@ public class SkeletonRenderer : Common_Cached
 		set { skeleton.SetColor(value); }
 	}
 
-	public void SetNextShaderIndex(SpineCurrentIndex index) { shaderIndex = index; }
+	public void SetNextShaderIndex(SpineCurrentIndex index) { }
 
 	protected virtual void Awake() { Reset(); }
 
@@ -48,7 +47,7 @@ public class SkeletonRenderer : Common_Cached
 		if (meshFilter == null) meshFilter = GetComponent<MeshFilter>();
 		if (meshFilter == null) meshFilter = gameObject.AddComponent<MeshFilter>();
 		if (GetComponent<MeshRenderer>() == null) gameObject.AddComponent<MeshRenderer>();
-		skeleton = new Skeleton(skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : new SkeletonData());
+		skeleton = new Skeleton(skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData() : new SkeletonData());
 	}
 
 	public virtual void LateUpdate() { }

@@ -10,15 +10,9 @@ namespace Spine
 		public T[] Items = new T[0];
 		public int Count;
 
-		public void Add(T item)
+		public void Clear(bool clearArray)
 		{
-			if (Count == Items.Length) Array.Resize(ref Items, Math.Max(4, Count * 2));
-			Items[Count++] = item;
-		}
-
-		public void Clear(bool clearArray = true)
-		{
-			if (clearArray) Array.Clear(Items, 0, Items.Length);
+			Array.Clear(Items, 0, Items.Length);
 			Count = 0;
 		}
 	}
@@ -31,7 +25,6 @@ namespace Spine
 	public class Event
 	{
 		public EventData Data;
-		public float Time;
 		public override string ToString() { return Data.Name; }
 	}
 
@@ -60,18 +53,15 @@ namespace Spine
 		public Vector3 GetWorldPosition(Transform parentTransform) { return parentTransform.TransformPoint(new Vector3(worldX, worldY)); }
 	}
 
-	// Without skeleton files every named animation exists, lasts DefaultDuration seconds and has no events, unless defined in Animations.
+	// Without skeleton files every named animation exists, lasts DefaultDuration seconds and has no events.
 	public class SkeletonData
 	{
 		public const float DefaultDuration = 1f;
-		public ExposedList<Animation> Animations = new ExposedList<Animation>();
 		Dictionary<string, Animation> made = new Dictionary<string, Animation>();
 
 		public Animation FindAnimation(string animationName)
 		{
 			if (string.IsNullOrEmpty(animationName)) return null;
-			for (int i = 0; i < Animations.Count; i++)
-				if (Animations.Items[i].name == animationName) return Animations.Items[i];
 			Animation a;
 			if (!made.TryGetValue(animationName, out a)) made[animationName] = a = new Animation(animationName, new ExposedList<Timeline>(), DefaultDuration);
 			return a;
@@ -92,7 +82,6 @@ namespace Spine
 		public Animation animation;
 		public Animation Animation { get { return animation; } }
 		public float time;
-		internal float lastTime;
 		internal bool loop;
 		internal bool ending;
 	}
@@ -105,7 +94,8 @@ namespace Spine
 
 		public event StartEndDelegate Start;
 		public event StartEndDelegate End;
-		public event EventDelegate Event;
+		// No animation holds events, so none is ever raised.
+		public event EventDelegate Event { add { } remove { } }
 		public event CompleteDelegate Complete;
 
 		public ExposedList<Spine.Event> events = new ExposedList<Spine.Event>();
@@ -132,11 +122,10 @@ namespace Spine
 			return SetAnimation(trackIndex, animation, loop);
 		}
 
-		// Plays the skeleton's animation at that index; past the ones it defines, an unnamed one of the default duration.
+		// The skeleton defines no animations by index, so any index plays an unnamed one of the default duration.
 		public TrackEntry SetAnimation_AniIndex(int trackIndex, int animationIndex, bool loop)
 		{
-			Animation animation = animationIndex < data.Animations.Count ? data.Animations.Items[animationIndex] : new Animation("", new ExposedList<Timeline>(), SkeletonData.DefaultDuration);
-			return SetAnimation(trackIndex, animation, loop);
+			return SetAnimation(trackIndex, new Animation("", new ExposedList<Timeline>(), SkeletonData.DefaultDuration), loop);
 		}
 
 		public TrackEntry SetAnimation_AniIndex(int trackIndex, int animationIndex, bool loop, ref bool started)
@@ -156,7 +145,7 @@ namespace Spine
 		}
 
 		// End is raised while the entry is still current, as handlers read it.
-		public void ClearTrack(int trackIndex)
+		void ClearTrack(int trackIndex)
 		{
 			TrackEntry current = GetCurrent(trackIndex);
 			if (current == null || current.ending) return;
@@ -198,7 +187,7 @@ namespace Spine
 
 		bool Live(int trackIndex, TrackEntry entry) { return trackIndex < tracks.Count && tracks[trackIndex] == entry; }
 
-		// Advances every track: raises the events passed, Complete at the end of each loop, and ends a finished non-looping track.
+		// Advances every track: raises Complete at the end of each loop, and ends a finished non-looping track.
 		public void Update(float delta)
 		{
 			delta *= TimeScale;
@@ -206,23 +195,9 @@ namespace Spine
 			{
 				TrackEntry entry = tracks[i];
 				if (entry == null) continue;
-				entry.lastTime = entry.time;
+				float last = entry.time, duration = entry.animation.Duration;
 				entry.time += delta;
-				float duration = entry.animation.Duration;
-				float last = entry.lastTime, now = entry.time;
-				if (entry.loop && duration > 0) { last %= duration; now = last + delta; }
-				events.Clear(false);
-				for (int t = 0; t < entry.animation.Timelines.Count; t++)
-				{
-					EventTimeline timeline = entry.animation.Timelines.Items[t] as EventTimeline;
-					if (timeline == null) continue;
-					foreach (Spine.Event e in timeline.Events)
-						if (e.Time >= last && e.Time < now || entry.loop && duration > 0 && e.Time < now - duration) events.Add(e);
-				}
-				for (int n = 0; n < events.Count && Live(i, entry); n++)
-					if (Event != null) Event(this, i, events.Items[n]);
-				if (!Live(i, entry)) continue;
-				bool complete = entry.loop ? duration > 0 && (int)(entry.lastTime / duration) < (int)(entry.time / duration) : entry.time >= duration;
+				bool complete = entry.loop ? duration > 0 && (int)(last / duration) < (int)(entry.time / duration) : entry.time >= duration;
 				if (complete && Complete != null) Complete(this, i, duration > 0 ? (int)(entry.time / duration) : 1);
 				if (Live(i, entry) && !entry.loop && entry.time >= duration) ClearTrack(i);
 			}

@@ -2,14 +2,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text.Json;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
 	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 	public enum SystemLanguage { English = 10, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41 }
 	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
 
@@ -39,29 +38,19 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, JsonElement> data;
-		static string loadedFrom;
+		static Dictionary<string, string> data;
 		static string File { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
-		static Dictionary<string, JsonElement> Data
+		static Dictionary<string, string> Data
 		{
 			get
 			{
-				if (data == null || loadedFrom != File)
-					data = System.IO.File.Exists(loadedFrom = File) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(System.IO.File.ReadAllText(File)) : new Dictionary<string, JsonElement>();
+				if (data == null)
+					data = System.IO.File.Exists(File) ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(File)) : new Dictionary<string, string>();
 				return data;
 			}
 		}
-		static void Set(string key, object value) { Data[key] = JsonSerializer.SerializeToElement(value); Save(); }
-		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value); }
-		public static int GetInt(string key, int defaultValue = 0) { return Data.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble() : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { return Data.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? (float)e.GetDouble() : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { return Data.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue; }
-		public static bool HasKey(string key) { return Data.ContainsKey(key); }
-		public static void DeleteKey(string key) { Data.Remove(key); Save(); }
-		public static void DeleteAll() { Data.Clear(); Save(); }
-		public static void Save() { System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Data)); }
+		public static void SetString(string key, string value) { Data[key] = value; System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Data)); }
+		public static string GetString(string key, string defaultValue = "") { return Data.TryGetValue(key, out string v) ? v : defaultValue; }
 	}
 
 	public static class Screen
@@ -71,13 +60,13 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Ended = 3 }
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
 	}
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 	public static class Input
 	{
 		public static int touchCount { get { return 0; } }
@@ -89,7 +78,6 @@ namespace UnityEngine
 	{
 		public static string deviceModel { get { return "Linux Host"; } }
 		public static string operatingSystem { get { return "Android OS (" + Environment.OSVersion + ")"; } }
-		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
 	}
 	public static class Handheld { public static void Vibrate() { } }
 }

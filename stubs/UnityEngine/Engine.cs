@@ -11,7 +11,6 @@ namespace UnityEngine
 	public static class Engine
 	{
 		public const float Step = 1f / 30f;
-		public static float DeltaTime { get { return Step * Time.timeScale; } }
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Component> components = new List<Component>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -21,29 +20,27 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static bool inFrame;
 		internal static string pendingScene;
-		internal class Timer { public MonoBehaviour owner; public string method; public float at, rate; }
+		internal class Timer { public MonoBehaviour owner; public string method; public float at; }
 
 		public static void Frame()
 		{
 			inFrame = true;
 			Time.unscaledDeltaTime = Step;
-			Time.deltaTime = DeltaTime;
+			Time.deltaTime = Step * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.unscaledTime += Step;
 			Time.realtimeSinceStartup += Step;
-			Time.frameCount++;
 			Component[] all = components.ToArray();
 			foreach (Component c in all)
-				if (!c.started && c.destroyed == false && c is MonoBehaviour m && m.isActiveAndEnabled) { c.started = true; Call(c, "Start", null, true); }
+				if (!c.started && !c.destroyed && c is MonoBehaviour m && m.isActiveAndEnabled) { c.started = true; Call(c, "Start", null, true); }
 			Run(all, "FixedUpdate");
 			Physics2D.Simulate();
 			Run(all, "Update");
 			foreach (Coroutine co in coroutines.ToArray()) if (coroutines.Contains(co)) Resume(co);
 			foreach (Timer t in invokes.ToArray())
 			{
-				if (t.at > Time.time || !invokes.Contains(t)) continue;
-				if (t.rate > 0) t.at += t.rate; else invokes.Remove(t);
-				if (t.owner) Call(t.owner, t.method, null, false); else invokes.Remove(t);
+				if (t.at > Time.time || !invokes.Remove(t)) continue;
+				if (t.owner) Call(t.owner, t.method, null, false);
 			}
 			Run(all, "LateUpdate");
 			foreach (var d in timedDestroy.Where(d => d.Key <= Time.time).ToArray()) { timedDestroy.Remove(d); toDestroy.Add(d.Value); }
@@ -65,7 +62,7 @@ namespace UnityEngine
 			pendingScene = null; inFrame = false;
 			Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0;
 			Time.deltaTime = Time.unscaledDeltaTime = Step;
-			Time.timeScale = 1; Time.frameCount = 0;
+			Time.timeScale = 1;
 			SceneManagement.SceneManager.current = "";
 			Physics2D.touching.Clear();
 			Physics2D.contacts.Clear();
@@ -321,10 +318,8 @@ namespace UnityEngine
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; } = Engine.Step;
 		public static float realtimeSinceStartup { get; internal set; }
-		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1;
 		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get; set; } = Engine.Step;
 	}
 
 	public class YieldInstruction { }
@@ -348,22 +343,6 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
 	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float seconds;
-		float end = -1;
-		public WaitForSecondsRealtime(float time) { seconds = time; }
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (end < 0) end = Time.realtimeSinceStartup + seconds;
-				if (Time.realtimeSinceStartup < end) return true;
-				end = -1;
-				return false;
-			}
-		}
-	}
 	public class AsyncOperation : YieldInstruction { public virtual bool isDone { get; internal set; } }
 
 	public class Logger { public bool logEnabled { get; set; } = true; }
@@ -371,7 +350,6 @@ namespace UnityEngine
 	{
 		public static readonly Logger logger = new Logger();
 		public static void Log(object message) { if (logger.logEnabled) Console.WriteLine(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { if (logger.logEnabled) Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }

@@ -6,18 +6,13 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-	public class Texture : Object
-	{
-		public int width { get; set; } = 2;
-		public int height { get; set; } = 2;
-	}
+	public class Texture : Object { }
 	public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 	public class Texture2D : Texture
 	{
 		byte[] data = new byte[0];
-		Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+		internal Texture2D() { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) { }
 		public bool LoadImage(byte[] bytes) { data = bytes ?? new byte[0]; return data.Length > 0; }
 		public byte[] EncodeToPNG() { return data; }
 		public byte[] EncodeToJPG(int quality = 75) { return data; }
@@ -29,15 +24,13 @@ namespace UnityEngine
 	}
 	public class Material : Object
 	{
-		readonly Dictionary<string, object> props = new Dictionary<string, object>();
+		readonly Dictionary<string, float> props = new Dictionary<string, float>();
 		Material() { }
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; renderQueue = source.renderQueue; }
+		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; renderQueue = source.renderQueue; }
 		public Shader shader { get; set; }
-		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }
 		public int renderQueue { get; set; } = 2000;
-		public void SetColor(string n, Color c) { props[n] = c; }
 		public void SetFloat(string n, float f) { props[n] = f; }
 	}
 	public class Renderer : Component
@@ -50,7 +43,7 @@ namespace UnityEngine
 	}
 	public class MeshRenderer : Renderer { }
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { SolidColor = 2, Depth = 3 }
 	public class Camera : Behaviour
 	{
 		public static Camera main { get { Camera[] all = FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); return all.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? all.FirstOrDefault(); } }
@@ -71,13 +64,9 @@ namespace UnityEngine
 			float h = orthographicSize, w = h * Screen.width / Screen.height;
 			return transform.TransformPoint(new Vector3((p.x / Screen.width * 2 - 1) * w, (p.y / Screen.height * 2 - 1) * h, p.z));
 		}
-		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(p), transform.forward); }
+		public Ray ScreenPointToRay(Vector3 p) { return new Ray { origin = ScreenToWorldPoint(p) }; }
 	}
-	public struct Ray
-	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-	}
+	public struct Ray { public Vector3 origin; }
 
 	public class AudioClip : Object { public float length { get; set; } }
 	public class AudioListener : Behaviour { }
@@ -88,7 +77,6 @@ namespace UnityEngine
 		public float volume { get; set; } = 1;
 		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
-		public float time { get; set; }
 		public float maxDistance { get; set; } = 500;
 		public float spread { get; set; }
 		public float spatialBlend { get; set; }
@@ -103,9 +91,8 @@ namespace UnityEngine
 		public float startLifetime { get; set; } = 1;
 		public bool loop { get; set; }
 		public Color startColor { get; set; } = Color.white;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class TextAsset : Object
@@ -117,7 +104,6 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		public static AssetBundle LoadFromFile(string path) { return System.IO.File.Exists(path) ? new AssetBundle { name = System.IO.Path.GetFileName(path) } : null; }
-		public Object LoadAsset(string name, Type type) { return Resources.Load(name, type); }
 		public T LoadAsset<T>(string name) where T : Object { return Resources.Load<T>(name); }
 		public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { }
@@ -127,7 +113,6 @@ namespace UnityEngine
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
 		public void CallStatic(string methodName, params object[] args) { }
 		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
 		public T GetStatic<T>(string fieldName) { return default(T); }

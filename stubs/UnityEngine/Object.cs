@@ -29,7 +29,6 @@ namespace UnityEngine
 		public static void DestroyObject(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj) { GameObject g = Engine.GO(obj); if (g != null) g.transform.root.gameObject.keep = true; }
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
 		public static Object[] FindObjectsOfType(Type type) { return Engine.Live(type).ToArray(); }
@@ -64,7 +63,6 @@ namespace UnityEngine
 		{
 			if (value != selfActive) Engine.ChangeHierarchy(this, () => selfActive = value);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
@@ -72,8 +70,7 @@ namespace UnityEngine
 			if (type == typeof(RectTransform) && !(transform is RectTransform)) transform.ToRect();
 			if (typeof(Transform).IsAssignableFrom(type)) return transform;
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && GetComponent(t) == null && !t.IsAbstract) AddComponent(t);
+				if (GetComponent(r.m_Type0) == null && !r.m_Type0.IsAbstract) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Engine.Attach(this, c);
 			return c;
@@ -102,7 +99,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Engine.Send(new[] { this }, methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Engine.Send(Tree(false).ToArray(), methodName, parameter, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
 		public static GameObject Find(string name)
 		{
@@ -116,7 +112,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return Engine.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
 	}
 
 	public class Component : Object
@@ -128,15 +123,12 @@ namespace UnityEngine
 		public override string name { get { return go == null ? base.name : go.name; } set { if (go != null) go.name = value; else base.name = value; } }
 		public bool CompareTag(string t) { return go.tag == t; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 		public Component GetComponentInParent(Type type) { return go.GetComponentInParent(type); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, parameter, options); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, null, options); }
 	}
@@ -169,8 +161,7 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { Engine.coroutines.Remove(routine); }
 		public void StopCoroutine(string methodName) { Engine.coroutines.RemoveAll(c => c.owner == this && c.method == methodName); }
 		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
-		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Timer { owner = this, method = methodName, at = Time.time + time, rate = -1 }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Timer { owner = this, method = methodName, at = Time.time + time, rate = repeatRate }); }
+		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Timer { owner = this, method = methodName, at = Time.time + time }); }
 		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
 	}
@@ -184,7 +175,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(Type requiredComponent, Type requiredComponent2 = null, Type requiredComponent3 = null) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+		public Type m_Type0;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
 }

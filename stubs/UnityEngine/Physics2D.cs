@@ -18,7 +18,6 @@ namespace UnityEngine
 				return new Bounds(transform.TransformPoint(offset), new Vector3(Mathf.Abs(s.x * e.x), Mathf.Abs(s.y * e.y), 0) * 2);
 			}
 		}
-		public bool OverlapPoint(Vector2 point) { Bounds b = bounds; return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y; }
 	}
 	public class BoxCollider2D : Collider2D
 	{
@@ -31,7 +30,7 @@ namespace UnityEngine
 		internal override Vector2 Extents { get { return new Vector2(radius, radius); } }
 	}
 
-	public enum CollisionDetectionMode2D { Discrete, Continuous }
+	public enum CollisionDetectionMode2D { Continuous = 1 }
 	public sealed class Rigidbody2D : Component
 	{
 		public Vector2 velocity { get; set; }
@@ -42,7 +41,7 @@ namespace UnityEngine
 		public bool fixedAngle { get; set; }
 		public CollisionDetectionMode2D collisionDetectionMode { get; set; }
 		public bool isKinematic { get; set; }
-		public void AddForce(Vector2 force) { velocity += force / mass * Time.fixedDeltaTime; }
+		public void AddForce(Vector2 force) { velocity += force / mass * Engine.Step; }
 		internal bool Moving { get { return !isKinematic && gameObject.activeInHierarchy; } }
 	}
 
@@ -54,7 +53,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Vector2 point { get; internal set; }
 		public float distance { get; internal set; }
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
@@ -69,7 +67,7 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		const int DefaultRaycastLayers = ~4;
-		public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+		static readonly Vector2 gravity = new Vector2(0, -9.81f);
 		internal static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>(), contacts = new HashSet<(Collider2D, Collider2D)>();
 
 		static IEnumerable<Collider2D> Active(int mask)
@@ -123,11 +121,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Length; j++)
 					if ((all[i].isTrigger || all[j].isTrigger) && all[i].gameObject != all[j].gameObject && (rb[i] == null || rb[i] != rb[j]) && Overlaps(all[i], all[j]))
 						now.Add(all[i].GetInstanceID() < all[j].GetInstanceID() ? (all[i], all[j]) : (all[j], all[i]));
-			foreach (var p in now)
-			{
-				string m = touching.Contains(p) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
-				Notify(p.Item1, p.Item2, m);
-			}
+			foreach (var p in now.Where(p => !touching.Contains(p))) Notify(p.Item1, p.Item2, "OnTriggerEnter2D");
 			foreach (var p in touching.Where(p => !now.Contains(p)).ToArray()) Notify(p.Item1, p.Item2, "OnTriggerExit2D");
 			touching.Clear();
 			touching.UnionWith(now);
@@ -156,11 +150,10 @@ namespace UnityEngine
 					tmax = Mathf.Min(tmax, Mathf.Max(t1, t2));
 					hit = tmin <= tmax;
 				}
-				if (hit) hits.Add(new RaycastHit2D { collider = c, point = origin + d * tmin, distance = tmin });
+				if (hit) hits.Add(new RaycastHit2D { collider = c, distance = tmin });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) { return RaycastAll(origin, direction, distance, layerMask).FirstOrDefault(); }
 		public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask);
@@ -168,13 +161,10 @@ namespace UnityEngine
 			System.Array.Copy(hits, results, n);
 			return n;
 		}
-		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) { return Raycast(start, end - start, (end - start).magnitude, layerMask); }
-		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) { return Active(layerMask).Where(c => c.OverlapPoint(point)).ToArray(); }
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) { return OverlapPointAll(point, layerMask).FirstOrDefault(); }
+		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) { return RaycastAll(start, end - start, (end - start).magnitude, layerMask).FirstOrDefault(); }
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
 		{
 			return Active(layerMask).Where(c => { Bounds b = c.bounds; Vector2 q = new Vector2(Mathf.Clamp(point.x, b.min.x, b.max.x), Mathf.Clamp(point.y, b.min.y, b.max.y)); return Vector2.Distance(q, point) <= radius; }).ToArray();
 		}
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) { return OverlapCircleAll(point, radius, layerMask).FirstOrDefault(); }
 	}
 }

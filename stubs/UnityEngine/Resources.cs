@@ -1,7 +1,6 @@
 // Stands in for UnityEngine.Resources: prefabs built from the game's classes, blank assets for the rest.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -38,14 +37,8 @@ namespace UnityEngine
 			}
 			else
 			{
-				asset = type == typeof(Object) ? new Object() : (Object)Activator.CreateInstance(type, true);
+				asset = (Object)Activator.CreateInstance(type, true);
 				asset.name = name;
-				if (asset is TextAsset ta)
-					foreach (string ext in new[] { ".txt", ".bytes", ".json", ".csv" })
-					{
-						string file = Path.Combine(Application.dataPath, "Resources", path + ext);
-						if (File.Exists(file)) { ta.text = File.ReadAllText(file); break; }
-					}
 			}
 			return prefabs[key] = asset;
 		}

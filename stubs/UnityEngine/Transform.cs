@@ -80,14 +80,12 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-		public void SetSiblingIndex(int index)
+		public void SetAsFirstSibling()
 		{
 			if (parentT == null) return;
 			parentT.children.Remove(this);
-			parentT.children.Insert(Mathf.Clamp(index, 0, parentT.children.Count), this);
+			parentT.children.Insert(0, this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 

@@ -3,9 +3,9 @@ using UnityEngine.Audio;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum TextAnchor { MiddleCenter = 4 }
+	public enum FontStyle { Italic = 2 }
+	public enum AudioRolloffMode { Linear = 1 }
 	public class Mesh : Object { public Bounds bounds { get; set; } }
 	public sealed class MeshFilter : Component
 	{
@@ -39,12 +39,7 @@ namespace UnityEngine.UI
 	{
 		public string text { get; set; } = "";
 		public int fontSize { get; set; } = 14;
-		public FontStyle fontStyle { get; set; }
 		public TextAnchor alignment { get; set; }
 	}
-	public class Image : Graphic
-	{
-		public Sprite sprite { get; set; }
-		public float fillAmount { get; set; } = 1;
-	}
+	public class Image : Graphic { }
 }

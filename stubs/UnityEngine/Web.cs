@@ -10,17 +10,8 @@ namespace UnityEngine
 	public class WWWForm
 	{
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-		readonly List<Tuple<string, byte[], string, string>> files = new List<Tuple<string, byte[], string, string>>();
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) { files.Add(Tuple.Create(fieldName, contents, fileName ?? "file.dat", mimeType ?? "application/octet-stream")); }
-		internal HttpContent Content()
-		{
-			if (files.Count == 0) return new FormUrlEncodedContent(fields);
-			var m = new MultipartFormDataContent();
-			foreach (var f in fields) m.Add(new StringContent(f.Value), f.Key);
-			foreach (var f in files) { var b = new ByteArrayContent(f.Item2); b.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(f.Item4); m.Add(b, f.Item1, f.Item3); }
-			return m;
-		}
+		internal HttpContent Content() { return new FormUrlEncodedContent(fields); }
 	}
 
 	internal class HttpCall
@@ -73,7 +64,7 @@ namespace UnityEngine
 		public string error { get { return call.done ? call.error : null; } }
 		public byte[] bytes { get { return call.done ? call.bytes : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
+		public Texture2D texture { get { Texture2D t = new Texture2D(); t.LoadImage(bytes); return t; } }
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 	}
 }
@@ -95,23 +86,20 @@ namespace UnityEngine.Networking
 	public class UnityWebRequest
 	{
 		readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
+		readonly string url;
 		HttpCall call;
-		public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-		public string url { get; set; }
-		public string method { get; set; }
+		UnityWebRequest(string url) { this.url = url; }
 		public DownloadHandler downloadHandler { get; set; } = new DownloadHandler();
-		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET"); }
+		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri); }
 		public void SetRequestHeader(string name, string value) { requestHeaders[name] = value ?? ""; }
-		public UnityWebRequestAsyncOperation SendWebRequest()
+		public AsyncOperation Send()
 		{
-			call = new HttpCall(method, url, null, requestHeaders);
+			call = new HttpCall("GET", url, null, requestHeaders);
 			if (downloadHandler != null) downloadHandler.call = call;
 			return new UnityWebRequestAsyncOperation { request = this };
 		}
-		public AsyncOperation Send() { return SendWebRequest(); }
 		public bool isDone { get { return call != null && call.done; } }
 		public bool isError { get { return isDone && call.error != null && call.code == 0; } }
-		public string error { get { return isDone ? call.error : null; } }
 		public string GetResponseHeader(string name) { return isDone && call.headers.TryGetValue(name, out string v) ? v : null; }
 	}
 }

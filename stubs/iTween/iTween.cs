@@ -66,8 +66,7 @@ public class iTween : MonoBehaviour
 	Vector3 Target(Vector3 v)
 	{
 		object t = args[kind == "move" ? "position" : kind == "scale" ? "scale" : "rotation"];
-		if (t is Transform) v = kind == "scale" ? ((Transform)t).localScale : kind == "rotate" ? ((Transform)t).eulerAngles : ((Transform)t).position;
-		else if (t != null) v = (Vector3)t;
+		if (t != null) v = (Vector3)t;
 		if (args.ContainsKey("x")) v.x = Convert.ToSingle(args["x"]);
 		if (args.ContainsKey("y")) v.y = Convert.ToSingle(args["y"]);
 		if (args.ContainsKey("z")) v.z = Convert.ToSingle(args["z"]);
@@ -80,28 +79,21 @@ public class iTween : MonoBehaviour
 		started = true;
 		if (kind == "value")
 		{
-			from = args["from"];
-			to = args["to"];
-			if (!(from is Vector3 || from is Vector2 || from is Color)) { from = Convert.ToSingle(from); to = Convert.ToSingle(to); }
+			from = Convert.ToSingle(args["from"]);
+			to = Convert.ToSingle(args["to"]);
 		}
 		else if (kind != "fade")
 		{
 			from = Current();
 			to = Target((Vector3)from);
 		}
-		if (args.ContainsKey("speed"))
-		{
-			float distance = from is float ? Math.Abs((float)to - (float)from) : from is Vector3 ? Vector3.Distance((Vector3)from, (Vector3)to) : 0;
-			time = distance / Convert.ToSingle(args["speed"]);
-		}
+		if (args.ContainsKey("speed")) time = Math.Abs((float)to - (float)from) / Convert.ToSingle(args["speed"]);
 		CallBack("onstart", null);
 	}
 
 	object Value(float p)
 	{
 		if (from is float) return Mathf.Lerp((float)from, (float)to, p);
-		if (from is Vector2) return Vector2.Lerp((Vector2)from, (Vector2)to, p);
-		if (from is Color) return Color.Lerp((Color)from, (Color)to, p);
 		return Vector3.Lerp((Vector3)from, (Vector3)to, p);
 	}
 

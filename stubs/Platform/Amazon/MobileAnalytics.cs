@@ -1,5 +1,4 @@
-// Stands in for the AWS Mobile Analytics SDK with Cognito credentials: it keeps the events recorded and the session state, and sends nothing.
-using System.Collections.Generic;
+// Stands in for the AWS Mobile Analytics SDK with Cognito credentials: it takes the events recorded and sends nothing.
 using UnityEngine;
 
 namespace Amazon
@@ -19,14 +18,7 @@ namespace Amazon.CognitoIdentity
 {
 	public class CognitoAWSCredentials
 	{
-		public readonly string IdentityPoolId;
-		public readonly RegionEndpoint Region;
-
-		public CognitoAWSCredentials(string identityPoolId, RegionEndpoint region)
-		{
-			IdentityPoolId = identityPoolId;
-			Region = region;
-		}
+		public CognitoAWSCredentials(string identityPoolId, RegionEndpoint region) { }
 	}
 }
 
@@ -45,21 +37,10 @@ namespace Amazon.MobileAnalytics.MobileAnalyticsManager
 
 	public class MobileAnalyticsManager
 	{
-		static readonly Dictionary<string, MobileAnalyticsManager> instances = new Dictionary<string, MobileAnalyticsManager>();
+		public static MobileAnalyticsManager GetOrCreateInstance(string appId, Amazon.CognitoIdentity.CognitoAWSCredentials credentials, RegionEndpoint region) { return new MobileAnalyticsManager(); }
 
-		public readonly List<MonetizationEvent> recordedEvents = new List<MonetizationEvent>();
-		public bool sessionPaused;
-
-		public static MobileAnalyticsManager GetOrCreateInstance(string appId, Amazon.CognitoIdentity.CognitoAWSCredentials credentials, RegionEndpoint region)
-		{
-			MobileAnalyticsManager manager;
-			if (!instances.TryGetValue(appId, out manager))
-				instances.Add(appId, manager = new MobileAnalyticsManager());
-			return manager;
-		}
-
-		public void RecordEvent(MonetizationEvent ev) { recordedEvents.Add(ev); }
-		public void PauseSession() { sessionPaused = true; }
-		public void ResumeSession() { sessionPaused = false; }
+		public void RecordEvent(MonetizationEvent ev) { }
+		public void PauseSession() { }
+		public void ResumeSession() { }
 	}
 }

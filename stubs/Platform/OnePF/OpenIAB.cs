@@ -1,4 +1,4 @@
-// Stands in for the OnePF OpenIAB billing plug-in: a store that owns nothing and cancels every purchase; only a test's own call completes one.
+// Stands in for the OnePF OpenIAB billing plug-in: a store that owns nothing and cancels every purchase.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -28,7 +28,6 @@ namespace OnePF
 		public int PurchaseState { get; set; }
 		public string OriginalJson { get; set; }
 		public string Receipt { get; set; }
-		public override string ToString() { return "Purchase " + Sku; }
 	}
 
 	public class SkuDetails
@@ -45,8 +44,6 @@ namespace OnePF
 
 	public static class OpenIAB
 	{
-		static bool purchasePending;
-
 		public static void enableDebugLogging(bool enabled) { }
 		public static void init(Options options) { OpenIABEventManager.Post(OpenIABEventManager.RaiseBillingSupported); }
 		public static void mapSku(string sku, string storeName, string storeSku) { }
@@ -55,27 +52,8 @@ namespace OnePF
 		public static void queryInventory(string[] skus) { queryInventory(); }
 		public static void purchaseSubscription(string sku, string payload) { purchaseProduct(sku, payload); }
 
-		// The request is answered on the next frame: cancelled, unless a test has completed it first.
-		public static void purchaseProduct(string sku, string payload)
-		{
-			purchasePending = true;
-			OpenIABEventManager.Post(() =>
-			{
-				if (purchasePending)
-				{
-					purchasePending = false;
-					OpenIABEventManager.RaisePurchaseFailed(1, "cancelled");
-				}
-			});
-		}
-
-		public static void consumeProduct(Purchase purchase) { OpenIABEventManager.Post(() => OpenIABEventManager.RaiseConsumed(purchase)); }
-
-		public static void CompletePurchaseForTest(Purchase purchase)
-		{
-			purchasePending = false;
-			OpenIABEventManager.Post(() => OpenIABEventManager.RaisePurchaseSucceeded(purchase));
-		}
+		public static void purchaseProduct(string sku, string payload) { OpenIABEventManager.Post(() => OpenIABEventManager.RaisePurchaseFailed(1, "cancelled")); }
+		public static void consumeProduct(Purchase purchase) { OpenIABEventManager.Post(() => OpenIABEventManager.RaiseConsumeFailed("not owned")); }
 	}
 
 	// Delivers the store's answers on its Update, as the plug-in's messages arrive on a later frame.
@@ -96,14 +74,8 @@ namespace OnePF
 		internal static void Post(Action answer) { answers.Enqueue(answer); }
 		internal static void RaiseBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
 		internal static void RaiseInventory(Inventory inventory) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(inventory); }
-		internal static void RaisePurchaseSucceeded(Purchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
 		internal static void RaisePurchaseFailed(int code, string message) { if (purchaseFailedEvent != null) purchaseFailedEvent(code, message); }
-
-		internal static void RaiseConsumed(Purchase purchase)
-		{
-			if (purchase == null) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent("no purchase"); }
-			else if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase);
-		}
+		internal static void RaiseConsumeFailed(string message) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(message); }
 
 		void Update()
 		{

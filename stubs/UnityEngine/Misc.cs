@@ -123,14 +123,8 @@ namespace UnityEngine
 
 	public static class Social
 	{
-		class Device : ISocialPlatform, ILocalUser
-		{
-			public ILocalUser localUser { get { return this; } }
-			public bool authenticated { get { return false; } }
-			public string id { get { return ""; } }
-			public void Authenticate(Action<bool> callback) { callback(false); }
-		}
-		public static ISocialPlatform Active { get; set; } = new Device();
+		// The device's social platform: Play Games (stubs/Platform/GooglePlayGames) sets itself here as the Android build does.
+		public static ISocialPlatform Active { get; set; }
 		public static ILocalUser localUser { get { return Active.localUser; } }
 	}
 

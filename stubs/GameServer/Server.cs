@@ -1,4 +1,5 @@
-// Stands in for the game's API server: answers the client's /api/<area>/<name>.php form posts on loopback with JSON from its small hand-made data set.
+// Stands in for the game's API server: answers the client's /api/<area>/<name>.php form posts on loopback with JSON from its small hand-made data set,
+// on the accounts that it keeps in the data folder. This file is the listener and the accounts; each API area's calls are in the file of its name.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -10,48 +11,66 @@ using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
 
 namespace GameServer
 {
-	public sealed class Server : IDisposable
+	public sealed partial class Server : IDisposable
 	{
 		static readonly JsonSerializerOptions Json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
-		static readonly Regex NickRegex = new Regex(@"^[a-zA-Z0-9一-龯ぁ-んァ-ンー-ーㄱ-힣]*$");
-		const int NickLimit = 10;
 
 		readonly HttpListener listener = new HttpListener();
 		readonly JsonObject data;
 		readonly long infoTime;
+		readonly string accountsFile;
+		// The accounts by their guest key.
 		readonly Dictionary<string, JsonObject> users = new Dictionary<string, JsonObject>();
-		readonly Dictionary<string, Func<NameValueCollection, JsonObject, JsonObject>> calls;
+		readonly Dictionary<string, Func<NameValueCollection, JsonObject, JsonObject>> calls = new Dictionary<string, Func<NameValueCollection, JsonObject, JsonObject>>();
 
 		public string Url { get; private set; }
 
-		Server(string url)
+		Server(string url, string dataDir)
 		{
 			Url = url;
-			string path = Path.Combine(AppContext.BaseDirectory, "data.json");
-			data = JsonNode.Parse(File.ReadAllText(path)).AsObject();
-			// The game data is stamped with the file's time, so a client holding an older copy gets it again.
-			infoTime = new DateTimeOffset(File.GetLastWriteTimeUtc(path)).ToUnixTimeSeconds();
-			calls = new Dictionary<string, Func<NameValueCollection, JsonObject, JsonObject>>
-			{
-				{ "gamedata/check_route", (f, u) => new JsonObject() },
-				{ "gamedata/check_version", CheckVersion },
-				{ "gamedata/access_terms", (f, u) => int.Parse(f["AccessTime"]) < (int)data["terms"]["time"] ? new JsonObject { ["access_terms"] = new JsonArray(Terms(), (int)data["terms"]["time"]) } : new JsonObject() },
-				{ "gamedata/setting_access_terms", (f, u) => f["UpdateDate"] != (string)data["terms"]["date"] ? new JsonObject { ["access_terms"] = new JsonArray(Terms()) } : new JsonObject() },
-				{ "gamedata/load_game_resource", (f, u) => new JsonObject { ["resources"] = new JsonArray() } },
-				{ "gamedata/load_info_db", LoadInfoDb },
-				{ "game_user/user_register", Register },
-				{ "game_user/user_login_v2", Login },
-				{ "game_user/user_status", (f, u) => new JsonObject { ["User"] = Pick(u, "No", "Level", "Resource", "StatusCount") } },
-			};
+			// The data set is the files of data/, each a part of one object: objects merge, lists add their rows.
+			string[] files = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*.json").OrderBy(p => p, StringComparer.Ordinal).ToArray();
+			data = new JsonObject();
+			foreach (string file in files) Merge(data, JsonNode.Parse(File.ReadAllText(file)).AsObject());
+			// The game data is stamped with the files' time, so a client holding an older copy gets it again.
+			infoTime = files.Max(p => new DateTimeOffset(File.GetLastWriteTimeUtc(p)).ToUnixTimeSeconds());
+			Directory.CreateDirectory(dataDir);
+			accountsFile = Path.Combine(dataDir, "server-accounts.json");
+			if (File.Exists(accountsFile))
+				foreach (KeyValuePair<string, JsonNode> account in JsonNode.Parse(File.ReadAllText(accountsFile)).AsObject()) users[account.Key] = account.Value.DeepClone().AsObject();
+			// The other players of the data set, as far as the saved accounts do not hold them yet.
+			if (data["accounts"] is JsonObject others)
+				foreach (KeyValuePair<string, JsonNode> account in others)
+					if (!users.ContainsKey(account.Key)) users[account.Key] = account.Value.DeepClone().AsObject();
+			GameDataCalls();
+			UserCalls();
 		}
 
-		public static Server Start(string url = null)
+		static void Merge(JsonObject into, JsonObject part)
+		{
+			foreach (KeyValuePair<string, JsonNode> p in part.ToList())
+			{
+				if (into[p.Key] is JsonObject o && p.Value is JsonObject po) Merge(o, po);
+				else if (into[p.Key] is JsonArray a && p.Value is JsonArray pa) foreach (JsonNode row in pa) a.Add(row == null ? null : row.DeepClone());
+				else into[p.Key] = p.Value == null ? null : p.Value.DeepClone();
+			}
+		}
+
+		// The accounts are kept in the data folder, so that a guest who comes back with a new start is known.
+		void Save()
+		{
+			JsonObject all = new JsonObject();
+			foreach (KeyValuePair<string, JsonObject> u in users) all[u.Key] = u.Value.DeepClone();
+			File.WriteAllText(accountsFile, all.ToJsonString(Json));
+		}
+
+		// The accounts file goes in dataDir, else the folder named by GAME_DATA_DIR, else run-data/ in the working folder.
+		public static Server Start(string url = null, string dataDir = null)
 		{
 			if (url == null)
 			{
@@ -60,7 +79,7 @@ namespace GameServer
 				url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
 				probe.Stop();
 			}
-			Server server = new Server(url);
+			Server server = new Server(url, Path.GetFullPath(dataDir ?? Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? "run-data"));
 			server.listener.Prefixes.Add(server.Url + "/");
 			server.listener.Start();
 			new Thread(server.Loop) { IsBackground = true, Name = "GameServer" }.Start();
@@ -108,8 +127,9 @@ namespace GameServer
 			else if (user == null && name.StartsWith("game_") && name != "game_user/user_register" && name != "game_user/user_login_v2") result = new JsonObject { ["rs"] = -3 };
 			else
 			{
-				try { result = call(form, user); result["rs"] = 0; }
+				try { result = call(form, user); result["rs"] = (int?)result["rs"] ?? 0; }
 				catch (Exception) { result = new JsonObject { ["rs"] = -2 }; }
+				if (name.StartsWith("game_") && (int)result["rs"] == 0) Save();
 			}
 			result["ti"] = Now;
 			Reply(ctx, 200, result.ToJsonString(Json));
@@ -125,74 +145,6 @@ namespace GameServer
 			ctx.Response.ContentLength64 = bytes.Length;
 			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			ctx.Response.Close();
-		}
-
-		// The texts come as a list of categories, then each category by its token, in the language the client asks for.
-		void Locale(HttpListenerContext ctx, string name)
-		{
-			JsonObject texts = data["locale"].AsObject(), result = new JsonObject();
-			if (name == "get_category.php")
-				foreach (KeyValuePair<string, JsonNode> category in texts) result[category.Key] = category.Key;
-			else if (name == "get_locale.php" && ctx.Request.QueryString["token"] != null && texts.ContainsKey(ctx.Request.QueryString["token"]))
-				result = texts[ctx.Request.QueryString["token"]].DeepClone().AsObject();
-			ctx.Response.Headers["X-Locale"] = ctx.Request.Headers["Accept-Language"];
-			Reply(ctx, 200, result.ToJsonString(Json));
-		}
-
-		JsonArray Terms()
-		{
-			JsonNode terms = data["terms"];
-			return new JsonArray((string)terms["personal"], (string)terms["service"], (string)terms["date"]);
-		}
-
-		JsonObject CheckVersion(NameValueCollection f, JsonObject u)
-		{
-			JsonObject result = new JsonObject();
-			if (new Version(f["version"]) < new Version((string)data["min_version"])) result["update"] = (string)data["store_url"];
-			return result;
-		}
-
-		// Batch 0 carries the info tables and batch 1 the flexible ones, each only when the client's copy is older.
-		JsonObject LoadInfoDb(NameValueCollection f, JsonObject u)
-		{
-			JsonObject result = new JsonObject { ["InfoUpdatedTime"] = infoTime, ["FlexibleUpdatedTime"] = infoTime, ["InfoVersion"] = (string)data["info_version"] };
-			string set = null;
-			switch (int.Parse(f["info_no"]))
-			{
-				case 0: if (long.Parse(f["InfoUpdatedTime"]) < infoTime) set = "info"; break;
-				case 1: if (long.Parse(f["FlexibleUpdatedTime"]) < infoTime) set = "flexible"; break;
-			}
-			if (set != null)
-				foreach (KeyValuePair<string, JsonNode> table in data[set].AsObject()) result[table.Key] = table.Value.DeepClone();
-			return result;
-		}
-
-		JsonObject Register(NameValueCollection f, JsonObject u)
-		{
-			string nick = f["user_nick"];
-			string error = null;
-			if (string.IsNullOrEmpty(nick) || nick.Length > NickLimit) error = "nick_count";
-			else if (!NickRegex.IsMatch(nick)) error = "nick_pattern";
-			else if (users.Values.Any(x => (string)x["Nick"] == nick)) error = "duplicate_nick";
-			if (error != null) return new JsonObject { ["error"] = error };
-
-			JsonObject user = data["new_user"].DeepClone().AsObject();
-			user["No"] = users.Count + 1;
-			user["Nick"] = nick;
-			user["user_country"] = f["user_country"];
-			user["UniqueCode"] = Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
-			string key = Guid.NewGuid().ToString("N");
-			users.Add(key, user);
-			return new JsonObject { ["guest_platform_key"] = key };
-		}
-
-		JsonObject Login(NameValueCollection f, JsonObject u)
-		{
-			JsonObject user;
-			if (!users.TryGetValue(f["user_key"], out user)) return new JsonObject { ["error"] = "not_found_user" };
-			user["Token"] = Guid.NewGuid().ToString("N");
-			user["LastConnect"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-			return new JsonObject { ["User"] = user.DeepClone() };
 		}
 
 		static JsonObject Pick(JsonObject from, params string[] keys)

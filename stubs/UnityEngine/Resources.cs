@@ -39,6 +39,10 @@ namespace UnityEngine
 			{
 				asset = (Object)Activator.CreateInstance(type, true);
 				asset.name = name;
+				// A text asset that the project ships under Resources/ holds the text of its file.
+				string dir = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", System.IO.Path.GetDirectoryName(path));
+				string file = System.IO.Directory.Exists(dir) ? System.IO.Directory.GetFiles(dir, name + ".*").FirstOrDefault() : null;
+				if (asset is TextAsset text && file != null) text.text = System.IO.File.ReadAllText(file);
 			}
 			return prefabs[key] = asset;
 		}

@@ -40,7 +40,7 @@ public class NetworkTests
 		}
 		Assert.False(refused);
 		Assert.True(next);
-		Assert.Equal(new[] { "MessageDataError" }, Messages());
+		Assert.Equal(new[] { "Something went wrong with the data. Please try again." }, Messages());
 	}
 
 	[Fact]
@@ -57,7 +57,7 @@ public class NetworkTests
 		Assert.Empty(Messages());
 		Engine.RunFor(5);
 		Popup_Message prompt = PopupInstance<Popup_Message>.ActivePopup();
-		Assert.Equal("MessageNotConnect", prompt.MessageLabel.text);
+		Assert.Equal("Could not connect to the server. Check your network.", prompt.MessageLabel.text);
 		Assert.Equal("Reconnect", prompt.ConfirmLabel.text);
 
 		using (Server.Start(url))

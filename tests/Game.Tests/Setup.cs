@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -9,6 +10,10 @@ using Xunit;
 
 static class Setup
 {
+	// A new guest from the start to the lobby, as the README runs it.
+	internal const string NewPlayer = "wait 20\ntap Popup_AccessTerms.onClickAgree\ntap Intro_Animation.requestDataUser\nwait 10\ntype Popup_UserNickName Alice\ntap Popup_UserNickName.onClickConfirm\ntap Popup_Confirm.onClickConfirm\ntap Popup_CountrySelect.onClickConfirm\n";
+	internal const string Lobby = NewPlayer + "wait 10\ntap CancelButton\n";
+
 	[ModuleInitializer]
 	internal static void DataFolder()
 	{
@@ -17,6 +22,28 @@ static class Setup
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		// The prefabs as the Player builds them.
 		Program.RegisterPrefabs();
+	}
+
+	internal static string Folder(string data)
+	{
+		return Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), data);
+	}
+
+	// Runs the Player as the program runs, on its own data folder (and its own server, unless one is given), and returns what it
+	// printed from its first `screen` on.
+	internal static string Play(string session, string data, string server = null)
+	{
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
+		start.Environment["GAME_DATA_DIR"] = Folder(data);
+		start.Environment["GAME_SERVER_URL"] = server;
+		using (Process player = Process.Start(start))
+		{
+			player.StandardInput.Write(session + "screen\n");
+			player.StandardInput.Close();
+			string output = player.StandardOutput.ReadToEnd();
+			Assert.True(player.WaitForExit(120000));
+			return output.Substring(output.IndexOf("> screen"));
+		}
 	}
 
 	// The engine and the game's singletons as a fresh start finds them, with the UI root that popups open on.

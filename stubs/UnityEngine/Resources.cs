@@ -14,6 +14,8 @@ namespace UnityEngine
 		// (or by folder, a path ending in '/'), and the scripts that sit beside a script (or its base class) on its object.
 		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
 		public static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>();
+		// The scripts beside the one that a script's field holds, by "<script>.<field>"; an array field named here holds one element.
+		public static readonly Dictionary<string, Type[]> FieldBeside = new Dictionary<string, Type[]>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
 
@@ -62,7 +64,7 @@ namespace UnityEngine
 			return types[name] = found;
 		}
 
-		static GameObject Prefab(string name, Type type, int depth)
+		static GameObject Prefab(string name, Type type, int depth, Type[] with = null)
 		{
 			bool ui = type != null && type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == typeof(RectTransform) || f.FieldType.Namespace == "UnityEngine.UI");
 			GameObject g = new GameObject(name, ui ? new RectTransform() : new Transform()) { asset = true };
@@ -71,6 +73,7 @@ namespace UnityEngine
 			List<Component> own = new List<Component> { first };
 			for (Type b = first.GetType(); b != null; b = b.BaseType)
 				if (Beside.TryGetValue(b, out Type[] more)) own.AddRange(more.Select(m => Add(g, m)).Where(m => m != null));
+			if (with != null) own.AddRange(with.Select(m => Add(g, m)).Where(m => m != null));
 			if (depth >= PrefabDepth) return g;
 			foreach (Component c in own)
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
@@ -78,10 +81,21 @@ namespace UnityEngine
 				{
 					Type ft = f.FieldType;
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false)) continue;
+					FieldBeside.TryGetValue(t.Name + "." + f.Name, out Type[] held);
+					if (ft.IsArray && held != null && f.GetValue(c) == null)
+					{
+						Type et = ft.GetElementType();
+						GameObject element = Prefab(f.Name, et == typeof(GameObject) ? null : et, depth + 1, held);
+						element.transform.SetParent(g.transform, false);
+						Array one = Array.CreateInstance(et, 1);
+						one.SetValue(et == typeof(GameObject) ? element : (object)element.GetComponent(et), 0);
+						f.SetValue(c, one);
+						continue;
+					}
 					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft)); continue; }
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
-					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, depth + 1);
+					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, depth + 1, held);
 					child.transform.SetParent(g.transform, false);
 					f.SetValue(c, ft == typeof(GameObject) ? child : (object)child.GetComponent(ft));
 				}

@@ -1,5 +1,4 @@
 // The game server stand-in's game_giant/ calls: a giant is bought with giant pieces, set as the one that fights, and its five stats levelled up.
-using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
@@ -58,7 +57,7 @@ namespace GameServer
 		{
 			JsonArray levels = OwnedGiant(u, f["giant_no"])[1].AsArray();
 			int max = int.Parse(ClientValue("GiantSkillMaxUpgrade")), price = int.Parse(ClientValue("GiantSkillUpgradePrice")), cost = 0;
-			Dictionary<int, int> wanted = JsonNode.Parse(f["giant_skill_level"]).AsObject().ToDictionary(p => int.Parse(p.Key), p => (int)p.Value);
+			Dictionary<int, int> wanted = JsonNode.Parse(f["giant_skill_level"]).AsObject().ToDictionary(p => int.Parse(p.Key), p => int.Parse(p.Value.ToString()));
 			foreach (KeyValuePair<int, int> w in wanted)
 			{
 				if (w.Key < 0 || w.Key >= levels.Count || w.Value <= (int)levels[w.Key] || w.Value > max) return new JsonObject { ["rs"] = -2 };

@@ -145,7 +145,7 @@ public static class Program
 		if (go != null) { UICamera.Click(go); return; }
 		int space = what.IndexOf(' ');
 		object[] args = space < 0 ? new object[0] : new object[] { what.Substring(space + 1) };
-		if (space > 0) what = what.Substring(0, space);
+		if (space >= 0) what = what.Substring(0, space);
 		int dot = what.LastIndexOf('.');
 		go = dot > 0 ? Find(what.Substring(0, dot)) : null;
 		foreach (MonoBehaviour m in go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())

@@ -81,23 +81,17 @@ namespace UnityEngine
 				{
 					Type ft = f.FieldType;
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false)) continue;
-					FieldBeside.TryGetValue(t.Name + "." + f.Name, out Type[] held);
-					if (ft.IsArray && held != null && f.GetValue(c) == null)
-					{
-						Type et = ft.GetElementType();
-						GameObject element = Prefab(f.Name, et == typeof(GameObject) ? null : et, depth + 1, held);
-						element.transform.SetParent(g.transform, false);
-						Array one = Array.CreateInstance(et, 1);
-						one.SetValue(et == typeof(GameObject) ? element : (object)element.GetComponent(et), 0);
-						f.SetValue(c, one);
-						continue;
-					}
-					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft)); continue; }
+					// An array that the table names holds one element, made as a field of its element type is.
+					bool one = FieldBeside.TryGetValue(t.Name + "." + f.Name, out Type[] held) && ft.IsArray;
+					if (one) ft = ft.GetElementType();
+					else if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft)); continue; }
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
 					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, depth + 1, held);
 					child.transform.SetParent(g.transform, false);
-					f.SetValue(c, ft == typeof(GameObject) ? child : (object)child.GetComponent(ft));
+					object value = ft == typeof(GameObject) ? child : (object)child.GetComponent(ft);
+					if (one) { Array element = Array.CreateInstance(ft, 1); element.SetValue(value, 0); value = element; }
+					f.SetValue(c, value);
 				}
 			return g;
 		}

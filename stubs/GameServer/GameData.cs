@@ -28,7 +28,12 @@ namespace GameServer
 			if (name == "get_category.php")
 				foreach (KeyValuePair<string, JsonNode> category in texts) result[category.Key] = category.Key;
 			else if (name == "get_locale.php" && ctx.Request.QueryString["token"] != null && texts.ContainsKey(ctx.Request.QueryString["token"]))
+			{
 				result = texts[ctx.Request.QueryString["token"]].DeepClone().AsObject();
+				// Another language's texts (locales: its code, as the client's Accept-Language names it) stand in for the default ones they have.
+				if (data["locales"]?[ctx.Request.Headers["Accept-Language"] ?? ""]?[ctx.Request.QueryString["token"]] is JsonObject own)
+					foreach (KeyValuePair<string, JsonNode> text in own) result[text.Key] = text.Value.DeepClone();
+			}
 			ctx.Response.Headers["X-Locale"] = ctx.Request.Headers["Accept-Language"];
 			Reply(ctx, 200, result.ToJsonString(Json));
 		}
@@ -46,15 +51,18 @@ namespace GameServer
 			return result;
 		}
 
+		// The flexible data holds this run's own address (the chat's), so it is as new as the run.
+		readonly long flexibleTime = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
 		// Batch 0 carries the info tables and batch 1 the flexible ones, each only when the client's copy is older.
 		JsonObject LoadInfoDb(NameValueCollection f, JsonObject u)
 		{
-			JsonObject result = new JsonObject { ["InfoUpdatedTime"] = infoTime, ["FlexibleUpdatedTime"] = infoTime, ["InfoVersion"] = (string)data["info_version"] };
+			JsonObject result = new JsonObject { ["InfoUpdatedTime"] = infoTime, ["FlexibleUpdatedTime"] = flexibleTime, ["InfoVersion"] = (string)data["info_version"] };
 			string set = null;
 			switch (int.Parse(f["info_no"]))
 			{
 				case 0: if (long.Parse(f["InfoUpdatedTime"]) < infoTime) set = "info"; break;
-				case 1: if (long.Parse(f["FlexibleUpdatedTime"]) < infoTime) set = "flexible"; break;
+				case 1: if (long.Parse(f["FlexibleUpdatedTime"]) < flexibleTime) set = "flexible"; break;
 			}
 			if (set != null)
 				foreach (KeyValuePair<string, JsonNode> table in data[set].AsObject()) result[table.Key] = table.Value.DeepClone();

@@ -49,6 +49,8 @@ namespace GameServer
 					if (!users.ContainsKey(account.Key)) users[account.Key] = account.Value.DeepClone().AsObject();
 			GameDataCalls();
 			UserCalls();
+			ChatCalls();
+			SettingCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)
@@ -99,7 +101,8 @@ namespace GameServer
 				HttpListenerContext ctx;
 				try { ctx = listener.GetContext(); }
 				catch (Exception) { return; }
-				try { Handle(ctx); }
+				// The chat's connections read the accounts from their own tasks.
+				try { lock (users) Handle(ctx); }
 				catch (Exception e) { Console.Error.WriteLine("GameServer: " + e.Message); ctx.Response.Abort(); }
 			}
 		}
@@ -107,6 +110,11 @@ namespace GameServer
 		void Handle(HttpListenerContext ctx)
 		{
 			string path = ctx.Request.Url.AbsolutePath;
+			if (ctx.Request.IsWebSocketRequest)
+			{
+				ChatSocket(ctx);
+				return;
+			}
 			if (path.StartsWith("/api/game_locale/"))
 			{
 				Locale(ctx, path.Substring("/api/game_locale/".Length));
@@ -124,7 +132,7 @@ namespace GameServer
 			Func<NameValueCollection, JsonObject, JsonObject> call;
 			JsonObject user = users.Values.FirstOrDefault(u => u["No"].ToString() == form["un"] && (string)u["Token"] == form["token"]);
 			if (!calls.TryGetValue(name, out call)) result = new JsonObject { ["rs"] = -1 };
-			else if (user == null && name.StartsWith("game_") && name != "game_user/user_register" && name != "game_user/user_login_v2") result = new JsonObject { ["rs"] = -3 };
+			else if (user == null && name.StartsWith("game_") && name != "game_user/user_register" && name != "game_user/user_login_v2" && name != "game_user/user_drop_cancel") result = new JsonObject { ["rs"] = -3 };
 			else
 			{
 				try { result = call(form, user); result["rs"] = (int?)result["rs"] ?? 0; }

@@ -44,6 +44,7 @@ namespace GameServer
 		{
 			JsonObject user;
 			if (!users.TryGetValue(f["user_key"], out user)) return new JsonObject { ["error"] = "not_found_user" };
+			if (user["DropDate"] != null) return new JsonObject { ["rs"] = -5, ["drop_date"] = user["DropDate"].DeepClone(), ["drop_user_no"] = user["No"].DeepClone() };
 			user["Token"] = Guid.NewGuid().ToString("N");
 			user["LastConnect"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			return new JsonObject { ["User"] = user.DeepClone() };

@@ -33,6 +33,19 @@ public static class Program
 		{ "CreatureSpineInfo", "UIWidget" },
 		{ "NewContentsOpen", "SkeletonAnimation" },
 		{ "Cell_SkillIcon", "UISprite" },
+		{ "Cell_Chat", "UIWidget" },
+		{ "Cell_ItemDefaultInfo", "UISprite" },
+	};
+	// The children that no field names, under their parent's script; how many elements an array field holds.
+	static readonly Dictionary<string, string> Children = new Dictionary<string, string>
+	{
+		{ "LobbyObj", "ChatStatus" },
+	};
+	static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
+	{
+		{ "Popup_Setting.SettingTabs", 3 },
+		{ "Popup_Setting.SettingObjs", 3 },
+		{ "Popup_Setting.LangBtns", 6 },
 	};
 	static string route;
 
@@ -78,6 +91,8 @@ public static class Program
 			}
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
 		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, string> p in Children) Resources.Children[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, int> p in Lengths) Resources.Lengths[p.Key] = p.Value;
 	}
 
 	static Type Script(string name)

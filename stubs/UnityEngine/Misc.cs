@@ -115,7 +115,8 @@ namespace UnityEngine
 		public void Call(string methodName, params object[] args) { }
 		public void CallStatic(string methodName, params object[] args) { }
 		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		// A Java object's field that holds a Java object gives a plain one (the activity of the player, ...).
+		public T GetStatic<T>(string fieldName) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default(T); }
 		public void Dispose() { }
 	}
 	public delegate void AndroidJavaRunnable();

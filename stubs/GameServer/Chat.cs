@@ -114,13 +114,14 @@ namespace GameServer
 				Emit(me, "channel", new JsonObject { ["channel"] = valid ? me.channel : null });
 				break;
 			case "guild":
-				Emit(me, Guild(me) > 0 ? "guild" : "guild_null", new JsonObject { ["g_no"] = Guild(me) });
+				int mine = Guild(me);
+				Emit(me, mine > 0 ? "guild" : "guild_null", new JsonObject { ["g_no"] = mine });
 				break;
 			case "msg":
 			case "guild_msg":
 				int g = Guild(me);
 				string refused = Refused(me);
-				if (refused != null) Emit(me, refused == "block" ? "block" : "too_much_talk", new JsonObject { ["msg"] = refused == "block" ? "You can not chat for now." : "You are talking too fast. Wait a moment." });
+				if (refused != null) Emit(me, refused, new JsonObject { ["msg"] = refused == "block" ? "You can not chat for now." : "You are talking too fast. Wait a moment." });
 				else if (ev == "guild_msg" && g <= 0) Emit(me, "guild_null", new JsonObject());
 				else
 				{

@@ -120,7 +120,8 @@ namespace SocketIO
 
 		public virtual void Connect()
 		{
-			if (string.IsNullOrEmpty(url) || link != null && link.ws.State == WebSocketState.Open) return;
+			// One connection at a time: a second Connect while it opens or is open does nothing.
+			if (string.IsNullOrEmpty(url) || link != null && link.ws.State <= WebSocketState.Open) return;
 			Link l = link = new Link();
 			Await(l, 1);
 			Task.Run(() => Run(l));
@@ -166,14 +167,13 @@ namespace SocketIO
 			Raise("close", null);
 		}
 
-		// Engine.IO: 0 open, 2 ping, 4 message; Socket.IO inside a message: 0 connect, 1 disconnect, 2 event, 3 ack.
+		// Engine.IO: 0 open, 4 message; Socket.IO inside a message: 0 connect, 1 disconnect, 2 event, 3 ack.
 		void Receive(Link l, string packet)
 		{
 			if (packet.StartsWith("0")) Send(l, "40");
-			else if (packet == "2") Send(l, "3");
 			else if (packet.StartsWith("40"))
 			{
-				connected = true;
+				connected = link == l;
 				Raise("open", null);
 				Await(l, -1);
 			}

@@ -17,7 +17,7 @@ public static class Program
 	static readonly Dictionary<string, string> Scenes = new Dictionary<string, string> { { "IntroScene", "Intro_Animation" }, { "GameScene", "Scene" } };
 	// The game's prefabs as far as its code needs more of them than Resources builds from their names and fields:
 	// the script of a prefab not named after it (or of a folder's prefabs), then the scripts beside a script on its object (or beside
-	// the one that "<script>.<field>" holds; an array field named so holds one element).
+	// the one that "<script>.<field>" holds, or each of its elements).
 	static readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>
 	{
 		{ "Prefabs/UI/Popup/Common/Popup_Panel", "PopupScript" },
@@ -40,6 +40,20 @@ public static class Program
 		{ "Popup_GiantInfo.GiantStoryTouchTween", "UIWidget" },
 		{ "CommonPrice", "UIWidget" },
 		{ "Popup_Guide.CallbackBtns", "UILabel" },
+		{ "Cell_Chat", "UIWidget" },
+		{ "Cell_ItemDefaultInfo", "UISprite" },
+	};
+	// The children that no field names, under their parent's script; how many elements an array field holds.
+	static readonly Dictionary<string, string> Children = new Dictionary<string, string>
+	{
+		{ "LobbyObj", "ChatStatus" },
+	};
+	static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
+	{
+		{ "Popup_Setting.SettingTabs", 3 },
+		{ "Popup_Setting.SettingObjs", 3 },
+		{ "Popup_Setting.LangBtns", 6 },
+		{ "Popup_Guide.CallbackBtns", 1 },
 	};
 	static string route;
 
@@ -87,6 +101,8 @@ public static class Program
 		foreach (KeyValuePair<string, string> p in Beside)
 			if (p.Key.Contains('.')) Resources.FieldBeside[p.Key] = new[] { Script(p.Value) };
 			else Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, string> p in Children) Resources.Children[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, int> p in Lengths) Resources.Lengths[p.Key] = p.Value;
 	}
 
 	static Type Script(string name)

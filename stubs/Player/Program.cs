@@ -23,6 +23,7 @@ public static class Program
 		{ "Prefabs/UI/Popup/Common/Popup_Bg", "UISprite" },
 		{ "SpineAni/ChaSkeletonAnimation", "SkeletonAnimation" },
 		{ "Prefabs/Particle/", "ParticleControl" },
+		{ "Prefabs/UI/Common/Cell_ItemDefault", "Cell_ItemDefaultInfo" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -33,6 +34,14 @@ public static class Program
 		{ "CreatureSpineInfo", "UIWidget" },
 		{ "NewContentsOpen", "SkeletonAnimation" },
 		{ "Cell_SkillIcon", "UISprite" },
+		{ "Cell_ItemDefaultInfo", "UISprite" },
+		{ "Cell_Mail", "UIWidget" },
+	};
+	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
+	// children) and the values set on them.
+	static readonly Dictionary<Type, Action<Component>> Held = new Dictionary<Type, Action<Component>>
+	{
+		{ typeof(GlobalNavigation), c => { foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET }) { UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString()); r.ResourceType = t; r.ValueLabel.name = t + "Label"; } } },
 	};
 	static string route;
 
@@ -78,6 +87,7 @@ public static class Program
 			}
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
 		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<Type, Action<Component>> p in Held) Resources.Held[p.Key] = p.Value;
 	}
 
 	static Type Script(string name)

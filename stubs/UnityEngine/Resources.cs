@@ -14,6 +14,8 @@ namespace UnityEngine
 		// (or by folder, a path ending in '/'), and the scripts that sit beside a script (or its base class) on its object.
 		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
 		public static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>();
+		// What a script's prefab held beyond its fields (named children, values set), built on the script once its fields are.
+		public static readonly Dictionary<Type, Action<Component>> Held = new Dictionary<Type, Action<Component>>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
 
@@ -85,7 +87,18 @@ namespace UnityEngine
 					child.transform.SetParent(g.transform, false);
 					f.SetValue(c, ft == typeof(GameObject) ? child : (object)child.GetComponent(ft));
 				}
+			foreach (Component c in own)
+				for (Type t = c.GetType(); t != null; t = t.BaseType)
+					if (Held.TryGetValue(t, out Action<Component> held)) held(c);
 			return g;
+		}
+
+		// A named child of a prefab's object, built as the prefab's own children are.
+		public static T Child<T>(GameObject parent, string name) where T : Component
+		{
+			GameObject child = Prefab(name, typeof(T), 1);
+			child.transform.SetParent(parent.transform, false);
+			return child.GetComponent<T>();
 		}
 
 		static Component Add(GameObject g, Type type)

@@ -3,8 +3,7 @@ using UnityEngine;
 
 public class Popup_UserLevelUpReward : PopupInstance<Popup_UserLevelUpReward>
 {
-	public UILabel LevelLabel;
-	public UIGrid RewardGrid;
+	public Cell_UserLevelUpNext NextLevelReward;
 
 	static Popup_UserLevelUpReward()
 	{
@@ -14,19 +13,13 @@ public class Popup_UserLevelUpReward : PopupInstance<Popup_UserLevelUpReward>
 		_PopupName = "Prefabs/UI/Popup/Popup_UserLevelUp/Popup_UserLevelUpReward";
 	}
 
-	protected override void onInit()
+	protected override void UIUpdate()
 	{
-		base.onInit();
+		base.UIUpdate();
 
+		// The rewards that the next level brings, as it is each time the popup shows.
 		int NextLevel = MonoSingleInstance<AccountManager>.Instance.Player.Level.Value + 1;
-		LevelLabel.text = CommonNew.StrBuilder.AppendFormat("Lv.{0}", NextLevel).ToString();
-
-		GameObject cell = Resources.Load("Prefabs/UI/Common/Cell_ItemDefault") as GameObject;
 		List<CommonObj> Rewards = SingleInstance<ClientDataManager>.Instance.getUserLevelUpReward(NextLevel);
-		for (int i = 0; Rewards != null && i < Rewards.Count; i++)
-		{
-			NGUITools.AddChild(RewardGrid.cachedGameObject, cell).GetComponent<Cell_ItemDefaultInfo>().UserObj = Rewards[i];
-		}
-		RewardGrid.Reposition();
+		NextLevelReward.setReward(NextLevel, Rewards ?? new List<CommonObj>());
 	}
 }

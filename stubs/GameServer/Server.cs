@@ -50,6 +50,7 @@ namespace GameServer
 			GameDataCalls();
 			UserCalls();
 			MailCalls();
+			QuestCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

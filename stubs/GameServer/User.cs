@@ -46,6 +46,7 @@ namespace GameServer
 			if (!users.TryGetValue(f["user_key"], out user)) return new JsonObject { ["error"] = "not_found_user" };
 			user["Token"] = Guid.NewGuid().ToString("N");
 			user["LastConnect"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			AttendToday(user);
 			return new JsonObject { ["User"] = user.DeepClone() };
 		}
 	}

@@ -36,12 +36,18 @@ public static class Program
 		{ "Cell_SkillIcon", "UISprite" },
 		{ "Cell_ItemDefaultInfo", "UISprite" },
 		{ "Cell_Mail", "UIWidget" },
+		{ "AttendReward", "UISprite" },
+		{ "Cell_Quest", "UIWidget" },
+		{ "Cell_SpecialQuest", "UIWidget" },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children) and the values set on them.
 	static readonly Dictionary<Type, Action<Component>> Held = new Dictionary<Type, Action<Component>>
 	{
 		{ typeof(GlobalNavigation), c => { foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET }) { UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString()); r.ResourceType = t; r.ValueLabel.name = t + "Label"; } } },
+		{ typeof(ShineEffect), c => Resources.Child<UISprite>(c.gameObject, "LightSprite") },
+		{ typeof(Cell_Quest), c => Resources.Child<UILabel>(((Cell_Quest)c).MarkBg.gameObject, "MarkLabel") },
+		{ typeof(Cell_UserLevelUpNext), c => ((Cell_UserLevelUpNext)c).RewardItem = Enumerable.Range(0, 3).Select(i => Resources.Child<Cell_UserLevelReward>(c.gameObject, "RewardItem")).ToArray() },
 	};
 	static string route;
 
@@ -138,30 +144,34 @@ public static class Program
 		Engine.RunFor(1f);
 	}
 
-	// An active object is clicked; "<object>.<handler>" calls the handler that the object's button would call, where the game's
-	// prefab wired a button to it.
+	// An active object is clicked; "<object>.<handler> [<text>]" calls the handler that the object's button would call (with the
+	// text that the button gave it), where the game's prefab wired a button to it.
 	static void Tap(string what)
 	{
 		GameObject go = Find(what);
 		if (go != null) { UICamera.Click(go); return; }
+		int space = what.IndexOf(' ');
+		object[] args = space > 0 ? new object[] { what.Substring(space + 1) } : null;
+		if (space > 0) what = what.Substring(0, space);
 		int dot = what.LastIndexOf('.');
 		go = dot > 0 ? Find(what.Substring(0, dot)) : null;
 		foreach (MonoBehaviour m in go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
 			for (Type t = m.GetType(); t != null && t.Assembly == typeof(Scene).Assembly; t = t.BaseType)
 			{
-				MethodInfo handler = t.GetMethod(what.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				MethodInfo handler = t.GetMethod(what.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, args == null ? Type.EmptyTypes : new[] { typeof(string) }, null);
 				if (handler == null) continue;
-				handler.Invoke(m, null);
+				handler.Invoke(m, args);
 				return;
 			}
 		throw new ArgumentException("nothing active to tap named '" + what + "'");
 	}
 
-	// By path, else by name: the one in the topmost popup, then the newest.
+	// By path, else by name: the one in the topmost popup, a button that takes a touch before one that is off, then the newest.
 	static GameObject Find(string what)
 	{
 		if (what.Contains("/")) return GameObject.Find(what);
-		return Object.FindObjectsOfType<Transform>().Where(t => t.name == what || t.name == what + "(Clone)").Select(t => t.gameObject).Reverse().OrderByDescending(Depth).FirstOrDefault();
+		return Object.FindObjectsOfType<Transform>().Where(t => t.name == what || t.name == what + "(Clone)").Select(t => t.gameObject).Reverse().OrderByDescending(Depth)
+			.ThenBy(g => g.GetComponent<UIButton>() != null && !g.GetComponent<UIButton>().isEnabled).FirstOrDefault();
 	}
 
 	static int Depth(GameObject go)

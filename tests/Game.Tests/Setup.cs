@@ -12,7 +12,7 @@ static class Setup
 {
 	// A new guest from the start to the lobby, as the README runs it.
 	internal const string NewPlayer = "wait 20\ntap Popup_AccessTerms.onClickAgree\ntap Intro_Animation.requestDataUser\nwait 10\ntype Popup_UserNickName Alice\ntap Popup_UserNickName.onClickConfirm\ntap Popup_Confirm.onClickConfirm\ntap Popup_CountrySelect.onClickConfirm\n";
-	internal const string Lobby = NewPlayer + "wait 10\ntap CancelButton\n";
+	internal const string Lobby = NewPlayer + "wait 10\ntap Button\nwait 3\ntap ConfirmButton\nwait 3\ntap CancelButton\n";
 
 	[ModuleInitializer]
 	internal static void DataFolder()

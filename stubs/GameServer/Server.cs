@@ -51,6 +51,7 @@ namespace GameServer
 			UserCalls();
 			MailCalls();
 			QuestCalls();
+			FriendCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

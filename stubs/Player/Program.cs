@@ -39,14 +39,24 @@ public static class Program
 		{ "AttendReward", "UISprite" },
 		{ "Cell_Quest", "UIWidget" },
 		{ "Cell_SpecialQuest", "UIWidget" },
+		{ "Cell_Friend", "UIWidget" },
+		{ "FriendLobbyScene", "LobbyObj" },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children) and the values set on them.
 	static readonly Dictionary<Type, Action<Component>> Held = new Dictionary<Type, Action<Component>>
 	{
-		{ typeof(GlobalNavigation), c => { foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET }) { UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString()); r.ResourceType = t; r.ValueLabel.name = t + "Label"; } } },
+		{ typeof(GlobalNavigation), c => {
+			GlobalNavigation n = (GlobalNavigation)c;
+			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET }) { UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString()); r.ResourceType = t; r.ValueLabel.name = t + "Label"; }
+			n.TitleLabel.transform.SetParent(n.TitleBg.transform, false);
+			foreach (UILabel l in new[] { n.UserNickLabel, n.UserLevelLabel, n.BattlePointLabel, n.PveTeamLabel }) l.transform.SetParent(n.ProfileBg.transform, false);
+		} },
 		{ typeof(ShineEffect), c => Resources.Child<UISprite>(c.gameObject, "LightSprite") },
 		{ typeof(Cell_Quest), c => Resources.Child<UILabel>(((Cell_Quest)c).MarkBg.gameObject, "MarkLabel") },
+		{ typeof(Cell_Friend), c => { Cell_Friend f = (Cell_Friend)c; foreach (string b in new[] { "Visit", "Delete" }) Resources.Child<UIButton>(f.FriendObj, b); f.MedalBtn.name = "Medal"; f.MedalBtn.AddComponent<UIButton>(); f.MedalBtn.transform.SetParent(f.FriendObj.transform, false); f.MedalMark.transform.SetParent(f.FriendObj.transform, false); Resources.Child<UIButton>(f.RecommandObj, "Request"); Resources.Child<UIButton>(f.AcceptObj, "Accept"); Resources.Child<UIButton>(f.AcceptObj, "Delete"); Resources.Child<UIButton>(f.RequestObj, "Delete"); } },
+		{ typeof(Popup_Friend), c => { foreach (string l in new[] { "Label_FriendNull", "Label_SearchNull", "Label_AcceptNull", "Label_RequestNull" }) Resources.Child<UILabel>(((Popup_Friend)c).NullMessageObj, l); } },
+		{ typeof(FriendLobbyScene), c => { LobbyObj l = c.GetComponent<LobbyObj>(); l.Type = LobbyObj.ENUM_LOBBY_CREATURE_TYPE.FRIEND; l.NaviParent = Resources.Child<FriendLobbySceneUI>(c.gameObject, "FriendLobbySceneUI"); } },
 		{ typeof(Cell_UserLevelUpNext), c => ((Cell_UserLevelUpNext)c).RewardItem = Enumerable.Range(0, 3).Select(i => Resources.Child<Cell_UserLevelReward>(c.gameObject, "RewardItem")).ToArray() },
 	};
 	static string route;

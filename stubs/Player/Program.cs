@@ -57,6 +57,7 @@ public static class Program
 		{ typeof(Cell_Friend), c => { Cell_Friend f = (Cell_Friend)c; foreach (string b in new[] { "Visit", "Delete" }) Resources.Child<UIButton>(f.FriendObj, b); f.MedalBtn.name = "Medal"; f.MedalBtn.AddComponent<UIButton>(); f.MedalBtn.transform.SetParent(f.FriendObj.transform, false); f.MedalMark.transform.SetParent(f.FriendObj.transform, false); Resources.Child<UIButton>(f.RecommandObj, "Request"); Resources.Child<UIButton>(f.AcceptObj, "Accept"); Resources.Child<UIButton>(f.AcceptObj, "Delete"); Resources.Child<UIButton>(f.RequestObj, "Delete"); } },
 		{ typeof(Popup_Friend), c => { foreach (string l in new[] { "Label_FriendNull", "Label_SearchNull", "Label_AcceptNull", "Label_RequestNull" }) Resources.Child<UILabel>(((Popup_Friend)c).NullMessageObj, l); } },
 		{ typeof(FriendLobbyScene), c => { LobbyObj l = c.GetComponent<LobbyObj>(); l.Type = LobbyObj.ENUM_LOBBY_CREATURE_TYPE.FRIEND; l.NaviParent = Resources.Child<FriendLobbySceneUI>(c.gameObject, "FriendLobbySceneUI"); } },
+		{ typeof(Cell_SpecialQuest), c => Field<UILabel>(c, "processTitleLabel").transform.SetParent(Field<UISprite>(c, "processTitle").transform, false) },
 		{ typeof(Cell_UserLevelUpNext), c => ((Cell_UserLevelUpNext)c).RewardItem = Enumerable.Range(0, 3).Select(i => Resources.Child<Cell_UserLevelReward>(c.gameObject, "RewardItem")).ToArray() },
 	};
 	static string route;
@@ -104,6 +105,11 @@ public static class Program
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
 		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
 		foreach (KeyValuePair<Type, Action<Component>> p in Held) Resources.Held[p.Key] = p.Value;
+	}
+
+	static T Field<T>(Component c, string name)
+	{
+		return (T)c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(c);
 	}
 
 	static Type Script(string name)

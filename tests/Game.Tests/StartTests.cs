@@ -7,7 +7,7 @@ public class StartTests
 	[Fact]
 	public void A_new_player_reaches_the_lobby_under_the_nickname_given()
 	{
-		string screen = Setup.Play(Setup.NewPlayer + "wait 10\ntap CancelButton\n", "start");
+		string screen = Setup.Play(Setup.Lobby, "start");
 		Assert.Contains("scene LobbyScene", screen);
 		Assert.Contains("UserNickLabel: Alice", screen);
 	}
@@ -16,7 +16,7 @@ public class StartTests
 	public void Alice_comes_back_with_a_new_start_her_nickname_is_refused_to_others_and_a_server_that_lost_her_asks_again()
 	{
 		const string Back = "wait 20\nscreen\ntap Intro_Animation.requestDataUser\nwait 10\n";
-		Setup.Play(Setup.NewPlayer + "wait 10\n", "alice");
+		Setup.Play(Setup.Lobby, "alice");
 		// A new start of the Player: its server reads the accounts that the last one saved in the data folder.
 		string back = Setup.Play(Back + "tap CancelButton\n", "alice");
 		Assert.Contains("ServerNameLabel: Erashed", back);

@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 public class QuestTests
@@ -24,8 +25,8 @@ public class QuestTests
 		Assert.Contains("MailLabel: Sent to your mail.", screens[4]);
 	}
 
-	// The README's "Attendance" row: the day's reward shows at login and goes to the mail, the attendance quest shows done;
-	// a new start on the same day shows no attendance.
+	// The README's "Attendance" row: the day's reward shows at login and goes to the mail, the attendance quest shows done,
+	// the contents open for the stage reached are registered; a new start on the same day shows no attendance.
 	[Fact]
 	public void The_day_s_attendance_shows_at_login_once_a_day()
 	{
@@ -36,6 +37,8 @@ public class QuestTests
 		Assert.Contains("MailLabel: Sent to your mail.", screens[2]);
 		Assert.Contains("ItemNameLabel: 1000 Gold", screens[2]);
 		Assert.Contains("DetailLabel: Days attended: 1", screens[3]);
+		// The day dungeons, open from the stage that the new guest has reached, were registered with the server at login.
+		Assert.Contains("\"OpenContent\":[[11,0]]", File.ReadAllText(Path.Combine(Setup.Folder("attend"), "server-accounts.json")));
 
 		string back = Setup.Play("wait 20\ntap Intro_Animation.requestDataUser\nwait 10\n", "attend");
 		Assert.DoesNotContain("Popup_AttendReward", back);

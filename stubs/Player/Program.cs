@@ -51,7 +51,10 @@ public static class Program
 			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET }) { UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString()); r.ResourceType = t; r.ValueLabel.name = t + "Label"; }
 			n.TitleLabel.transform.SetParent(n.TitleBg.transform, false);
 			foreach (UILabel l in new[] { n.UserNickLabel, n.UserLevelLabel, n.BattlePointLabel, n.PveTeamLabel }) l.transform.SetParent(n.ProfileBg.transform, false);
+			n.FriendBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "FriendBtn" };
 		} },
+		{ typeof(LobbyScene), c => { TodoNewicon t = Resources.Child<TodoNewicon>(c.gameObject, "TodoNewicon"); t.gameObject.AddComponent<UISprite>(); t.gameObject.AddComponent<UIButton>(); t.EffectSprite.gameObject.AddComponent<TweenScale>(); t.EffectSprite.gameObject.AddComponent<TweenAlpha>(); } },
+		{ typeof(LobbyFocusObj), c => { ((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenScale>(); ((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenAlpha>(); } },
 		{ typeof(ShineEffect), c => Resources.Child<UISprite>(c.gameObject, "LightSprite") },
 		{ typeof(Cell_Quest), c => Resources.Child<UILabel>(((Cell_Quest)c).MarkBg.gameObject, "MarkLabel") },
 		{ typeof(Cell_Friend), c => { Cell_Friend f = (Cell_Friend)c; foreach (string b in new[] { "Visit", "Delete" }) Resources.Child<UIButton>(f.FriendObj, b); f.MedalBtn.name = "Medal"; f.MedalBtn.AddComponent<UIButton>(); f.MedalBtn.transform.SetParent(f.FriendObj.transform, false); f.MedalMark.transform.SetParent(f.FriendObj.transform, false); Resources.Child<UIButton>(f.RecommandObj, "Request"); Resources.Child<UIButton>(f.AcceptObj, "Accept"); Resources.Child<UIButton>(f.AcceptObj, "Delete"); Resources.Child<UIButton>(f.RequestObj, "Delete"); } },

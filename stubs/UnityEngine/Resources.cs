@@ -96,7 +96,7 @@ namespace UnityEngine
 		// A named child of a prefab's object, built as the prefab's own children are.
 		public static T Child<T>(GameObject parent, string name) where T : Component
 		{
-			GameObject child = Prefab(name, typeof(T), 1);
+			GameObject child = Prefab(name, typeof(T), 0);
 			child.transform.SetParent(parent.transform, false);
 			return child.GetComponent<T>();
 		}

@@ -34,7 +34,7 @@ namespace GameServer
 		{
 			foreach (JsonNode info in data["info"]["info_quest"].AsArray().Where(q => (string)q[5] == target))
 			{
-				JsonNode row = u["Quest"].AsArray().FirstOrDefault(q => (int)q[0] == (int)info[0]);
+				JsonNode row = (u["Quest"] as JsonArray ?? new JsonArray()).FirstOrDefault(q => (int)q[0] == (int)info[0]);
 				if (row == null) continue;
 				row[1] = (int)row[1] + count;
 				if (user["Quest"] == null) user["Quest"] = new JsonArray();
@@ -128,11 +128,12 @@ namespace GameServer
 			if (quest == null) return new JsonObject { ["error"] = "INVALID_SPECIAL_QUEST" };
 			JsonArray target = JsonNode.Parse((string)quest["target_object"]).AsArray();
 			int need = (int)target[target.Count - 1], limit = (int)quest["repeat_count"];
-			JsonObject row = SpecialRow(u, no);
-			if (limit != -1 && (int)row["repeat_count"] >= limit) return new JsonObject { ["error"] = "ALREADY_COMPLETE" };
-			if ((int)row["total_count"] - need * (int)row["repeat_count"] < need) return new JsonObject { ["error"] = "NOT_COMPLETE" };
+			JsonNode row = (u["UserSpecialQuestData"] as JsonArray ?? new JsonArray()).FirstOrDefault(q => (int)q["quest_no"] == no);
+			int total = row == null ? 0 : (int)row["total_count"], done = row == null ? 0 : (int)row["repeat_count"];
+			if (limit != -1 && done >= limit) return new JsonObject { ["error"] = "ALREADY_COMPLETE" };
+			if (total - need * done < need) return new JsonObject { ["error"] = "NOT_COMPLETE" };
 
-			row["repeat_count"] = (int)row["repeat_count"] + 1;
+			row["repeat_count"] = done + 1;
 			JsonArray drop = new JsonArray();
 			foreach (JsonNode reward in quest["reward"].AsArray())
 			{

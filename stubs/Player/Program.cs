@@ -43,25 +43,57 @@ public static class Program
 		{ "FriendLobbyScene", "LobbyObj" },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
-	// children) and the values set on them.
+	// children), other scripts on its objects and the values set on them.
 	static readonly Dictionary<Type, Action<Component>> Held = new Dictionary<Type, Action<Component>>
 	{
 		{ typeof(GlobalNavigation), c => {
 			GlobalNavigation n = (GlobalNavigation)c;
-			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET }) { UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString()); r.ResourceType = t; r.ValueLabel.name = t + "Label"; }
+			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET })
+			{
+				UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString());
+				r.ResourceType = t;
+				r.ValueLabel.name = t + "Label";
+			}
 			n.TitleLabel.transform.SetParent(n.TitleBg.transform, false);
 			foreach (UILabel l in new[] { n.UserNickLabel, n.UserLevelLabel, n.BattlePointLabel, n.PveTeamLabel }) l.transform.SetParent(n.ProfileBg.transform, false);
 			n.FriendBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "FriendBtn" };
 		} },
-		{ typeof(LobbyScene), c => { TodoNewicon t = Resources.Child<TodoNewicon>(c.gameObject, "TodoNewicon"); t.gameObject.AddComponent<UISprite>(); t.gameObject.AddComponent<UIButton>(); t.EffectSprite.gameObject.AddComponent<TweenScale>(); t.EffectSprite.gameObject.AddComponent<TweenAlpha>(); } },
-		{ typeof(LobbyFocusObj), c => { ((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenScale>(); ((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenAlpha>(); } },
+		{ typeof(LobbyScene), c => {
+			TodoNewicon t = Resources.Child<TodoNewicon>(c.gameObject, "TodoNewicon");
+			t.gameObject.AddComponent<UISprite>();
+			t.gameObject.AddComponent<UIButton>();
+			t.EffectSprite.gameObject.AddComponent<TweenScale>();
+			t.EffectSprite.gameObject.AddComponent<TweenAlpha>();
+		} },
+		{ typeof(LobbyFocusObj), c => {
+			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenScale>();
+			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenAlpha>();
+		} },
+		{ typeof(FriendLobbyScene), c => {
+			LobbyObj l = c.GetComponent<LobbyObj>();
+			l.Type = LobbyObj.ENUM_LOBBY_CREATURE_TYPE.FRIEND;
+			l.NaviParent = Resources.Child<FriendLobbySceneUI>(c.gameObject, "FriendLobbySceneUI");
+		} },
 		{ typeof(ShineEffect), c => Resources.Child<UISprite>(c.gameObject, "LightSprite") },
 		{ typeof(Cell_Quest), c => Resources.Child<UILabel>(((Cell_Quest)c).MarkBg.gameObject, "MarkLabel") },
-		{ typeof(Cell_Friend), c => { Cell_Friend f = (Cell_Friend)c; foreach (string b in new[] { "Visit", "Delete" }) Resources.Child<UIButton>(f.FriendObj, b); f.MedalBtn.name = "Medal"; f.MedalBtn.AddComponent<UIButton>(); f.MedalBtn.transform.SetParent(f.FriendObj.transform, false); f.MedalMark.transform.SetParent(f.FriendObj.transform, false); Resources.Child<UIButton>(f.RecommandObj, "Request"); Resources.Child<UIButton>(f.AcceptObj, "Accept"); Resources.Child<UIButton>(f.AcceptObj, "Delete"); Resources.Child<UIButton>(f.RequestObj, "Delete"); } },
-		{ typeof(Popup_Friend), c => { foreach (string l in new[] { "Label_FriendNull", "Label_SearchNull", "Label_AcceptNull", "Label_RequestNull" }) Resources.Child<UILabel>(((Popup_Friend)c).NullMessageObj, l); } },
-		{ typeof(FriendLobbyScene), c => { LobbyObj l = c.GetComponent<LobbyObj>(); l.Type = LobbyObj.ENUM_LOBBY_CREATURE_TYPE.FRIEND; l.NaviParent = Resources.Child<FriendLobbySceneUI>(c.gameObject, "FriendLobbySceneUI"); } },
 		{ typeof(Cell_SpecialQuest), c => Field<UILabel>(c, "processTitleLabel").transform.SetParent(Field<UISprite>(c, "processTitle").transform, false) },
 		{ typeof(Cell_UserLevelUpNext), c => ((Cell_UserLevelUpNext)c).RewardItem = Enumerable.Range(0, 3).Select(i => Resources.Child<Cell_UserLevelReward>(c.gameObject, "RewardItem")).ToArray() },
+		{ typeof(Popup_Friend), c => {
+			foreach (string l in new[] { "Label_FriendNull", "Label_SearchNull", "Label_AcceptNull", "Label_RequestNull" }) Resources.Child<UILabel>(((Popup_Friend)c).NullMessageObj, l);
+		} },
+		{ typeof(Cell_Friend), c => {
+			Cell_Friend f = (Cell_Friend)c;
+			Resources.Child<UIButton>(f.FriendObj, "Visit");
+			Resources.Child<UIButton>(f.FriendObj, "Delete");
+			f.MedalBtn.name = "Medal";
+			f.MedalBtn.AddComponent<UIButton>();
+			f.MedalBtn.transform.SetParent(f.FriendObj.transform, false);
+			f.MedalMark.transform.SetParent(f.FriendObj.transform, false);
+			Resources.Child<UIButton>(f.RecommandObj, "Request");
+			Resources.Child<UIButton>(f.AcceptObj, "Accept");
+			Resources.Child<UIButton>(f.AcceptObj, "Delete");
+			Resources.Child<UIButton>(f.RequestObj, "Delete");
+		} },
 	};
 	static string route;
 

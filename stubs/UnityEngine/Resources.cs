@@ -93,7 +93,7 @@ namespace UnityEngine
 			return g;
 		}
 
-		// A named child of a prefab's object, built as the prefab's own children are.
+		// A named child of a prefab's object that carries a script, built as a prefab of its own (its fields filled in turn).
 		public static T Child<T>(GameObject parent, string name) where T : Component
 		{
 			GameObject child = Prefab(name, typeof(T), 0);

@@ -52,6 +52,9 @@ namespace GameServer
 			GiantCalls();
 			ChatCalls();
 			SettingCalls();
+			MailCalls();
+			QuestCalls();
+			FriendCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

@@ -47,6 +47,7 @@ namespace GameServer
 			if (user["DropDate"] != null) return new JsonObject { ["rs"] = -5, ["drop_date"] = user["DropDate"].DeepClone(), ["drop_user_no"] = user["No"].DeepClone() };
 			user["Token"] = Guid.NewGuid().ToString("N");
 			user["LastConnect"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			AttendToday(user);
 			return new JsonObject { ["User"] = user.DeepClone() };
 		}
 	}

@@ -24,6 +24,7 @@ public static class Program
 		{ "Prefabs/UI/Popup/Common/Popup_Bg", "UISprite" },
 		{ "SpineAni/ChaSkeletonAnimation", "SkeletonAnimation" },
 		{ "Prefabs/Particle/", "ParticleControl" },
+		{ "Prefabs/UI/Common/Cell_ItemDefault", "Cell_ItemDefaultInfo" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -42,6 +43,12 @@ public static class Program
 		{ "Popup_Guide.CallbackBtns", "UILabel" },
 		{ "Cell_Chat", "UIWidget" },
 		{ "Cell_ItemDefaultInfo", "UISprite" },
+		{ "Cell_Mail", "UIWidget" },
+		{ "AttendReward", "UISprite" },
+		{ "Cell_Quest", "UIWidget" },
+		{ "Cell_SpecialQuest", "UIWidget" },
+		{ "Cell_Friend", "UIWidget" },
+		{ "FriendLobbyScene", "LobbyObj" },
 	};
 	// The children that no field names, under their parent's script; how many elements an array field holds.
 	static readonly Dictionary<string, string> Children = new Dictionary<string, string>
@@ -54,6 +61,59 @@ public static class Program
 		{ "Popup_Setting.SettingObjs", 3 },
 		{ "Popup_Setting.LangBtns", 6 },
 		{ "Popup_Guide.CallbackBtns", 1 },
+	};
+	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
+	// children), other scripts on its objects and the values set on them.
+	static readonly Dictionary<Type, Action<Component>> Held = new Dictionary<Type, Action<Component>>
+	{
+		{ typeof(GlobalNavigation), c => {
+			GlobalNavigation n = (GlobalNavigation)c;
+			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET })
+			{
+				UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString());
+				r.ResourceType = t;
+				r.ValueLabel.name = t + "Label";
+			}
+			n.TitleLabel.transform.SetParent(n.TitleBg.transform, false);
+			foreach (UILabel l in new[] { n.UserNickLabel, n.UserLevelLabel, n.BattlePointLabel, n.PveTeamLabel }) l.transform.SetParent(n.ProfileBg.transform, false);
+			n.FriendBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "FriendBtn" };
+		} },
+		{ typeof(LobbyScene), c => {
+			TodoNewicon t = Resources.Child<TodoNewicon>(c.gameObject, "TodoNewicon");
+			t.gameObject.AddComponent<UISprite>();
+			t.gameObject.AddComponent<UIButton>();
+			t.EffectSprite.gameObject.AddComponent<TweenScale>();
+			t.EffectSprite.gameObject.AddComponent<TweenAlpha>();
+		} },
+		{ typeof(LobbyFocusObj), c => {
+			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenScale>();
+			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenAlpha>();
+		} },
+		{ typeof(FriendLobbyScene), c => {
+			LobbyObj l = c.GetComponent<LobbyObj>();
+			l.Type = LobbyObj.ENUM_LOBBY_CREATURE_TYPE.FRIEND;
+			l.NaviParent = Resources.Child<FriendLobbySceneUI>(c.gameObject, "FriendLobbySceneUI");
+		} },
+		{ typeof(ShineEffect), c => Resources.Child<UISprite>(c.gameObject, "LightSprite") },
+		{ typeof(Cell_Quest), c => Resources.Child<UILabel>(((Cell_Quest)c).MarkBg.gameObject, "MarkLabel") },
+		{ typeof(Cell_SpecialQuest), c => Field<UILabel>(c, "processTitleLabel").transform.SetParent(Field<UISprite>(c, "processTitle").transform, false) },
+		{ typeof(Cell_UserLevelUpNext), c => ((Cell_UserLevelUpNext)c).RewardItem = Enumerable.Range(0, 3).Select(i => Resources.Child<Cell_UserLevelReward>(c.gameObject, "RewardItem")).ToArray() },
+		{ typeof(Popup_Friend), c => {
+			foreach (string l in new[] { "Label_FriendNull", "Label_SearchNull", "Label_AcceptNull", "Label_RequestNull" }) Resources.Child<UILabel>(((Popup_Friend)c).NullMessageObj, l);
+		} },
+		{ typeof(Cell_Friend), c => {
+			Cell_Friend f = (Cell_Friend)c;
+			Resources.Child<UIButton>(f.FriendObj, "Visit");
+			Resources.Child<UIButton>(f.FriendObj, "Delete");
+			f.MedalBtn.name = "Medal";
+			f.MedalBtn.AddComponent<UIButton>();
+			f.MedalBtn.transform.SetParent(f.FriendObj.transform, false);
+			f.MedalMark.transform.SetParent(f.FriendObj.transform, false);
+			Resources.Child<UIButton>(f.RecommandObj, "Request");
+			Resources.Child<UIButton>(f.AcceptObj, "Accept");
+			Resources.Child<UIButton>(f.AcceptObj, "Delete");
+			Resources.Child<UIButton>(f.RequestObj, "Delete");
+		} },
 	};
 	static string route;
 
@@ -103,6 +163,12 @@ public static class Program
 			else Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
 		foreach (KeyValuePair<string, string> p in Children) Resources.Children[Script(p.Key)] = new[] { Script(p.Value) };
 		foreach (KeyValuePair<string, int> p in Lengths) Resources.Lengths[p.Key] = p.Value;
+		foreach (KeyValuePair<Type, Action<Component>> p in Held) Resources.Held[p.Key] = p.Value;
+	}
+
+	static T Field<T>(Component c, string name)
+	{
+		return (T)c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(c);
 	}
 
 	static Type Script(string name)
@@ -153,8 +219,8 @@ public static class Program
 		Engine.RunFor(1f);
 	}
 
-	// An active object is clicked; "<object>.<handler>" calls the handler that the object's button would call, where the game's
-	// prefab wired a button to it ("<object>.<handler> <text>": with the text that the prefab gave it).
+	// An active object is clicked; "<object>.<handler> [<text>]" calls the handler that the object's button would call (with the
+	// text that the button gave it), where the game's prefab wired a button to it.
 	static void Tap(string what)
 	{
 		GameObject go = Find(what);
@@ -175,11 +241,12 @@ public static class Program
 		throw new ArgumentException("nothing active to tap named '" + what + "'");
 	}
 
-	// By path, else by name: the one in the topmost popup, then the newest.
+	// By path, else by name: the one in the topmost popup, a button that takes a touch before one that is off, then the newest.
 	static GameObject Find(string what)
 	{
 		if (what.Contains("/")) return GameObject.Find(what);
-		return Object.FindObjectsOfType<Transform>().Where(t => t.name == what || t.name == what + "(Clone)").Select(t => t.gameObject).Reverse().OrderByDescending(Depth).FirstOrDefault();
+		return Object.FindObjectsOfType<Transform>().Where(t => t.name == what || t.name == what + "(Clone)").Select(t => t.gameObject).Reverse().OrderByDescending(Depth)
+			.ThenBy(g => g.GetComponent<UIButton>() != null && !g.GetComponent<UIButton>().isEnabled).FirstOrDefault();
 	}
 
 	static int Depth(GameObject go)

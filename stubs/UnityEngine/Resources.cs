@@ -20,6 +20,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>();
 		// The scripts beside the one that a script's field holds (or each of its elements), by "<script>.<field>".
 		public static readonly Dictionary<string, Type[]> FieldBeside = new Dictionary<string, Type[]>();
+		// What a script's prefab held beyond its fields (named children, values set), built on the script once its fields are.
+		public static readonly Dictionary<Type, Action<Component>> Held = new Dictionary<Type, Action<Component>>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
 
@@ -103,6 +105,9 @@ namespace UnityEngine
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
 					f.SetValue(c, Child(g, f.Name, ft, depth, held));
 				}
+			foreach (Component c in own)
+				for (Type t = c.GetType(); t != null; t = t.BaseType)
+					if (Held.TryGetValue(t, out Action<Component> build)) build(c);
 			return g;
 		}
 
@@ -112,6 +117,14 @@ namespace UnityEngine
 			GameObject child = Prefab(name, type == typeof(GameObject) ? null : type, depth + 1, with);
 			child.transform.SetParent(parent.transform, false);
 			return type == typeof(GameObject) ? child : (object)child.GetComponent(type);
+		}
+
+		// A named child of a prefab's object that carries a script, built as a prefab of its own (its fields filled in turn).
+		public static T Child<T>(GameObject parent, string name) where T : Component
+		{
+			GameObject child = Prefab(name, typeof(T), 0);
+			child.transform.SetParent(parent.transform, false);
+			return child.GetComponent<T>();
 		}
 
 		static Component Add(GameObject g, Type type)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
@@ -51,7 +52,7 @@ public class SettingTests
 		{
 			// A guest's drop button is off (Popup_Setting.PlatformUpdate) and the sign-in stand-in links no account, so the test sends
 			// the drop that the settings' second confirm sends.
-			JsonNode alice = JsonNode.Parse(File.ReadAllText(Path.Combine(Setup.Folder("drop"), "server-accounts.json"))).AsObject()[0];
+			JsonNode alice = JsonNode.Parse(File.ReadAllText(Path.Combine(Setup.Folder("drop"), "server-accounts.json"))).AsObject().Select(a => a.Value).First(a => (string)a["Nick"] == "Alice");
 			using (HttpClient http = new HttpClient())
 			{
 				FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "un", alice["No"].ToString() }, { "token", (string)alice["Token"] } });

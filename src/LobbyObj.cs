@@ -464,7 +464,7 @@ public class LobbyObj : SceneObj
 
     void onClickGuild(UIButton target)
     {
-        
+        SingleInstance<NetworkManager>.Instance.requestApi("game_guild/guild_info.php", new Dictionary<string, string>(), responseGuildInfo);
     }
 
     /// <summary>

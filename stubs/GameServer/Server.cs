@@ -49,6 +49,7 @@ namespace GameServer
 					if (!users.ContainsKey(account.Key)) users[account.Key] = account.Value.DeepClone().AsObject();
 			GameDataCalls();
 			UserCalls();
+			GuildCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)
@@ -67,6 +68,7 @@ namespace GameServer
 			JsonObject all = new JsonObject();
 			foreach (KeyValuePair<string, JsonObject> u in users) all[u.Key] = u.Value.DeepClone();
 			File.WriteAllText(accountsFile, all.ToJsonString(Json));
+			SaveGuilds();
 		}
 
 		// The accounts file goes in dataDir, else the folder named by GAME_DATA_DIR, else run-data/ in the working folder.

@@ -23,6 +23,8 @@ public static class Program
 		{ "Prefabs/UI/Popup/Common/Popup_Bg", "UISprite" },
 		{ "SpineAni/ChaSkeletonAnimation", "SkeletonAnimation" },
 		{ "Prefabs/Particle/", "ParticleControl" },
+		{ "Prefabs/UI/Common/Cell_ItemDefault", "Cell_ItemDefaultInfo" },
+		{ "Prefabs/UI/Popup/Popup_Guild/GuildNew/Cell_GuildMemberSmallData", "Cell_GuildMemberData" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -33,6 +35,19 @@ public static class Program
 		{ "CreatureSpineInfo", "UIWidget" },
 		{ "NewContentsOpen", "SkeletonAnimation" },
 		{ "Cell_SkillIcon", "UISprite" },
+		{ "GuildLobbyScene", "GuildLobbyObj" },
+		{ "Cell_ItemDefaultInfo", "UISprite" },
+		{ "Cell_GuildMemberData", "UIWidget" },
+		{ "Cell_GuildRequestUserData", "UIWidget" },
+	};
+	// How many objects an array or list field of a script ("<script>.<field>") held in the prefab, then the scripts beside each one's own.
+	static readonly Dictionary<string, string> Arrays = new Dictionary<string, string>
+	{
+		{ "Area_GuildShowInfo._GuildButtonArr", "4" },
+		{ "Area_GuildShowInfo._ButtonLabelArr", "4" },
+		{ "Area_GuildShowInfo._ButtonColliderArr", "4" },
+		{ "Popup_GuildShop.Curtains", "2" },
+		{ "Popup_GuildMember.ButtonList", "3,UILabel" },
 	};
 	static string route;
 
@@ -78,6 +93,11 @@ public static class Program
 			}
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
 		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, string> p in Arrays)
+		{
+			string[] held = p.Value.Split(',');
+			Resources.Arrays[p.Key] = new KeyValuePair<int, Type[]>(int.Parse(held[0]), held.Skip(1).Select(Script).ToArray());
+		}
 	}
 
 	static Type Script(string name)
@@ -121,7 +141,7 @@ public static class Program
 			Show();
 			return;
 		default:
-			Console.WriteLine("commands: tap <object path or name>, tap <object>.<handler>, type <object> <text>, wait <seconds>, screen, quit");
+			Console.WriteLine("commands: tap <object path or name>, tap <object>.<handler> [value], type <object> <text>, wait <seconds>, screen, quit");
 			return;
 		}
 		// What a tap or a typed text starts (popups, requests) runs for a second before the next line.
@@ -134,14 +154,16 @@ public static class Program
 	{
 		GameObject go = Find(what);
 		if (go != null) { UICamera.Click(go); return; }
-		int dot = what.LastIndexOf('.');
-		go = dot > 0 ? Find(what.Substring(0, dot)) : null;
+		// A handler that the prefab gave an argument is tapped as "<object>.<handler> <value>".
+		string[] call = what.Split(new[] { ' ' }, 2);
+		int dot = call[0].LastIndexOf('.');
+		go = dot > 0 ? Find(call[0].Substring(0, dot)) : null;
 		foreach (MonoBehaviour m in go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
 			for (Type t = m.GetType(); t != null && t.Assembly == typeof(Scene).Assembly; t = t.BaseType)
 			{
-				MethodInfo handler = t.GetMethod(what.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				MethodInfo handler = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(h => h.Name == call[0].Substring(dot + 1) && h.GetParameters().Length == call.Length - 1);
 				if (handler == null) continue;
-				handler.Invoke(m, null);
+				handler.Invoke(m, call.Length > 1 ? new[] { Convert.ChangeType(call[1], handler.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) } : null);
 				return;
 			}
 		throw new ArgumentException("nothing active to tap named '" + what + "'");

@@ -8,12 +8,15 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		const int PrefabDepth = 2;
+		const int PrefabDepth = 4;
 		internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 		// What the game's prefabs carry beyond their names, set by the Player: the script of a prefab not named after it, by path
 		// (or by folder, a path ending in '/'), and the scripts that sit beside a script (or its base class) on its object.
 		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
 		public static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>();
+		// How many objects an array or list field ("<script>.<field>") held in the prefab, and the scripts beside each one's own;
+		// any other stays empty.
+		public static readonly Dictionary<string, KeyValuePair<int, Type[]>> Arrays = new Dictionary<string, KeyValuePair<int, Type[]>>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
 
@@ -78,7 +81,22 @@ namespace UnityEngine
 				{
 					Type ft = f.FieldType;
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false)) continue;
-					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft)); continue; }
+					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null)
+					{
+						Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+						Arrays.TryGetValue(t.Name + "." + f.Name, out KeyValuePair<int, Type[]> held);
+						System.Collections.IList items = ft.IsArray ? Array.CreateInstance(et, held.Key) : (System.Collections.IList)Activator.CreateInstance(ft);
+						for (int i = 0; i < held.Key; i++)
+						{
+							GameObject item = Prefab(f.Name + i, et == typeof(GameObject) ? null : et, depth + 1);
+							foreach (Type more in held.Value) Add(item, more);
+							item.transform.SetParent(g.transform, false);
+							object element = et == typeof(GameObject) ? item : (object)item.GetComponent(et);
+							if (ft.IsArray) items[i] = element; else items.Add(element);
+						}
+						f.SetValue(c, items);
+						continue;
+					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
 					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, depth + 1);

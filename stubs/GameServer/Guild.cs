@@ -402,7 +402,7 @@ namespace GameServer
 			});
 		}
 
-		// Guild shop items cost guild coins, each as often a week as the guild's grade allows ([item, {grade: count}, tab, beyond level]).
+		// Guild shop items cost guild coins (their price under the item's "GuildShop" key), each as often a week as the guild's grade allows ([item, {grade: count}, tab, beyond level]).
 		JsonObject BuyGuildItem(NameValueCollection f, JsonObject u)
 		{
 			return Guilded(u, Personal, g =>
@@ -411,7 +411,7 @@ namespace GameServer
 				JsonArray shopRow = data["info"]["info_guild_shop"].AsArray().Select(r => r.AsArray()).FirstOrDefault(r => (int)r[0] == itemNo);
 				JsonArray item = data["info"]["info_item"].AsArray().Select(r => r.AsArray()).FirstOrDefault(r => (int)r[0] == itemNo);
 				if (shopRow == null || item == null || count <= 0) return new JsonObject { ["rs"] = -2 };
-				JsonArray price = JsonNode.Parse((string)item[6])["default"].AsArray();
+				JsonArray price = JsonNode.Parse((string)item[6])["GuildShop"].AsArray();
 				int cost = (int)price[1] * count;
 				if (!(u["GuildShop"] is JsonArray bought)) u["GuildShop"] = bought = new JsonArray();
 				JsonArray mine = bought.Select(r => r.AsArray()).FirstOrDefault(r => (int)r[0] == itemNo);

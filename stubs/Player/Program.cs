@@ -39,15 +39,19 @@ public static class Program
 		{ "Cell_ItemDefaultInfo", "UISprite" },
 		{ "Cell_GuildMemberData", "UIWidget" },
 		{ "Cell_GuildRequestUserData", "UIWidget" },
+		{ "CommonPrice", "UIWidget" },
+		{ "Cell_GuildJoinData", "UIWidget" },
 	};
-	// How many objects an array or list field of a script ("<script>.<field>") held in the prefab, then the scripts beside each one's own.
-	static readonly Dictionary<string, string> Arrays = new Dictionary<string, string>
+	// How many objects a field of a script ("<script>.<field>") held in the prefab (an array's or list's length, 0 for a field
+	// left empty), then the scripts beside each one's own.
+	static readonly Dictionary<string, string> Held = new Dictionary<string, string>
 	{
 		{ "Area_GuildShowInfo._GuildButtonArr", "4" },
 		{ "Area_GuildShowInfo._ButtonLabelArr", "4" },
 		{ "Area_GuildShowInfo._ButtonColliderArr", "4" },
 		{ "Popup_GuildShop.Curtains", "2" },
 		{ "Popup_GuildMember.ButtonList", "3,UILabel" },
+		{ "Cell_GuildJoinData.Cell_GuildListInfo", "0" },
 	};
 	static string route;
 
@@ -93,10 +97,10 @@ public static class Program
 			}
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
 		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
-		foreach (KeyValuePair<string, string> p in Arrays)
+		foreach (KeyValuePair<string, string> p in Held)
 		{
 			string[] held = p.Value.Split(',');
-			Resources.Arrays[p.Key] = new KeyValuePair<int, Type[]>(int.Parse(held[0]), held.Skip(1).Select(Script).ToArray());
+			Resources.Held[p.Key] = new KeyValuePair<int, Type[]>(int.Parse(held[0]), held.Skip(1).Select(Script).ToArray());
 		}
 	}
 

@@ -67,7 +67,8 @@ namespace SimpleJSON
 		public static implicit operator string(JSONNode d) { return ((object)d == null) ? null : d.Value; }
 		public static bool operator ==(JSONNode a, object b)
 		{
-			if (b == null && a is JSONLazyCreator) return true;
+			// A missing key's node equals null, with null on either side ("null != json[key]" too).
+			if (b == null && a is JSONLazyCreator || (object)a == null && b is JSONLazyCreator) return true;
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(JSONNode a, object b) { return !(a == b); }

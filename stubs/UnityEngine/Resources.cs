@@ -8,15 +8,15 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		const int PrefabDepth = 4;
+		const int PrefabDepth = 5;
 		internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 		// What the game's prefabs carry beyond their names, set by the Player: the script of a prefab not named after it, by path
 		// (or by folder, a path ending in '/'), and the scripts that sit beside a script (or its base class) on its object.
 		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
 		public static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>();
-		// How many objects an array or list field ("<script>.<field>") held in the prefab, and the scripts beside each one's own;
-		// any other stays empty.
-		public static readonly Dictionary<string, KeyValuePair<int, Type[]>> Arrays = new Dictionary<string, KeyValuePair<int, Type[]>>();
+		// How many objects a field ("<script>.<field>") held in the prefab, and the scripts beside each one's own: an array's or a
+		// list's length (any other stays empty), or 0 for a field that the prefab left empty.
+		public static readonly Dictionary<string, KeyValuePair<int, Type[]>> Held = new Dictionary<string, KeyValuePair<int, Type[]>>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
 
@@ -84,7 +84,7 @@ namespace UnityEngine
 					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null)
 					{
 						Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
-						Arrays.TryGetValue(t.Name + "." + f.Name, out KeyValuePair<int, Type[]> held);
+						Held.TryGetValue(t.Name + "." + f.Name, out KeyValuePair<int, Type[]> held);
 						System.Collections.IList items = ft.IsArray ? Array.CreateInstance(et, held.Key) : (System.Collections.IList)Activator.CreateInstance(ft);
 						for (int i = 0; i < held.Key; i++)
 						{
@@ -98,6 +98,7 @@ namespace UnityEngine
 						continue;
 					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o) continue;
+					if (Held.TryGetValue(t.Name + "." + f.Name, out KeyValuePair<int, Type[]> none) && none.Key == 0) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
 					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, depth + 1);
 					child.transform.SetParent(g.transform, false);

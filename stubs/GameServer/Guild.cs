@@ -141,11 +141,12 @@ namespace GameServer
 			return new JsonArray(MemberAccounts(g).Select(Other).ToArray());
 		}
 
-		// Another player as the guild screens show a user.
-		static JsonObject Other(JsonObject x)
+		// Another player as the guild screens show a user, with the guild that their share of its donations is of.
+		JsonObject Other(JsonObject x)
 		{
 			JsonObject user = Pick(x, "No", "Nick", "Level", "LastConnect");
 			user["UserGuild"] = new JsonObject { ["user_guild"] = Standing(x).DeepClone() };
+			if (GuildOf(x) is JsonObject g) user["UserGuild"]["guild"] = GuildJson(g);
 			return user;
 		}
 
@@ -375,7 +376,9 @@ namespace GameServer
 				JsonArray row = DonationRow(int.Parse(f["donation_no"]));
 				int count = int.Parse(f["donation_count"]);
 				JsonObject s = Standing(u);
-				string no = row[0].ToString();
+				string no = row[0].ToString(), day = DateTime.Now.ToString("yyyy-MM-dd");
+				// What was given today counts against the day's most; a new day starts from nothing.
+				if ((string)s["g_d_date"] != day) { s["g_d_date"] = day; s["g_d_donation"] = new JsonObject(); }
 				int today = (int?)s["g_d_donation"]?[no] ?? 0;
 				if (count <= 0 || count % (int)row[2] != 0 || today + count > (int)row[3]) return new JsonObject { ["rs"] = -2 };
 				(string resource, int rs) = DonationResources[(string)row[1]];

@@ -147,6 +147,9 @@ namespace GameServer
 			JsonObject user = Pick(x, "No", "Nick", "Level", "LastConnect");
 			user["UserGuild"] = new JsonObject { ["user_guild"] = Standing(x).DeepClone() };
 			if (GuildOf(x) is JsonObject g) user["UserGuild"]["guild"] = GuildJson(g);
+			// Their guild creature, which the guild lobby and the member screens show.
+			if (x["Bag"]?["Creatures"] is JsonArray creatures)
+				user["Bag"] = new JsonObject { ["Creatures"] = new JsonArray(creatures.Where(c => c[6].AsArray().Count > MascotTeam && (int)c[6][MascotTeam] > 0).Select(c => c.DeepClone()).ToArray()) };
 			return user;
 		}
 
@@ -347,16 +350,19 @@ namespace GameServer
 			}, "no_guild_carry");
 		}
 
+		// ENUM_TEAM_TYPE.MASCOT: a creature row's place in each team is at [6][team].
+		const int MascotTeam = 8;
+
 		JsonObject ChangeMascot(NameValueCollection f, JsonObject u)
 		{
 			if (GuildOf(u) == null) return new JsonObject { ["error"] = "already_guild_drop" };
-			JsonNode change = JsonNode.Parse(f["creature_team_json"])[0];
-			// Team type 6 is the mascot: the creature's team slot [t_no, t_tag, t_pos] moves to the chosen creature.
+			// The guild creature (the request's team type 6) goes to the chosen creature, off the one it replaces.
+			string chosen = (string)JsonNode.Parse(f["creature_team_json"])[0]["creature_team"];
 			foreach (JsonNode c in u["Bag"]["Creatures"].AsArray())
 			{
-				JsonObject team = c[10].AsObject();
-				if ((int)team["t_no"] == 6) { team["t_no"] = 0; team["t_pos"] = 0; }
-				if (c[1].ToString() == (string)change["creature_team"]) { team["t_no"] = 6; team["t_pos"] = 1; }
+				JsonArray places = c[6].AsArray();
+				while (places.Count <= MascotTeam) places.Add(0);
+				places[MascotTeam] = c[1].ToString() == chosen ? 1 : 0;
 			}
 			return new JsonObject { ["User"] = new JsonObject { ["Bag"] = new JsonObject { ["Creatures"] = u["Bag"]["Creatures"].DeepClone() } } };
 		}

@@ -52,6 +52,8 @@ public static class Program
 		{ "Popup_GuildShop.Curtains", "2" },
 		{ "Popup_GuildMember.ButtonList", "3,UILabel" },
 		{ "Cell_GuildJoinData.Cell_GuildListInfo", "0" },
+		{ "Area_GuildMyInfo._DataLabelArr1", "4" },
+		{ "Area_GuildMyInfo._DataLabelArr2", "5" },
 	};
 	static string route;
 

@@ -116,7 +116,15 @@ namespace GameServer
 
 		JsonObject GuildOf(JsonObject u)
 		{
-			return guilds[Standing(u)["g_no"].ToString()] as JsonObject;
+			JsonObject g = guilds[Standing(u)["g_no"].ToString()] as JsonObject;
+			// A guild whose closing day has come is gone, and its members with it.
+			if (g != null && g["g_closed_date"] != null && DateTime.Parse((string)g["g_closed_date"]) <= DateTime.Now)
+			{
+				foreach (JsonObject member in users.Values.Where(x => (int)Standing(x)["g_no"] == (int)g["g_no"]).ToList()) Leave(member);
+				guilds.Remove(g["g_no"].ToString());
+				return null;
+			}
+			return g;
 		}
 
 		JsonObject Account(int no)
@@ -344,8 +352,8 @@ namespace GameServer
 				if (error != null) return error;
 				if ((int)Standing(x)["g_class"] <= (int)Standing(u)["g_class"]) return new JsonObject { ["error"] = "no_higher_drop" };
 				Leave(x);
-				// What the banned player is told on the next guild call: the master's class and the reason chosen.
-				Standing(x)["compulsion_drop"] = new JsonArray((int)Standing(u)["g_class"], "GuildBanReason" + f["drop_type"]);
+				// What the sent-away player is told on their next guild call: the reason chosen and the memo.
+				Standing(x)["compulsion_drop"] = new JsonArray(int.Parse(f["drop_type"]), f["drop_message"] ?? "");
 				return GuildAnswer(u);
 			}, "no_guild_carry");
 		}

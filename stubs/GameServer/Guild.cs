@@ -7,7 +7,6 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
 
 namespace GameServer
 {
@@ -49,7 +48,7 @@ namespace GameServer
 			calls["game_guild/guild_request_accept"] = AcceptRequest;
 			calls["game_guild/guild_request_reject"] = (f, u) => Guilded(u, SubBoss, g =>
 			{
-				JsonNode request = Requests(g).FirstOrDefault(n => (string)n.ToString() == f["reject_user_no"]);
+				JsonNode request = Requests(g).FirstOrDefault(n => n.ToString() == f["reject_user_no"]);
 				if (request == null) return new JsonObject { ["error"] = "guild_no_carry" };
 				Requests(g).Remove(request);
 				return new JsonObject();

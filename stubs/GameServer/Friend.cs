@@ -43,10 +43,6 @@ namespace GameServer
 			foreach (JsonNode row in rows.Where(r => (list == "Friend" ? (int)r["No"] : (int)r) == no).ToList()) rows.Remove(row);
 		}
 
-		JsonObject Account(int no) { return users.Values.FirstOrDefault(x => (int?)x["No"] == no); }
-
-		int ClientData(string key) { return int.Parse((string)data["info"]["info_client"].AsArray().First(r => (string)r[0] == key)[1]); }
-
 		// Another player as the friend screens show him, with what the friendship holds.
 		JsonObject Player(int no, JsonNode friendship = null)
 		{
@@ -87,7 +83,7 @@ namespace GameServer
 
 		JsonObject FriendRequest(NameValueCollection f, JsonObject u)
 		{
-			int no = int.Parse(f["friend_no"]), max = ClientData("FriendMax");
+			int no = int.Parse(f["friend_no"]), max = int.Parse(ClientValue("FriendMax"));
 			JsonObject other = Account(no);
 			if (other == null) return new JsonObject { ["rs"] = -2 };
 			if (!Stranger(u, no)) return new JsonObject { ["error"] = "request_already_add" };
@@ -106,7 +102,7 @@ namespace GameServer
 			int no = int.Parse(f["friend_no"]);
 			JsonObject other = Account(no);
 			if (other == null || !Has(u, "Requested", no)) return new JsonObject { ["error"] = "accept_already_remove" };
-			if (FriendList(u, "Friend").Count >= ClientData("FriendMax")) return new JsonObject { ["error"] = "accept_friend_max" };
+			if (FriendList(u, "Friend").Count >= int.Parse(ClientValue("FriendMax"))) return new JsonObject { ["error"] = "accept_friend_max" };
 			Drop(u, "Requested", no);
 			Drop(other, "Request", (int)u["No"]);
 			FriendList(u, "Friend").Add(new JsonObject { ["No"] = no, ["Friendly"] = 0, ["MedalTime"] = 0L });

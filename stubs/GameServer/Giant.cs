@@ -68,10 +68,5 @@ namespace GameServer
 			foreach (KeyValuePair<int, int> w in wanted) levels[w.Key] = w.Value;
 			return GiantAnswer(u);
 		}
-
-		string ClientValue(string key)
-		{
-			return (string)data["info"]["info_client"].AsArray().First(r => (string)r[0] == key)[1];
-		}
 	}
 }

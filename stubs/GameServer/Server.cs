@@ -55,6 +55,7 @@ namespace GameServer
 			MailCalls();
 			QuestCalls();
 			FriendCalls();
+			GuildCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)
@@ -73,6 +74,7 @@ namespace GameServer
 			JsonObject all = new JsonObject();
 			foreach (KeyValuePair<string, JsonObject> u in users) all[u.Key] = u.Value.DeepClone();
 			File.WriteAllText(accountsFile, all.ToJsonString(Json));
+			SaveGuilds();
 		}
 
 		// The accounts file goes in dataDir, else the folder named by GAME_DATA_DIR, else run-data/ in the working folder.
@@ -157,6 +159,14 @@ namespace GameServer
 			ctx.Response.ContentLength64 = bytes.Length;
 			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			ctx.Response.Close();
+		}
+
+		// The account of a player by number, and a value of the client data (info_client) that the calls share with the client.
+		JsonObject Account(int no) { return users.Values.FirstOrDefault(x => (int?)x["No"] == no); }
+
+		string ClientValue(string key)
+		{
+			return (string)data["info"]["info_client"].AsArray().First(r => (string)r[0] == key)[1];
 		}
 
 		static JsonObject Pick(JsonObject from, params string[] keys)

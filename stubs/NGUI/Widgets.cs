@@ -70,10 +70,9 @@ public class UISprite : UIBasicSprite
 {
 	public UIAtlas atlas;
 	public string spriteName;
-	// The art is missing: a sprite that its prefab gave no atlas draws from a blank one.
-	static UIAtlas blank;
 
-	public UISpriteData GetAtlasSprite() { return (atlas != null ? atlas : blank != null ? blank : blank = new GameObject("BlankAtlas").AddComponent<UIAtlas>()).GetSprite(spriteName); }
+	// The atlases are art that is not shipped: without one, a named sprite is a blank of the atlas stand-in's size.
+	public UISpriteData GetAtlasSprite() { return atlas != null ? atlas.GetSprite(spriteName) : string.IsNullOrEmpty(spriteName) ? null : new UISpriteData { name = spriteName, width = 100, height = 100 }; }
 
 	public override void MakePixelPerfect()
 	{

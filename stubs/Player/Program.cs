@@ -25,6 +25,7 @@ public static class Program
 		{ "SpineAni/ChaSkeletonAnimation", "SkeletonAnimation" },
 		{ "Prefabs/Particle/", "ParticleControl" },
 		{ "Prefabs/UI/Common/Cell_ItemDefault", "Cell_ItemDefaultInfo" },
+		{ "Prefabs/UI/Popup/Popup_Guild/GuildNew/Cell_GuildMemberSmallData", "Cell_GuildMemberData" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -49,8 +50,14 @@ public static class Program
 		{ "Cell_SpecialQuest", "UIWidget" },
 		{ "Cell_Friend", "UIWidget" },
 		{ "FriendLobbyScene", "LobbyObj" },
+		{ "GuildLobbyScene", "GuildLobbyObj" },
+		{ "Cell_GuildMemberData", "UIWidget" },
+		{ "Cell_GuildRequestUserData", "UIWidget" },
+		{ "Cell_GuildJoinData", "UIWidget" },
+		{ "Popup_GuildMember.ButtonList", "UILabel" },
 	};
-	// The children that no field names, under their parent's script; how many elements an array field holds.
+	// The children that no field names, under their parent's script; how many objects a field held (an array's length, 0 for a
+	// field that the prefab left empty).
 	static readonly Dictionary<string, string> Children = new Dictionary<string, string>
 	{
 		{ "LobbyObj", "ChatStatus" },
@@ -61,6 +68,14 @@ public static class Program
 		{ "Popup_Setting.SettingObjs", 3 },
 		{ "Popup_Setting.LangBtns", 6 },
 		{ "Popup_Guide.CallbackBtns", 1 },
+		{ "Area_GuildShowInfo._GuildButtonArr", 4 },
+		{ "Area_GuildShowInfo._ButtonLabelArr", 4 },
+		{ "Area_GuildShowInfo._ButtonColliderArr", 4 },
+		{ "Popup_GuildShop.Curtains", 2 },
+		{ "Popup_GuildMember.ButtonList", 3 },
+		{ "Cell_GuildJoinData.Cell_GuildListInfo", 0 },
+		{ "Area_GuildMyInfo._DataLabelArr1", 4 },
+		{ "Area_GuildMyInfo._DataLabelArr2", 5 },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children), other scripts on its objects and the values set on them.
@@ -212,7 +227,7 @@ public static class Program
 			Show();
 			return;
 		default:
-			Console.WriteLine("commands: tap <object path or name>, tap <object>.<handler>, type <object> <text>, wait <seconds>, screen, quit");
+			Console.WriteLine("commands: tap <object path or name>, tap <object>.<handler> [value], type <object> <text>, wait <seconds>, screen, quit");
 			return;
 		}
 		// What a tap or a typed text starts (popups, requests) runs for a second before the next line.
@@ -225,17 +240,16 @@ public static class Program
 	{
 		GameObject go = Find(what);
 		if (go != null) { UICamera.Click(go); return; }
-		int space = what.IndexOf(' ');
-		object[] args = space < 0 ? new object[0] : new object[] { what.Substring(space + 1) };
-		if (space >= 0) what = what.Substring(0, space);
-		int dot = what.LastIndexOf('.');
-		go = dot > 0 ? Find(what.Substring(0, dot)) : null;
+		// A handler that the prefab gave an argument is tapped as "<object>.<handler> <value>".
+		string[] call = what.Split(new[] { ' ' }, 2);
+		int dot = call[0].LastIndexOf('.');
+		go = dot > 0 ? Find(call[0].Substring(0, dot)) : null;
 		foreach (MonoBehaviour m in go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
 			for (Type t = m.GetType(); t != null && t.Assembly == typeof(Scene).Assembly; t = t.BaseType)
 			{
-				MethodInfo handler = t.GetMethod(what.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, args.Length == 0 ? Type.EmptyTypes : new[] { typeof(string) }, null);
+				MethodInfo handler = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(h => h.Name == call[0].Substring(dot + 1) && h.GetParameters().Length == call.Length - 1);
 				if (handler == null) continue;
-				handler.Invoke(m, args);
+				handler.Invoke(m, call.Length > 1 ? new[] { Convert.ChangeType(call[1], handler.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) } : null);
 				return;
 			}
 		throw new ArgumentException("nothing active to tap named '" + what + "'");

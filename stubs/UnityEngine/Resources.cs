@@ -8,14 +8,15 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		const int PrefabDepth = 3;
+		const int PrefabDepth = 5;
 		internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 		// What the game's prefabs carry beyond their names, set by the Player: the script of a prefab not named after it, by path
 		// (or by folder, a path ending in '/'), and the scripts that sit beside a script (or its base class) on its object.
 		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
 		public static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>();
-		// Also the children that no field names, by their parent's script (each named after its own script), and how many elements an
-		// array or list field holds ("<script>.<field>"), each a child named after the field and its index.
+		// Also the children that no field names, by their parent's script (each named after its own script), and how many objects a
+		// field ("<script>.<field>") held: an array's or list's length, each a child named after the field and its index, or 0 for a
+		// field that the prefab left empty.
 		public static readonly Dictionary<Type, Type[]> Children = new Dictionary<Type, Type[]>();
 		public static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>();
 		// The scripts beside the one that a script's field holds (or each of its elements), by "<script>.<field>".
@@ -102,6 +103,7 @@ namespace UnityEngine
 						continue;
 					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o) continue;
+					if (Lengths.TryGetValue(t.Name + "." + f.Name, out int none) && none == 0) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
 					f.SetValue(c, Child(g, f.Name, ft, depth, held));
 				}

@@ -61,9 +61,11 @@ public class UIAtlas : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(name)) return null;
 		UISpriteData sd = spriteList.Find(s => s.name == name);
-		if (sd == null) spriteList.Add(sd = new UISpriteData { name = name, width = 100, height = 100 });
+		if (sd == null) spriteList.Add(sd = Blank(name));
 		return sd;
 	}
+
+	internal static UISpriteData Blank(string name) { return string.IsNullOrEmpty(name) ? null : new UISpriteData { name = name, width = 100, height = 100 }; }
 }
 
 public class UISprite : UIBasicSprite
@@ -71,7 +73,8 @@ public class UISprite : UIBasicSprite
 	public UIAtlas atlas;
 	public string spriteName;
 
-	public UISpriteData GetAtlasSprite() { return atlas != null ? atlas.GetSprite(spriteName) : null; }
+	// The game's atlases come in asset bundles that are missing art here: a sprite of a missing atlas is blank, as an atlas's missing sprites are.
+	public UISpriteData GetAtlasSprite() { return atlas != null ? atlas.GetSprite(spriteName) : UIAtlas.Blank(spriteName); }
 
 	public override void MakePixelPerfect()
 	{

@@ -16,13 +16,16 @@ public static class Program
 	// Each scene is the UI root with its camera and the object that carries the scene's script, built as Resources.Load builds prefabs.
 	static readonly Dictionary<string, string> Scenes = new Dictionary<string, string> { { "IntroScene", "Intro_Animation" }, { "GameScene", "Scene" } };
 	// The game's prefabs as far as its code needs more of them than Resources builds from their names and fields:
-	// the script of a prefab not named after it (or of a folder's prefabs), then the scripts beside a script on its object.
+	// the script of a prefab not named after it (or of a folder's prefabs, or on the object of a script's field: "<script>.<field>"),
+	// then the scripts beside a script on its object.
 	static readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>
 	{
 		{ "Prefabs/UI/Popup/Common/Popup_Panel", "PopupScript" },
 		{ "Prefabs/UI/Popup/Common/Popup_Bg", "UISprite" },
 		{ "SpineAni/ChaSkeletonAnimation", "SkeletonAnimation" },
 		{ "Prefabs/Particle/", "ParticleControl" },
+		{ "Popup_SummonResult.SpecialCreatureSummonEffect", "CreatureCardShop" },
+		{ "Popup_Confirm.PriceBg", "CommonPrice" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -33,6 +36,32 @@ public static class Program
 		{ "CreatureSpineInfo", "UIWidget" },
 		{ "NewContentsOpen", "SkeletonAnimation" },
 		{ "Cell_SkillIcon", "UISprite" },
+		{ "Cell_ItemDefaultInfo", "UISprite" },
+		{ "UltimateScroll", "UIScrollView" },
+		{ "Cell_Summon", "UIWidget" },
+		{ "Cell_SummonLucky", "UISprite" },
+		{ "NewIcon", "UISprite" },
+		{ "CommonPrice", "UIWidget" },
+		{ "Cell_SummonResultItem", "UIWidget" },
+	};
+	// The children under the object of a script (or of its field: "<script>.<field>", or the items of an array field):
+	// "<script> <field>=<value> ...", a comma between children.
+	static readonly Dictionary<string, string> Children = new Dictionary<string, string>
+	{
+		{ "GlobalNavigation", "UserResource ResourceType=GOLD, UserResource ResourceType=CASH, UserResource ResourceType=STAMINA, UserResource ResourceType=GARNET, UserResource ResourceType=RECYCLE" },
+		{ "Cell_Summon.SummonBtn", "CommonPrice" },
+		{ "Cell_Summon.Summon10Btn", "CommonPrice" },
+		{ "Popup_SummonResult.OneMoreButton", "CommonPrice" },
+		{ "Popup_SummonResult.mGoSpecialSummonLabel", "SkeletonAnimation" },
+		{ "ShineEffect", "UISprite name=LightSprite" },
+		{ "Popup_SummonResult.starGradeGrid", "UISprite, UISprite, UISprite, UISprite, UISprite, UISprite" },
+		{ "Popup_Guide.CallbackBtns", "UIButton" },
+	};
+	// The child (by name) of a script's object that holds the object of one of its fields ("<script>.<field>").
+	static readonly Dictionary<string, string> Under = new Dictionary<string, string>
+	{
+		{ "Popup_SummonResult.ConfirmButton", "Buttons" },
+		{ "Popup_SummonResult.OneMoreButton", "Buttons" },
 	};
 	static string route;
 
@@ -78,6 +107,8 @@ public static class Program
 			}
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
 		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, string> p in Children) Resources.Children[p.Key] = p.Value.Split(", ");
+		foreach (KeyValuePair<string, string> p in Under) Resources.Under[p.Key] = p.Value;
 	}
 
 	static Type Script(string name)
@@ -129,19 +160,20 @@ public static class Program
 	}
 
 	// An active object is clicked; "<object>.<handler>" calls the handler that the object's button would call, where the game's
-	// prefab wired a button to it.
+	// prefab wired a button to it ("<object>.<handler> <text>": with the text that the prefab gave it).
 	static void Tap(string what)
 	{
 		GameObject go = Find(what);
 		if (go != null) { UICamera.Click(go); return; }
-		int dot = what.LastIndexOf('.');
-		go = dot > 0 ? Find(what.Substring(0, dot)) : null;
+		string[] text = what.Split(new[] { ' ' }, 2);
+		int dot = text[0].LastIndexOf('.');
+		go = dot > 0 ? Find(text[0].Substring(0, dot)) : null;
 		foreach (MonoBehaviour m in go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
 			for (Type t = m.GetType(); t != null && t.Assembly == typeof(Scene).Assembly; t = t.BaseType)
 			{
-				MethodInfo handler = t.GetMethod(what.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				MethodInfo handler = t.GetMethod(text[0].Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, text.Length > 1 ? new[] { typeof(string) } : Type.EmptyTypes, null);
 				if (handler == null) continue;
-				handler.Invoke(m, null);
+				handler.Invoke(m, text.Length > 1 ? new object[] { text[1] } : null);
 				return;
 			}
 		throw new ArgumentException("nothing active to tap named '" + what + "'");

@@ -10,6 +10,12 @@ namespace Spine
 		public T[] Items = new T[0];
 		public int Count;
 
+		public void Add(T item)
+		{
+			if (Count == Items.Length) Array.Resize(ref Items, Count * 2 + 1);
+			Items[Count++] = item;
+		}
+
 		public void Clear(bool clearArray)
 		{
 			Array.Clear(Items, 0, Items.Length);
@@ -53,11 +59,25 @@ namespace Spine
 		public Vector3 GetWorldPosition(Transform parentTransform) { return parentTransform.TransformPoint(new Vector3(worldX, worldY)); }
 	}
 
-	// Without skeleton files every named animation exists, lasts DefaultDuration seconds and has no events.
+	// Without skeleton files every named animation exists, lasts DefaultDuration seconds and has no events; the bones are those of the
+	// placeholder skeleton (Resources/Spine/Placeholder, in Spine's JSON form) that stands in for the missing ones.
 	public class SkeletonData
 	{
 		public const float DefaultDuration = 1f;
 		Dictionary<string, Animation> made = new Dictionary<string, Animation>();
+		static string[] bones;
+
+		public string[] BoneNames
+		{
+			get
+			{
+				if (bones != null) return bones;
+				SimpleJSON.JSONNode list = SimpleJSON.JSON.Parse(Resources.Load<TextAsset>("Spine/Placeholder").text)["bones"];
+				bones = new string[list.Count];
+				for (int i = 0; i < list.Count; i++) bones[i] = list[i]["name"].Value;
+				return bones;
+			}
+		}
 
 		public Animation FindAnimation(string animationName)
 		{
@@ -73,7 +93,11 @@ namespace Spine
 		public SkeletonData Data { get; private set; }
 		public ExposedList<Bone> Bones = new ExposedList<Bone>();
 		public float r = 1, g = 1, b = 1, a = 1;
-		public Skeleton(SkeletonData data) { Data = data; }
+		public Skeleton(SkeletonData data)
+		{
+			Data = data;
+			foreach (string name in data.BoneNames) Bones.Add(new Bone { name = name });
+		}
 		public void SetColor(Color color) { r = color.r; g = color.g; b = color.b; a = color.a; }
 	}
 

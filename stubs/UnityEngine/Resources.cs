@@ -11,10 +11,18 @@ namespace UnityEngine
 		const int PrefabDepth = 2;
 		internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 		// What the game's prefabs carry beyond their names, set by the Player: the script of a prefab not named after it, by path
-		// (or by folder, a path ending in '/'), and the scripts that sit beside a script (or its base class) on its object.
+		// (or by folder, a path ending in '/'; or on the object of a field, "<script>.<field>"), and the scripts that sit beside a script
+		// (or its base class) on its object.
 		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
 		public static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>();
+		// The children that the object of a script (or of its field: "<script>.<field>", or an array field's items) holds, each
+		// "<script> <field>=<value> ...".
+		public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
+		// The child (by name) of a script's object that the object of its field sits in, by "<script>.<field>".
+		public static readonly Dictionary<string, string> Under = new Dictionary<string, string>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+		// The scripts of the objects being built, outermost first.
+		static readonly List<Component> building = new List<Component>();
 		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
 
 		public static Object Load(string path)
@@ -62,30 +70,78 @@ namespace UnityEngine
 			return types[name] = found;
 		}
 
-		static GameObject Prefab(string name, Type type, int depth)
+		static GameObject Prefab(string name, Type type, int depth, Type with = null)
 		{
 			bool ui = type != null && type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == typeof(RectTransform) || f.FieldType.Namespace == "UnityEngine.UI");
 			GameObject g = new GameObject(name, ui ? new RectTransform() : new Transform()) { asset = true };
 			Component first = type == null ? null : type.IsAssignableFrom(typeof(Transform)) ? g.transform : Add(g, type);
 			if (first == null) return g;
 			List<Component> own = new List<Component> { first };
+			if (with != null) own.Add(Add(g, with));
 			for (Type b = first.GetType(); b != null; b = b.BaseType)
 				if (Beside.TryGetValue(b, out Type[] more)) own.AddRange(more.Select(m => Add(g, m)).Where(m => m != null));
+			AddChildren(first.GetType().Name, g, depth);
 			if (depth >= PrefabDepth) return g;
+			building.Add(first);
 			foreach (Component c in own)
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					Type ft = f.FieldType;
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false)) continue;
+					if (ft.IsArray && Children.ContainsKey(t.Name + "." + f.Name))
+					{
+						// An array that the prefab filled holds the children made for it.
+						Component[] items = AddChildren(t.Name + "." + f.Name, g, depth).ToArray();
+						Array array = Array.CreateInstance(ft.GetElementType(), items.Length);
+						Array.Copy(items, array, items.Length);
+						f.SetValue(c, array);
+						continue;
+					}
 					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft)); continue; }
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
-					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, depth + 1);
-					child.transform.SetParent(g.transform, false);
+					// A field of the very script of an object above refers to that object, as a part of a prefab refers to its owner.
+					Component owner = building.LastOrDefault(b => b.GetType() == ft);
+					if (owner != null) { f.SetValue(c, owner); continue; }
+					Scripts.TryGetValue(t.Name + "." + f.Name, out Type held);
+					GameObject child = ft == typeof(GameObject) ? Prefab(f.Name, held, depth + 1) : Prefab(f.Name, ft, depth + 1, held);
+					child.transform.SetParent(Under.TryGetValue(t.Name + "." + f.Name, out string box) ? (g.transform.Find(box) ?? Box(box, g.transform)) : g.transform, false);
+					AddChildren(t.Name + "." + f.Name, child, depth);
 					f.SetValue(c, ft == typeof(GameObject) ? child : (object)child.GetComponent(ft));
 				}
+			building.Remove(first);
 			return g;
+		}
+
+		static Transform Box(string name, Transform parent)
+		{
+			GameObject box = new GameObject(name) { asset = true };
+			box.transform.SetParent(parent, false);
+			return box.transform;
+		}
+
+		static List<Component> AddChildren(string key, GameObject parent, int depth)
+		{
+			List<Component> made = new List<Component>();
+			if (!Children.TryGetValue(key, out string[] kids)) return made;
+			foreach (string kid in kids)
+			{
+				string[] part = kid.Split(' ');
+				Type type = ComponentType(part[0]);
+				GameObject child = Prefab(part[0], type, depth);
+				child.transform.SetParent(parent.transform, false);
+				foreach (string[] value in part.Skip(1).Select(v => v.Split('=')))
+				{
+					FieldInfo f = type.GetField(value[0]);
+					PropertyInfo p = f == null ? type.GetProperty(value[0]) : null;
+					Type vt = f != null ? f.FieldType : p.PropertyType;
+					object v = vt.IsEnum ? Enum.Parse(vt, value[1]) : Convert.ChangeType(value[1], vt, System.Globalization.CultureInfo.InvariantCulture);
+					if (f != null) f.SetValue(child.GetComponent(type), v); else p.SetValue(child.GetComponent(type), v);
+				}
+				made.Add(child.GetComponent(type));
+			}
+			return made;
 		}
 
 		static Component Add(GameObject g, Type type)

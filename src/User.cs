@@ -2747,8 +2747,7 @@ public class User
 
     /// <summary>
     /// Stones and event stamina are resolved first. The second switch handles base currencies and
-    /// leaves earlier results untouched, because its default does nothing. RECYCLE and EVENT_POINT
-    /// return 0.
+    /// leaves earlier results untouched, because its default does nothing. EVENT_POINT returns 0.
     /// </summary>
     public int getResourceValue(Item.ENUM_ITEM_BUY_TYPE Type)
     {
@@ -2801,6 +2800,7 @@ public class User
                 result = Cash;  //무료+유료 재화로 나옴
                 break;
             case Item.ENUM_ITEM_BUY_TYPE.RECYCLE:
+                result = Recycle.Value;
                 break;
             case Item.ENUM_ITEM_BUY_TYPE.GARNET:
                 result = Garnet.Value;

@@ -50,6 +50,7 @@ namespace GameServer
 			GameDataCalls();
 			UserCalls();
 			ShopCalls();
+			PaymentCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

@@ -19,6 +19,17 @@ namespace GameServer
 			calls["game_shop/item_summon_shop_new"] = SummonCall;
 			// The client reports the power of a creature that it has worked out anew (a summoned one, first of all); the account knows the creature.
 			calls["game_creature/creature_update_power"] = (f, u) => u["Bag"]["Creatures"].AsArray().Any(c => c[1].ToString() == f["creature_tag"]) ? new JsonObject() : new JsonObject { ["error"] = "not_found_creature" };
+			calls["game_shop/shop_enter"] = ShopEnter;
+			calls["game_shop/item_buy_shop"] = BuyShopItem;
+			calls["game_shop/special_shop_enter"] = (f, u) => new JsonObject { ["special_package"] = Packages(), ["User"] = Pick(u, "BannerPackage", "UserPremiumLevelPackage") };
+			calls["game_shop/special_level_package_receive"] = ReceiveLevelPackage;
+			calls["game_shop/shop_costume_enter"] = (f, u) => new JsonObject { ["info_banner_costume"] = Banners(data["costume_banner"].AsArray()), ["User"] = Pick(u, "CreatureCostume") };
+			calls["game_shop/shop_buy_costume"] = BuyCostume;
+			// The costumes that the account owns, which the costume screen asks for before it opens.
+			calls["game_creature/creature_in_costume"] = (f, u) => new JsonObject { ["User"] = Pick(u, "CreatureCostume") };
+			calls["game_shop/item_buy_recycle"] = BuyRecycle;
+			calls["game_shop/item_recycle_shop"] = RecycleCreatures;
+			calls["game_shop/evolution_stone_exchange"] = ExchangeStones;
 		}
 
 		static string Date(DateTime date) { return date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture); }
@@ -38,12 +49,23 @@ namespace GameServer
 			JsonArray list = new JsonArray();
 			foreach (JsonNode kind in shop["kinds"].AsArray())
 			{
-				JsonObject row = Pick(kind.AsObject(), "s_n", "s_type", "s_price_type", "s_price", "s_char", "priority", "f_time", "fixed_rarity", "benefit_rarity", "min_rarity", "max_rarity", "is_tuto", "l_url", "l_type", "daily_limit");
-				// The banner images are missing art: their address is the server's, which has none to give.
-				row["b_url"] = Url + "/banner/" + (string)kind["b_url"];
+				JsonObject row = Pick(kind.AsObject(), "s_n", "s_type", "s_price_type", "s_price", "s_char", "priority", "f_time", "fixed_rarity", "benefit_rarity", "min_rarity", "max_rarity", "is_tuto", "b_url", "l_url", "l_type", "daily_limit");
 				list.Add(row);
 			}
-			return new JsonObject { ["summon_banner_date"] = infoTime, ["summon_list"] = list, ["rate_event"] = shop["rate_event"].DeepClone(), ["lucky"] = shop["lucky"].DeepClone() };
+			return new JsonObject { ["summon_banner_date"] = infoTime, ["summon_list"] = Banners(list), ["rate_event"] = shop["rate_event"].DeepClone(), ["lucky"] = shop["lucky"].DeepClone() };
+		}
+
+		// Banner rows with the address of their image: the images are missing art, and the server has none to give.
+		JsonArray Banners(JsonArray rows)
+		{
+			JsonArray result = new JsonArray();
+			foreach (JsonNode row in rows)
+			{
+				JsonNode banner = row.DeepClone();
+				banner["b_url"] = Url + "/banner/" + (string)row["b_url"];
+				result.Add(banner);
+			}
+			return result;
 		}
 
 		JsonObject SummonCall(NameValueCollection f, JsonObject u)
@@ -151,6 +173,188 @@ namespace GameServer
 		JsonArray NewCreature(int tag, int no)
 		{
 			return JsonNode.Parse("[true, " + tag + ", " + no + ", " + Rarity(no) + ", 1, 0, [0, 0, 0], 0, [1, 1], {\"weapon1\": 0, \"armor1\": 0, \"acc1\": 0}, {\"t_no\": 0, \"t_tag\": 0, \"t_pos\": 0}, 0]").AsArray();
+		}
+
+		JsonObject ShopEnter(NameValueCollection f, JsonObject u)
+		{
+			JsonObject result = new JsonObject { ["User"] = Pick(u, "UserCurrencyShop") };
+			result["shop_currency_event"] = new JsonObject { ["event_data"] = new JsonArray(data["currency_event"].AsArray().Where(Running).Select(e => (JsonNode)Pick(e.AsObject(), "item_no", "bonus")).ToArray()) };
+			// The packages that the shop offers in its banner come once a log-in, as the client adds them to the ones it holds.
+			if ((string)u["BannerToken"] != (string)u["Token"])
+			{
+				u["BannerToken"] = (string)u["Token"];
+				result["banner_package"] = Packages();
+			}
+			return result;
+		}
+
+		static JsonNode Row(JsonNode table, int no) { return table.AsArray().FirstOrDefault(r => (int)r[0] == no); }
+
+		// A purchase in the item shop: the price of its item (a bonus added while its event runs), as often as the item's limit allows.
+		JsonObject BuyShopItem(NameValueCollection f, JsonObject u)
+		{
+			int itemNo = int.Parse(f["item_no"]), count = int.Parse(f["item_count"]);
+			JsonNode item = Row(data["info"]["info_item"], itemNo), shop = Row(data["info"]["info_currency_shop"], itemNo);
+			JsonArray price = JsonNode.Parse((string)item[6])["default"].AsArray();
+			if (shop == null || count < 1 || (string)price[0] == "MONEY") return new JsonObject { ["error"] = "NOT_ENABLE_BUY_ITEM" };
+			JsonNode bought = u["UserCurrencyShop"].AsArray().FirstOrDefault(b => (int)b["item_no"] == itemNo);
+			if ((int)shop[1] >= 0 && ((int?)(bought?["buy_count"]) ?? 0) + count > (int)shop[1]) return new JsonObject { ["error"] = "NOT_ENABLE_BUY_ITEM" };
+			JsonNode bonus = data["currency_event"].AsArray().FirstOrDefault(e => (int)e["item_no"] == itemNo && Running(e));
+			if (f["event_type"] == "EVENT" && bonus == null) return new JsonObject { ["error"] = "INVALID_BONUS_EVENT" };
+			int refused = Affordable(u, (string)price[0], (int)price[1] * count);
+			if (refused != 0) return new JsonObject { ["rs"] = refused };
+
+			Spend(u, (string)price[0], (int)price[1] * count);
+			GiveResource(u, (string)item[3], ((int)item[5] + (f["event_type"] == "EVENT" ? (int)bonus["bonus"] : 0)) * count);
+			if ((int)shop[1] >= 0)
+			{
+				if (bought == null) u["UserCurrencyShop"].AsArray().Add(bought = new JsonObject { ["item_no"] = itemNo, ["buy_count"] = 0 });
+				bought["buy_count"] = (int)bought["buy_count"] + count;
+			}
+			return new JsonObject { ["User"] = Pick(u, "Resource", "UserCurrencyShop") };
+		}
+
+		// The resource that a shop item of each type fills; the evolution stones are named after their element and grade.
+		static readonly Dictionary<string, string> ShopResources = new Dictionary<string, string>
+		{
+			{ "SHOP_GOLD", "Gold" }, { "SHOP_CASH", "ChargeCash" }, { "SHOP_STAMINA", "Stamina" }, { "SHOP_GARNET", "Garnet" },
+			{ "SHOP_EVENT_STAMINA", "EventStamina" }, { "SHOP_CREATURE_EXP", "CreatureExpTicket" },
+		};
+
+		static string ResourceOf(string itemType)
+		{
+			if (ShopResources.ContainsKey(itemType)) return ShopResources[itemType];
+			if (!itemType.StartsWith("SHOP_EVO_STONE_")) return null;
+			string stone = itemType.Substring("SHOP_EVO_STONE_".Length);
+			return "EvolutionStone" + stone[0] + stone.Substring(1, stone.Length - 2).ToLowerInvariant() + "_" + stone[stone.Length - 1];
+		}
+
+		static void GiveResource(JsonObject u, string itemType, int amount)
+		{
+			string resource = ResourceOf(itemType);
+			u["Resource"][resource] = ((int?)u["Resource"][resource] ?? 0) + amount;
+		}
+
+		// Gives a reward of the data set (["ITEM", number, count] or ["CREATURE", number, count]) to the account: a resource item to its
+		// resource, another item to the bag's materials, a creature to the bag. The answer's bag gets the rows that changed.
+		void Give(JsonObject u, JsonArray reward, JsonObject bag)
+		{
+			int no = (int)reward[1], count = (int)reward[2];
+			if ((string)reward[0] == "CREATURE")
+			{
+				if (bag["Creatures"] == null) bag["Creatures"] = new JsonArray();
+				for (int i = 0; i < count; i++) AddCreature(u, no, bag["Creatures"].AsArray());
+				return;
+			}
+			string itemType = (string)Row(data["info"]["info_item"], no)[3];
+			if (ResourceOf(itemType) != null)
+			{
+				GiveResource(u, itemType, (int)Row(data["info"]["info_item"], no)[5] * count);
+				return;
+			}
+			JsonArray materials = u["Bag"]["Materials"].AsArray();
+			JsonNode row = materials.FirstOrDefault(m => (int)m[1] == no);
+			if (row == null) materials.Add(row = new JsonArray(true, no, 0));
+			row[2] = (int)row[2] + count;
+			if (bag["Materials"] == null) bag["Materials"] = new JsonArray();
+			bag["Materials"].AsArray().Add(row.DeepClone());
+		}
+
+		// The special shop's packages as the client reads them (without what they hold, which only the server knows).
+		JsonArray Packages()
+		{
+			return Banners(new JsonArray(data["packages"].AsArray().Select(p => (JsonNode)Pick(p.AsObject(), "b_no", "b_url", "l_url", "l_type", "view_type", "depth", "is_daily", "pay_key", "buy_count", "title", "end_date", "is_monthly", "level_package")).ToArray()));
+		}
+
+		// A level package gives the item of a level that the player has reached, once, to those who bought the package.
+		JsonObject ReceiveLevelPackage(NameValueCollection f, JsonObject u)
+		{
+			JsonNode package = data["packages"].AsArray().FirstOrDefault(p => (int)p["b_no"] == int.Parse(f["banner_no"]));
+			JsonNode reward = package?["level_package"]?[f["level"]];
+			JsonArray received = u["UserPremiumLevelPackage"].AsArray();
+			JsonNode record = received.FirstOrDefault(r => (int)r["banner_no"] == int.Parse(f["banner_no"]));
+			if (reward == null || ((int?)u["BannerPackage"][f["banner_no"] + "-0"] ?? 0) == 0 || (int)u["Level"]["Level"] < int.Parse(f["level"])
+				|| record != null && record["record_data"].AsArray().Any(l => (int)l == int.Parse(f["level"])))
+				return new JsonObject { ["error"] = "not_enable_receive" };
+			if (record == null) received.Add(record = new JsonObject { ["banner_no"] = int.Parse(f["banner_no"]), ["record_data"] = new JsonArray() });
+			record["record_data"].AsArray().Add(int.Parse(f["level"]));
+			JsonObject bag = new JsonObject { ["MailDrop"] = new JsonArray(reward.DeepClone()) };
+			Give(u, reward.AsArray(), bag);
+			JsonObject user = Pick(u, "Resource", "UserPremiumLevelPackage");
+			user["Bag"] = bag;
+			return new JsonObject { ["User"] = user };
+		}
+
+		// A skin costume of the data set that the account does not own yet, for its price (no discounts run).
+		JsonObject BuyCostume(NameValueCollection f, JsonObject u)
+		{
+			int costumeNo = int.Parse(f["costume_no"]);
+			JsonNode costume = Row(data["info"]["info_creature_costume"], costumeNo);
+			JsonArray owned = u["CreatureCostume"].AsArray();
+			if (costume == null || (int)costume[4] != 2 || owned.Any(c => (int)c[0] == costumeNo) || f["is_discount"] == "1") return new JsonObject { ["error"] = "not_enable_buy" };
+			int refused = Affordable(u, (string)costume[6], (int)costume[5]);
+			if (refused != 0) return new JsonObject { ["rs"] = refused };
+			Spend(u, (string)costume[6], (int)costume[5]);
+			owned.Add(new JsonArray(costumeNo));
+			return new JsonObject { ["User"] = Pick(u, "Resource", "CreatureCostume") };
+		}
+
+		// A purchase in the recycle shop: its item, as many as asked, for recycle points.
+		JsonObject BuyRecycle(NameValueCollection f, JsonObject u)
+		{
+			JsonNode goods = Row(data["info"]["info_recycle_shop"], int.Parse(f["recycle_no"]));
+			int count = int.Parse(f["item_count"]);
+			if (goods == null || (int)goods[1] != int.Parse(f["item_no"]) || count < 1) return new JsonObject { ["error"] = "not_found_item" };
+			int refused = Affordable(u, (string)goods[2], (int)goods[3] * count);
+			if (refused != 0) return new JsonObject { ["rs"] = refused };
+			Spend(u, (string)goods[2], (int)goods[3] * count);
+			JsonArray reward = new JsonArray("ITEM", (int)goods[1], count);
+			JsonObject bag = new JsonObject { ["Drop"] = new JsonArray(reward.DeepClone()) };
+			Give(u, reward, bag);
+			JsonObject user = Pick(u, "Resource");
+			user["Bag"] = bag;
+			return new JsonObject { ["User"] = user };
+		}
+
+		// Creatures recycled for recycle points, priced by rarity as the client prices them; a creature in a team is kept.
+		JsonObject RecycleCreatures(NameValueCollection f, JsonObject u)
+		{
+			JsonArray creatures = u["Bag"]["Creatures"].AsArray(), rows = new JsonArray();
+			List<JsonNode> recycled = JsonNode.Parse(f["item_no"]).AsArray().Select(t => creatures.FirstOrDefault(c => (int)c[1] == (int)t)).ToList();
+			if (recycled.Count == 0 || recycled.Any(c => c == null || c[6].AsArray().Any(p => (int)p != 0))) return new JsonObject { ["error"] = "not_enable_recycle" };
+			int points = 0;
+			foreach (JsonNode c in recycled)
+			{
+				double price = Info("CreatureRecycleSellWeight3");
+				for (int rarity = 4; rarity <= (int)c[3]; rarity++) price = price * Info("CreatureRecycleSellWeight1") + Info("CreatureRecycleSellWeight2");
+				points += (int)Math.Round(price, MidpointRounding.ToEven);
+				creatures.Remove(c);
+				rows.Add(new JsonArray(false, (int)c[1]));
+			}
+			u["Resource"]["Recycle"] = (int)u["Resource"]["Recycle"] + points;
+			JsonObject user = Pick(u, "Resource");
+			user["Bag"] = new JsonObject { ["Creatures"] = rows };
+			return new JsonObject { ["User"] = user };
+		}
+
+		double Info(string key) { return double.Parse((string)data["info"]["info_client"].AsArray().First(r => (string)r[0] == key)[1], CultureInfo.InvariantCulture); }
+
+		// Evolution stones of an element traded up a grade: every EvolutionStoneExchangeRate stones make one of the next, for gold.
+		JsonObject ExchangeStones(NameValueCollection f, JsonObject u)
+		{
+			string element = f["resource_type"] == "EARTH" ? "Forest" : f["resource_type"] == "FIRE" ? "Fire" : f["resource_type"] == "WATER" ? "Water" : null;
+			int rate = (int)Info("EvolutionStoneExchangeRate"), count1 = int.Parse(f["resource_count1"]), count2 = int.Parse(f["resource_count2"]);
+			if (element == null || count1 < 0 || count2 < 0) return new JsonObject { ["error"] = "not_enable_exchange" };
+			string[] stone = { "EvolutionStone" + element + "_1", "EvolutionStone" + element + "_2", "EvolutionStone" + element + "_3" };
+			int made1 = count1 / rate, made2 = count2 / rate, gold = (int)(made1 * Info("EvoStoneExchangeCostWeight1") + made2 * Info("EvoStoneExchangeCostWeight2"));
+			if (((int?)u["Resource"][stone[0]] ?? 0) < count1 || ((int?)u["Resource"][stone[1]] ?? 0) < count2) return new JsonObject { ["rs"] = 5 };
+			int refused = Affordable(u, "GOLD", gold);
+			if (refused != 0) return new JsonObject { ["rs"] = refused };
+			Spend(u, "GOLD", gold);
+			u["Resource"][stone[0]] = (int)u["Resource"][stone[0]] - made1 * rate;
+			u["Resource"][stone[1]] = ((int?)u["Resource"][stone[1]] ?? 0) - made2 * rate + made1;
+			u["Resource"][stone[2]] = ((int?)u["Resource"][stone[2]] ?? 0) + made2;
+			return new JsonObject { ["User"] = Pick(u, "Resource") };
 		}
 
 		// The resources that a price type takes from, in the order they are spent (free gems before bought ones).

@@ -65,7 +65,7 @@ public class UIAtlas : MonoBehaviour
 		return sd;
 	}
 
-	internal static UISpriteData Blank(string name) { return string.IsNullOrEmpty(name) ? null : new UISpriteData { name = name, width = 100, height = 100 }; }
+	internal static UISpriteData Blank(string name) { return new UISpriteData { name = name, width = 100, height = 100 }; }
 }
 
 public class UISprite : UIBasicSprite
@@ -73,8 +73,14 @@ public class UISprite : UIBasicSprite
 	public UIAtlas atlas;
 	public string spriteName;
 
-	// The game's atlases come in asset bundles that are missing art here: a sprite of a missing atlas is blank, as an atlas's missing sprites are.
-	public UISpriteData GetAtlasSprite() { return atlas != null ? atlas.GetSprite(spriteName) : UIAtlas.Blank(spriteName); }
+	// As NGUI does, a sprite without a name takes its atlas's first one. The game's atlases come in asset bundles that are missing art here:
+	// a sprite of a missing atlas is blank, as an atlas's missing sprites are.
+	public UISpriteData GetAtlasSprite()
+	{
+		if (atlas == null) return UIAtlas.Blank(spriteName);
+		if (!string.IsNullOrEmpty(spriteName)) return atlas.GetSprite(spriteName);
+		return atlas.spriteList.Count > 0 ? atlas.spriteList[0] : null;
+	}
 
 	public override void MakePixelPerfect()
 	{

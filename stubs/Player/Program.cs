@@ -26,6 +26,8 @@ public static class Program
 		{ "Prefabs/Particle/", "ParticleControl" },
 		{ "Popup_SummonResult.SpecialCreatureSummonEffect", "CreatureCardShop" },
 		{ "Popup_Confirm.PriceBg", "CommonPrice" },
+		{ "Prefabs/UI/Popup/Cell_Shop", "Cell_ShopItem" },
+		{ "Prefabs/UI/Popup/Popup_Banner/Popup_BannerPackage", "Popup_BannerPakcage" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -43,6 +45,8 @@ public static class Program
 		{ "NewIcon", "UISprite" },
 		{ "CommonPrice", "UIWidget" },
 		{ "Cell_SummonResultItem", "UIWidget" },
+		{ "Cell_Mode", "UIButton" },
+		{ "Cell_ShopItem", "UIButton" },
 	};
 	// The children under the object of a script (or of its field: "<script>.<field>", or the items of an array field):
 	// "<script> <field>=<value> ...", a comma between children.
@@ -56,6 +60,9 @@ public static class Program
 		{ "ShineEffect", "UISprite name=LightSprite" },
 		{ "Popup_SummonResult.starGradeGrid", "UISprite, UISprite, UISprite, UISprite, UISprite, UISprite" },
 		{ "Popup_Guide.CallbackBtns", "UIButton" },
+		{ "Popup_ShopMode", "UltimateScroll Type=LEFT_AND_RIGHT" },
+		{ "Popup_BannerPakcage.BuyBtn", "UIButton name=BuyBtn1, UIButton name=BuyBtn2" },
+		{ "Popup_BannerPakcage.BuyLabel", "UILabel, UILabel" },
 	};
 	// The child (by name) of a script's object that holds the object of one of its fields ("<script>.<field>").
 	static readonly Dictionary<string, string> Under = new Dictionary<string, string>
@@ -179,11 +186,15 @@ public static class Program
 		throw new ArgumentException("nothing active to tap named '" + what + "'");
 	}
 
-	// By path, else by name: the one in the topmost popup, then the newest.
+	// By path, else by name: the one in the topmost popup, then the newest ("<name>#<n>": the n-th of that popup's, oldest first).
 	static GameObject Find(string what)
 	{
 		if (what.Contains("/")) return GameObject.Find(what);
-		return Object.FindObjectsOfType<Transform>().Where(t => t.name == what || t.name == what + "(Clone)").Select(t => t.gameObject).Reverse().OrderByDescending(Depth).FirstOrDefault();
+		int hash = what.LastIndexOf('#'), n = 0;
+		if (hash > 0 && int.TryParse(what.Substring(hash + 1), out n)) what = what.Substring(0, hash);
+		GameObject[] found = Object.FindObjectsOfType<Transform>().Where(t => t.name == what || t.name == what + "(Clone)").Select(t => t.gameObject).Reverse().OrderByDescending(Depth).ToArray();
+		if (n < 1) return found.FirstOrDefault();
+		return found.Where(g => Depth(g) == Depth(found[0])).Reverse().Skip(n - 1).FirstOrDefault();
 	}
 
 	static int Depth(GameObject go)

@@ -71,6 +71,9 @@ namespace OnePF
 
 		static readonly Queue<Action> answers = new Queue<Action>();
 
+		// As the plug-in's manager does, it outlives the scenes, so that the store's answers reach the game in any of them.
+		void Awake() { DontDestroyOnLoad(gameObject); }
+
 		internal static void Post(Action answer) { answers.Enqueue(answer); }
 		internal static void RaiseBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
 		internal static void RaiseInventory(Inventory inventory) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(inventory); }

@@ -17,7 +17,7 @@ public static class Program
 	static readonly Dictionary<string, string> Scenes = new Dictionary<string, string> { { "IntroScene", "Intro_Animation" }, { "GameScene", "Scene" } };
 	// The game's prefabs as far as its code needs more of them than Resources builds from their names and fields:
 	// the script of a prefab not named after it (or of a folder's prefabs, or on the object of a script's field: "<script>.<field>"),
-	// then the scripts beside a script on its object.
+	// then the scripts beside a script on its object (a comma between them).
 	static readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>
 	{
 		{ "Prefabs/UI/Popup/Common/Popup_Panel", "PopupScript" },
@@ -28,6 +28,7 @@ public static class Program
 		{ "Popup_Confirm.PriceBg", "CommonPrice" },
 		{ "Prefabs/UI/Popup/Cell_Shop", "Cell_ShopItem" },
 		{ "Prefabs/UI/Popup/Popup_Banner/Popup_BannerPackage", "Popup_BannerPakcage" },
+		{ "Prefabs/UI/Popup/Popup_Summon/BannerPrefab", "BannerScript" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -47,9 +48,13 @@ public static class Program
 		{ "Cell_SummonResultItem", "UIWidget" },
 		{ "Cell_Mode", "UIButton" },
 		{ "Cell_ShopItem", "UIButton" },
+		{ "Cell_LevelSpecialPackage", "UIWidget" },
+		{ "BannerScript", "UITexture" },
+		{ "Cell_CostumeCard", "UIWidget" },
+		{ "Cell_CreatureType", "UIWidget, UIButton" },
 	};
 	// The children under the object of a script (or of its field: "<script>.<field>", or the items of an array field):
-	// "<script> <field>=<value> ...", a comma between children.
+	// "<script> <field>=<value> ...", a comma between children ("name=<name>" alone: the object's own name).
 	static readonly Dictionary<string, string> Children = new Dictionary<string, string>
 	{
 		{ "GlobalNavigation", "UserResource ResourceType=GOLD, UserResource ResourceType=CASH, UserResource ResourceType=STAMINA, UserResource ResourceType=GARNET, UserResource ResourceType=RECYCLE" },
@@ -63,12 +68,23 @@ public static class Program
 		{ "Popup_ShopMode", "UltimateScroll Type=LEFT_AND_RIGHT" },
 		{ "Popup_BannerPakcage.BuyBtn", "UIButton name=BuyBtn1, UIButton name=BuyBtn2" },
 		{ "Popup_BannerPakcage.BuyLabel", "UILabel, UILabel" },
+		{ "Popup_SpecialShop.buyBtnArr", "UIButton name=BuyBtn1, UIButton name=BuyBtn2" },
+		{ "Popup_CreatureCostumeInfo.c_btnBuy", "name=BtnBuy" },
 	};
-	// The child (by name) of a script's object that holds the object of one of its fields ("<script>.<field>").
+	// The child (by name: one made for a field, else a blank one) of a script's object that holds the object of one of its fields
+	// ("<script>.<field>").
 	static readonly Dictionary<string, string> Under = new Dictionary<string, string>
 	{
 		{ "Popup_SummonResult.ConfirmButton", "Buttons" },
 		{ "Popup_SummonResult.OneMoreButton", "Buttons" },
+		{ "Cell_SpecialShopTab.timeTipLabel", "timeTipBg" },
+	};
+	// The prefab (by path) that a GameObject field of a script refers to ("<script>.<field>", or "<script>.<field>.<field>" for the field
+	// of an object made for a field).
+	static readonly Dictionary<string, string> References = new Dictionary<string, string>
+	{
+		{ "Popup_CostumeShop.m_ultiScroll.CellPrefab", "Prefabs/UI/Popup/Popup_CostumeShop/Cell_CostumeCardInShop" },
+		{ "Popup_CreatureCostumeInfo.m_UScrlCostumeCard.CellPrefab", "Prefabs/UI/Popup/Popup_CreatureCostumeInfo/Cell_CostumeCard" },
 	};
 	static string route;
 
@@ -113,9 +129,10 @@ public static class Program
 				if (path != null) Resources.Scripts[path] = t;
 			}
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
-		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = p.Value.Split(", ").Select(Script).ToArray();
 		foreach (KeyValuePair<string, string> p in Children) Resources.Children[p.Key] = p.Value.Split(", ");
 		foreach (KeyValuePair<string, string> p in Under) Resources.Under[p.Key] = p.Value;
+		foreach (KeyValuePair<string, string> p in References) Resources.References[p.Key] = p.Value;
 	}
 
 	static Type Script(string name)

@@ -16,10 +16,14 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
 		public static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>();
 		// The children that the object of a script (or of its field: "<script>.<field>", or an array field's items) holds, each
-		// "<script> <field>=<value> ...".
+		// "<script> <field>=<value> ..." ("name=<name>" alone names the object itself).
 		public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
-		// The child (by name) of a script's object that the object of its field sits in, by "<script>.<field>".
+		// The child (by name: one made for a field, else a blank one) of a script's object that the object of its field sits in,
+		// by "<script>.<field>".
 		public static readonly Dictionary<string, string> Under = new Dictionary<string, string>();
+		// The prefab (by path) that a GameObject field refers to, by "<script>.<field>". Each "<script>.<field>" key may also name the
+		// field of an object made for a field, "<script>.<field>.<field>", which goes before the field's own key.
+		public static readonly Dictionary<string, string> References = new Dictionary<string, string>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		// The scripts of the objects being built, outermost first.
 		static readonly List<Component> building = new List<Component>();
@@ -40,7 +44,7 @@ namespace UnityEngine
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				Type comp = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? type : Scripts.TryGetValue(path, out Type script) ? script : ComponentType(name) ?? Scripts.FirstOrDefault(s => s.Key.EndsWith("/") && path.StartsWith(s.Key)).Value;
-				GameObject g = Prefab(name, comp, 0);
+				GameObject g = Prefab(name, comp, 0, null, comp == null ? null : comp.Name);
 				asset = type == typeof(GameObject) ? g : (Object)g.GetComponent(type);
 			}
 			else
@@ -70,7 +74,13 @@ namespace UnityEngine
 			return types[name] = found;
 		}
 
-		static GameObject Prefab(string name, Type type, int depth, Type with = null)
+		static bool Lookup<T>(Dictionary<string, T> table, string path, string key, out T value)
+		{
+			value = default(T);
+			return path != null && table.TryGetValue(path, out value) || table.TryGetValue(key, out value);
+		}
+
+		static GameObject Prefab(string name, Type type, int depth, Type with, string path)
 		{
 			bool ui = type != null && type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == typeof(RectTransform) || f.FieldType.Namespace == "UnityEngine.UI");
 			GameObject g = new GameObject(name, ui ? new RectTransform() : new Transform()) { asset = true };
@@ -80,19 +90,21 @@ namespace UnityEngine
 			if (with != null) own.Add(Add(g, with));
 			for (Type b = first.GetType(); b != null; b = b.BaseType)
 				if (Beside.TryGetValue(b, out Type[] more)) own.AddRange(more.Select(m => Add(g, m)).Where(m => m != null));
-			AddChildren(first.GetType().Name, g, depth);
+			if (Children.TryGetValue(first.GetType().Name, out string[] ownKids)) AddChildren(ownKids, g, depth);
 			if (depth >= PrefabDepth) return g;
 			building.Add(first);
+			List<(Transform, string)> boxed = new List<(Transform, string)>();
 			foreach (Component c in own)
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					Type ft = f.FieldType;
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false)) continue;
-					if (ft.IsArray && Children.ContainsKey(t.Name + "." + f.Name))
+					string key = t.Name + "." + f.Name, chain = path + "." + f.Name;
+					if (ft.IsArray && Lookup(Children, chain, key, out string[] kids))
 					{
 						// An array that the prefab filled holds the children made for it.
-						Component[] items = AddChildren(t.Name + "." + f.Name, g, depth).ToArray();
+						Component[] items = AddChildren(kids, g, depth).ToArray();
 						Array array = Array.CreateInstance(ft.GetElementType(), items.Length);
 						Array.Copy(items, array, items.Length);
 						f.SetValue(c, array);
@@ -104,12 +116,16 @@ namespace UnityEngine
 					// A field of the very script of an object above refers to that object, as a part of a prefab refers to its owner.
 					Component owner = building.LastOrDefault(b => b.GetType() == ft);
 					if (owner != null) { f.SetValue(c, owner); continue; }
-					Scripts.TryGetValue(t.Name + "." + f.Name, out Type held);
-					GameObject child = ft == typeof(GameObject) ? Prefab(f.Name, held, depth + 1) : Prefab(f.Name, ft, depth + 1, held);
-					child.transform.SetParent(Under.TryGetValue(t.Name + "." + f.Name, out string box) ? (g.transform.Find(box) ?? Box(box, g.transform)) : g.transform, false);
-					AddChildren(t.Name + "." + f.Name, child, depth);
+					if (ft == typeof(GameObject) && Lookup(References, chain, key, out string reference)) { f.SetValue(c, Load(reference)); continue; }
+					Lookup(Scripts, chain, key, out Type held);
+					GameObject child = ft == typeof(GameObject) ? Prefab(f.Name, held, depth + 1, null, chain) : Prefab(f.Name, ft, depth + 1, held, chain);
+					child.transform.SetParent(g.transform, false);
+					if (Lookup(Under, chain, key, out string box)) boxed.Add((child.transform, box));
+					if (Lookup(Children, chain, key, out kids)) AddChildren(kids, child, depth);
 					f.SetValue(c, ft == typeof(GameObject) ? child : (object)child.GetComponent(ft));
 				}
+			// The objects that sit in another go there once all are made (the other may be one of them).
+			foreach ((Transform child, string box) in boxed) child.SetParent(g.transform.Find(box) ?? Box(box, g.transform), false);
 			building.Remove(first);
 			return g;
 		}
@@ -121,15 +137,16 @@ namespace UnityEngine
 			return box.transform;
 		}
 
-		static List<Component> AddChildren(string key, GameObject parent, int depth)
+		static List<Component> AddChildren(string[] kids, GameObject parent, int depth)
 		{
 			List<Component> made = new List<Component>();
-			if (!Children.TryGetValue(key, out string[] kids)) return made;
 			foreach (string kid in kids)
 			{
+				// "name=<name>" names the object itself, as the prefab named it.
+				if (kid.StartsWith("name=")) { parent.name = kid.Substring(5); continue; }
 				string[] part = kid.Split(' ');
 				Type type = ComponentType(part[0]);
-				GameObject child = Prefab(part[0], type, depth);
+				GameObject child = Prefab(part[0], type, depth, null, null);
 				child.transform.SetParent(parent.transform, false);
 				foreach (string[] value in part.Skip(1).Select(v => v.Split('=')))
 				{

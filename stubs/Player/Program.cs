@@ -52,6 +52,8 @@ public static class Program
 		{ "BannerScript", "UITexture" },
 		{ "Cell_CostumeCard", "UIWidget" },
 		{ "Cell_CreatureType", "UIWidget, UIButton" },
+		{ "Cell_EquipTypeCheckButton", "UIButton" },
+		{ "Cell_RecycleShopItem", "UIWidget" },
 	};
 	// The children under the object of a script (or of its field: "<script>.<field>", or the items of an array field):
 	// "<script> <field>=<value> ...", a comma between children ("name=<name>" alone: the object's own name).
@@ -70,6 +72,7 @@ public static class Program
 		{ "Popup_BannerPakcage.BuyLabel", "UILabel, UILabel" },
 		{ "Popup_SpecialShop.buyBtnArr", "UIButton name=BuyBtn1, UIButton name=BuyBtn2" },
 		{ "Popup_CreatureCostumeInfo.c_btnBuy", "name=BtnBuy" },
+		{ "Popup_RecycleShop.grid", "UIButton name=TicketTab, UIButton name=MaterialTab, UIButton name=BuffTicketTab" },
 	};
 	// The child (by name: one made for a field, else a blank one) of a script's object that holds the object of one of its fields
 	// ("<script>.<field>").

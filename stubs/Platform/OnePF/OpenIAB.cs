@@ -1,4 +1,4 @@
-// Stands in for the OnePF OpenIAB billing plug-in: a store that owns nothing and cancels every purchase.
+// Stands in for the OnePF OpenIAB billing plug-in: a store that owns nothing and cancels every purchase, unless a test takes the payment.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -52,8 +52,24 @@ namespace OnePF
 		public static void queryInventory(string[] skus) { queryInventory(); }
 		public static void purchaseSubscription(string sku, string payload) { purchaseProduct(sku, payload); }
 
-		public static void purchaseProduct(string sku, string payload) { OpenIABEventManager.Post(() => OpenIABEventManager.RaisePurchaseFailed(1, "cancelled")); }
-		public static void consumeProduct(Purchase purchase) { OpenIABEventManager.Post(() => OpenIABEventManager.RaiseConsumeFailed("not owned")); }
+		// Only a test's own code sets this, in its own process: the store then takes the payment for a product and answers with the
+		// purchase that it returns. Unset, as in every start of the game, the store cancels every purchase.
+		public static Func<string, Purchase> TestPayment;
+		static readonly List<Purchase> paid = new List<Purchase>();
+
+		public static void purchaseProduct(string sku, string payload)
+		{
+			Purchase purchase = TestPayment == null ? null : TestPayment(sku);
+			if (purchase == null) { OpenIABEventManager.Post(() => OpenIABEventManager.RaisePurchaseFailed(1, "cancelled")); return; }
+			paid.Add(purchase);
+			OpenIABEventManager.Post(() => OpenIABEventManager.RaisePurchaseSucceeded(purchase));
+		}
+
+		public static void consumeProduct(Purchase purchase)
+		{
+			if (purchase != null && paid.Remove(purchase)) OpenIABEventManager.Post(() => OpenIABEventManager.RaiseConsumeSucceeded(purchase));
+			else OpenIABEventManager.Post(() => OpenIABEventManager.RaiseConsumeFailed("not owned"));
+		}
 	}
 
 	// Delivers the store's answers on its Update, as the plug-in's messages arrive on a later frame.
@@ -78,6 +94,8 @@ namespace OnePF
 		internal static void RaiseBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
 		internal static void RaiseInventory(Inventory inventory) { if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(inventory); }
 		internal static void RaisePurchaseFailed(int code, string message) { if (purchaseFailedEvent != null) purchaseFailedEvent(code, message); }
+		internal static void RaisePurchaseSucceeded(Purchase purchase) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase); }
+		internal static void RaiseConsumeSucceeded(Purchase purchase) { if (consumePurchaseSucceededEvent != null) consumePurchaseSucceededEvent(purchase); }
 		internal static void RaiseConsumeFailed(string message) { if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(message); }
 
 		void Update()

@@ -1,0 +1,55 @@
+using System.Linq;
+using Xunit;
+
+public class SummonTests
+{
+	// The README's "Summon" row: the daily free summon, two gem summons (the start benefit makes the first 4★ or better, and the third
+	// summon fills the lucky gauge, whose ticket brings Lio), 10+1 with too few gems, then the creature list.
+	internal const string Session =
+		"tap LobbyScene.onClickBtn Popup_Summon\n" +
+		"wait 3\n" +
+		"screen\n" +
+		"tap Cell_Summon(Clone)/SummonBtn\n" +
+		"wait 5\n" +
+		"screen\n" +
+		"tap ConfirmButton\n" +
+		"wait 2\n" +
+		"tap SummonBtn\n" +
+		"tap Popup_Confirm.onClickConfirm\n" +
+		"wait 5\n" +
+		"tap ConfirmButton\n" +
+		"wait 2\n" +
+		"tap SummonBtn\n" +
+		"tap Popup_Confirm.onClickConfirm\n" +
+		"wait 5\n" +
+		"tap ConfirmButton\n" +
+		"wait 2\n" +
+		"tap Summon10Btn\n" +
+		"tap Popup_Confirm.onClickConfirm\n" +
+		"screen\n" +
+		"tap ExitBtn\n" +
+		"tap MenuBtn\n" +
+		"wait 2\n" +
+		"tap creatureBtn\n" +
+		"wait 3\n";
+
+	[Fact]
+	public void Summons_for_free_for_gems_and_by_the_lucky_ticket_bring_creatures_to_the_list_and_too_few_gems_spend_nothing()
+	{
+		string[] screens = Setup.Play(Setup.Lobby + Session, "summon").Split("> screen").Skip(1).ToArray();
+		Assert.Contains("ValueLabel: 300", screens[0]);
+		Assert.Contains("FreeLabel: Free", screens[0]);
+		Assert.Contains("FixedRarityLabel: First summon: 4★ or better", screens[0]);
+		Assert.Contains("popup Popup_SummonResult", screens[1]);
+		Assert.Contains("illustNameLabel: ", screens[1]);
+		// Two summons of 100 gems; the gauge is back at 0 after its gift; the 10+1 for 1,000 is refused and spends nothing.
+		Assert.Contains("MessageLabel: Not enough gems.", screens[2]);
+		Assert.Contains("ValueLabel: 100", screens[2]);
+		Assert.Contains("CountLabel: 0/3", screens[2]);
+		Assert.Contains("SummonTimeLabel: Free again in 23:59:", screens[2]);
+		// Three creatures at the start, three summoned and Lio from the ticket.
+		Assert.Contains("popup Popup_Squad", screens[3]);
+		Assert.Contains("CreatureCountLabel: 7/50", screens[3]);
+		Assert.Contains("CreatureNameLabel: Lio", screens[3]);
+	}
+}

@@ -213,7 +213,7 @@ public static class Program
 		int hash = what.LastIndexOf('#'), n = 0;
 		if (hash > 0 && int.TryParse(what.Substring(hash + 1), out n)) what = what.Substring(0, hash);
 		GameObject[] found = Object.FindObjectsOfType<Transform>().Where(t => t.name == what || t.name == what + "(Clone)").Select(t => t.gameObject).Reverse().OrderByDescending(Depth).ToArray();
-		if (n < 1) return found.FirstOrDefault();
+		if (n < 1 || found.Length == 0) return found.FirstOrDefault();
 		return found.Where(g => Depth(g) == Depth(found[0])).Reverse().Skip(n - 1).FirstOrDefault();
 	}
 

@@ -21,8 +21,9 @@ namespace UnityEngine
 		// The child (by name: one made for a field, else a blank one) of a script's object that the object of its field sits in,
 		// by "<script>.<field>".
 		public static readonly Dictionary<string, string> Under = new Dictionary<string, string>();
-		// The prefab (by path) that a GameObject field refers to, by "<script>.<field>". Each "<script>.<field>" key may also name the
-		// field of an object made for a field, "<script>.<field>.<field>", which goes before the field's own key.
+		// The prefab (by path) that a GameObject field refers to, by "<script>.<field>".
+		// In all these tables a "<script>.<field>" key may also name the field of an object made for a field ("<script>.<field>.<field>"),
+		// which goes before the field's own key.
 		public static readonly Dictionary<string, string> References = new Dictionary<string, string>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		// The scripts of the objects being built, outermost first.

@@ -1,4 +1,4 @@
-// The game server stand-in's game_shop/ and game_banner/ calls: the summons and the shops, on the account's resources and bag.
+// The game server stand-in's game_shop/ calls: the summons and the shops, on the account's resources and bag (with the two game_creature/ calls that they lead to).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -79,8 +79,11 @@ namespace GameServer
 			bool free = f["is_free"] == "1";
 			if (free && ((int)kind["f_time"] <= 0 || count != 1 || freeTime != null && (double)freeTime[1] > now)) return new JsonObject { ["error"] = "not_free" };
 
-			JsonArray creatures = u["Bag"]["Creatures"].AsArray();
-			if (creatures.Count + count > (int)u["Bag"]["CreatureMax"]) return new JsonObject { ["rs"] = 7 };
+			// The lucky gift: each creature summoned fills the gauge, and a full gauge gives the gift, a summon ticket that brings its
+			// creature to the bag at once (the result shows what was summoned).
+			JsonNode lucky = data["summon"]["lucky"];
+			bool gift = lucky != null && Running(lucky) && (int)pull[0] + count >= (int)lucky["need_cnt"];
+			if (u["Bag"]["Creatures"].AsArray().Count + count + (gift ? 1 : 0) > (int)u["Bag"]["CreatureMax"]) return new JsonObject { ["rs"] = 7 };
 			// Eleven are paid as ten.
 			int price = free ? 0 : (int)kind["s_price"] * (count == 11 ? 10 : count);
 			int refused = Affordable(u, (string)kind["s_price_type"], price);
@@ -94,19 +97,11 @@ namespace GameServer
 			}
 			JsonArray newRows = new JsonArray(), drop = new JsonArray();
 			foreach (int no in Draw(u, kind, count)) drop.Add(new JsonArray("CREATURE", AddCreature(u, no, newRows), 1));
-			// The lucky gift: each creature summoned fills the gauge, and a full gauge gives the gift, a summon ticket that brings its
-			// creature to the bag at once (the result shows what was summoned).
-			JsonNode lucky = data["summon"]["lucky"];
-			if (lucky != null && Running(lucky))
+			if (lucky != null && Running(lucky)) pull[0] = gift ? 0 : (int)pull[0] + count;
+			if (gift)
 			{
-				int gauge = (int)pull[0] + count;
-				if (gauge >= (int)lucky["need_cnt"])
-				{
-					gauge = 0;
-					AddCreature(u, TicketCreature((int)lucky["reward"][1]), newRows);
-					drop.Add(lucky["reward"].DeepClone());
-				}
-				pull[0] = gauge;
+				AddCreature(u, TicketCreature((int)lucky["reward"][1]), newRows);
+				drop.Add(lucky["reward"].DeepClone());
 			}
 			JsonObject user = Pick(u, "Resource", "PullData", "Book", "SummonStartBenefit");
 			user["Bag"] = new JsonObject { ["Creatures"] = newRows, ["Drop"] = drop };
@@ -128,13 +123,12 @@ namespace GameServer
 		// The creature that a creature summon ticket names.
 		int TicketCreature(int itemNo)
 		{
-			int param = (int)data["info"]["info_item"].AsArray().First(i => (int)i[0] == itemNo)[5];
-			return (int)data["info"]["info_creature_summon"].AsArray().First(s => (int)s[0] == param)[1];
+			return (int)Row(data["info"]["info_creature_summon"], (int)Row(data["info"]["info_item"], itemNo)[5])[1];
 		}
 
 		int Rarity(int creatureNo)
 		{
-			return (int)data["info"]["info_creature"].AsArray().First(c => (int)c[0] == creatureNo)[2];
+			return (int)Row(data["info"]["info_creature"], creatureNo)[2];
 		}
 
 		// The creatures of one summon: each rarity drawn by the kind's rates (its event rates while a rate event runs), then a creature of

@@ -56,6 +56,8 @@ namespace GameServer
 			QuestCalls();
 			FriendCalls();
 			GuildCalls();
+			ShopCalls();
+			PaymentCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

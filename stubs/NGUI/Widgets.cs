@@ -61,9 +61,11 @@ public class UIAtlas : MonoBehaviour
 	{
 		if (string.IsNullOrEmpty(name)) return null;
 		UISpriteData sd = spriteList.Find(s => s.name == name);
-		if (sd == null) spriteList.Add(sd = new UISpriteData { name = name, width = 100, height = 100 });
+		if (sd == null) spriteList.Add(sd = Blank(name));
 		return sd;
 	}
+
+	internal static UISpriteData Blank(string name) { return new UISpriteData { name = name, width = 100, height = 100 }; }
 }
 
 public class UISprite : UIBasicSprite
@@ -71,8 +73,14 @@ public class UISprite : UIBasicSprite
 	public UIAtlas atlas;
 	public string spriteName;
 
-	// The atlases are art that is not shipped: without one, a named sprite is a blank of the atlas stand-in's size.
-	public UISpriteData GetAtlasSprite() { return atlas != null ? atlas.GetSprite(spriteName) : string.IsNullOrEmpty(spriteName) ? null : new UISpriteData { name = spriteName, width = 100, height = 100 }; }
+	// As NGUI does, a sprite without a name takes its atlas's first one. The game's atlases come in asset bundles that are missing art here:
+	// a sprite of a missing atlas is blank, as an atlas's missing sprites are.
+	public UISpriteData GetAtlasSprite()
+	{
+		if (atlas == null) return UIAtlas.Blank(spriteName);
+		if (!string.IsNullOrEmpty(spriteName)) return atlas.GetSprite(spriteName);
+		return atlas.spriteList.Count > 0 ? atlas.spriteList[0] : null;
+	}
 
 	public override void MakePixelPerfect()
 	{

@@ -16,8 +16,8 @@ public static class Program
 	// Each scene is the UI root with its camera and the object that carries the scene's script, built as Resources.Load builds prefabs.
 	static readonly Dictionary<string, string> Scenes = new Dictionary<string, string> { { "IntroScene", "Intro_Animation" }, { "GameScene", "Scene" } };
 	// The game's prefabs as far as its code needs more of them than Resources builds from their names and fields:
-	// the script of a prefab not named after it (or of a folder's prefabs), then the scripts beside a script on its object (or beside
-	// the one that "<script>.<field>" holds, or each of its elements).
+	// the script of a prefab not named after it (or of a folder's prefabs, or on the object of a script's field: "<script>.<field>",
+	// or on each of its elements), then the scripts beside a script on its object (a comma between them).
 	static readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>
 	{
 		{ "Prefabs/UI/Popup/Common/Popup_Panel", "PopupScript" },
@@ -26,6 +26,15 @@ public static class Program
 		{ "Prefabs/Particle/", "ParticleControl" },
 		{ "Prefabs/UI/Common/Cell_ItemDefault", "Cell_ItemDefaultInfo" },
 		{ "Prefabs/UI/Popup/Popup_Guild/GuildNew/Cell_GuildMemberSmallData", "Cell_GuildMemberData" },
+		{ "Popup_GiantInfo.GiantStoryWidget", "TweenAlpha" },
+		{ "Popup_GiantInfo.GiantStoryTouchTween", "UIWidget" },
+		{ "Popup_Guide.CallbackBtns", "UILabel" },
+		{ "Popup_GuildMember.ButtonList", "UILabel" },
+		{ "Popup_SummonResult.SpecialCreatureSummonEffect", "CreatureCardShop" },
+		{ "Popup_Confirm.PriceBg", "CommonPrice" },
+		{ "Prefabs/UI/Popup/Cell_Shop", "Cell_ShopItem" },
+		{ "Prefabs/UI/Popup/Popup_Banner/Popup_BannerPackage", "Popup_BannerPakcage" },
+		{ "Prefabs/UI/Popup/Popup_Summon/BannerPrefab", "BannerScript" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -38,10 +47,7 @@ public static class Program
 		{ "Cell_SkillIcon", "UISprite" },
 		{ "NewIcon", "UISprite" },
 		{ "Popup_GiantInfo", "Cell_GiantInfoSkillInfo" },
-		{ "Popup_GiantInfo.GiantStoryWidget", "TweenAlpha" },
-		{ "Popup_GiantInfo.GiantStoryTouchTween", "UIWidget" },
 		{ "CommonPrice", "UIWidget" },
-		{ "Popup_Guide.CallbackBtns", "UILabel" },
 		{ "Cell_Chat", "UIWidget" },
 		{ "Cell_ItemDefaultInfo", "UISprite" },
 		{ "Cell_Mail", "UIWidget" },
@@ -54,14 +60,53 @@ public static class Program
 		{ "Cell_GuildMemberData", "UIWidget" },
 		{ "Cell_GuildRequestUserData", "UIWidget" },
 		{ "Cell_GuildJoinData", "UIWidget" },
-		{ "Popup_GuildMember.ButtonList", "UILabel" },
+		{ "UltimateScroll", "UIScrollView" },
+		{ "Cell_Summon", "UIWidget" },
+		{ "Cell_SummonLucky", "UISprite" },
+		{ "Cell_SummonResultItem", "UIWidget" },
+		{ "Cell_Mode", "UIButton" },
+		{ "Cell_ShopItem", "UIButton" },
+		{ "Cell_LevelSpecialPackage", "UIWidget" },
+		{ "BannerScript", "UITexture" },
+		{ "Cell_CostumeCard", "UIWidget" },
+		{ "Cell_CreatureType", "UIWidget, UIButton" },
+		{ "Cell_EquipTypeCheckButton", "UIButton" },
+		{ "Cell_RecycleShopItem", "UIWidget" },
 	};
-	// The children that no field names, under their parent's script; how many objects a field held (an array's length, 0 for a
-	// field that the prefab left empty).
+	// The children under the object of a script (or of its field: "<script>.<field>", or the items of an array field):
+	// "<script> <field>=<value> ...", a comma between children ("name=<name>" alone: the object's own name).
 	static readonly Dictionary<string, string> Children = new Dictionary<string, string>
 	{
 		{ "LobbyObj", "ChatStatus" },
+		{ "Cell_Summon.SummonBtn", "CommonPrice" },
+		{ "Cell_Summon.Summon10Btn", "CommonPrice" },
+		{ "Popup_SummonResult.OneMoreButton", "CommonPrice" },
+		{ "Popup_SummonResult.mGoSpecialSummonLabel", "SkeletonAnimation" },
+		{ "ShineEffect", "UISprite name=LightSprite" },
+		{ "Popup_SummonResult.starGradeGrid", "UISprite, UISprite, UISprite, UISprite, UISprite, UISprite" },
+		{ "Popup_ShopMode", "UltimateScroll Type=LEFT_AND_RIGHT" },
+		{ "Popup_BannerPakcage.BuyBtn", "UIButton name=BuyBtn1, UIButton name=BuyBtn2" },
+		{ "Popup_BannerPakcage.BuyLabel", "UILabel, UILabel" },
+		{ "Popup_SpecialShop.buyBtnArr", "UIButton name=BuyBtn1, UIButton name=BuyBtn2" },
+		{ "Popup_CreatureCostumeInfo.c_btnBuy", "name=BtnBuy" },
+		{ "Popup_RecycleShop.grid", "UIButton name=TicketTab, UIButton name=MaterialTab, UIButton name=BuffTicketTab" },
 	};
+	// The child (by name: one made for a field, else a blank one) of a script's object that holds the object of one of its fields
+	// ("<script>.<field>").
+	static readonly Dictionary<string, string> Under = new Dictionary<string, string>
+	{
+		{ "Popup_SummonResult.ConfirmButton", "Buttons" },
+		{ "Popup_SummonResult.OneMoreButton", "Buttons" },
+		{ "Cell_SpecialShopTab.timeTipLabel", "timeTipBg" },
+	};
+	// The prefab (by path) that a GameObject field of a script refers to ("<script>.<field>", or "<script>.<field>.<field>" for the field
+	// of an object made for a field).
+	static readonly Dictionary<string, string> References = new Dictionary<string, string>
+	{
+		{ "Popup_CostumeShop.m_ultiScroll.CellPrefab", "Prefabs/UI/Popup/Popup_CostumeShop/Cell_CostumeCardInShop" },
+		{ "Popup_CreatureCostumeInfo.m_UScrlCostumeCard.CellPrefab", "Prefabs/UI/Popup/Popup_CreatureCostumeInfo/Cell_CostumeCard" },
+	};
+	// How many objects a field held (an array's length, 0 for a field that the prefab left empty).
 	static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
 	{
 		{ "Popup_Setting.SettingTabs", 3 },
@@ -83,7 +128,7 @@ public static class Program
 	{
 		{ typeof(GlobalNavigation), c => {
 			GlobalNavigation n = (GlobalNavigation)c;
-			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET })
+			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET, Item.ENUM_ITEM_BUY_TYPE.RECYCLE })
 			{
 				UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString());
 				r.ResourceType = t;
@@ -109,7 +154,6 @@ public static class Program
 			l.Type = LobbyObj.ENUM_LOBBY_CREATURE_TYPE.FRIEND;
 			l.NaviParent = Resources.Child<FriendLobbySceneUI>(c.gameObject, "FriendLobbySceneUI");
 		} },
-		{ typeof(ShineEffect), c => Resources.Child<UISprite>(c.gameObject, "LightSprite") },
 		{ typeof(Cell_Quest), c => Resources.Child<UILabel>(((Cell_Quest)c).MarkBg.gameObject, "MarkLabel") },
 		{ typeof(Cell_SpecialQuest), c => Field<UILabel>(c, "processTitleLabel").transform.SetParent(Field<UISprite>(c, "processTitle").transform, false) },
 		{ typeof(Cell_UserLevelUpNext), c => ((Cell_UserLevelUpNext)c).RewardItem = Enumerable.Range(0, 3).Select(i => Resources.Child<Cell_UserLevelReward>(c.gameObject, "RewardItem")).ToArray() },
@@ -173,10 +217,10 @@ public static class Program
 				if (path != null) Resources.Scripts[path] = t;
 			}
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
-		foreach (KeyValuePair<string, string> p in Beside)
-			if (p.Key.Contains('.')) Resources.FieldBeside[p.Key] = new[] { Script(p.Value) };
-			else Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
-		foreach (KeyValuePair<string, string> p in Children) Resources.Children[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = p.Value.Split(", ").Select(Script).ToArray();
+		foreach (KeyValuePair<string, string> p in Children) Resources.Children[p.Key] = p.Value.Split(", ");
+		foreach (KeyValuePair<string, string> p in Under) Resources.Under[p.Key] = p.Value;
+		foreach (KeyValuePair<string, string> p in References) Resources.References[p.Key] = p.Value;
 		foreach (KeyValuePair<string, int> p in Lengths) Resources.Lengths[p.Key] = p.Value;
 		foreach (KeyValuePair<Type, Action<Component>> p in Held) Resources.Held[p.Key] = p.Value;
 	}
@@ -255,12 +299,17 @@ public static class Program
 		throw new ArgumentException("nothing active to tap named '" + what + "'");
 	}
 
-	// By path, else by name: the one in the topmost popup, a button that takes a touch before one that is off, then the newest.
+	// By path, else by name: the one in the topmost popup, a button that takes a touch before one that is off, then the newest
+	// ("<name>#<n>": the n-th of that popup's, oldest first).
 	static GameObject Find(string what)
 	{
 		if (what.Contains("/")) return GameObject.Find(what);
-		return Object.FindObjectsOfType<Transform>().Where(t => t.name == what || t.name == what + "(Clone)").Select(t => t.gameObject).Reverse().OrderByDescending(Depth)
-			.ThenBy(g => g.GetComponent<UIButton>() != null && !g.GetComponent<UIButton>().isEnabled).FirstOrDefault();
+		int hash = what.LastIndexOf('#'), n = 0;
+		if (hash > 0 && int.TryParse(what.Substring(hash + 1), out n)) what = what.Substring(0, hash);
+		GameObject[] found = Object.FindObjectsOfType<Transform>().Where(t => t.name == what || t.name == what + "(Clone)").Select(t => t.gameObject).Reverse().OrderByDescending(Depth)
+			.ThenBy(g => g.GetComponent<UIButton>() != null && !g.GetComponent<UIButton>().isEnabled).ToArray();
+		if (n < 1 || found.Length == 0) return found.FirstOrDefault();
+		return found.Where(g => Depth(g) == Depth(found[0])).Reverse().Skip(n - 1).FirstOrDefault();
 	}
 
 	static int Depth(GameObject go)

@@ -70,8 +70,10 @@ public class UISprite : UIBasicSprite
 {
 	public UIAtlas atlas;
 	public string spriteName;
+	// The art is missing: a sprite that its prefab gave no atlas draws from a blank one.
+	static UIAtlas blank;
 
-	public UISpriteData GetAtlasSprite() { return atlas != null ? atlas.GetSprite(spriteName) : null; }
+	public UISpriteData GetAtlasSprite() { return (atlas != null ? atlas : blank != null ? blank : blank = new GameObject("BlankAtlas").AddComponent<UIAtlas>()).GetSprite(spriteName); }
 
 	public override void MakePixelPerfect()
 	{

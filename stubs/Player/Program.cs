@@ -16,7 +16,8 @@ public static class Program
 	// Each scene is the UI root with its camera and the object that carries the scene's script, built as Resources.Load builds prefabs.
 	static readonly Dictionary<string, string> Scenes = new Dictionary<string, string> { { "IntroScene", "Intro_Animation" }, { "GameScene", "Scene" } };
 	// The game's prefabs as far as its code needs more of them than Resources builds from their names and fields:
-	// the script of a prefab not named after it (or of a folder's prefabs), then the scripts beside a script on its object.
+	// the script of a prefab not named after it (or of a folder's prefabs), then the scripts beside a script on its object (or beside
+	// the one that "<script>.<field>" holds, or each of its elements).
 	static readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>
 	{
 		{ "Prefabs/UI/Popup/Common/Popup_Panel", "PopupScript" },
@@ -33,6 +34,26 @@ public static class Program
 		{ "CreatureSpineInfo", "UIWidget" },
 		{ "NewContentsOpen", "SkeletonAnimation" },
 		{ "Cell_SkillIcon", "UISprite" },
+		{ "NewIcon", "UISprite" },
+		{ "Popup_GiantInfo", "Cell_GiantInfoSkillInfo" },
+		{ "Popup_GiantInfo.GiantStoryWidget", "TweenAlpha" },
+		{ "Popup_GiantInfo.GiantStoryTouchTween", "UIWidget" },
+		{ "CommonPrice", "UIWidget" },
+		{ "Popup_Guide.CallbackBtns", "UILabel" },
+		{ "Cell_Chat", "UIWidget" },
+		{ "Cell_ItemDefaultInfo", "UISprite" },
+	};
+	// The children that no field names, under their parent's script; how many elements an array field holds.
+	static readonly Dictionary<string, string> Children = new Dictionary<string, string>
+	{
+		{ "LobbyObj", "ChatStatus" },
+	};
+	static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
+	{
+		{ "Popup_Setting.SettingTabs", 3 },
+		{ "Popup_Setting.SettingObjs", 3 },
+		{ "Popup_Setting.LangBtns", 6 },
+		{ "Popup_Guide.CallbackBtns", 1 },
 	};
 	static string route;
 
@@ -77,7 +98,11 @@ public static class Program
 				if (path != null) Resources.Scripts[path] = t;
 			}
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
-		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, string> p in Beside)
+			if (p.Key.Contains('.')) Resources.FieldBeside[p.Key] = new[] { Script(p.Value) };
+			else Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, string> p in Children) Resources.Children[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, int> p in Lengths) Resources.Lengths[p.Key] = p.Value;
 	}
 
 	static Type Script(string name)
@@ -129,19 +154,22 @@ public static class Program
 	}
 
 	// An active object is clicked; "<object>.<handler>" calls the handler that the object's button would call, where the game's
-	// prefab wired a button to it.
+	// prefab wired a button to it ("<object>.<handler> <text>": with the text that the prefab gave it).
 	static void Tap(string what)
 	{
 		GameObject go = Find(what);
 		if (go != null) { UICamera.Click(go); return; }
+		int space = what.IndexOf(' ');
+		object[] args = space < 0 ? new object[0] : new object[] { what.Substring(space + 1) };
+		if (space >= 0) what = what.Substring(0, space);
 		int dot = what.LastIndexOf('.');
 		go = dot > 0 ? Find(what.Substring(0, dot)) : null;
 		foreach (MonoBehaviour m in go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
 			for (Type t = m.GetType(); t != null && t.Assembly == typeof(Scene).Assembly; t = t.BaseType)
 			{
-				MethodInfo handler = t.GetMethod(what.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				MethodInfo handler = t.GetMethod(what.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, args.Length == 0 ? Type.EmptyTypes : new[] { typeof(string) }, null);
 				if (handler == null) continue;
-				handler.Invoke(m, null);
+				handler.Invoke(m, args);
 				return;
 			}
 		throw new ArgumentException("nothing active to tap named '" + what + "'");

@@ -8,12 +8,18 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		const int PrefabDepth = 2;
+		const int PrefabDepth = 3;
 		internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 		// What the game's prefabs carry beyond their names, set by the Player: the script of a prefab not named after it, by path
 		// (or by folder, a path ending in '/'), and the scripts that sit beside a script (or its base class) on its object.
 		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
 		public static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>();
+		// Also the children that no field names, by their parent's script (each named after its own script), and how many elements an
+		// array or list field holds ("<script>.<field>"), each a child named after the field and its index.
+		public static readonly Dictionary<Type, Type[]> Children = new Dictionary<Type, Type[]>();
+		public static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>();
+		// The scripts beside the one that a script's field holds (or each of its elements), by "<script>.<field>".
+		public static readonly Dictionary<string, Type[]> FieldBeside = new Dictionary<string, Type[]>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
 
@@ -62,7 +68,7 @@ namespace UnityEngine
 			return types[name] = found;
 		}
 
-		static GameObject Prefab(string name, Type type, int depth)
+		static GameObject Prefab(string name, Type type, int depth, Type[] with = null)
 		{
 			bool ui = type != null && type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == typeof(RectTransform) || f.FieldType.Namespace == "UnityEngine.UI");
 			GameObject g = new GameObject(name, ui ? new RectTransform() : new Transform()) { asset = true };
@@ -71,21 +77,41 @@ namespace UnityEngine
 			List<Component> own = new List<Component> { first };
 			for (Type b = first.GetType(); b != null; b = b.BaseType)
 				if (Beside.TryGetValue(b, out Type[] more)) own.AddRange(more.Select(m => Add(g, m)).Where(m => m != null));
+			if (with != null) own.AddRange(with.Select(m => Add(g, m)).Where(m => m != null));
 			if (depth >= PrefabDepth) return g;
+			foreach (Component c in own)
+				if (Children.TryGetValue(c.GetType(), out Type[] kids))
+					foreach (Type k in kids) Prefab(k.Name, k, depth + 1).transform.SetParent(g.transform, false);
 			foreach (Component c in own)
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					Type ft = f.FieldType;
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false)) continue;
-					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft)); continue; }
+					FieldBeside.TryGetValue(t.Name + "." + f.Name, out Type[] held);
+					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null)
+					{
+						Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+						Lengths.TryGetValue(t.Name + "." + f.Name, out int n);
+						System.Collections.IList items = ft.IsArray ? Array.CreateInstance(et, n) : (System.Collections.IList)Activator.CreateInstance(ft);
+						for (int i = 0; i < n; i++)
+							if (ft.IsArray) items[i] = Child(g, f.Name + i, et, depth, held); else items.Add(Child(g, f.Name + i, et, depth, held));
+						f.SetValue(c, items);
+						continue;
+					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
-					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, depth + 1);
-					child.transform.SetParent(g.transform, false);
-					f.SetValue(c, ft == typeof(GameObject) ? child : (object)child.GetComponent(ft));
+					f.SetValue(c, Child(g, f.Name, ft, depth, held));
 				}
 			return g;
+		}
+
+		// A child of the prefab for a field: a blank object for a GameObject, else one carrying the field's type.
+		static object Child(GameObject parent, string name, Type type, int depth, Type[] with)
+		{
+			GameObject child = Prefab(name, type == typeof(GameObject) ? null : type, depth + 1, with);
+			child.transform.SetParent(parent.transform, false);
+			return type == typeof(GameObject) ? child : (object)child.GetComponent(type);
 		}
 
 		static Component Add(GameObject g, Type type)

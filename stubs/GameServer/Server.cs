@@ -49,6 +49,8 @@ namespace GameServer
 					if (!users.ContainsKey(account.Key)) users[account.Key] = account.Value.DeepClone().AsObject();
 			GameDataCalls();
 			UserCalls();
+			CreatureCalls();
+			EquipCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

@@ -24,6 +24,12 @@ public static class Program
 		{ "Prefabs/UI/Popup/Common/Popup_Bg", "UISprite" },
 		{ "SpineAni/ChaSkeletonAnimation", "SkeletonAnimation" },
 		{ "Prefabs/Particle/", "ParticleControl" },
+		{ "Prefabs/UI/Popup/Bg_Status", "BgStatusScript" },
+		{ "Prefabs/UI/Common/Cell_ItemDefault", "Cell_ItemDefaultInfo" },
+		{ "EquipManufacture_Spine", "SkeletonAnimation" },
+		{ "CreatureEquipEffect_Obj", "SkeletonAnimation" },
+		{ "UI_CreatureUpgrade_Effect", "SkeletonAnimation" },
+		{ "Creature_Evolution_Effect", "SkeletonAnimation" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -42,6 +48,21 @@ public static class Program
 		{ "Popup_Guide.CallbackBtns", "UILabel" },
 		{ "Cell_Chat", "UIWidget" },
 		{ "Cell_ItemDefaultInfo", "UISprite" },
+		{ "Popup_CreatureInfo", "Cell_CreatureRarity" },
+		{ "Popup_CreatureInfo.BgCommentSprite", "TweenAlpha" },
+		{ "Popup_CreatureInfo.BgIllustTouchLabel", "TweenAlpha" },
+		{ "Popup_CreatureInfo.IllustSprite", "TweenAlpha" },
+		{ "Popup_CreatureInfo.CreatureLockBtn", "UISprite" },
+		{ "Cell_CreatureType", "UIButton" },
+		{ "UltimateScroll", "UIScrollView" },
+		{ "Popup_SummonResult.OneMoreButton", "CommonPrice" },
+		{ "Popup_SummonResult.SpecialCreatureSummonEffect", "CreatureCardShop" },
+	};
+	// The objects that "<script>.<field>" holds which sit in a group object of the given name, where the code takes their parent.
+	static readonly Dictionary<string, string> Groups = new Dictionary<string, string>
+	{
+		{ "Popup_CreatureInfo.UpgradeLabel", "UpgradeObj" },
+		{ "Popup_SummonResult.ConfirmButton", "ConfirmObj" },
 	};
 	// The children that no field names, under their parent's script; how many elements an array field holds.
 	static readonly Dictionary<string, string> Children = new Dictionary<string, string>
@@ -55,6 +76,9 @@ public static class Program
 		{ "Popup_Setting.LangBtns", 6 },
 		{ "Popup_Guide.CallbackBtns", 1 },
 	};
+	// The asset bundles of the game's resource packs whose prefabs the screens load: placeholders in the device's AssetBundle folder,
+	// each loading as the prefab of its name.
+	static readonly string[] Bundles = { "EquipManufacture_Spine", "CreatureEquipEffect_Obj", "UI_CreatureUpgrade_Effect", "Creature_Evolution_Effect" };
 	static string route;
 
 	static void Main()
@@ -65,6 +89,9 @@ public static class Program
 		route = route.TrimEnd('/');
 		Console.WriteLine("Game server: " + route);
 		RegisterPrefabs();
+		string bundles = System.IO.Path.Combine(Application.persistentDataPath, "AssetBundle");
+		System.IO.Directory.CreateDirectory(bundles);
+		foreach (string bundle in Bundles) System.IO.File.WriteAllText(System.IO.Path.Combine(bundles, bundle + ".ab"), "");
 		SceneManager.SceneBuilder = Build;
 		SceneManager.LoadScene("IntroScene");
 
@@ -103,6 +130,7 @@ public static class Program
 			else Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
 		foreach (KeyValuePair<string, string> p in Children) Resources.Children[Script(p.Key)] = new[] { Script(p.Value) };
 		foreach (KeyValuePair<string, int> p in Lengths) Resources.Lengths[p.Key] = p.Value;
+		foreach (KeyValuePair<string, string> p in Groups) Resources.Groups[p.Key] = p.Value;
 	}
 
 	static Type Script(string name)

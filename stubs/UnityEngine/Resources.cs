@@ -20,6 +20,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>();
 		// The scripts beside the one that a script's field holds (or each of its elements), by "<script>.<field>".
 		public static readonly Dictionary<string, Type[]> FieldBeside = new Dictionary<string, Type[]>();
+		// The group object (by its name) that what a script's field holds sits in ("<script>.<field>"), where code takes its parent.
+		public static readonly Dictionary<string, string> Groups = new Dictionary<string, string>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
 
@@ -101,7 +103,7 @@ namespace UnityEngine
 					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
-					f.SetValue(c, Child(g, f.Name, ft, depth, held));
+					f.SetValue(c, Child(Groups.TryGetValue(t.Name + "." + f.Name, out string group) ? Group(g, group) : g, f.Name, ft, depth, held));
 				}
 			return g;
 		}
@@ -112,6 +114,15 @@ namespace UnityEngine
 			GameObject child = Prefab(name, type == typeof(GameObject) ? null : type, depth + 1, with);
 			child.transform.SetParent(parent.transform, false);
 			return type == typeof(GameObject) ? child : (object)child.GetComponent(type);
+		}
+
+		static GameObject Group(GameObject parent, string name)
+		{
+			Transform group = parent.transform.Find(name);
+			if (group != null) return group.gameObject;
+			GameObject made = new GameObject(name) { asset = true };
+			made.transform.SetParent(parent.transform, false);
+			return made;
 		}
 
 		static Component Add(GameObject g, Type type)

@@ -57,6 +57,9 @@ public static class Program
 		{ "UltimateScroll", "UIScrollView" },
 		{ "Popup_SummonResult.OneMoreButton", "CommonPrice" },
 		{ "Popup_SummonResult.SpecialCreatureSummonEffect", "CreatureCardShop" },
+		{ "Cell_CreatureUpgradeMaterial", "UISprite" },
+		{ "Popup_CreatureLevelup.bonusTipButton", "Cell_LevelupBonusTip" },
+		{ "Cell_CreatureThum", "UISprite" },
 	};
 	// The objects that "<script>.<field>" holds which sit in a group object of the given name, where the code takes their parent.
 	static readonly Dictionary<string, string> Groups = new Dictionary<string, string>
@@ -64,10 +67,13 @@ public static class Program
 		{ "Popup_CreatureInfo.UpgradeLabel", "UpgradeObj" },
 		{ "Popup_SummonResult.ConfirmButton", "ConfirmObj" },
 	};
-	// The children that no field names, under their parent's script; how many elements an array field holds.
+	// The children that no field names, under their parent's script (or under what "<script>.<field>" holds, a comma between two, each
+	// "<script>[+<script beside>][(<field>=<value> ...)]" as its prefab set it); how many elements an array field holds.
 	static readonly Dictionary<string, string> Children = new Dictionary<string, string>
 	{
 		{ "LobbyObj", "ChatStatus" },
+		{ "Popup_CreatureEvolution.skillsBg", "Cell_SkillIcon+UILabel,Cell_SkillIcon+UILabel,Cell_SkillIcon+UILabel,Cell_SkillIcon+UILabel,Cell_SkillIcon+UILabel" },
+		{ "Popup_CreatureInfo", "Cell_EquipEquipped(EquipType=WEAPON eLimitKey=eNormal),Cell_EquipEquipped(EquipType=ARMOR eLimitKey=eNormal),Cell_EquipEquipped(EquipType=ACC eLimitKey=eNormal)" },
 	};
 	static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
 	{
@@ -128,7 +134,9 @@ public static class Program
 		foreach (KeyValuePair<string, string> p in Beside)
 			if (p.Key.Contains('.')) Resources.FieldBeside[p.Key] = new[] { Script(p.Value) };
 			else Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
-		foreach (KeyValuePair<string, string> p in Children) Resources.Children[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, string> p in Children)
+			if (p.Key.Contains('.') || p.Value.IndexOfAny(new[] { ',', '+', '(' }) >= 0) Resources.Kids[p.Key] = p.Value.Split(',');
+			else Resources.Children[Script(p.Key)] = new[] { Script(p.Value) };
 		foreach (KeyValuePair<string, int> p in Lengths) Resources.Lengths[p.Key] = p.Value;
 		foreach (KeyValuePair<string, string> p in Groups) Resources.Groups[p.Key] = p.Value;
 	}

@@ -20,6 +20,9 @@ namespace UnityEngine
 		public static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>();
 		// The scripts beside the one that a script's field holds (or each of its elements), by "<script>.<field>".
 		public static readonly Dictionary<string, Type[]> FieldBeside = new Dictionary<string, Type[]>();
+		// Children that no field names under what "<script>.<field>" holds (or under a script's own object, "<script>"), each
+		// "<script>[+<script beside>][(<field>=<value> ...)]", with the values that its prefab gave the script's fields.
+		public static readonly Dictionary<string, string[]> Kids = new Dictionary<string, string[]>();
 		// The group object (by its name) that what a script's field holds sits in ("<script>.<field>"), where code takes its parent.
 		public static readonly Dictionary<string, string> Groups = new Dictionary<string, string>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
@@ -84,6 +87,7 @@ namespace UnityEngine
 			foreach (Component c in own)
 				if (Children.TryGetValue(c.GetType(), out Type[] kids))
 					foreach (Type k in kids) Prefab(k.Name, k, depth + 1).transform.SetParent(g.transform, false);
+			foreach (Component c in own) AddKids(g, c.GetType().Name, depth);
 			foreach (Component c in own)
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -103,7 +107,9 @@ namespace UnityEngine
 					}
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
-					f.SetValue(c, Child(Groups.TryGetValue(t.Name + "." + f.Name, out string group) ? Group(g, group) : g, f.Name, ft, depth, held));
+					object made = Child(Groups.TryGetValue(t.Name + "." + f.Name, out string group) ? Group(g, group) : g, f.Name, ft, depth, held);
+					f.SetValue(c, made);
+					if (made != null) AddKids(made is Component mc ? mc.gameObject : (GameObject)made, t.Name + "." + f.Name, depth + 1);
 				}
 			return g;
 		}
@@ -114,6 +120,24 @@ namespace UnityEngine
 			GameObject child = Prefab(name, type == typeof(GameObject) ? null : type, depth + 1, with);
 			child.transform.SetParent(parent.transform, false);
 			return type == typeof(GameObject) ? child : (object)child.GetComponent(type);
+		}
+
+		static void AddKids(GameObject g, string key, int depth)
+		{
+			if (!Kids.TryGetValue(key, out string[] specs)) return;
+			foreach (string spec in specs)
+			{
+				string[] part = spec.TrimEnd(')').Split('(');
+				Type[] types = part[0].Split('+').Select(ComponentType).ToArray();
+				GameObject kid = Prefab(types[0].Name, types[0], depth + 1, types.Skip(1).ToArray());
+				kid.transform.SetParent(g.transform, false);
+				foreach (string[] set in part.Skip(1).SelectMany(p => p.Split(' ')).Select(p => p.Split('=')))
+				{
+					FieldInfo f = null;
+					for (Type t = types[0]; f == null && t != null; t = t.BaseType) f = t.GetField(set[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+					f.SetValue(kid.GetComponent(types[0]), f.FieldType.IsEnum ? Enum.Parse(f.FieldType, set[1]) : Convert.ChangeType(set[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+				}
+			}
 		}
 
 		static GameObject Group(GameObject parent, string name)

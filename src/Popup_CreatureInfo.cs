@@ -775,8 +775,9 @@ public class Popup_CreatureInfo : PopupInstance<Popup_CreatureInfo>, IUseCreatur
         }
         else if (UserChar.IsPrevent == false)
         {
-            SingleInstance<PopupManager>.Instance.ConfirmPopup.setPopupType(Popup_Confirm.ENUM_POPUPCONFIRM_TYPE.SELL, UserChar);
-            SingleInstance<PopupManager>.Instance.ConfirmPopup.setConfirmCallback(PopupInstance<Popup_CreatureInfo>.Hide);
+            Popup_Confirm ConfirmPopup = SingleInstance<PopupManager>.Instance.ConfirmPopup;
+            ConfirmPopup.setPopupType(Popup_Confirm.ENUM_POPUPCONFIRM_TYPE.SELL, UserChar);
+            ConfirmPopup.setConfirmCallback(PopupInstance<Popup_CreatureInfo>.Hide);
         }
         else
         {

@@ -57,6 +57,7 @@ public static class Program
 		{ "UltimateScroll", "UIScrollView" },
 		{ "Popup_SummonResult.OneMoreButton", "CommonPrice" },
 		{ "Popup_SummonResult.SpecialCreatureSummonEffect", "CreatureCardShop" },
+		{ "Cell_CreatureReview", "UIWidget" },
 		{ "Popup_Confirm.PriceBg", "CommonPrice" },
 		{ "Cell_CreatureUpgradeMaterial", "UISprite" },
 		{ "Popup_CreatureLevelup.bonusTipButton", "Cell_LevelupBonusTip" },
@@ -74,6 +75,7 @@ public static class Program
 	{
 		{ "LobbyObj", "ChatStatus" },
 		{ "GlobalNavigation", "UserResource(ResourceType=GOLD),UserResource(ResourceType=CASH),UserResource(ResourceType=GARNET),UserResource(ResourceType=STAMINA)" },
+		{ "Popup_CreatureReview", "UltimateScrollForPrefab(CellPrefab=Prefabs/UI/Popup/Popup_CreatureReview/Cell_CreatureReview)" },
 		{ "Popup_CreatureEvolution.skillsBg", "Cell_SkillIcon+UILabel,Cell_SkillIcon+UILabel,Cell_SkillIcon+UILabel,Cell_SkillIcon+UILabel,Cell_SkillIcon+UILabel" },
 		{ "Popup_CreatureInfo", "Cell_EquipEquipped(EquipType=WEAPON eLimitKey=eNormal),Cell_EquipEquipped(EquipType=ARMOR eLimitKey=eNormal),Cell_EquipEquipped(EquipType=ACC eLimitKey=eNormal)" },
 	};

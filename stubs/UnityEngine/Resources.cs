@@ -21,7 +21,8 @@ namespace UnityEngine
 		// The scripts beside the one that a script's field holds (or each of its elements), by "<script>.<field>".
 		public static readonly Dictionary<string, Type[]> FieldBeside = new Dictionary<string, Type[]>();
 		// Children that no field names under what "<script>.<field>" holds (or under a script's own object, "<script>"), each
-		// "<script>[+<script beside>][(<field>=<value> ...)]", with the values that its prefab gave the script's fields.
+		// "<script>[+<script beside>][(<field>=<value> ...)]", with the values that its prefab gave the script's fields (a prefab's path
+		// for a field that holds one).
 		public static readonly Dictionary<string, string[]> Kids = new Dictionary<string, string[]>();
 		// The group object (by its name) that what a script's field holds sits in ("<script>.<field>"), where code takes its parent.
 		public static readonly Dictionary<string, string> Groups = new Dictionary<string, string>();
@@ -135,7 +136,8 @@ namespace UnityEngine
 				{
 					FieldInfo f = null;
 					for (Type t = types[0]; f == null && t != null; t = t.BaseType) f = t.GetField(set[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-					f.SetValue(kid.GetComponent(types[0]), f.FieldType.IsEnum ? Enum.Parse(f.FieldType, set[1]) : Convert.ChangeType(set[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+					object value = f.FieldType.IsEnum ? Enum.Parse(f.FieldType, set[1]) : typeof(Object).IsAssignableFrom(f.FieldType) ? Load(set[1], f.FieldType) : Convert.ChangeType(set[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture);
+					f.SetValue(kid.GetComponent(types[0]), value);
 				}
 			}
 		}

@@ -55,8 +55,8 @@ public static class Program
 		{ "Popup_CreatureInfo.CreatureLockBtn", "UISprite" },
 		{ "Cell_CreatureType", "UIButton" },
 		{ "UltimateScroll", "UIScrollView" },
-		{ "Popup_SummonResult.OneMoreButton", "CommonPrice" },
-		{ "Popup_SummonResult.SpecialCreatureSummonEffect", "CreatureCardShop" },
+		{ "ParticleControl", "UnityEngine.ParticleSystem" },
+		{ "Cell_CreatureInfoEquip", "UIButton" },
 		{ "Cell_CreatureReview", "UIWidget" },
 		{ "Popup_Confirm.PriceBg", "CommonPrice" },
 		{ "Cell_CreatureUpgradeMaterial", "UISprite" },
@@ -67,15 +67,18 @@ public static class Program
 	static readonly Dictionary<string, string> Groups = new Dictionary<string, string>
 	{
 		{ "Popup_CreatureInfo.UpgradeLabel", "UpgradeObj" },
-		{ "Popup_SummonResult.ConfirmButton", "ConfirmObj" },
+		{ "Popup_Equip.MakeScroll", "EquipMakeArea" },
 	};
 	// The children that no field names, under their parent's script (or under what "<script>.<field>" holds, a comma between two, each
-	// "<script>[+<script beside>][(<field>=<value> ...)]" as its prefab set it); how many elements an array field holds.
+	// "[<name>:]<script>[+<script beside>][(<field>=<value> ...)]" as its prefab set it); how many elements an array field holds.
 	static readonly Dictionary<string, string> Children = new Dictionary<string, string>
 	{
 		{ "LobbyObj", "ChatStatus" },
 		{ "GlobalNavigation", "UserResource(ResourceType=GOLD),UserResource(ResourceType=CASH),UserResource(ResourceType=GARNET),UserResource(ResourceType=STAMINA)" },
 		{ "Popup_CreatureReview", "UltimateScrollForPrefab(CellPrefab=Prefabs/UI/Popup/Popup_CreatureReview/Cell_CreatureReview)" },
+		{ "ShineEffect", "LightSprite:UISprite" },
+		{ "Popup_EquipUpgradeResult", "Cell_SummonResultItem+UIWidget" },
+		{ "Popup_EquipUpgradeResult.OptionUpgradeObj", "UpgradeValue:UILabel,UpgradeAdd:UILabel" },
 		{ "Popup_CreatureEvolution.skillsBg", "Cell_SkillIcon+UILabel,Cell_SkillIcon+UILabel,Cell_SkillIcon+UILabel,Cell_SkillIcon+UILabel,Cell_SkillIcon+UILabel" },
 		{ "Popup_CreatureInfo", "Cell_EquipEquipped(EquipType=WEAPON eLimitKey=eNormal),Cell_EquipEquipped(EquipType=ARMOR eLimitKey=eNormal),Cell_EquipEquipped(EquipType=ACC eLimitKey=eNormal)" },
 	};
@@ -85,6 +88,26 @@ public static class Program
 		{ "Popup_Setting.SettingObjs", 3 },
 		{ "Popup_Setting.LangBtns", 6 },
 		{ "Popup_Guide.CallbackBtns", 1 },
+		{ "Popup_EquipUpgrade.EquipOptionLabel", 3 },
+		{ "Popup_EquipUpgrade.EquipOptionValueLabel", 3 },
+		{ "Cell_EquipUpgradeMaterialInfo.EquipOptionLabel", 3 },
+		{ "Cell_EquipUpgradeMaterialInfo.EquipOptionValueLabel", 3 },
+		{ "Cell_EquipInfo.EquipOptionLabel", 3 },
+		{ "Cell_EquipInfo.EquipOptionValueLabel", 3 },
+		{ "Cell_CreatureInfoEquip.EquipOptionLabel", 3 },
+		{ "Cell_CreatureInfoEquip.EquipOptionValueLabel", 3 },
+		{ "Cell_EquipMakeInfo.EquipOptionLabel", 3 },
+		{ "Cell_EquipMakeInfo.EquipOptionValueLabel", 3 },
+		{ "Popup_EquipMakeDetail.EquipOptionLabel", 3 },
+		{ "Popup_EquipMakeDetail.EquipOptionValueLabel", 3 },
+		{ "Popup_EquipOptionReset.NowOptionLabels", 2 },
+		{ "Popup_EquipOptionReset.ResetOptionLabels", 2 },
+		{ "Popup_EquipUpgradeResult.OptionNameLabel", 2 },
+		{ "Popup_EquipUpgradeResult.OptionBeforeUpgradeLabel", 2 },
+		{ "Popup_EquipUpgradeResult.OptionUpgradeObj", 2 },
+		{ "Popup_EquipUpgradeResult.OptionArrowSprite", 2 },
+		{ "Popup_SummonResult.oldOptionLabelArr", 2 },
+		{ "Popup_SummonResult.newOptionLabelArr", 2 },
 	};
 	// The asset bundles of the game's resource packs whose prefabs the screens load: placeholders in the device's AssetBundle folder,
 	// each loading as the prefab of its name.
@@ -139,7 +162,7 @@ public static class Program
 			if (p.Key.Contains('.')) Resources.FieldBeside[p.Key] = new[] { Script(p.Value) };
 			else Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
 		foreach (KeyValuePair<string, string> p in Children)
-			if (p.Key.Contains('.') || p.Value.IndexOfAny(new[] { ',', '+', '(' }) >= 0) Resources.Kids[p.Key] = p.Value.Split(',');
+			if (p.Key.Contains('.') || p.Value.IndexOfAny(new[] { ',', '+', '(', ':' }) >= 0) Resources.Kids[p.Key] = p.Value.Split(',');
 			else Resources.Children[Script(p.Key)] = new[] { Script(p.Value) };
 		foreach (KeyValuePair<string, int> p in Lengths) Resources.Lengths[p.Key] = p.Value;
 		foreach (KeyValuePair<string, string> p in Groups) Resources.Groups[p.Key] = p.Value;
@@ -147,7 +170,7 @@ public static class Program
 
 	static Type Script(string name)
 	{
-		return typeof(Scene).Assembly.GetType(name, true);
+		return typeof(Scene).Assembly.GetType(name) ?? typeof(GameObject).Assembly.GetType(name, true);
 	}
 
 	static void Build(string name)

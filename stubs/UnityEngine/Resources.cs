@@ -21,7 +21,7 @@ namespace UnityEngine
 		// The scripts beside the one that a script's field holds (or each of its elements), by "<script>.<field>".
 		public static readonly Dictionary<string, Type[]> FieldBeside = new Dictionary<string, Type[]>();
 		// Children that no field names under what "<script>.<field>" holds (or under a script's own object, "<script>"), each
-		// "<script>[+<script beside>][(<field>=<value> ...)]", with the values that its prefab gave the script's fields (a prefab's path
+		// "[<name>:]<script>[+<script beside>][(<field>=<value> ...)]" (named after its script unless named), with the values that its prefab gave the script's fields (a prefab's path
 		// for a field that holds one).
 		public static readonly Dictionary<string, string[]> Kids = new Dictionary<string, string[]>();
 		// The group object (by its name) that what a script's field holds sits in ("<script>.<field>"), where code takes its parent.
@@ -102,7 +102,11 @@ namespace UnityEngine
 						Lengths.TryGetValue(t.Name + "." + f.Name, out int n);
 						System.Collections.IList items = ft.IsArray ? Array.CreateInstance(et, n) : (System.Collections.IList)Activator.CreateInstance(ft);
 						for (int i = 0; i < n; i++)
-							if (ft.IsArray) items[i] = Child(g, f.Name + i, et, depth, held); else items.Add(Child(g, f.Name + i, et, depth, held));
+						{
+							object item = Child(g, f.Name + i, et, depth, held);
+							if (ft.IsArray) items[i] = item; else items.Add(item);
+							if (item != null) AddKids(item is Component ic ? ic.gameObject : (GameObject)item, t.Name + "." + f.Name, depth + 1);
+						}
 						f.SetValue(c, items);
 						continue;
 					}
@@ -118,7 +122,9 @@ namespace UnityEngine
 		// A child of the prefab for a field: a blank object for a GameObject, else one carrying the field's type.
 		static object Child(GameObject parent, string name, Type type, int depth, Type[] with)
 		{
-			GameObject child = Prefab(name, type == typeof(GameObject) ? null : type, depth + 1, with);
+			// A GameObject field's object carries the scripts that the table gives it, if any.
+			bool blank = type == typeof(GameObject);
+			GameObject child = blank && with != null ? Prefab(name, with[0], depth + 1, with.Skip(1).ToArray()) : Prefab(name, blank ? null : type, depth + 1, with);
 			child.transform.SetParent(parent.transform, false);
 			return type == typeof(GameObject) ? child : (object)child.GetComponent(type);
 		}
@@ -128,9 +134,9 @@ namespace UnityEngine
 			if (!Kids.TryGetValue(key, out string[] specs)) return;
 			foreach (string spec in specs)
 			{
-				string[] part = spec.TrimEnd(')').Split('(');
-				Type[] types = part[0].Split('+').Select(ComponentType).ToArray();
-				GameObject kid = Prefab(types[0].Name, types[0], depth + 1, types.Skip(1).ToArray());
+				string[] part = spec.TrimEnd(')').Split('('), named = part[0].Split(':');
+				Type[] types = named.Last().Split('+').Select(ComponentType).ToArray();
+				GameObject kid = Prefab(named.Length > 1 ? named[0] : types[0].Name, types[0], depth + 1, types.Skip(1).ToArray());
 				kid.transform.SetParent(g.transform, false);
 				foreach (string[] set in part.Skip(1).SelectMany(p => p.Split(' ')).Select(p => p.Split('=')))
 				{

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -38,9 +37,7 @@ public class CreatureTests
 		Assert.DoesNotContain("popup Popup_CreatureInfo", screens[6]);
 		Assert.Contains("ValueLabel: 9,619", screens[6]);
 
-		JsonNode alice = null;
-		foreach (var account in JsonNode.Parse(File.ReadAllText(Path.Combine(Setup.Folder("creatures"), "server-accounts.json"))).AsObject())
-			if ((string)account.Value["Nick"] == "Alice") alice = account.Value;
+		JsonNode alice = Setup.Account("creatures");
 		// 10000 gold less 211 (the material), 170 (the skill) and 100 (the evolution), and 100 for Lio.
 		Assert.Equal(9619, (int)alice["Resource"]["Gold"]);
 		// Of the six creatures the material and Lio are gone.

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -33,9 +32,7 @@ public class EquipTests
 		Assert.Contains("UpgradeValue: 33", screens[5]);
 		Assert.Contains("UpgradeAdd: (+3)", screens[5]);
 
-		JsonNode alice = null;
-		foreach (var account in JsonNode.Parse(File.ReadAllText(Path.Combine(Setup.Folder("equip"), "server-accounts.json"))).AsObject())
-			if ((string)account.Value["Nick"] == "Alice") alice = account.Value;
+		JsonNode alice = Setup.Account("equip");
 		// One piece is left: the new bow, on Tamsin (tag 3) in her first slot, upgraded once, rerolled once (100 gems) with the
 		// rerolled options waiting for the player's choice.
 		JsonArray bow = alice["Bag"]["Equips"].AsArray()[0].AsArray();

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,14 @@ static class Setup
 	internal static string Folder(string data)
 	{
 		return Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), data);
+	}
+
+	// The account that the server stand-in saved in a data folder for the player of that nickname.
+	internal static JsonNode Account(string data, string nick = "Alice")
+	{
+		foreach (var account in JsonNode.Parse(File.ReadAllText(Path.Combine(Folder(data), "server-accounts.json"))).AsObject())
+			if ((string)account.Value["Nick"] == nick) return account.Value;
+		return null;
 	}
 
 	// Runs the Player as the program runs, on its own data folder (and its own server, unless one is given), and returns what it

@@ -21,8 +21,8 @@ namespace UnityEngine
 		// The scripts beside the one that a script's field holds (or each of its elements), by "<script>.<field>".
 		public static readonly Dictionary<string, Type[]> FieldBeside = new Dictionary<string, Type[]>();
 		// Children that no field names under what "<script>.<field>" holds (or under a script's own object, "<script>"), each
-		// "[<name>:]<script>[+<script beside>][(<field>=<value> ...)]" (named after its script unless named), with the values that its prefab gave the script's fields (a prefab's path
-		// for a field that holds one).
+		// "[<name>:]<script>[+<script beside>][(<field>=<value> ...)]": named after its script unless named, with the values that
+		// its prefab gave the script's fields (a prefab's path for a field that holds one).
 		public static readonly Dictionary<string, string[]> Kids = new Dictionary<string, string[]>();
 		// The group object (by its name) that what a script's field holds sits in ("<script>.<field>"), where code takes its parent.
 		public static readonly Dictionary<string, string> Groups = new Dictionary<string, string>();

@@ -341,7 +341,7 @@ namespace GameServer
 			return Changed(u, bag);
 		}
 
-		// Creatures, equipment or materials sold for gold: RaritySellPrice times the rarity (materials by MaterialSellPriceDatas).
+		// Creatures, equipment or items sold for gold: RaritySellPrice times the rarity (materials by MaterialSellPriceDatas).
 		JsonObject Sell(NameValueCollection f, JsonObject u)
 		{
 			int[] tags = JsonNode.Parse(f["item_no"]).AsArray().Select(t => (int)Num(t)).ToArray();
@@ -373,8 +373,9 @@ namespace GameServer
 				int count = int.Parse(f["item_count"] ?? "1");
 				JsonArray m = tags.Length == 1 ? Rows(u, "Materials").Select(r => r.AsArray()).FirstOrDefault(r => Num(r[1]) == tags[0]) : null;
 				if (m == null || count < 1 || Num(m[2]) < count) return Refused(5);
-				JsonArray prices = JsonNode.Parse(data["info"]["info_client"].AsArray().Last(r => (string)r[0] == "MaterialSellPriceDatas")[1].GetValue<string>()).AsArray();
-				gold = (int)Num(prices[Math.Min(prices.Count, (int)Num(Info("info_item", tags[0])[4])) - 1]) * count;
+				JsonArray item = Info("info_item", tags[0]), prices = JsonNode.Parse(data["info"]["info_client"].AsArray().Last(r => (string)r[0] == "MaterialSellPriceDatas")[1].GetValue<string>()).AsArray();
+				int rarity = (int)Num(item[4]);
+				gold = ((string)item[3] != "MATERIAL" ? price * rarity : rarity <= prices.Count ? (int)Num(prices[rarity - 1]) : 0) * count;
 				m[2] = (int)Num(m[2]) - count;
 				if (Num(m[2]) == 0) { Rows(u, "Materials").Remove(m); m[0] = false; }
 				Put(bag, "Materials", m);

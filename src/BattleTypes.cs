@@ -6,9 +6,10 @@ public enum ENUM_TEAM_TYPE
 {
 	NONE = -1,
 	PVE_1, PVE_2, PVE_3,
-	ARENA_SEVEN_KNIGHT, ARENA_DRAFT, ARENA_BATTLE,
-	RUMBLE_BATTLE_DEFENDER, RUMBLE_BATTLE, MASCOT,
-	GUILD_NANTOO_DEFENDER, GUILD_NANTOO_BATTLE,
+	// The kept teams by the numbers that the game sends for them (Popup_EditMascot: 6, Popup_GuildGreatBattleSquad: 7), then the
+	// teams of one battle.
+	ARENA_SEVEN_KNIGHT, ARENA_DRAFT, RUMBLE_BATTLE_DEFENDER, MASCOT, GUILD_NANTOO_DEFENDER,
+	ARENA_BATTLE, RUMBLE_BATTLE, GUILD_NANTOO_BATTLE,
 }
 
 public enum BattleStageMode

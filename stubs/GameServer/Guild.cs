@@ -75,7 +75,7 @@ namespace GameServer
 				g["g_emblem_color_no"] = int.Parse(f["emblem_color_no"]);
 				return GuildAnswer(u);
 			});
-			calls["game_guild/guild_mascot_change"] = ChangeMascot;
+			calls["game_guild/guild_mascot_change"] = ChangeGuildMascot;
 			calls["game_guild/guild_donation"] = Donate;
 			calls["game_guild/guild_buy_item"] = BuyGuildItem;
 			calls["game_guild/guild_closed"] = (f, u) => Guilded(u, Boss, g =>
@@ -355,7 +355,7 @@ namespace GameServer
 		// ENUM_TEAM_TYPE.MASCOT: a creature row's place in each team is at [6][team].
 		const int MascotTeam = 8;
 
-		JsonObject ChangeMascot(NameValueCollection f, JsonObject u)
+		JsonObject ChangeGuildMascot(NameValueCollection f, JsonObject u)
 		{
 			if (GuildOf(u) == null) return new JsonObject { ["error"] = "already_guild_drop" };
 			// The guild creature (the request's team type 6) goes to the chosen creature, off the one it replaces.

@@ -58,7 +58,7 @@ namespace GameServer
 		}
 
 		// The experience a level needs, as the client computes it from its client data.
-		int NeedExp(int level)
+		int UserNeedExp(int level)
 		{
 			Func<string, double> client = key => double.Parse((string)data["info"]["info_client"].AsArray().First(r => (string)r[0] == key)[1], System.Globalization.CultureInfo.InvariantCulture);
 			double need = client("UserNeedExp");
@@ -72,9 +72,9 @@ namespace GameServer
 		{
 			JsonObject level = u["Level"].AsObject();
 			level["Exp"] = (int)level["Exp"] + exp;
-			while ((int)level["Exp"] >= NeedExp((int)level["Level"]))
+			while ((int)level["Exp"] >= UserNeedExp((int)level["Level"]))
 			{
-				level["Exp"] = (int)level["Exp"] - NeedExp((int)level["Level"]);
+				level["Exp"] = (int)level["Exp"] - UserNeedExp((int)level["Level"]);
 				level["Level"] = (int)level["Level"] + 1;
 				JsonNode rewards = data["info"]["info_user_level_reward"].AsArray().FirstOrDefault(r => (int)r[0] == (int)level["Level"]);
 				if (rewards != null)

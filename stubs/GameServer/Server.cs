@@ -58,6 +58,8 @@ namespace GameServer
 			GuildCalls();
 			ShopCalls();
 			PaymentCalls();
+			CreatureCalls();
+			EquipCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)
@@ -163,12 +165,13 @@ namespace GameServer
 			ctx.Response.Close();
 		}
 
-		// The account of a player by number, and a value of the client data (info_client) that the calls share with the client.
+		// The account of a player by number, and a value of the client data (info_client, else flexible_client) that the calls share
+		// with the client.
 		JsonObject Account(int no) { return users.Values.FirstOrDefault(x => (int?)x["No"] == no); }
 
 		string ClientValue(string key)
 		{
-			return (string)data["info"]["info_client"].AsArray().First(r => (string)r[0] == key)[1];
+			return (string)data["info"]["info_client"].AsArray().Concat(data["flexible"]["flexible_client"].AsArray()).Last(r => (string)r[0] == key)[1];
 		}
 
 		static JsonObject Pick(JsonObject from, params string[] keys)

@@ -18,7 +18,6 @@ namespace GameServer
 			calls["game_shop/summon_list"] = (f, u) => new JsonObject { ["summon"] = SummonList(u), ["User"] = Pick(u, "PullData", "SummonStartBenefit") };
 			calls["game_shop/item_summon_shop_new"] = SummonCall;
 			// The client reports the power of a creature that it has worked out anew (a summoned one, first of all); the account knows the creature.
-			calls["game_creature/creature_update_power"] = (f, u) => u["Bag"]["Creatures"].AsArray().Any(c => c[1].ToString() == f["creature_tag"]) ? new JsonObject() : new JsonObject { ["error"] = "not_found_creature" };
 			calls["game_shop/shop_enter"] = ShopEnter;
 			calls["game_shop/item_buy_shop"] = BuyShopItem;
 			calls["game_shop/special_shop_enter"] = (f, u) => new JsonObject { ["special_package"] = Packages(), ["User"] = Pick(u, "BannerPackage", "UserPremiumLevelPackage") };
@@ -26,7 +25,6 @@ namespace GameServer
 			calls["game_shop/shop_costume_enter"] = (f, u) => new JsonObject { ["info_banner_costume"] = Banners(data["costume_banner"].AsArray()), ["User"] = Pick(u, "CreatureCostume") };
 			calls["game_shop/shop_buy_costume"] = BuyCostume;
 			// The costumes that the account owns, which the costume screen asks for before it opens.
-			calls["game_creature/creature_in_costume"] = (f, u) => new JsonObject { ["User"] = Pick(u, "CreatureCostume") };
 			calls["game_shop/item_buy_recycle"] = BuyRecycle;
 			calls["game_shop/item_recycle_shop"] = RecycleCreatures;
 			calls["game_shop/evolution_stone_exchange"] = ExchangeStones;

@@ -35,6 +35,19 @@ public static class Program
 		{ "Prefabs/UI/Popup/Cell_Shop", "Cell_ShopItem" },
 		{ "Prefabs/UI/Popup/Popup_Banner/Popup_BannerPackage", "Popup_BannerPakcage" },
 		{ "Prefabs/UI/Popup/Popup_Summon/BannerPrefab", "BannerScript" },
+		{ "Prefabs/UI/Popup/Bg_Status", "BgStatusScript" },
+		{ "EquipManufacture_Spine", "SkeletonAnimation" },
+		{ "CreatureEquipEffect_Obj", "SkeletonAnimation" },
+		{ "UI_CreatureUpgrade_Effect", "SkeletonAnimation" },
+		{ "Creature_Evolution_Effect", "SkeletonAnimation" },
+		{ "Popup_CreatureInfo.BgCommentSprite", "TweenAlpha" },
+		{ "Popup_CreatureInfo.BgIllustTouchLabel", "TweenAlpha" },
+		{ "Popup_CreatureInfo.IllustSprite", "TweenAlpha" },
+		{ "Popup_CreatureInfo.CreatureLockBtn", "UISprite" },
+		{ "Popup_CreatureBook.BgCommentSprite", "TweenAlpha" },
+		{ "Popup_CreatureBook.BgIllustTouchLabel", "TweenAlpha" },
+		{ "Popup_CreatureBook.IllustSprite", "TweenAlpha" },
+		{ "Popup_CreatureLevelup.bonusTipButton", "Cell_LevelupBonusTip" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -72,6 +85,13 @@ public static class Program
 		{ "Cell_CreatureType", "UIWidget, UIButton" },
 		{ "Cell_EquipTypeCheckButton", "UIButton" },
 		{ "Cell_RecycleShopItem", "UIWidget" },
+		{ "Popup_CreatureInfo", "Cell_CreatureRarity" },
+		{ "Popup_CreatureBook", "Cell_CreatureRarity" },
+		{ "ParticleControl", "UnityEngine.ParticleSystem" },
+		{ "Cell_CreatureInfoEquip", "UIButton" },
+		{ "Cell_CreatureReview", "UIWidget" },
+		{ "Cell_CreatureUpgradeMaterial", "UISprite" },
+		{ "Cell_CreatureThum", "UISprite" },
 	};
 	// The children under the object of a script (or of its field: "<script>.<field>", or the items of an array field):
 	// "<script> <field>=<value> ...", a comma between children ("name=<name>" alone: the object's own name).
@@ -90,6 +110,10 @@ public static class Program
 		{ "Popup_SpecialShop.buyBtnArr", "UIButton name=BuyBtn1, UIButton name=BuyBtn2" },
 		{ "Popup_CreatureCostumeInfo.c_btnBuy", "name=BtnBuy" },
 		{ "Popup_RecycleShop.grid", "UIButton name=TicketTab, UIButton name=MaterialTab, UIButton name=BuffTicketTab" },
+		{ "Popup_CreatureReview", "UltimateScrollForPrefab CellPrefab=Prefabs/UI/Popup/Popup_CreatureReview/Cell_CreatureReview" },
+		{ "Popup_EquipUpgradeResult", "Cell_SummonResultItem" },
+		{ "Popup_CreatureEvolution.skillsBg", "Cell_SkillIcon+UILabel, Cell_SkillIcon+UILabel, Cell_SkillIcon+UILabel, Cell_SkillIcon+UILabel, Cell_SkillIcon+UILabel" },
+		{ "Popup_CreatureInfo", "Cell_EquipEquipped EquipType=WEAPON eLimitKey=eNormal, Cell_EquipEquipped EquipType=ARMOR eLimitKey=eNormal, Cell_EquipEquipped EquipType=ACC eLimitKey=eNormal" },
 	};
 	// The child (by name: one made for a field, else a blank one) of a script's object that holds the object of one of its fields
 	// ("<script>.<field>").
@@ -98,6 +122,8 @@ public static class Program
 		{ "Popup_SummonResult.ConfirmButton", "Buttons" },
 		{ "Popup_SummonResult.OneMoreButton", "Buttons" },
 		{ "Cell_SpecialShopTab.timeTipLabel", "timeTipBg" },
+		{ "Popup_CreatureInfo.UpgradeLabel", "UpgradeObj" },
+		{ "Popup_Equip.MakeScroll", "EquipMakeArea" },
 	};
 	// The prefab (by path) that a GameObject field of a script refers to ("<script>.<field>", or "<script>.<field>.<field>" for the field
 	// of an object made for a field).
@@ -113,6 +139,26 @@ public static class Program
 		{ "Popup_Setting.SettingObjs", 3 },
 		{ "Popup_Setting.LangBtns", 6 },
 		{ "Popup_Guide.CallbackBtns", 1 },
+		{ "Popup_EquipUpgrade.EquipOptionLabel", 3 },
+		{ "Popup_EquipUpgrade.EquipOptionValueLabel", 3 },
+		{ "Cell_EquipUpgradeMaterialInfo.EquipOptionLabel", 3 },
+		{ "Cell_EquipUpgradeMaterialInfo.EquipOptionValueLabel", 3 },
+		{ "Cell_EquipInfo.EquipOptionLabel", 3 },
+		{ "Cell_EquipInfo.EquipOptionValueLabel", 3 },
+		{ "Cell_CreatureInfoEquip.EquipOptionLabel", 3 },
+		{ "Cell_CreatureInfoEquip.EquipOptionValueLabel", 3 },
+		{ "Cell_EquipMakeInfo.EquipOptionLabel", 3 },
+		{ "Cell_EquipMakeInfo.EquipOptionValueLabel", 3 },
+		{ "Popup_EquipMakeDetail.EquipOptionLabel", 3 },
+		{ "Popup_EquipMakeDetail.EquipOptionValueLabel", 3 },
+		{ "Popup_EquipOptionReset.NowOptionLabels", 2 },
+		{ "Popup_EquipOptionReset.ResetOptionLabels", 2 },
+		{ "Popup_EquipUpgradeResult.OptionNameLabel", 2 },
+		{ "Popup_EquipUpgradeResult.OptionBeforeUpgradeLabel", 2 },
+		{ "Popup_EquipUpgradeResult.OptionUpgradeObj", 2 },
+		{ "Popup_EquipUpgradeResult.OptionArrowSprite", 2 },
+		{ "Popup_SummonResult.oldOptionLabelArr", 2 },
+		{ "Popup_SummonResult.newOptionLabelArr", 2 },
 		{ "Area_GuildShowInfo._GuildButtonArr", 4 },
 		{ "Area_GuildShowInfo._ButtonLabelArr", 4 },
 		{ "Area_GuildShowInfo._ButtonColliderArr", 4 },
@@ -154,6 +200,9 @@ public static class Program
 			l.Type = LobbyObj.ENUM_LOBBY_CREATURE_TYPE.FRIEND;
 			l.NaviParent = Resources.Child<FriendLobbySceneUI>(c.gameObject, "FriendLobbySceneUI");
 		} },
+		{ typeof(Popup_EquipUpgradeResult), c => {
+			foreach (GameObject o in ((Popup_EquipUpgradeResult)c).OptionUpgradeObj) { Resources.Child<UILabel>(o, "UpgradeValue"); Resources.Child<UILabel>(o, "UpgradeAdd"); }
+		} },
 		{ typeof(Cell_Quest), c => Resources.Child<UILabel>(((Cell_Quest)c).MarkBg.gameObject, "MarkLabel") },
 		{ typeof(Cell_SpecialQuest), c => Field<UILabel>(c, "processTitleLabel").transform.SetParent(Field<UISprite>(c, "processTitle").transform, false) },
 		{ typeof(Cell_UserLevelUpNext), c => ((Cell_UserLevelUpNext)c).RewardItem = Enumerable.Range(0, 3).Select(i => Resources.Child<Cell_UserLevelReward>(c.gameObject, "RewardItem")).ToArray() },
@@ -174,6 +223,9 @@ public static class Program
 			Resources.Child<UIButton>(f.RequestObj, "Delete");
 		} },
 	};
+	// The asset bundles of the game's resource packs whose prefabs the screens load: placeholders in the device's AssetBundle folder,
+	// each loading as the prefab of its name.
+	static readonly string[] Bundles = { "EquipManufacture_Spine", "CreatureEquipEffect_Obj", "UI_CreatureUpgrade_Effect", "Creature_Evolution_Effect" };
 	static string route;
 
 	static void Main()
@@ -184,6 +236,9 @@ public static class Program
 		route = route.TrimEnd('/');
 		Console.WriteLine("Game server: " + route);
 		RegisterPrefabs();
+		string bundles = System.IO.Path.Combine(Application.persistentDataPath, "AssetBundle");
+		System.IO.Directory.CreateDirectory(bundles);
+		foreach (string bundle in Bundles) System.IO.File.WriteAllText(System.IO.Path.Combine(bundles, bundle + ".ab"), "");
 		SceneManager.SceneBuilder = Build;
 		SceneManager.LoadScene("IntroScene");
 
@@ -232,7 +287,7 @@ public static class Program
 
 	static Type Script(string name)
 	{
-		return typeof(Scene).Assembly.GetType(name, true);
+		return typeof(Scene).Assembly.GetType(name) ?? typeof(GameObject).Assembly.GetType(name, true);
 	}
 
 	static void Build(string name)

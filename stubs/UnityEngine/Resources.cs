@@ -16,7 +16,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
 		public static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>();
 		// The children that the object of a script (or of its field: "<script>.<field>", or an array field's items) holds, each
-		// "<script> <field>=<value> ..." ("name=<name>" alone names the object itself).
+		// "<script>[+<script beside>] <field>=<value> ..." (a prefab's path for a field that holds an asset; "name=<name>" alone names
+		// the object itself).
 		public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
 		// The child (by name: one made for a field, else a blank one) of a script's object that the object of its field sits in,
 		// by "<script>.<field>".
@@ -177,16 +178,18 @@ namespace UnityEngine
 			{
 				// "name=<name>" names the object itself, as the prefab named it.
 				if (kid.StartsWith("name=")) { parent.name = kid.Substring(5); continue; }
-				string[] part = kid.Split(' ');
-				Type type = ComponentType(part[0]);
-				GameObject child = Prefab(part[0], type, depth, null, null);
+				string[] part = kid.Split(' '), scripts = part[0].Split('+');
+				Type type = ComponentType(scripts[0]);
+				GameObject child = Prefab(scripts[0], type, depth, scripts.Length > 1 ? ComponentType(scripts[1]) : null, null);
 				child.transform.SetParent(parent.transform, false);
 				foreach (string[] value in part.Skip(1).Select(v => v.Split('=')))
 				{
-					FieldInfo f = type.GetField(value[0]);
+					FieldInfo f = null;
+					for (Type t = type; f == null && t != null; t = t.BaseType) f = t.GetField(value[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
 					PropertyInfo p = f == null ? type.GetProperty(value[0]) : null;
 					Type vt = f != null ? f.FieldType : p.PropertyType;
-					object v = vt.IsEnum ? Enum.Parse(vt, value[1]) : Convert.ChangeType(value[1], vt, System.Globalization.CultureInfo.InvariantCulture);
+					// A value for a field that holds an asset is the path of the prefab that it holds.
+					object v = vt.IsEnum ? Enum.Parse(vt, value[1]) : typeof(Object).IsAssignableFrom(vt) ? Load(value[1], vt) : Convert.ChangeType(value[1], vt, System.Globalization.CultureInfo.InvariantCulture);
 					if (f != null) f.SetValue(child.GetComponent(type), v); else p.SetValue(child.GetComponent(type), v);
 				}
 				made.Add(child.GetComponent(type));

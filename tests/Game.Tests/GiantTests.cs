@@ -24,9 +24,7 @@ public class GiantTests
 		Assert.DoesNotContain("popup Popup_Guide", screens[3]);
 
 		// The server kept what was bought, set and levelled, and took the 200 pieces; a new start shows the level.
-		JsonNode alice = null;
-		foreach (var account in JsonNode.Parse(File.ReadAllText(Path.Combine(Setup.Folder("giant"), "server-accounts.json"))).AsObject())
-			if ((string)account.Value["Nick"] == "Alice") alice = account.Value;
+		JsonNode alice = Setup.Account("giant");
 		Assert.Equal("[1,[[1,[1,0,0,0,0]]]]", alice["Giant"].ToJsonString());
 		Assert.Equal(0, (int)alice["Resource"]["GiantPoint"]);
 		string back = Setup.Play("wait 20\ntap Intro_Animation.requestDataUser\nwait 10\ntap CancelButton\ntap LobbyScene.onClickBtn Popup_GiantInfo\ntap Cell_GiantSelect(Clone)/GiantButton\n", "giant");

@@ -39,8 +39,7 @@ public class GuildTests
 		Assert.Contains("humanLabel: [FFF001]2[-]/30", screens[5]);
 
 		// The guild made costs 1,000 gold and the gift 5,000 (the refused name nothing); the crest costs 50 of the 100 coins.
-		JsonObject alice = JsonNode.Parse(File.ReadAllText(Path.Combine(Setup.Folder("guild"), "server-accounts.json"))).AsObject()
-			.Select(p => p.Value.AsObject()).Single(u => (string)u["Nick"] == "Alice");
+		JsonNode alice = Setup.Account("guild");
 		Assert.Equal(4000, (int)alice["Resource"]["Gold"]);
 		Assert.Equal(50, (int)alice["Resource"]["GuildCoin"]);
 

@@ -17,7 +17,6 @@ namespace GameServer
 			calls["gamedata/check_version"] = CheckVersion;
 			calls["gamedata/access_terms"] = (f, u) => int.Parse(f["AccessTime"]) < (int)data["terms"]["time"] ? new JsonObject { ["access_terms"] = new JsonArray(Terms(), (int)data["terms"]["time"]) } : new JsonObject();
 			calls["gamedata/setting_access_terms"] = (f, u) => f["UpdateDate"] != (string)data["terms"]["date"] ? new JsonObject { ["access_terms"] = new JsonArray(Terms()) } : new JsonObject();
-			calls["gamedata/load_game_resource"] = (f, u) => new JsonObject { ["resources"] = new JsonArray() };
 			calls["gamedata/load_info_db"] = LoadInfoDb;
 		}
 

@@ -56,6 +56,7 @@ namespace GameServer
 			QuestCalls();
 			FriendCalls();
 			GuildCalls();
+			ScenarioCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)
@@ -121,6 +122,11 @@ namespace GameServer
 				ChatSocket(ctx);
 				return;
 			}
+			if (path.StartsWith("/resource/"))
+			{
+				ResourcePack(ctx, path.Substring("/resource/".Length));
+				return;
+			}
 			if (path.StartsWith("/api/game_locale/"))
 			{
 				Locale(ctx, path.Substring("/api/game_locale/".Length));
@@ -143,7 +149,11 @@ namespace GameServer
 			{
 				try { result = call(form, user); result["rs"] = (int?)result["rs"] ?? 0; }
 				catch (Exception) { result = new JsonObject { ["rs"] = -2 }; }
-				if (name.StartsWith("game_") && (int)result["rs"] == 0) Save();
+				if (name.StartsWith("game_") && (int)result["rs"] == 0)
+				{
+					ScenarioProgress(form, user, result);
+					Save();
+				}
 			}
 			result["ti"] = Now;
 			Reply(ctx, 200, result.ToJsonString(Json));

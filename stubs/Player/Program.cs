@@ -26,6 +26,7 @@ public static class Program
 		{ "Prefabs/Particle/", "ParticleControl" },
 		{ "Prefabs/UI/Common/Cell_ItemDefault", "Cell_ItemDefaultInfo" },
 		{ "Prefabs/UI/Popup/Popup_Guild/GuildNew/Cell_GuildMemberSmallData", "Cell_GuildMemberData" },
+		{ "Prefabs/Prologue/", "PrologueObj" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -128,6 +129,21 @@ public static class Program
 			Resources.Child<UIButton>(f.AcceptObj, "Accept");
 			Resources.Child<UIButton>(f.AcceptObj, "Delete");
 			Resources.Child<UIButton>(f.RequestObj, "Delete");
+		} },
+		{ typeof(Intro_Animation), c => {
+			Intro_Animation a = (Intro_Animation)c;
+			foreach (UIWidget w in new UIWidget[] { a._resourceLabel, a._resourceTotalSprite, a._resourceSprite }) w.transform.SetParent(a._resourceProgressPanel.transform, false);
+		} },
+		{ typeof(PrologueMaker), c => {
+			PrologueMaker m = (PrologueMaker)c;
+			m.prologueCoverPanel = Resources.Child<UIPanel>(c.gameObject, "CoverPanel");
+			m.prologueCoverSprite = Resources.Child<PrologueObj>(m.prologueCoverPanel.gameObject, "CoverSprite");
+			m.ResourceStatusLabel = Resources.Child<PrologueObj>(c.gameObject, "ResourceStatusLabel");
+			m.PassButton = Resources.Child<UIButton>(c.gameObject, "PassButton").gameObject;
+			m.LabelArea = Resources.Child<Transform>(c.gameObject, "LabelArea").gameObject;
+			m.SpriteArea = Resources.Child<Transform>(c.gameObject, "SpriteArea").gameObject;
+			// The prologue's scenes, a skeleton each.
+			for (int i = 1; i <= 10; i++) Resources.Child<SkeletonAnimation>(c.gameObject, "PrologueScene" + i).gameObject.AddComponent<PrologueScene>();
 		} },
 	};
 	static string route;

@@ -10,8 +10,9 @@ using Xunit;
 
 static class Setup
 {
-	// A new guest from the start to the lobby, as the README runs it.
-	internal const string NewPlayer = "wait 20\ntap Popup_AccessTerms.onClickAgree\ntap Intro_Animation.requestDataUser\nwait 10\ntype Popup_UserNickName Alice\ntap Popup_UserNickName.onClickConfirm\ntap Popup_Confirm.onClickConfirm\ntap Popup_CountrySelect.onClickConfirm\n";
+	// A new guest from the start to the lobby, as the README runs it: the first start downloads the resources, and the prologue
+	// that plays meanwhile is left as soon as they are in.
+	internal const string NewPlayer = "wait 20\ntap ConfirmButton\nwait 3\ntap mBtnExit\nwait 3\ntap Popup_AccessTerms.onClickAgree\ntap Intro_Animation.requestDataUser\nwait 10\ntype Popup_UserNickName Alice\ntap Popup_UserNickName.onClickConfirm\ntap Popup_Confirm.onClickConfirm\ntap Popup_CountrySelect.onClickConfirm\n";
 	internal const string Lobby = NewPlayer + "wait 10\ntap Button\nwait 3\ntap ConfirmButton\nwait 3\ntap CancelButton\n";
 
 	[ModuleInitializer]

@@ -4,10 +4,12 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
+	[Serializable]
 	public class Parameter
 	{
 		public UnityEngine.Object obj;

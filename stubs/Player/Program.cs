@@ -56,6 +56,7 @@ public static class Program
 		{ "Cell_GuildRequestUserData", "UIWidget" },
 		{ "Cell_GuildJoinData", "UIWidget" },
 		{ "Popup_GuildMember.ButtonList", "UILabel" },
+		{ "Popup_ScenarioFocus.ScenarioFocusSprite", "UIButton" },
 	};
 	// The children that no field names, under their parent's script; how many objects a field held (an array's length, 0 for a
 	// field that the prefab left empty).
@@ -100,7 +101,14 @@ public static class Program
 			t.gameObject.AddComponent<UIButton>();
 			t.EffectSprite.gameObject.AddComponent<TweenScale>();
 			t.EffectSprite.gameObject.AddComponent<TweenAlpha>();
+			// The giant's button, which opens the giant list and is a tutorial's target.
+			UIButton giant = Resources.Child<UIButton>(c.gameObject, "GiantBtn");
+			giant.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "GiantBtn" };
+			EventDelegate open = new EventDelegate(c.GetComponent<LobbyObj>(), "onClickBtn");
+			open.parameters[0].value = "Popup_GiantInfo";
+			giant.onClick.Add(open);
 		} },
+		{ typeof(Cell_GiantSelect), c => ((Cell_GiantSelect)c).GiantButton.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "GiantInfoBtn" } },
 		{ typeof(LobbyFocusObj), c => {
 			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenScale>();
 			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenAlpha>();
@@ -133,6 +141,19 @@ public static class Program
 		{ typeof(Intro_Animation), c => {
 			Intro_Animation a = (Intro_Animation)c;
 			foreach (UIWidget w in new UIWidget[] { a._resourceLabel, a._resourceTotalSprite, a._resourceSprite }) w.transform.SetParent(a._resourceProgressPanel.transform, false);
+		} },
+		{ typeof(ScenarioMaker), c => {
+			// The talk's widgets, which its fields name though the inspector hides them, and its buttons, each calling ClickButton with itself.
+			foreach (FieldInfo f in typeof(ScenarioMaker).GetFields().Where(f => f.IsDefined(typeof(HideInInspector), false) && typeof(Component).IsAssignableFrom(f.FieldType)))
+				f.SetValue(c, typeof(Resources).GetMethod("Child").MakeGenericMethod(f.FieldType).Invoke(null, new object[] { c.gameObject, f.Name }));
+			ScenarioMaker m = (ScenarioMaker)c;
+			m.passButton.name = "PassButton";
+			foreach (UIButton b in new[] { Resources.Child<UIButton>(c.gameObject, "ScreenButton"), Resources.Child<UIButton>(c.gameObject, "AutoButton"), m.passButton })
+			{
+				EventDelegate click = new EventDelegate(m, "ClickButton");
+				click.parameters[0].obj = b.gameObject;
+				b.onClick.Add(click);
+			}
 		} },
 		{ typeof(PrologueMaker), c => {
 			PrologueMaker m = (PrologueMaker)c;

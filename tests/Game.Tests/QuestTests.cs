@@ -30,7 +30,7 @@ public class QuestTests
 	[Fact]
 	public void The_day_s_attendance_shows_at_login_once_a_day()
 	{
-		string screen = Setup.Play(Setup.NewPlayer + "wait 10\nscreen\ntap Button\nwait 3\nscreen\ntap ConfirmButton\nscreen\nwait 3\ntap CancelButton\n", "attend");
+		string screen = Setup.Play(Setup.NewPlayer + Setup.FirstLobby + "wait 10\nscreen\ntap Button\nwait 3\nscreen\ntap ConfirmButton\nscreen\nwait 3\ntap CancelButton\n", "attend");
 		string[] screens = screen.Split("> screen");
 		Assert.Contains("popup Popup_AttendReward", screens[1]);
 		Assert.Contains("NameLabel: 1000 Gold", screens[1]);

@@ -13,7 +13,11 @@ static class Setup
 	// A new guest from the start to the lobby, as the README runs it: the first start downloads the resources, and the prologue
 	// that plays meanwhile is left as soon as they are in.
 	internal const string NewPlayer = "wait 20\ntap ConfirmButton\nwait 3\ntap mBtnExit\nwait 3\ntap Popup_AccessTerms.onClickAgree\ntap Intro_Animation.requestDataUser\nwait 10\ntype Popup_UserNickName Alice\ntap Popup_UserNickName.onClickConfirm\ntap Popup_Confirm.onClickConfirm\ntap Popup_CountrySelect.onClickConfirm\n";
-	internal const string Lobby = NewPlayer + "wait 10\ntap Button\nwait 3\ntap ConfirmButton\nwait 3\ntap CancelButton\n";
+	// In the lobby the first scenario talk plays (skipped), then the giant tutorial asks for two buttons; the lobby's banners and
+	// the day's attendance wait while a scenario runs, so they come with the next start, which follows the "quit".
+	internal const string FirstLobby = "wait 10\ntap PassButton\nwait 2\ntap ScenarioFocusSprite\nwait 3\ntap ScenarioFocusSprite\nwait 3\ntap ExitBtn\nwait 2\ntap ExitBtn\nwait 2\nquit\n"
+		+ "wait 20\ntap Intro_Animation.requestDataUser\n";
+	internal const string Lobby = NewPlayer + FirstLobby + "wait 10\ntap Button\nwait 3\ntap ConfirmButton\nwait 3\ntap CancelButton\n";
 
 	[ModuleInitializer]
 	internal static void DataFolder()
@@ -31,20 +35,24 @@ static class Setup
 	}
 
 	// Runs the Player as the program runs, on its own data folder (and its own server, unless one is given), and returns what it
-	// printed from its first `screen` on.
+	// printed from its first `screen` on. What follows a "quit" is a new start of the Player on the same data folder.
 	internal static string Play(string session, string data, string server = null)
 	{
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
-		start.Environment["GAME_DATA_DIR"] = Folder(data);
-		start.Environment["GAME_SERVER_URL"] = server;
-		using (Process player = Process.Start(start))
+		string output = "";
+		foreach (string run in (session + "screen\n").Split("quit\n"))
 		{
-			player.StandardInput.Write(session + "screen\n");
-			player.StandardInput.Close();
-			string output = player.StandardOutput.ReadToEnd();
-			Assert.True(player.WaitForExit(120000));
-			return output.Substring(output.IndexOf("> screen"));
+			ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
+			start.Environment["GAME_DATA_DIR"] = Folder(data);
+			start.Environment["GAME_SERVER_URL"] = server;
+			using (Process player = Process.Start(start))
+			{
+				player.StandardInput.Write(run);
+				player.StandardInput.Close();
+				output += player.StandardOutput.ReadToEnd();
+				Assert.True(player.WaitForExit(120000));
+			}
 		}
+		return output.Substring(output.IndexOf("> screen"));
 	}
 
 	// The engine and the game's singletons as a fresh start finds them, with the UI root that popups open on.

@@ -19,8 +19,9 @@ namespace GameServer
 			calls["gamedata/load_game_resource"] = LoadGameResource;
 		}
 
-		// A game call that carries scenario_no reports a step of that scenario, played from where the account stands, that has a
-		// save point: the account moves to it. One that carries tutorial_no reports a tutorial finished. Both are answered with what changed.
+		// A game call that carries scenario_no reports the account's next step with a save point in that scenario (scenario_update as a
+		// network step starts, another call after such a step ended): the account moves to the save point, where a new start resumes.
+		// One that carries tutorial_no reports a tutorial finished. Both are answered with what changed.
 		void ScenarioProgress(NameValueCollection f, JsonObject u, JsonObject result)
 		{
 			if (u == null) return;

@@ -60,6 +60,7 @@ namespace GameServer
 			PaymentCalls();
 			CreatureCalls();
 			EquipCalls();
+			ScenarioCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)
@@ -125,6 +126,11 @@ namespace GameServer
 				ChatSocket(ctx);
 				return;
 			}
+			if (path.StartsWith("/resource/"))
+			{
+				ResourcePack(ctx, path.Substring("/resource/".Length));
+				return;
+			}
 			if (path.StartsWith("/api/game_locale/"))
 			{
 				Locale(ctx, path.Substring("/api/game_locale/".Length));
@@ -147,7 +153,11 @@ namespace GameServer
 			{
 				try { result = call(form, user); result["rs"] = (int?)result["rs"] ?? 0; }
 				catch (Exception) { result = new JsonObject { ["rs"] = -2 }; }
-				if (name.StartsWith("game_") && (int)result["rs"] == 0) Save();
+				if (name.StartsWith("game_") && (int)result["rs"] == 0)
+				{
+					ScenarioProgress(form, user, result);
+					Save();
+				}
 			}
 			result["ti"] = Now;
 			Reply(ctx, 200, result.ToJsonString(Json));

@@ -48,6 +48,8 @@ public static class Program
 		{ "Popup_CreatureBook.BgIllustTouchLabel", "TweenAlpha" },
 		{ "Popup_CreatureBook.IllustSprite", "TweenAlpha" },
 		{ "Popup_CreatureLevelup.bonusTipButton", "Cell_LevelupBonusTip" },
+		{ "Prefabs/Prologue/", "PrologueObj" },
+		{ "Popup_ScenarioFocus.ScenarioFocusSprite", "UIButton" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -190,7 +192,14 @@ public static class Program
 			t.gameObject.AddComponent<UIButton>();
 			t.EffectSprite.gameObject.AddComponent<TweenScale>();
 			t.EffectSprite.gameObject.AddComponent<TweenAlpha>();
+			// The giant's button, which opens the giant list and is a tutorial's target.
+			UIButton giant = Resources.Child<UIButton>(c.gameObject, "GiantBtn");
+			giant.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "GiantBtn" };
+			EventDelegate open = new EventDelegate(c.GetComponent<LobbyObj>(), "onClickBtn");
+			open.parameters[0].value = "Popup_GiantInfo";
+			giant.onClick.Add(open);
 		} },
+		{ typeof(Cell_GiantSelect), c => ((Cell_GiantSelect)c).GiantButton.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "GiantInfoBtn" } },
 		{ typeof(LobbyFocusObj), c => {
 			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenScale>();
 			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenAlpha>();
@@ -221,6 +230,34 @@ public static class Program
 			Resources.Child<UIButton>(f.AcceptObj, "Accept");
 			Resources.Child<UIButton>(f.AcceptObj, "Delete");
 			Resources.Child<UIButton>(f.RequestObj, "Delete");
+		} },
+		{ typeof(Intro_Animation), c => {
+			Intro_Animation a = (Intro_Animation)c;
+			foreach (UIWidget w in new UIWidget[] { a._resourceLabel, a._resourceTotalSprite, a._resourceSprite }) w.transform.SetParent(a._resourceProgressPanel.transform, false);
+		} },
+		{ typeof(ScenarioMaker), c => {
+			// The talk's widgets, which its fields name though the inspector hides them, and its buttons, each calling ClickButton with itself.
+			foreach (FieldInfo f in typeof(ScenarioMaker).GetFields().Where(f => f.IsDefined(typeof(HideInInspector), false) && typeof(Component).IsAssignableFrom(f.FieldType)))
+				f.SetValue(c, typeof(Resources).GetMethod("Child").MakeGenericMethod(f.FieldType).Invoke(null, new object[] { c.gameObject, f.Name }));
+			ScenarioMaker m = (ScenarioMaker)c;
+			m.passButton.name = "PassButton";
+			foreach (UIButton b in new[] { Resources.Child<UIButton>(c.gameObject, "ScreenButton"), Resources.Child<UIButton>(c.gameObject, "AutoButton"), m.passButton })
+			{
+				EventDelegate click = new EventDelegate(m, "ClickButton");
+				click.parameters[0].obj = b.gameObject;
+				b.onClick.Add(click);
+			}
+		} },
+		{ typeof(PrologueMaker), c => {
+			PrologueMaker m = (PrologueMaker)c;
+			m.prologueCoverPanel = Resources.Child<UIPanel>(c.gameObject, "CoverPanel");
+			m.prologueCoverSprite = Resources.Child<PrologueObj>(m.prologueCoverPanel.gameObject, "CoverSprite");
+			m.ResourceStatusLabel = Resources.Child<PrologueObj>(c.gameObject, "ResourceStatusLabel");
+			m.PassButton = Resources.Child<UIButton>(c.gameObject, "PassButton").gameObject;
+			m.LabelArea = Resources.Child<Transform>(c.gameObject, "LabelArea").gameObject;
+			m.SpriteArea = Resources.Child<Transform>(c.gameObject, "SpriteArea").gameObject;
+			// The prologue's scenes, a skeleton each.
+			for (int i = 1; i <= 10; i++) Resources.Child<SkeletonAnimation>(c.gameObject, "PrologueScene" + i).gameObject.AddComponent<PrologueScene>();
 		} },
 	};
 	// The asset bundles of the game's resource packs whose prefabs the screens load: placeholders in the device's AssetBundle folder,

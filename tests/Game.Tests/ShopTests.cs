@@ -109,9 +109,12 @@ public class ShopTests
 		TextReader input = Console.In;
 		TextWriter output = Console.Out;
 		StringWriter printed = new StringWriter();
+		// The starts before the last "quit" run as Setup.Play runs them; the last start runs here.
+		int last = session.LastIndexOf("quit\n");
+		if (last >= 0) Setup.Play(session.Substring(0, last), data);
 		Setup.Fresh();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Setup.Folder(data));
-		Console.SetIn(new StringReader(session));
+		Console.SetIn(new StringReader(session.Substring(last < 0 ? 0 : last + 5)));
 		Console.SetOut(printed);
 		try { typeof(Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null); }
 		finally

@@ -44,6 +44,7 @@ public class UIGrid : UIWidgetContainer
 }
 
 [RequireComponent(typeof(UIPanel))]
+[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : Common_Cached
 {
 	public delegate void OnDragNotification();

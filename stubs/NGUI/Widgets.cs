@@ -71,7 +71,8 @@ public class UISprite : UIBasicSprite
 	public UIAtlas atlas;
 	public string spriteName;
 
-	public UISpriteData GetAtlasSprite() { return atlas != null ? atlas.GetSprite(spriteName) : null; }
+	// The atlases are art that is not shipped: without one, a named sprite is a blank of the atlas stand-in's size.
+	public UISpriteData GetAtlasSprite() { return atlas != null ? atlas.GetSprite(spriteName) : string.IsNullOrEmpty(spriteName) ? null : new UISpriteData { name = spriteName, width = 100, height = 100 }; }
 
 	public override void MakePixelPerfect()
 	{

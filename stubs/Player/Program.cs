@@ -23,6 +23,7 @@ public static class Program
 		{ "Prefabs/UI/Popup/Common/Popup_Bg", "UISprite" },
 		{ "SpineAni/ChaSkeletonAnimation", "SkeletonAnimation" },
 		{ "Prefabs/Particle/", "ParticleControl" },
+		{ "Prefabs/UI/Common/Cell_ItemDefault", "Cell_ItemDefaultInfo" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -33,6 +34,21 @@ public static class Program
 		{ "CreatureSpineInfo", "UIWidget" },
 		{ "NewContentsOpen", "SkeletonAnimation" },
 		{ "Cell_SkillIcon", "UISprite" },
+		{ "Cell_ItemDefaultInfo", "UISprite" },
+		{ "CommonPrice", "UIWidget" },
+		{ "WorldMapScene", "WorldMapObj" },
+		{ "WorldMapMapObj", "SkeletonAnimation" },
+		{ "WorldMapMapObj.MapWidget", "UIButton" },
+		{ "Popup_StageInfo.StageInfoBg", "TweenPosition" },
+		{ "Popup_StageInfo.StageListBg", "TweenPosition" },
+	};
+	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"):
+	// "<name>[:<script>] <field>=<value> ...".
+	static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>
+	{
+		{ "WorldMapObj.MapScroll", new[] { "Lobby:WorldMapMapObj AreaNo=0", "Area1:WorldMapMapObj AreaNo=1" } },
+		{ "Popup_StageInfo.StageListBg", new[] { "StageList:UltimateScroll MaxPerLine=1" } },
+		{ "Popup_Battle.CreatureTeamBg", new[] { "TeamBg" } },
 	};
 	static string route;
 
@@ -77,7 +93,10 @@ public static class Program
 				if (path != null) Resources.Scripts[path] = t;
 			}
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
-		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, string> p in Beside)
+			if (p.Key.Contains(".")) Resources.FieldBeside[p.Key] = new[] { Script(p.Value) };
+			else Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
+		foreach (KeyValuePair<string, string[]> p in Children) Resources.Children[p.Key] = p.Value;
 	}
 
 	static Type Script(string name)
@@ -134,14 +153,17 @@ public static class Program
 	{
 		GameObject go = Find(what);
 		if (go != null) { UICamera.Click(go); return; }
-		int dot = what.LastIndexOf('.');
-		go = dot > 0 ? Find(what.Substring(0, dot)) : null;
+		// A handler that the prefab gave a text argument is tapped as "<object>.<handler> <text>".
+		string[] call = what.Split(new[] { ' ' }, 2);
+		int dot = call[0].LastIndexOf('.');
+		go = dot > 0 ? Find(call[0].Substring(0, dot)) : null;
+		Type[] args = call.Length > 1 ? new[] { typeof(string) } : Type.EmptyTypes;
 		foreach (MonoBehaviour m in go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
 			for (Type t = m.GetType(); t != null && t.Assembly == typeof(Scene).Assembly; t = t.BaseType)
 			{
-				MethodInfo handler = t.GetMethod(what.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				MethodInfo handler = t.GetMethod(call[0].Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, args, null);
 				if (handler == null) continue;
-				handler.Invoke(m, null);
+				handler.Invoke(m, call.Length > 1 ? new object[] { call[1] } : null);
 				return;
 			}
 		throw new ArgumentException("nothing active to tap named '" + what + "'");

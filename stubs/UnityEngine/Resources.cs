@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.Resources: prefabs built from the game's classes, blank assets for the rest.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -14,6 +15,10 @@ namespace UnityEngine
 		// (or by folder, a path ending in '/'), and the scripts that sit beside a script (or its base class) on its object.
 		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
 		public static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>();
+		// By "<script>.<field>": the scripts beside the field's own on the object that the field holds, and the children that object
+		// held, each "<name>:<script> <field>=<value> ..." built as a prefab of its own.
+		public static readonly Dictionary<string, Type[]> FieldBeside = new Dictionary<string, Type[]>();
+		public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
 
@@ -32,7 +37,7 @@ namespace UnityEngine
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				Type comp = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? type : Scripts.TryGetValue(path, out Type script) ? script : ComponentType(name) ?? Scripts.FirstOrDefault(s => s.Key.EndsWith("/") && path.StartsWith(s.Key)).Value;
-				GameObject g = Prefab(name, comp, 0);
+				GameObject g = Prefab(name, comp, 0, null);
 				asset = type == typeof(GameObject) ? g : (Object)g.GetComponent(type);
 			}
 			else
@@ -62,29 +67,68 @@ namespace UnityEngine
 			return types[name] = found;
 		}
 
-		static GameObject Prefab(string name, Type type, int depth)
+		static GameObject Prefab(string name, Type type, int depth, string field)
 		{
 			bool ui = type != null && type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == typeof(RectTransform) || f.FieldType.Namespace == "UnityEngine.UI");
 			GameObject g = new GameObject(name, ui ? new RectTransform() : new Transform()) { asset = true };
 			Component first = type == null ? null : type.IsAssignableFrom(typeof(Transform)) ? g.transform : Add(g, type);
-			if (first == null) return g;
-			List<Component> own = new List<Component> { first };
-			for (Type b = first.GetType(); b != null; b = b.BaseType)
+			List<Component> own = new List<Component>();
+			if (first != null) own.Add(first);
+			for (Type b = first == null ? null : first.GetType(); b != null; b = b.BaseType)
 				if (Beside.TryGetValue(b, out Type[] more)) own.AddRange(more.Select(m => Add(g, m)).Where(m => m != null));
-			if (depth >= PrefabDepth) return g;
+			if (field != null && FieldBeside.TryGetValue(field, out Type[] beside)) own.AddRange(beside.Select(m => Add(g, m)).Where(m => m != null));
+			if (field != null && Children.TryGetValue(field, out string[] children))
+				foreach (string spec in children) Child(spec).transform.SetParent(g.transform, false);
+			if (own.Count == 0 || depth >= PrefabDepth) return g;
 			foreach (Component c in own)
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					Type ft = f.FieldType;
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false)) continue;
-					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft)); continue; }
+					string key = t.Name.Split('`')[0] + "." + f.Name;
+					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, Elements(g, ft, key)); continue; }
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
-					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, depth + 1);
+					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, depth + 1, key);
 					child.transform.SetParent(g.transform, false);
 					f.SetValue(c, ft == typeof(GameObject) ? child : (object)child.GetComponent(ft));
 				}
+			return g;
+		}
+
+		// An array or list field holds the children that the Children table gives for it (none if it gives none).
+		static object Elements(GameObject g, Type ft, string key)
+		{
+			Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+			IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
+			if (Children.TryGetValue(key, out string[] specs))
+				foreach (string spec in specs)
+				{
+					GameObject child = Child(spec);
+					child.transform.SetParent(g.transform, false);
+					list.Add(et == typeof(GameObject) ? child : (object)child.GetComponent(et));
+				}
+			if (!ft.IsArray) return list;
+			Array array = Array.CreateInstance(et, list.Count);
+			list.CopyTo(array, 0);
+			return array;
+		}
+
+		// "<name>[:<script>] <field>=<value> ...": an object of its own, carrying the script with the values its prefab set.
+		static GameObject Child(string spec)
+		{
+			string[] parts = spec.Split(' ');
+			string[] head = parts[0].Split(':');
+			Type type = head.Length > 1 ? ComponentType(head[1]) : null;
+			GameObject g = Prefab(head[0], type, 0, null);
+			Component c = type == null ? null : g.GetComponent(type);
+			foreach (string value in parts.Skip(1))
+			{
+				string[] kv = value.Split('=');
+				FieldInfo f = type.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			}
 			return g;
 		}
 

@@ -49,6 +49,7 @@ namespace GameServer
 					if (!users.ContainsKey(account.Key)) users[account.Key] = account.Value.DeepClone().AsObject();
 			GameDataCalls();
 			UserCalls();
+			BattleCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

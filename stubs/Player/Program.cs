@@ -24,6 +24,7 @@ public static class Program
 		{ "SpineAni/ChaSkeletonAnimation", "SkeletonAnimation" },
 		{ "Prefabs/Particle/", "ParticleControl" },
 		{ "Prefabs/UI/Common/Cell_ItemDefault", "Cell_ItemDefaultInfo" },
+		{ "Prefabs/PlayGame/Stage/StageMaker/", "StageBgEffect" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -37,19 +38,31 @@ public static class Program
 		{ "Cell_ItemDefaultInfo", "UISprite" },
 		{ "CommonPrice", "UIWidget" },
 		{ "WorldMapScene", "WorldMapObj" },
+		{ "PlayGameScene", "SceneControlMaker" },
+		{ "FollowCamera", "Camera" },
 		{ "WorldMapMapObj", "SkeletonAnimation" },
 		{ "WorldMapMapObj.MapWidget", "UIButton" },
 		{ "Popup_StageInfo.StageInfoBg", "TweenPosition" },
 		{ "Popup_StageInfo.StageListBg", "TweenPosition" },
 	};
-	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"):
-	// "<name>[:<script>] <field>=<value> ...".
+	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
+	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
 	static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>
 	{
 		{ "WorldMapObj.MapScroll", new[] { "Lobby:WorldMapMapObj AreaNo=0", "Area1:WorldMapMapObj AreaNo=1" } },
 		{ "Popup_StageInfo.StageListBg", new[] { "StageList:UltimateScroll MaxPerLine=1" } },
 		{ "Popup_Battle.CreatureTeamBg", new[] { "TeamBg" } },
+		{ "PlayGameScene", new[] { "RootBasic" } },
+		{ "InterFace.interfaceAreaList", new[] { "Area1:InterfaceArea", "Area2:InterfaceArea" } },
+		{ "DragonArea.boneSpriteArr", Enumerable.Range(1, 12).Select(i => "Bone" + i + ":UISprite").ToArray() },
+		{ "Popup_PriceAnimation.Prices", new[] { "Price:CommonPrice" } },
+		{ "Popup_PriceAnimation.Positions", new[] { "Price:TweenPosition" } },
+		{ "Popup_PriceAnimation.Alphas", new[] { "Price:TweenAlpha" } },
 	};
+	// The scripts that hold the objects of a scene (each object of their fields built as deep as a prefab of its own, and shared
+	// where the holder holds one of a type); the scripts that the game only makes at run time, which no prefab holds.
+	static readonly string[] SceneHolders = { "SceneControlData", "InterFace" };
+	static readonly string[] RuntimeOnly = { "CreatureBasic" };
 	static string route;
 
 	static void Main()
@@ -97,11 +110,13 @@ public static class Program
 			if (p.Key.Contains(".")) Resources.FieldBeside[p.Key] = new[] { Script(p.Value) };
 			else Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
 		foreach (KeyValuePair<string, string[]> p in Children) Resources.Children[p.Key] = p.Value;
+		foreach (string s in SceneHolders) Resources.SceneHolders.Add(Script(s));
+		foreach (string s in RuntimeOnly) Resources.RuntimeOnly.Add(Script(s));
 	}
 
 	static Type Script(string name)
 	{
-		return typeof(Scene).Assembly.GetType(name, true);
+		return typeof(Scene).Assembly.GetType(name) ?? typeof(Camera).Assembly.GetType("UnityEngine." + name, true);
 	}
 
 	static void Build(string name)

@@ -16,9 +16,15 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Type> Scripts = new Dictionary<string, Type>();
 		public static readonly Dictionary<Type, Type[]> Beside = new Dictionary<Type, Type[]>();
 		// By "<script>.<field>": the scripts beside the field's own on the object that the field holds, and the children that object
-		// held, each "<name>:<script> <field>=<value> ..." built as a prefab of its own.
+		// held (by "<script>", those of the object carrying the script), each "<name>:<script> <field>=<value> ..." built as a prefab
+		// of its own.
 		public static readonly Dictionary<string, Type[]> FieldBeside = new Dictionary<string, Type[]>();
 		public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
+		// Scripts that hold the objects of a scene: each object of their fields is built as deep as a prefab of its own, and a field
+		// anywhere in the scene of a type that the holder holds once refers to that one object. And the scripts that the game only
+		// makes at run time: fields of those types stay empty in a prefab.
+		public static readonly HashSet<Type> SceneHolders = new HashSet<Type>();
+		public static readonly HashSet<Type> RuntimeOnly = new HashSet<Type>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
 
@@ -67,7 +73,7 @@ namespace UnityEngine
 			return types[name] = found;
 		}
 
-		static GameObject Prefab(string name, Type type, int depth, string field)
+		static GameObject Prefab(string name, Type type, int depth, string field, Type[] holders = null)
 		{
 			bool ui = type != null && type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType == typeof(RectTransform) || f.FieldType.Namespace == "UnityEngine.UI");
 			GameObject g = new GameObject(name, ui ? new RectTransform() : new Transform()) { asset = true };
@@ -77,8 +83,9 @@ namespace UnityEngine
 			for (Type b = first == null ? null : first.GetType(); b != null; b = b.BaseType)
 				if (Beside.TryGetValue(b, out Type[] more)) own.AddRange(more.Select(m => Add(g, m)).Where(m => m != null));
 			if (field != null && FieldBeside.TryGetValue(field, out Type[] beside)) own.AddRange(beside.Select(m => Add(g, m)).Where(m => m != null));
-			if (field != null && Children.TryGetValue(field, out string[] children))
-				foreach (string spec in children) Child(spec).transform.SetParent(g.transform, false);
+			foreach (string key in own.Select(c => c.GetType().Name).Append(field))
+				if (key != null && Children.TryGetValue(key, out string[] children))
+					foreach (string spec in children) Child(spec, g);
 			if (own.Count == 0 || depth >= PrefabDepth) return g;
 			foreach (Component c in own)
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
@@ -88,14 +95,51 @@ namespace UnityEngine
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false)) continue;
 					string key = t.Name.Split('`')[0] + "." + f.Name;
 					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, Elements(g, ft, key)); continue; }
-					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o) continue;
+					// An array that the script sizes itself has its slots filled, as the prefab filled them.
+					if (ft.IsArray && f.GetValue(c) is Array slots && (ft.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft.GetElementType())))
+						for (int i = 0; i < slots.Length; i++)
+							if (!(slots.GetValue(i) is Object e && e))
+							{
+								GameObject slot = Prefab(f.Name + i, ft.GetElementType() == typeof(GameObject) ? null : ft.GetElementType(), depth + 1, null);
+								slot.transform.SetParent(g.transform, false);
+								slots.SetValue(ft.GetElementType() == typeof(GameObject) ? slot : (object)slot.GetComponent(ft.GetElementType()), i);
+							}
+					// A component that the script made with new sits on no object: the prefab's own replaces it, as Unity's does.
+					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o && !(o is Component made && made.go == null) || RuntimeOnly.Any(r => r.IsAssignableFrom(ft))) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
-					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, depth + 1, key);
+					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, Holds(c, holders) ? 0 : depth + 1, key, Holds(c, holders) ? (holders ?? Type.EmptyTypes).Append(c.GetType()).ToArray() : holders);
 					child.transform.SetParent(g.transform, false);
 					f.SetValue(c, ft == typeof(GameObject) ? child : (object)child.GetComponent(ft));
 				}
+			foreach (Component c in own) if (Holds(c, holders)) Share(c);
 			return g;
 		}
+
+		static IEnumerable<FieldInfo> Serialized(Type type)
+		{
+			for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != null; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(HideInInspector), false) && typeof(Component).IsAssignableFrom(f.FieldType))
+						yield return f;
+		}
+
+		// The scene's objects of a type that its holder holds once: every field of that type in the scene refers to the holder's
+		// object, and the copy that was built for the field goes.
+		static void Share(Component holder)
+		{
+			Dictionary<Type, Component> one = Serialized(holder.GetType()).GroupBy(f => f.FieldType).Where(x => x.Count() == 1)
+				.Select(x => x.First().GetValue(holder) as Component).Where(c => c != null).ToDictionary(c => c.GetType());
+			foreach (Component c in holder.GetComponentsInChildren<Component>(true))
+				foreach (FieldInfo f in Serialized(c.GetType()))
+					if (!c.destroyed && one.TryGetValue(f.FieldType, out Component shared) && f.GetValue(c) is Component copy && copy != shared)
+					{
+						f.SetValue(c, shared);
+						Engine.DestroyNow(copy.gameObject);
+					}
+		}
+
+		// A holder within a holder of its own type holds nothing more, so that the building ends.
+		static bool Holds(Component c, Type[] holders) { return SceneHolders.Contains(c.GetType()) && (holders == null || !holders.Contains(c.GetType())); }
 
 		// An array or list field holds the children that the Children table gives for it (none if it gives none).
 		static object Elements(GameObject g, Type ft, string key)
@@ -105,8 +149,7 @@ namespace UnityEngine
 			if (Children.TryGetValue(key, out string[] specs))
 				foreach (string spec in specs)
 				{
-					GameObject child = Child(spec);
-					child.transform.SetParent(g.transform, false);
+					GameObject child = Child(spec, g);
 					list.Add(et == typeof(GameObject) ? child : (object)child.GetComponent(et));
 				}
 			if (!ft.IsArray) return list;
@@ -115,13 +158,17 @@ namespace UnityEngine
 			return array;
 		}
 
-		// "<name>[:<script>] <field>=<value> ...": an object of its own, carrying the script with the values its prefab set.
-		static GameObject Child(string spec)
+		// "<name>[:<script>] <field>=<value> ...": a child of its own, carrying the script with the values its prefab set; a child of
+		// that name made before (for another field) gets the script beside its own.
+		static GameObject Child(string spec, GameObject parent)
 		{
 			string[] parts = spec.Split(' ');
 			string[] head = parts[0].Split(':');
 			Type type = head.Length > 1 ? ComponentType(head[1]) : null;
-			GameObject g = Prefab(head[0], type, 0, null);
+			Transform made = parent.transform.Find(head[0]);
+			GameObject g = made != null ? made.gameObject : Prefab(head[0], type, 0, null);
+			if (made != null && type != null && g.GetComponent(type) == null) Add(g, type);
+			g.transform.SetParent(parent.transform, false);
 			Component c = type == null ? null : g.GetComponent(type);
 			foreach (string value in parts.Skip(1))
 			{

@@ -25,6 +25,8 @@ public static class Program
 		{ "Prefabs/Particle/", "ParticleControl" },
 		{ "Prefabs/UI/Common/Cell_ItemDefault", "Cell_ItemDefaultInfo" },
 		{ "Prefabs/PlayGame/Stage/StageMaker/", "StageBgEffect" },
+		{ "BattleTextEvent_Spine", "SkeletonAnimation" },
+		{ "Prefabs/PlayGame/DamageUILabel", "DamageLabelScript" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -40,6 +42,8 @@ public static class Program
 		{ "WorldMapScene", "WorldMapObj" },
 		{ "PlayGameScene", "SceneControlMaker" },
 		{ "FollowCamera", "Camera" },
+		{ "UIButton", "BoxCollider" },
+		{ "SceneControlData.SkillUIObjPrefab", "Cell_SkillIcon" },
 		{ "WorldMapMapObj", "SkeletonAnimation" },
 		{ "WorldMapMapObj.MapWidget", "UIButton" },
 		{ "Popup_StageInfo.StageInfoBg", "TweenPosition" },
@@ -52,17 +56,30 @@ public static class Program
 		{ "WorldMapObj.MapScroll", new[] { "Lobby:WorldMapMapObj AreaNo=0", "Area1:WorldMapMapObj AreaNo=1" } },
 		{ "Popup_StageInfo.StageListBg", new[] { "StageList:UltimateScroll MaxPerLine=1" } },
 		{ "Popup_Battle.CreatureTeamBg", new[] { "TeamBg" } },
-		{ "PlayGameScene", new[] { "RootBasic" } },
+		{ "PlayGameScene", new[] { "RootBasic", "ObjLayer" } },
+		{ "SceneControlData.EffectPanelTransform", new[] { "EffectObjectArea", "DamageLabelCanvas/Canvas", "ThrowObject", "InfoTextArea", "EtcEffectArea" } },
+		{ "SceneControlData.UserBuffGrid", new[] { "BuffSkillUi:UIGrid" } },
+		{ "InterfaceGiantArea.SkillSpriteArr", new[] { "Action1:UISprite", "Action2:UISprite", "Skill:UISprite" } },
+		{ "CreatureBasicInfo.soundVoice", new[] { "Voice1:AudioSource", "Voice2:AudioSource" } },
+		{ "WaveArea.wavePointArr", Enumerable.Range(1, 5).Select(i => "Wave" + i + ":WavePoint").ToArray() },
+		{ "WaveArea.waveSpriteArr", Enumerable.Range(1, 5).Select(i => "Wave" + i + "Sprite:UISprite").ToArray() },
+		{ "WaveArea.waveWayArr", Enumerable.Range(1, 5).Select(i => "Way" + i + ":UISprite").ToArray() },
 		{ "InterFace.interfaceAreaList", new[] { "Area1:InterfaceArea", "Area2:InterfaceArea" } },
 		{ "DragonArea.boneSpriteArr", Enumerable.Range(1, 12).Select(i => "Bone" + i + ":UISprite").ToArray() },
 		{ "Popup_PriceAnimation.Prices", new[] { "Price:CommonPrice" } },
 		{ "Popup_PriceAnimation.Positions", new[] { "Price:TweenPosition" } },
 		{ "Popup_PriceAnimation.Alphas", new[] { "Price:TweenAlpha" } },
 	};
-	// The scripts that hold the objects of a scene (each object of their fields built as deep as a prefab of its own, and shared
-	// where the holder holds one of a type); the scripts that the game only makes at run time, which no prefab holds.
+	// The scripts that hold the objects of a scene (each object of their fields built as deep as a prefab of its own); the scene's
+	// one-of-a-kind objects, which its other objects refer to; the scripts that the game only makes at run time, which no prefab holds.
 	static readonly string[] SceneHolders = { "SceneControlData", "InterFace" };
-	static readonly string[] RuntimeOnly = { "CreatureBasic" };
+	static readonly string[] SceneObjects = { "BattleChainEffect", "BattleTimer", "BossHpArea", "CharacterEnter", "ColorEffect", "CutinPlay", "FastButton", "FollowCamera",
+		"GiantBehindArea", "GiantCameraAction", "GiantStartEffect", "InterFace", "MonsterInfoAlert", "MonsterSpawn", "Remover", "SkillCameraAction", "SkillRangeEffect",
+		"StageTitle" };
+	static readonly string[] RuntimeOnly = { "CreatureBasic", "StageBgEffect" };
+	// The art bundles that a device holds after the game's download, as far as the game's screens can not do without them: placeholder
+	// files in the data folder, whose assets are the blank ones that Resources builds.
+	static readonly string[] ArtBundles = { "BattleTextEvent_Spine" };
 	static string route;
 
 	static void Main()
@@ -73,6 +90,9 @@ public static class Program
 		route = route.TrimEnd('/');
 		Console.WriteLine("Game server: " + route);
 		RegisterPrefabs();
+		string bundles = System.IO.Path.Combine(Application.persistentDataPath, "AssetBundle");
+		System.IO.Directory.CreateDirectory(bundles);
+		foreach (string b in ArtBundles) System.IO.File.WriteAllBytes(System.IO.Path.Combine(bundles, b + ".ab"), new byte[0]);
 		SceneManager.SceneBuilder = Build;
 		SceneManager.LoadScene("IntroScene");
 
@@ -111,6 +131,7 @@ public static class Program
 			else Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
 		foreach (KeyValuePair<string, string[]> p in Children) Resources.Children[p.Key] = p.Value;
 		foreach (string s in SceneHolders) Resources.SceneHolders.Add(Script(s));
+		foreach (string s in SceneObjects) Resources.SceneObjects.Add(Script(s));
 		foreach (string s in RuntimeOnly) Resources.RuntimeOnly.Add(Script(s));
 	}
 

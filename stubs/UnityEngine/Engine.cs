@@ -19,12 +19,14 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<float, Object>> timedDestroy = new List<KeyValuePair<float, Object>>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static bool inFrame;
+		static int frames;
 		internal static string pendingScene;
 		internal class Timer { public MonoBehaviour owner; public string method; public float at; }
 
 		public static void Frame()
 		{
 			inFrame = true;
+			frames++;
 			Time.unscaledDeltaTime = Step;
 			Time.deltaTime = Step * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -94,7 +96,7 @@ namespace UnityEngine
 			if (m == null) return null;
 			object r = null;
 			try { r = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); for (Transform p = c.transform; p != null; p = p.parent) Console.Error.Write("/" + p.name); Console.Error.WriteLine(); }
 			if (lifecycle && r is IEnumerator en && c is MonoBehaviour mb) StartCoroutine(mb, en, null);
 			return r;
 		}
@@ -214,6 +216,8 @@ namespace UnityEngine
 		static void Resume(Coroutine co)
 		{
 			object w = co.wait;
+			// What a routine yields is waited for from the next frame on, also when it yielded in this frame's Start or Update.
+			if (co.frame == frames) return;
 			if (w is WaitForSeconds ? Time.time >= co.until : w is Coroutine c ? c.done : !(w is AsyncOperation a) || a.isDone) Advance(co);
 		}
 
@@ -225,12 +229,13 @@ namespace UnityEngine
 				IEnumerator e = co.stack.Peek();
 				bool more;
 				try { more = e.MoveNext(); }
-				catch (Exception ex) { Debug.LogException(ex); co.stack.Clear(); break; }
+				catch (Exception ex) { Debug.LogException(ex); for (Transform p = co.owner.transform; p != null; p = p.parent) Console.Error.Write("/" + p.name + (p.gameObject.activeSelf ? "" : "(off)")); Console.Error.WriteLine(" started=" + co.owner.started); co.stack.Clear(); break; }
 				if (!coroutines.Contains(co)) break;
 				if (!more) { co.stack.Pop(); continue; }
 				object y = e.Current;
 				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
 				co.wait = y;
+				co.frame = frames;
 				if (y is WaitForSeconds w) co.until = Time.time + w.seconds;
 				return;
 			}
@@ -331,6 +336,7 @@ namespace UnityEngine
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal float until;
+		internal int frame;
 		internal bool done;
 	}
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }

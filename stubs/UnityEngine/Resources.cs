@@ -20,10 +20,12 @@ namespace UnityEngine
 		// of its own.
 		public static readonly Dictionary<string, Type[]> FieldBeside = new Dictionary<string, Type[]>();
 		public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
-		// Scripts that hold the objects of a scene: each object of their fields is built as deep as a prefab of its own, and a field
-		// anywhere in the scene of a type that the holder holds once refers to that one object. And the scripts that the game only
-		// makes at run time: fields of those types stay empty in a prefab.
+		// Scripts that hold the objects of a scene: each object of their fields is built as deep as a prefab of its own. The scene's
+		// one-of-a-kind objects: a field of such a type anywhere in the scene refers to the holder's object, and outside a scene (a
+		// prefab can not refer to a scene's objects) stays empty. The scripts that the game only makes at run time: fields of those
+		// types stay empty.
 		public static readonly HashSet<Type> SceneHolders = new HashSet<Type>();
+		public static readonly HashSet<Type> SceneObjects = new HashSet<Type>();
 		public static readonly HashSet<Type> RuntimeOnly = new HashSet<Type>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		static readonly Dictionary<string, Type> folders = new Dictionary<string, Type> { { "Sound", typeof(AudioClip) }, { "Font", typeof(Font) }, { "String", typeof(TextAsset) }, { "UI", typeof(TextAsset) }, { "Character", typeof(TextAsset) } };
@@ -92,7 +94,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					Type ft = f.FieldType;
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(HideInInspector), false)) continue;
+					if (!Kept(f)) continue;
 					string key = t.Name.Split('`')[0] + "." + f.Name;
 					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, Elements(g, ft, key)); continue; }
 					// An array that the script sizes itself has its slots filled, as the prefab filled them.
@@ -105,7 +107,7 @@ namespace UnityEngine
 								slots.SetValue(ft.GetElementType() == typeof(GameObject) ? slot : (object)slot.GetComponent(ft.GetElementType()), i);
 							}
 					// A component that the script made with new sits on no object: the prefab's own replaces it, as Unity's does.
-					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o && !(o is Component made && made.go == null) || RuntimeOnly.Any(r => r.IsAssignableFrom(ft))) continue;
+					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o && !(o is Component made && made.go == null) || RuntimeOnly.Any(r => r.IsAssignableFrom(ft)) || holders == null && !Holds(c, holders) && SceneObjects.Contains(ft)) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
 					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, Holds(c, holders) ? 0 : depth + 1, key, Holds(c, holders) ? (holders ?? Type.EmptyTypes).Append(c.GetType()).ToArray() : holders);
 					child.transform.SetParent(g.transform, false);
@@ -115,20 +117,28 @@ namespace UnityEngine
 			return g;
 		}
 
+		// A field that the prefab keeps: public or [SerializeField]; one hidden from the inspector is set at run time, unless it is
+		// marked [SerializeField] as well.
+		static bool Kept(FieldInfo f)
+		{
+			bool serialized = f.IsDefined(typeof(SerializeField), false);
+			return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || serialized) && (serialized || !f.IsDefined(typeof(HideInInspector), false));
+		}
+
 		static IEnumerable<FieldInfo> Serialized(Type type)
 		{
 			for (Type t = type; t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(HideInInspector), false) && typeof(Component).IsAssignableFrom(f.FieldType))
+					if (Kept(f) && typeof(Component).IsAssignableFrom(f.FieldType))
 						yield return f;
 		}
 
-		// The scene's objects of a type that its holder holds once: every field of that type in the scene refers to the holder's
-		// object, and the copy that was built for the field goes.
+		// Every field in the scene of one of its one-of-a-kind objects' types refers to the holder's object, and the copy that was
+		// built for the field goes.
 		static void Share(Component holder)
 		{
-			Dictionary<Type, Component> one = Serialized(holder.GetType()).GroupBy(f => f.FieldType).Where(x => x.Count() == 1)
-				.Select(x => x.First().GetValue(holder) as Component).Where(c => c != null).ToDictionary(c => c.GetType());
+			Dictionary<Type, Component> one = Serialized(holder.GetType()).Where(f => SceneObjects.Contains(f.FieldType))
+				.Select(f => f.GetValue(holder) as Component).Where(c => c != null).ToDictionary(c => c.GetType());
 			foreach (Component c in holder.GetComponentsInChildren<Component>(true))
 				foreach (FieldInfo f in Serialized(c.GetType()))
 					if (!c.destroyed && one.TryGetValue(f.FieldType, out Component shared) && f.GetValue(c) is Component copy && copy != shared)
@@ -158,15 +168,22 @@ namespace UnityEngine
 			return array;
 		}
 
-		// "<name>[:<script>] <field>=<value> ...": a child of its own, carrying the script with the values its prefab set; a child of
-		// that name made before (for another field) gets the script beside its own.
+		// "<path>[:<script>] <field>=<value> ...": a child (at a path of names) of its own, carrying the script with the values its
+		// prefab set; a child of that path made before (for another field) gets the script beside its own.
 		static GameObject Child(string spec, GameObject parent)
 		{
 			string[] parts = spec.Split(' ');
 			string[] head = parts[0].Split(':');
 			Type type = head.Length > 1 ? ComponentType(head[1]) : null;
-			Transform made = parent.transform.Find(head[0]);
-			GameObject g = made != null ? made.gameObject : Prefab(head[0], type, 0, null);
+			string[] path = head[0].Split('/');
+			foreach (string step in path.Take(path.Length - 1))
+			{
+				Transform next = parent.transform.Find(step);
+				if (next == null) (next = Prefab(step, null, 0, null).transform).SetParent(parent.transform, false);
+				parent = next.gameObject;
+			}
+			Transform made = parent.transform.Find(path.Last());
+			GameObject g = made != null ? made.gameObject : Prefab(path.Last(), type, 0, null);
 			if (made != null && type != null && g.GetComponent(type) == null) Add(g, type);
 			g.transform.SetParent(parent.transform, false);
 			Component c = type == null ? null : g.GetComponent(type);

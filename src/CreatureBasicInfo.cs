@@ -816,6 +816,7 @@ public class CreatureBasicInfo : Common_Cached {
 		nearEnemyPos = new Vector2();
 		actionNoteInfo = SingleInstance<BattleDataManager>.Instance.NewNoteActionInfo();
 		recordBattleInfo = new RecordBattleInfo();
+		damageInfo = new DamageInfo();
 		facingRight = true;
 		isBasicMoveFinish = true;
 

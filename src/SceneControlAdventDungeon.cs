@@ -165,7 +165,7 @@ public class SceneControlAdventDungeon : SceneControl
 
 	protected override IEnumerator StartOnceInfoRator(float delay)
     {
-        yield return new WaitForSeconds(delay);
+        yield return base.StartOnceInfoRator(delay);
         SetGiantGageAliance(0.2f);
     }
 

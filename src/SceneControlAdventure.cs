@@ -97,7 +97,7 @@ public class SceneControlAdventure : SceneControl
 
 	protected override IEnumerator StartOnceInfoRator(float delay)
     {
-        yield return new WaitForSeconds(delay);
+        yield return base.StartOnceInfoRator(delay);
         SetGiantGageAliance(0.2f);
     }
 

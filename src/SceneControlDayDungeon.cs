@@ -101,7 +101,7 @@ public class SceneControlDayDungeon : SceneControl
 
 	protected override IEnumerator StartOnceInfoRator(float delay)
     {
-        yield return new WaitForSeconds(delay);
+        yield return base.StartOnceInfoRator(delay);
         SetGiantGageAliance(0.2f);
     }
 

@@ -169,7 +169,8 @@ public class UIRoot : Common_Cached
 {
 	public static List<UIRoot> list = new List<UIRoot>();
 	public int activeHeight = 768;
-	void OnEnable() { list.Add(this); }
+	// As NGUI's root scales itself so that the active height spans two world units (the space that physics and cameras see).
+	void OnEnable() { list.Add(this); cachedTransform.localScale = Vector3.one * (2f / activeHeight); }
 	void OnDisable() { list.Remove(this); }
 }
 

@@ -27,6 +27,7 @@ public static class Program
 		{ "Prefabs/PlayGame/Stage/StageMaker/", "StageBgEffect" },
 		{ "BattleTextEvent_Spine", "SkeletonAnimation" },
 		{ "Prefabs/PlayGame/DamageUILabel", "DamageLabelScript" },
+		{ "Prefabs/PlayGame/ThrowSpineObject", "ThrowObject" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -44,6 +45,8 @@ public static class Program
 		{ "FollowCamera", "Camera" },
 		{ "UIButton", "BoxCollider" },
 		{ "SceneControlData.SkillUIObjPrefab", "Cell_SkillIcon" },
+		{ "CreatureBasicInfo.AttackObj", "BoxCollider2D" },
+		{ "CreatureBasicInfo.CreatureStand", "BoxCollider2D" },
 		{ "WorldMapMapObj", "SkeletonAnimation" },
 		{ "WorldMapMapObj.MapWidget", "UIButton" },
 		{ "Popup_StageInfo.StageInfoBg", "TweenPosition" },
@@ -59,6 +62,7 @@ public static class Program
 		{ "PlayGameScene", new[] { "RootBasic", "ObjLayer" } },
 		{ "SceneControlData.EffectPanelTransform", new[] { "EffectObjectArea", "DamageLabelCanvas/Canvas", "ThrowObject", "InfoTextArea", "EtcEffectArea" } },
 		{ "SceneControlData.UserBuffGrid", new[] { "BuffSkillUi:UIGrid" } },
+		{ "StageBgEffect.Layer1", new[] { "Ground_Grid/Ground:BoxCollider2D layer=Ground size=100000,200 offset=0,-333" } },
 		{ "InterfaceGiantArea.SkillSpriteArr", new[] { "Action1:UISprite", "Action2:UISprite", "Skill:UISprite" } },
 		{ "CreatureBasicInfo.soundVoice", new[] { "Voice1:AudioSource", "Voice2:AudioSource" } },
 		{ "WaveArea.wavePointArr", Enumerable.Range(1, 5).Select(i => "Wave" + i + ":WavePoint").ToArray() },
@@ -70,6 +74,34 @@ public static class Program
 		{ "Popup_PriceAnimation.Positions", new[] { "Price:TweenPosition" } },
 		{ "Popup_PriceAnimation.Alphas", new[] { "Price:TweenAlpha" } },
 	};
+	// The values that a prefab set on the object of a field, and the fields that refer to another field's object ("" the script's own,
+	// "^" the object above carrying the field's type).
+	static readonly Dictionary<string, string> Values = new Dictionary<string, string>
+	{
+		{ "CreatureBasicInfo.AttackObj", "BoxCollider2D.isTrigger=True" },
+		{ "CreatureBasicInfo.CreatureCol", "isTrigger=True" },
+		{ "CreatureBasicInfo.CreatureStand", "BoxCollider2D.size=100,100 BoxCollider2D.offset=0,50" },
+		{ "CreatureBasicInfo.CharacterGroundCheck", "localPosition=0,-20" },
+		{ "ThrowObject.boxCol", "isTrigger=True" },
+		{ "ThrowObject.circleCol", "isTrigger=True" },
+		{ "Remover.groundRemover", "isTrigger=True" },
+		{ "Remover.leftRemover", "isTrigger=True" },
+		{ "Remover.rightRemover", "isTrigger=True" },
+	};
+	static readonly Dictionary<string, string> SameAs = new Dictionary<string, string>
+	{
+		{ "CreatureBasicInfo.AttackCol", "AttackObj" },
+		{ "CreatureBasicInfo.CreatureCol", "skeletonAnimation" },
+		{ "CreatureBasicInfo.PhysicCol", "" },
+		{ "CreatureBasicInfo.creatureTransform", "" },
+		{ "ThrowObject.boxCol", "" },
+		{ "ThrowObject.circleCol", "" },
+		{ "ThrowObject.throwPhysicCol", "throwPhysicObj" },
+		{ "ThrowObject.thisTransform", "" },
+		{ "ThrowCreatureBasic.thisThrowObj", "^" },
+	};
+	// The project's layer collision matrix: the pairs of layers that do not touch.
+	static readonly string[][] IgnoredLayers = { new[] { "PhysicCharacter", "Ground" }, new[] { "PhysicMonster", "Ground" } };
 	// The scripts that hold the objects of a scene (each object of their fields built as deep as a prefab of its own); the scene's
 	// one-of-a-kind objects, which its other objects refer to; the scripts that the game only makes at run time, which no prefab holds.
 	static readonly string[] SceneHolders = { "SceneControlData", "InterFace" };
@@ -130,6 +162,9 @@ public static class Program
 			if (p.Key.Contains(".")) Resources.FieldBeside[p.Key] = new[] { Script(p.Value) };
 			else Resources.Beside[Script(p.Key)] = new[] { Script(p.Value) };
 		foreach (KeyValuePair<string, string[]> p in Children) Resources.Children[p.Key] = p.Value;
+		foreach (KeyValuePair<string, string> p in Values) Resources.Values[p.Key] = p.Value;
+		foreach (KeyValuePair<string, string> p in SameAs) Resources.SameAs[p.Key] = p.Value;
+		foreach (string[] pair in IgnoredLayers) Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(pair[0]), LayerMask.NameToLayer(pair[1]));
 		foreach (string s in SceneHolders) Resources.SceneHolders.Add(Script(s));
 		foreach (string s in SceneObjects) Resources.SceneObjects.Add(Script(s));
 		foreach (string s in RuntimeOnly) Resources.RuntimeOnly.Add(Script(s));
@@ -174,6 +209,9 @@ public static class Program
 			break;
 		case "screen":
 			Show();
+			return;
+		case "dbg":
+			Dbg.Dump(arg);
 			return;
 		default:
 			Console.WriteLine("commands: tap <object path or name>, tap <object>.<handler>, type <object> <text>, wait <seconds>, screen, quit");

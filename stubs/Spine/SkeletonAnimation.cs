@@ -12,11 +12,13 @@ namespace Spine.Unity
 
 public class SkeletonDataAsset : ScriptableObject
 {
+	public TextAsset skeletonJSON;
 	SkeletonData data;
 
+	// Read from its JSON; without one (the art is not shipped) it is the placeholder.
 	public SkeletonData GetSkeletonData()
 	{
-		if (data == null) data = new SkeletonData();
+		if (data == null) data = skeletonJSON != null && skeletonJSON.text.Length > 0 ? new SkeletonData(skeletonJSON.text) : SkeletonData.Placeholder;
 		return data;
 	}
 }
@@ -47,7 +49,7 @@ public class SkeletonRenderer : Common_Cached
 		if (meshFilter == null) meshFilter = GetComponent<MeshFilter>();
 		if (meshFilter == null) meshFilter = gameObject.AddComponent<MeshFilter>();
 		if (GetComponent<MeshRenderer>() == null) gameObject.AddComponent<MeshRenderer>();
-		skeleton = new Skeleton(skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData() : new SkeletonData());
+		skeleton = new Skeleton(skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData() : SkeletonData.Placeholder);
 	}
 
 	public virtual void LateUpdate() { }

@@ -1,6 +1,7 @@
 // Stands in for the Spine runtime (AnimationState, Skeleton, SkeletonData, Animation, Event, Bone), with the game's own additions to it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Spine
@@ -25,6 +26,7 @@ namespace Spine
 	public class Event
 	{
 		public EventData Data;
+		public float Time;
 		public override string ToString() { return Data.Name; }
 	}
 
@@ -53,11 +55,53 @@ namespace Spine
 		public Vector3 GetWorldPosition(Transform parentTransform) { return parentTransform.TransformPoint(new Vector3(worldX, worldY)); }
 	}
 
-	// Without skeleton files every named animation exists, lasts DefaultDuration seconds and has no events.
+	// A skeleton's data from Spine's JSON form: its bones (placed by their x, y down the parent chain) and its animations, each
+	// lasting up to its last key and holding its events. An animation the data does not name exists too, lasting DefaultDuration
+	// seconds, without events.
 	public class SkeletonData
 	{
 		public const float DefaultDuration = 1f;
 		Dictionary<string, Animation> made = new Dictionary<string, Animation>();
+		internal readonly List<Bone> bones = new List<Bone>();
+
+		public SkeletonData() { }
+
+		public SkeletonData(string json)
+		{
+			SimpleJSON.JSONNode root = SimpleJSON.JSON.Parse(json);
+			Dictionary<string, Bone> byName = new Dictionary<string, Bone>();
+			SimpleJSON.JSONNode boneList = root["bones"];
+			for (int i = 0; boneList != null && i < boneList.Count; i++)
+			{
+				SimpleJSON.JSONNode b = boneList[i];
+				Bone parent = b["parent"] != null && byName.ContainsKey(b["parent"].Value) ? byName[b["parent"].Value] : null;
+				Bone bone = new Bone { name = b["name"].Value, x = b["x"].AsFloat };
+				bone.worldX = (parent == null ? 0 : parent.worldX) + bone.x;
+				bone.worldY = (parent == null ? 0 : parent.worldY) + b["y"].AsFloat;
+				byName[bone.name] = bone;
+				bones.Add(bone);
+			}
+			SimpleJSON.JSONNode animations = root["animations"];
+			for (int i = 0; animations != null && i < animations.Count; i++)
+			{
+				SimpleJSON.JSONNode a = animations[i];
+				EventTimeline timeline = new EventTimeline();
+				List<Event> events = new List<Event>();
+				for (int j = 0; a["events"] != null && j < a["events"].Count; j++)
+					events.Add(new Event { Data = new EventData { Name = a["events"][j]["name"].Value }, Time = a["events"][j]["time"].AsFloat });
+				timeline.Events = events.OrderBy(e => e.Time).ToArray();
+				ExposedList<Timeline> timelines = new ExposedList<Timeline> { Items = new Timeline[] { timeline }, Count = 1 };
+				made[animations[i].Key] = new Animation(animations[i].Key, timelines, LastKey(a));
+			}
+		}
+
+		static float LastKey(SimpleJSON.JSONNode node)
+		{
+			float last = node["time"] != null ? node["time"].AsFloat : 0;
+			if (node is SimpleJSON.JSONArray || node is SimpleJSON.JSONClass)
+				for (int i = 0; i < node.Count; i++) last = Math.Max(last, LastKey(node[i]));
+			return last;
+		}
 
 		public Animation FindAnimation(string animationName)
 		{
@@ -66,6 +110,21 @@ namespace Spine
 			if (!made.TryGetValue(animationName, out a)) made[animationName] = a = new Animation(animationName, new ExposedList<Timeline>(), DefaultDuration);
 			return a;
 		}
+
+		// The art is not shipped: a skeleton without data of its own is built from the placeholder that the project ships.
+		static SkeletonData placeholder;
+		public static SkeletonData Placeholder
+		{
+			get
+			{
+				if (placeholder == null)
+				{
+					TextAsset file = Resources.Load<TextAsset>("SpineAni/ChaSkeletonData");
+					placeholder = file != null && file.text.Length > 0 ? new SkeletonData(file.text) : new SkeletonData();
+				}
+				return placeholder;
+			}
+		}
 	}
 
 	public class Skeleton
@@ -73,7 +132,12 @@ namespace Spine
 		public SkeletonData Data { get; private set; }
 		public ExposedList<Bone> Bones = new ExposedList<Bone>();
 		public float r = 1, g = 1, b = 1, a = 1;
-		public Skeleton(SkeletonData data) { Data = data; }
+		public Skeleton(SkeletonData data)
+		{
+			Data = data;
+			Bones.Items = data.bones.Select(b => new Bone { name = b.name, x = b.x, worldX = b.worldX, worldY = b.worldY }).ToArray();
+			Bones.Count = Bones.Items.Length;
+		}
 		public void SetColor(Color color) { r = color.r; g = color.g; b = color.b; a = color.a; }
 	}
 
@@ -94,8 +158,7 @@ namespace Spine
 
 		public event StartEndDelegate Start;
 		public event StartEndDelegate End;
-		// No animation holds events, so none is ever raised.
-		public event EventDelegate Event { add { } remove { } }
+		public event EventDelegate Event;
 		public event CompleteDelegate Complete;
 
 		public ExposedList<Spine.Event> events = new ExposedList<Spine.Event>();
@@ -187,7 +250,8 @@ namespace Spine
 
 		bool Live(int trackIndex, TrackEntry entry) { return trackIndex < tracks.Count && tracks[trackIndex] == entry; }
 
-		// Advances every track: raises Complete at the end of each loop, and ends a finished non-looping track.
+		// Advances every track: raises the events passed on the way, Complete at the end of each loop, and ends a finished
+		// non-looping track.
 		public void Update(float delta)
 		{
 			delta *= TimeScale;
@@ -197,9 +261,34 @@ namespace Spine
 				if (entry == null) continue;
 				float last = entry.time, duration = entry.animation.Duration;
 				entry.time += delta;
-				bool complete = entry.loop ? duration > 0 && (int)(last / duration) < (int)(entry.time / duration) : entry.time >= duration;
+				RaiseEvents(i, entry, last);
+				if (!Live(i, entry)) continue;
+				bool complete = entry.loop ? duration > 0 && (int)(last / duration) < (int)(entry.time / duration) : last < duration && entry.time >= duration || duration <= 0;
 				if (complete && Complete != null) Complete(this, i, duration > 0 ? (int)(entry.time / duration) : 1);
 				if (Live(i, entry) && !entry.loop && entry.time >= duration) ClearTrack(i);
+			}
+		}
+
+		// The events keyed in (last, now] of the entry's time, each loop's over again.
+		void RaiseEvents(int trackIndex, TrackEntry entry, float last)
+		{
+			Animation animation = entry.animation;
+			float duration = animation.Duration;
+			for (int t = 0; t < animation.Timelines.Count; t++)
+			{
+				EventTimeline timeline = animation.Timelines.Items[t] as EventTimeline;
+				if (timeline == null) continue;
+				for (float loopStart = entry.loop && duration > 0 ? (float)Math.Floor(last / duration) * duration : 0; loopStart <= entry.time; loopStart += duration)
+				{
+					foreach (Spine.Event e in timeline.Events)
+					{
+						float at = loopStart + e.Time;
+						if (at <= last && !(last == 0 && at == 0) || at > entry.time) continue;
+						if (Event != null) Event(this, trackIndex, e);
+						if (!Live(trackIndex, entry)) return;
+					}
+					if (!entry.loop || duration <= 0) break;
+				}
 			}
 		}
 	}

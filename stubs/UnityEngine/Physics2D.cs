@@ -97,10 +97,10 @@ namespace UnityEngine
 			{
 				Vector2 v = (body.velocity + gravity * body.gravityScale * dt) / (1 + body.drag * dt);
 				body.transform.position += (Vector3)(v * dt);
-				foreach (Collider2D c in all.Where(c => !c.isTrigger && c.gameObject == body.gameObject))
+				foreach (Collider2D c in all.Where((c, i) => !c.isTrigger && rb[i] == body))
 					foreach (Collider2D o in solid)
 					{
-						if (!Overlaps(c, o)) continue;
+						if (Ignored(c, o) || !Overlaps(c, o)) continue;
 						Bounds a = c.bounds, b = o.bounds;
 						float dx = a.center.x < b.center.x ? b.min.x - a.max.x : b.max.x - a.min.x, dy = a.center.y < b.center.y ? b.min.y - a.max.y : b.max.y - a.min.y;
 						if (Mathf.Abs(dx) < Mathf.Abs(dy)) { body.transform.position += new Vector3(dx, 0, 0); if (dx * v.x < 0) v.x = 0; }
@@ -119,13 +119,22 @@ namespace UnityEngine
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < all.Length; i++)
 				for (int j = i + 1; j < all.Length; j++)
-					if ((all[i].isTrigger || all[j].isTrigger) && all[i].gameObject != all[j].gameObject && (rb[i] == null || rb[i] != rb[j]) && Overlaps(all[i], all[j]))
+					if ((all[i].isTrigger || all[j].isTrigger) && all[i].gameObject != all[j].gameObject && (rb[i] == null || rb[i] != rb[j]) && !Ignored(all[i], all[j]) && Overlaps(all[i], all[j]))
 						now.Add(all[i].GetInstanceID() < all[j].GetInstanceID() ? (all[i], all[j]) : (all[j], all[i]));
 			foreach (var p in now.Where(p => !touching.Contains(p))) Notify(p.Item1, p.Item2, "OnTriggerEnter2D");
 			foreach (var p in touching.Where(p => !now.Contains(p)).ToArray()) Notify(p.Item1, p.Item2, "OnTriggerExit2D");
 			touching.Clear();
 			touching.UnionWith(now);
 		}
+
+		// The project's layer collision matrix: pairs of layers that do not touch.
+		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore) { ignoredLayers.Add((layer1, layer2)); ignoredLayers.Add((layer2, layer1)); }
+			else { ignoredLayers.Remove((layer1, layer2)); ignoredLayers.Remove((layer2, layer1)); }
+		}
+		static bool Ignored(Collider2D a, Collider2D b) { return ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer)); }
 
 		static void Notify(Collider2D a, Collider2D b, string method)
 		{

@@ -20,6 +20,11 @@ namespace UnityEngine
 		// of its own.
 		public static readonly Dictionary<string, Type[]> FieldBeside = new Dictionary<string, Type[]>();
 		public static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
+		// By "<script>.<field>": the values that the prefab set on the field's object ("[<script>.]<member>=<value> ..."), and the
+		// field that refers to the object of another field of the script ("" for the script's own object, "^" for the object above
+		// it that carries the field's type).
+		public static readonly Dictionary<string, string> Values = new Dictionary<string, string>();
+		public static readonly Dictionary<string, string> SameAs = new Dictionary<string, string>();
 		// Scripts that hold the objects of a scene: each object of their fields is built as deep as a prefab of its own. The scene's
 		// one-of-a-kind objects: a field of such a type anywhere in the scene refers to the holder's object, and outside a scene (a
 		// prefab can not refer to a scene's objects) stays empty. The scripts that the game only makes at run time: fields of those
@@ -46,6 +51,7 @@ namespace UnityEngine
 			{
 				Type comp = typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? type : Scripts.TryGetValue(path, out Type script) ? script : ComponentType(name) ?? Scripts.FirstOrDefault(s => s.Key.EndsWith("/") && path.StartsWith(s.Key)).Value;
 				GameObject g = Prefab(name, comp, 0, null);
+				Owners(g);
 				asset = type == typeof(GameObject) ? g : (Object)g.GetComponent(type);
 			}
 			else
@@ -109,12 +115,32 @@ namespace UnityEngine
 					// A component that the script made with new sits on no object: the prefab's own replaces it, as Unity's does.
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o && !(o is Component made && made.go == null) || RuntimeOnly.Any(r => r.IsAssignableFrom(ft)) || holders == null && !Holds(c, holders) && SceneObjects.Contains(ft)) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
-					GameObject child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, Holds(c, holders) ? 0 : depth + 1, key, Holds(c, holders) ? (holders ?? Type.EmptyTypes).Append(c.GetType()).ToArray() : holders);
-					child.transform.SetParent(g.transform, false);
+					GameObject child = SameAs.TryGetValue(key, out string same) && same != "^" ? same == "" ? g : g.transform.Find(same).gameObject : null;
+					if (child != null && ft != typeof(GameObject) && child.GetComponent(ft) == null) Add(child, ft);
+					if (child == null)
+					{
+						child = Prefab(f.Name, ft == typeof(GameObject) ? null : ft, Holds(c, holders) ? 0 : depth + 1, key, Holds(c, holders) ? (holders ?? Type.EmptyTypes).Append(c.GetType()).ToArray() : holders);
+						child.transform.SetParent(g.transform, false);
+					}
+					if (Values.TryGetValue(key, out string values)) Set(child, ft == typeof(GameObject) ? null : child.GetComponent(ft), values.Split(' '));
 					f.SetValue(c, ft == typeof(GameObject) ? child : (object)child.GetComponent(ft));
 				}
 			foreach (Component c in own) if (Holds(c, holders)) Share(c);
 			return g;
+		}
+
+		// A field that refers to the object above it carrying its type ("^" in SameAs) gets that one; the copy built for it goes.
+		static void Owners(GameObject root)
+		{
+			foreach (Component c in root.GetComponentsInChildren<Component>(true))
+				for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!c.destroyed && SameAs.TryGetValue(t.Name.Split('`')[0] + "." + f.Name, out string same) && same == "^" && c.transform.parent != null)
+						{
+							Component owner = c.transform.parent.GetComponentInParent(f.FieldType), copy = f.GetValue(c) as Component;
+							f.SetValue(c, owner);
+							if (copy != null && copy != owner) Engine.DestroyNow(copy.gameObject);
+						}
 		}
 
 		// A field that the prefab keeps: public or [SerializeField]; one hidden from the inspector is set at run time, unless it is
@@ -186,14 +212,34 @@ namespace UnityEngine
 			GameObject g = made != null ? made.gameObject : Prefab(path.Last(), type, 0, null);
 			if (made != null && type != null && g.GetComponent(type) == null) Add(g, type);
 			g.transform.SetParent(parent.transform, false);
-			Component c = type == null ? null : g.GetComponent(type);
-			foreach (string value in parts.Skip(1))
+			Set(g, type == null ? null : g.GetComponent(type), parts.Skip(1));
+			return g;
+		}
+
+		// "[<script>.]<member>=<value>": a field or property of the given component (else of the script named, else of any of the
+		// object's components, the object or its transform); numbers, names of enums and layers, and vectors as "x,y[,z]".
+		static void Set(GameObject g, Component c, IEnumerable<string> values)
+		{
+			const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			foreach (string value in values)
 			{
 				string[] kv = value.Split('=');
-				FieldInfo f = type.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+				string[] name = kv[0].Split('.');
+				IEnumerable<object> targets = name.Length > 1 ? new object[] { g.GetComponent(ComponentType(name[0])) } : new object[] { c }.Concat(g.comps).Append(g).Append(g.transform);
+				foreach (object target in targets.Where(x => x != null))
+				{
+					FieldInfo f = target.GetType().GetField(name.Last(), all);
+					PropertyInfo p = f == null ? target.GetType().GetProperty(name.Last(), all) : null;
+					Type type = f?.FieldType ?? p?.PropertyType;
+					if (type == null || p != null && !p.CanWrite) continue;
+					string[] n = kv[1].Split(',');
+					float N(int i) { return float.Parse(n[i], System.Globalization.CultureInfo.InvariantCulture); }
+					object v = type.IsEnum ? Enum.Parse(type, kv[1]) : type == typeof(Vector2) ? new Vector2(N(0), N(1)) : type == typeof(Vector3) ? new Vector3(N(0), N(1), n.Length > 2 ? N(2) : 0)
+						: name.Last() == "layer" && !char.IsDigit(kv[1][0]) ? LayerMask.NameToLayer(kv[1]) : Convert.ChangeType(kv[1], type, System.Globalization.CultureInfo.InvariantCulture);
+					if (f != null) f.SetValue(target, v); else p.SetValue(target, v);
+					break;
+				}
 			}
-			return g;
 		}
 
 		static Component Add(GameObject g, Type type)

@@ -32,7 +32,8 @@ public enum BasicMovingType { NONE, MOVING, NEXT_BATTLE, WIN_BATTLE }
 // The value is the sign of the walk: SetMove stores it as the move direction.
 public enum DIRECTION { LEFT = -1, NONE = 0, RIGHT = 1 }
 
-public enum DASH_KIND { NONE, FRONT, BACK, STOP }
+// NONE, which the actions set when they finish, and STOP, which the dash flag tests, both mean that no dash runs.
+public enum DASH_KIND { NONE, FRONT, BACK, STOP = NONE }
 
 public enum EnumSwitchGiant { HpView, SoulView, ButtonView, TimerView }
 

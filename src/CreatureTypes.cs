@@ -1,7 +1,7 @@
-// creature_type in INFO_CREATURE.
+// creature_type in INFO_CREATURE: the five battle classes are 0 to 4 (the book counts types below 5, the battle line puts type 0 first).
 public enum ENUM_CREATURE_TYPE
 {
-	NONE, TANKER, MILLE_DEALER, RANGE_DEALER, SUPPORTER_BUFFER, SUPPORTER_DEBUFFER, GIANT, MINION, LIMIT_BREAK, EXP_BONUS,
+	NONE = -1, TANKER, MILLE_DEALER, RANGE_DEALER, SUPPORTER_BUFFER, SUPPORTER_DEBUFFER, GIANT, MINION, LIMIT_BREAK, EXP_BONUS,
 }
 
 // The three classes index lists from 0; NONE (-1) stands for all of them.

@@ -12,6 +12,7 @@ namespace GameServer
 		void BattleCalls()
 		{
 			calls["game_battle/battle_stage"] = BattleStage;
+			calls["game_battle/battle_stage_end"] = BattleStageEnd;
 		}
 
 		// A row of an info table by its leading key columns.
@@ -83,6 +84,92 @@ namespace GameServer
 				["User"] = new JsonObject { ["Resource"] = resource.DeepClone() },
 				["stage"] = new JsonObject { ["stages"] = waves, ["weight"] = weight },
 			};
+		}
+
+		// The stage entered ends: a win (every monster of the waves cleared) gives gold, the account's and the team's experience and
+		// a drop, counts the clear and its stars in the history, and opens the next stage (the next level after the last stage, the
+		// next area after the last stage of the first level); a loss gives nothing.
+		JsonObject BattleStageEnd(NameValueCollection f, JsonObject u)
+		{
+			JsonObject battle = u["Battle"] as JsonObject;
+			if (battle == null) return new JsonObject { ["rs"] = -1 };
+			JsonNode datas = JsonNode.Parse(f["stage_datas"]);
+			int[] cleared = datas["clear_monsters"].AsArray().Select(t => (int)t).ToArray();
+			bool win = battle["monsters"].AsArray().All(t => cleared.Contains((int)t));
+			int main = (int)battle["main"], sub = (int)battle["sub"], level = (int)battle["level"];
+			u.Remove("Battle");
+			JsonObject user = new JsonObject();
+			JsonObject reward = new JsonObject { ["items"] = new JsonArray(), ["clear"] = new JsonArray(), ["drop"] = new JsonArray() };
+			if (!win) return new JsonObject { ["User"] = user, ["battle_reward"] = reward };
+
+			JsonArray stage = InfoRow("info_stage_data", main, sub, level);
+			JsonObject resource = u["Resource"].AsObject(), account = u["Level"].AsObject();
+			int bonus = (string)stage[9] == "GOLD" ? 2 : 1, exp = (int)stage[3] * 5 * ((string)stage[9] == "EXP" ? 2 : 1);
+			resource["Gold"] = (int)resource["Gold"] + (int)stage[4] / 4 * bonus;
+			LevelUp(account, "Level", "Exp", "User", exp, int.MaxValue);
+			JsonArray creatures = new JsonArray();
+			foreach (JsonArray c in u["Bag"]["Creatures"].AsArray().Select(c => c.AsArray()).Where(c => battle["team"].AsArray().Any(t => (int)t == (int)c[1])))
+			{
+				JsonObject lv = new JsonObject { ["Level"] = (int)c[4], ["Exp"] = (int)c[5] };
+				LevelUp(lv, "Level", "Exp", "Creature", exp, int.Parse(ClientData("CreatureMaxLevelPerRarity")) * (int)c[3]);
+				c[4] = (int)lv["Level"];
+				c[5] = (int)lv["Exp"];
+				creatures.Add(c.DeepClone());
+			}
+
+			string key = level + "-" + main + "-" + sub;
+			JsonArray history = u["StageHistory"]?.AsArray().Select(h => h.AsArray()).FirstOrDefault(h => (string)h[0] == key);
+			if (history == null) (u["StageHistory"] ??= new JsonArray()).AsArray().Add(history = new JsonArray(key, 0, 0, 0));
+			history[1] = (int)history[1] + 1;
+			history[3] = Math.Max((int)history[3], datas["clear_grade"].AsArray().Count);
+			JsonArray materials = new JsonArray();
+			void Give(JsonArray obj, int box, string list)
+			{
+				if ((string)obj[0] != "ITEM") return;
+				JsonArray bag = u["Bag"]["Materials"].AsArray(), row = bag.Select(m => m.AsArray()).FirstOrDefault(m => (int)m[1] == (int)obj[1]);
+				if (row == null) bag.Add(row = new JsonArray(true, (int)obj[1], 0));
+				row[2] = (int)row[2] + (int)obj[2];
+				materials.Add(row.DeepClone());
+				reward[list].AsArray().Add(new JsonArray(box, obj.DeepClone()));
+			}
+			Give(new JsonArray("ITEM", 4001, 1), 1, "drop");
+			// The stage's clear reward comes with the clear that reaches its clear count.
+			if ((int)history[1] == (int)stage[7] && (int)history[2] == 0)
+			{
+				history[2] = 1;
+				Give(JsonNode.Parse((string)stage[8]).AsArray(), 2, "clear");
+			}
+
+			JsonArray progress = u["Stage"]["Stage"][main.ToString()].AsArray();
+			if ((int)progress[1] == level && (int)progress[0] == sub)
+			{
+				if (InfoRow("info_stage_data", main, sub + 1, level) != null) progress[0] = sub + 1;
+				else if (InfoRow("info_stage_data", main, 1, level + 1) != null) { progress[0] = 1; progress[1] = level + 1; }
+				if (level == 0 && InfoRow("info_stage_data", main, sub + 1, 0) == null && InfoRow("info_stage_data", main + 1, 1, 0) != null && u["Stage"]["Stage"][(main + 1).ToString()] == null)
+					u["Stage"]["Stage"][(main + 1).ToString()] = new JsonArray(1, 0);
+			}
+			user["Level"] = account.DeepClone();
+			user["Resource"] = resource.DeepClone();
+			user["Stage"] = new JsonObject { ["Stage"] = u["Stage"]["Stage"].DeepClone() };
+			user["StageHistory"] = new JsonArray(history.DeepClone());
+			user["Bag"] = new JsonObject { ["Creatures"] = creatures, ["Materials"] = materials };
+			return new JsonObject { ["User"] = user, ["battle_reward"] = reward };
+		}
+
+		// Experience in, levels out, as the client counts them: level 1 needs <kind>NeedExp, each next level that times A plus B.
+		void LevelUp(JsonObject holder, string levelKey, string expKey, string kind, int gain, int maxLevel)
+		{
+			int level = (int)holder[levelKey], exp = (int)holder[expKey] + gain;
+			while (level < maxLevel)
+			{
+				double need = int.Parse(ClientData(kind + "NeedExp"));
+				for (int i = 1; i < level; i++) need = need * double.Parse(ClientData(kind + "NeedExpPerLevelA")) + double.Parse(ClientData(kind + "NeedExpPerLevelB"));
+				if (exp < (int)Math.Round(need)) break;
+				exp -= (int)Math.Round(need);
+				level++;
+			}
+			holder[levelKey] = level;
+			holder[expKey] = exp;
 		}
 	}
 }

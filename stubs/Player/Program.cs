@@ -65,6 +65,7 @@ public static class Program
 		{ "StageBgEffect.Layer1", new[] { "Ground_Grid/Ground:BoxCollider2D layer=Ground size=100000,200 offset=0,-333" } },
 		{ "InterfaceGiantArea.SkillSpriteArr", new[] { "Action1:UISprite", "Action2:UISprite", "Skill:UISprite" } },
 		{ "CreatureBasicInfo.soundVoice", new[] { "Voice1:AudioSource", "Voice2:AudioSource" } },
+		{ "BossHpArea.hpEffectList", Enumerable.Range(1, 5).Select(i => "Line" + i + ":UISprite").ToArray() },
 		{ "WaveArea.wavePointArr", Enumerable.Range(1, 5).Select(i => "Wave" + i + ":WavePoint").ToArray() },
 		{ "WaveArea.waveSpriteArr", Enumerable.Range(1, 5).Select(i => "Wave" + i + "Sprite:UISprite").ToArray() },
 		{ "WaveArea.waveWayArr", Enumerable.Range(1, 5).Select(i => "Way" + i + ":UISprite").ToArray() },

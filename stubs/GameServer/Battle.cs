@@ -106,7 +106,7 @@ namespace GameServer
 			JsonObject resource = u["Resource"].AsObject(), account = u["Level"].AsObject();
 			int bonus = (string)stage[9] == "GOLD" ? 2 : 1, exp = (int)stage[3] * 5 * ((string)stage[9] == "EXP" ? 2 : 1);
 			resource["Gold"] = (int)resource["Gold"] + (int)stage[4] / 4 * bonus;
-			LevelUp(account, "Level", "Exp", "User", exp, int.MaxValue);
+			LevelUp(account, "Level", "Exp", "User", exp * 4, int.MaxValue);
 			JsonArray creatures = new JsonArray();
 			foreach (JsonArray c in u["Bag"]["Creatures"].AsArray().Select(c => c.AsArray()).Where(c => battle["team"].AsArray().Any(t => (int)t == (int)c[1])))
 			{
@@ -121,7 +121,11 @@ namespace GameServer
 			JsonArray history = u["StageHistory"]?.AsArray().Select(h => h.AsArray()).FirstOrDefault(h => (string)h[0] == key);
 			if (history == null) (u["StageHistory"] ??= new JsonArray()).AsArray().Add(history = new JsonArray(key, 0, 0, 0));
 			history[1] = (int)history[1] + 1;
-			history[3] = Math.Max((int)history[3], datas["clear_grade"].AsArray().Count);
+			int stars = datas["clear_grade"].AsArray().Count;
+			// The first clear with all three stars gives the all-star reward.
+			JsonArray allStar = JsonNode.Parse(ClientData("StageClearAllStarReward")).AsArray();
+			if ((int)history[3] < 3 && stars >= 3 && (string)allStar[0] == "CASH") resource["Cash"] = (int)resource["Cash"] + (int)allStar[1];
+			history[3] = Math.Max((int)history[3], stars);
 			JsonArray materials = new JsonArray();
 			void Give(JsonArray obj, int box, string list)
 			{

@@ -26,6 +26,7 @@ public static class Program
 		{ "Prefabs/UI/Common/Cell_ItemDefault", "Cell_ItemDefaultInfo" },
 		{ "Prefabs/PlayGame/Stage/StageMaker/", "StageBgEffect" },
 		{ "BattleTextEvent_Spine", "SkeletonAnimation" },
+		{ "LevelUp_Spine", "SkeletonAnimation" },
 		{ "Prefabs/PlayGame/DamageUILabel", "DamageLabelScript" },
 		{ "Prefabs/PlayGame/ThrowSpineObject", "ThrowObject" },
 	};
@@ -46,6 +47,7 @@ public static class Program
 		{ "UIButton", "BoxCollider" },
 		{ "SceneControlData.SkillUIObjPrefab", "Cell_SkillIcon" },
 		{ "CreatureBasicInfo.AttackObj", "BoxCollider2D" },
+		{ "CharacterEnter.stageParentObj", "UIPanel" },
 		{ "CreatureBasicInfo.CreatureStand", "BoxCollider2D" },
 		{ "WorldMapMapObj", "SkeletonAnimation" },
 		{ "WorldMapMapObj.MapWidget", "UIButton" },
@@ -60,11 +62,23 @@ public static class Program
 		{ "Popup_StageInfo.StageListBg", new[] { "StageList:UltimateScroll MaxPerLine=1" } },
 		{ "Popup_Battle.CreatureTeamBg", new[] { "TeamBg" } },
 		{ "PlayGameScene", new[] { "RootBasic", "ObjLayer" } },
+		{ "ShineEffect", new[] { "LightSprite:UISprite" } },
+		{ "GlobalNavigation", new[] { "GOLD", "CASH", "GARNET", "STAMINA" }.Select(r => r + ":UserResource ResourceType=" + r).ToArray() },
 		{ "SceneControlData.EffectPanelTransform", new[] { "EffectObjectArea", "DamageLabelCanvas/Canvas", "ThrowObject", "InfoTextArea", "EtcEffectArea" } },
 		{ "SceneControlData.UserBuffGrid", new[] { "BuffSkillUi:UIGrid" } },
 		{ "StageBgEffect.Layer1", new[] { "Ground_Grid/Ground:BoxCollider2D layer=Ground size=100000,200 offset=0,-333" } },
 		{ "InterfaceGiantArea.SkillSpriteArr", new[] { "Action1:UISprite", "Action2:UISprite", "Skill:UISprite" } },
 		{ "CreatureBasicInfo.soundVoice", new[] { "Voice1:AudioSource", "Voice2:AudioSource" } },
+		{ "Popup_StageResult.expArea", new[] { "ExpBg/ExpGage:UISprite", "LvLabel:UILabel", "NickLabel:UILabel", "ExpValueLabel:UILabel", "ExpLabel:UILabel" } },
+		{ "Popup_StageResult.goldArea", new[] { "GoldValueLabel:UILabel", "GoldSprite:UISprite" } },
+		{ "Popup_StageResult.starArea", Enumerable.Range(1, 3).SelectMany(i => new[] { "StarBg" + i + "Sprite/StarSprite:UISprite", "StarBg" + i + "Sprite/StarParticle:ParticleControl" }).ToArray() },
+		{ "BattleData.Cha1DataInfoLabels", new[] { "Damage", "Critical", "Recover", "Damaged", "Block" }.Select(n => "Cha1" + n + ":UILabel").ToArray() },
+		{ "BattleData.Cha2DataInfoLabels", new[] { "Damage", "Critical", "Recover", "Damaged", "Block" }.Select(n => "Cha2" + n + ":UILabel").ToArray() },
+		{ "BattleData.Cha3DataInfoLabels", new[] { "Damage", "Critical", "Recover", "Damaged", "Block" }.Select(n => "Cha3" + n + ":UILabel").ToArray() },
+		{ "Popup_StageResult.DecoSprite", new[] { "Deco1:UISprite", "Deco2:UISprite" } },
+		{ "Popup_StageResult.DecoAction", new[] { "Deco1:Common_Action", "Deco2:Common_Action" } },
+		{ "Popup_StageResult.starToolTip", Enumerable.Range(1, 3).Select(i => "Star" + i + ":StageClearStarTooltip").ToArray() },
+		{ "Popup_StageResult.BattleDataInfos", Enumerable.Range(0, 4).Select(i => "BattleData" + i + ":Common_Cached").ToArray() },
 		{ "BossHpArea.hpEffectList", Enumerable.Range(1, 5).Select(i => "Line" + i + ":UISprite").ToArray() },
 		{ "WaveArea.wavePointArr", Enumerable.Range(1, 5).Select(i => "Wave" + i + ":WavePoint").ToArray() },
 		{ "WaveArea.waveSpriteArr", Enumerable.Range(1, 5).Select(i => "Wave" + i + "Sprite:UISprite").ToArray() },
@@ -85,6 +99,7 @@ public static class Program
 		{ "CreatureBasicInfo.CharacterGroundCheck", "localPosition=0,-20" },
 		{ "ThrowObject.boxCol", "isTrigger=True" },
 		{ "ThrowObject.circleCol", "isTrigger=True" },
+		{ "Popup_StageResult.ArenaResultSprite", "spriteName=success" },
 		{ "Remover.groundRemover", "isTrigger=True" },
 		{ "Remover.leftRemover", "isTrigger=True" },
 		{ "Remover.rightRemover", "isTrigger=True" },
@@ -112,7 +127,7 @@ public static class Program
 	static readonly string[] RuntimeOnly = { "CreatureBasic", "StageBgEffect" };
 	// The art bundles that a device holds after the game's download, as far as the game's screens can not do without them: placeholder
 	// files in the data folder, whose assets are the blank ones that Resources builds.
-	static readonly string[] ArtBundles = { "BattleTextEvent_Spine" };
+	static readonly string[] ArtBundles = { "BattleTextEvent_Spine", "LevelUp_Spine" };
 	static string route;
 
 	static void Main()
@@ -228,17 +243,19 @@ public static class Program
 	{
 		GameObject go = Find(what);
 		if (go != null) { UICamera.Click(go); return; }
-		// A handler that the prefab gave a text argument is tapped as "<object>.<handler> <text>".
+		// A handler that the prefab gave an argument is tapped as "<object>.<handler> <argument>": a text, or the object of that name.
 		string[] call = what.Split(new[] { ' ' }, 2);
 		int dot = call[0].LastIndexOf('.');
 		go = dot > 0 ? Find(call[0].Substring(0, dot)) : null;
-		Type[] args = call.Length > 1 ? new[] { typeof(string) } : Type.EmptyTypes;
 		foreach (MonoBehaviour m in go == null ? new MonoBehaviour[0] : go.GetComponents<MonoBehaviour>())
 			for (Type t = m.GetType(); t != null && t.Assembly == typeof(Scene).Assembly; t = t.BaseType)
 			{
-				MethodInfo handler = t.GetMethod(call[0].Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, args, null);
+				MethodInfo handler = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.FirstOrDefault(h => h.Name == call[0].Substring(dot + 1) && h.GetParameters().Length == call.Length - 1);
 				if (handler == null) continue;
-				handler.Invoke(m, call.Length > 1 ? new object[] { call[1] } : null);
+				Type arg = call.Length > 1 ? handler.GetParameters()[0].ParameterType : null;
+				GameObject named = arg == null || arg == typeof(string) ? null : Find(call[1]);
+				handler.Invoke(m, arg == null ? null : new[] { arg == typeof(string) ? call[1] : arg == typeof(GameObject) ? named : (object)named?.GetComponent(arg) });
 				return;
 			}
 		throw new ArgumentException("nothing active to tap named '" + what + "'");

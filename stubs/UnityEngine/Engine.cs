@@ -175,6 +175,8 @@ namespace UnityEngine
 			if (o is Transform tr) o = tr.gameObject;
 			if (o is GameObject g)
 			{
+				// As Unity does, the whole hierarchy is disabled before any of it is destroyed.
+				foreach (GameObject x in g.Tree(true)) foreach (Component c in x.comps.ToArray()) if (c is Behaviour b) Disable(b);
 				foreach (Transform c in g.transform.children.ToArray()) DestroyNow(c.gameObject);
 				foreach (Component c in g.comps.ToArray()) if (!(c is Transform)) DestroyNow(c);
 				g.transform.Unlink();

@@ -100,6 +100,7 @@ public static class Program
 		{ "ThrowObject.boxCol", "isTrigger=True" },
 		{ "ThrowObject.circleCol", "isTrigger=True" },
 		{ "Popup_StageResult.ArenaResultSprite", "spriteName=success" },
+		{ "SceneControlData.StagePause", "buttonKind=PAUSE" },
 		{ "Remover.groundRemover", "isTrigger=True" },
 		{ "Remover.leftRemover", "isTrigger=True" },
 		{ "Remover.rightRemover", "isTrigger=True" },
@@ -225,9 +226,6 @@ public static class Program
 			break;
 		case "screen":
 			Show();
-			return;
-		case "dbg":
-			Dbg.Dump(arg);
 			return;
 		default:
 			Console.WriteLine("commands: tap <object path or name>, tap <object>.<handler>, type <object> <text>, wait <seconds>, screen, quit");

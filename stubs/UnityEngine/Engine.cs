@@ -96,7 +96,7 @@ namespace UnityEngine
 			if (m == null) return null;
 			object r = null;
 			try { r = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); for (Transform p = c.transform; p != null; p = p.parent) Console.Error.Write("/" + p.name); Console.Error.WriteLine(); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			if (lifecycle && r is IEnumerator en && c is MonoBehaviour mb) StartCoroutine(mb, en, null);
 			return r;
 		}
@@ -231,7 +231,7 @@ namespace UnityEngine
 				IEnumerator e = co.stack.Peek();
 				bool more;
 				try { more = e.MoveNext(); }
-				catch (Exception ex) { Debug.LogException(ex); for (Transform p = co.owner.transform; p != null; p = p.parent) Console.Error.Write("/" + p.name + (p.gameObject.activeSelf ? "" : "(off)")); Console.Error.WriteLine(" started=" + co.owner.started); co.stack.Clear(); break; }
+				catch (Exception ex) { Debug.LogException(ex); co.stack.Clear(); break; }
 				if (!coroutines.Contains(co)) break;
 				if (!more) { co.stack.Pop(); continue; }
 				object y = e.Current;

@@ -94,7 +94,13 @@ namespace UnityEngine
 			foreach (string key in own.Select(c => c.GetType().Name).Append(field))
 				if (key != null && Children.TryGetValue(key, out string[] children))
 					foreach (string spec in children) Child(spec, g);
-			if (own.Count == 0 || depth >= PrefabDepth) return g;
+			if (own.Count > 0 && depth < PrefabDepth) Fill(g, own, depth, holders);
+			return g;
+		}
+
+		// The objects of the fields of the object's scripts, as the prefab held them.
+		static void Fill(GameObject g, List<Component> own, int depth, Type[] holders)
+		{
 			foreach (Component c in own)
 			for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -126,7 +132,6 @@ namespace UnityEngine
 					f.SetValue(c, ft == typeof(GameObject) ? child : (object)child.GetComponent(ft));
 				}
 			foreach (Component c in own) if (Holds(c, holders)) Share(c);
-			return g;
 		}
 
 		// A field that refers to the object above it carrying its type ("^" in SameAs) gets that one; the copy built for it goes.
@@ -210,7 +215,7 @@ namespace UnityEngine
 			}
 			Transform made = parent.transform.Find(path.Last());
 			GameObject g = made != null ? made.gameObject : Prefab(path.Last(), type, 0, null);
-			if (made != null && type != null && g.GetComponent(type) == null) Add(g, type);
+			if (made != null && type != null && g.GetComponent(type) == null) Fill(g, new List<Component> { Add(g, type) }, 0, null);
 			g.transform.SetParent(parent.transform, false);
 			Set(g, type == null ? null : g.GetComponent(type), parts.Skip(1));
 			return g;

@@ -50,6 +50,7 @@ namespace GameServer
 			GameDataCalls();
 			UserCalls();
 			BattleCalls();
+			CreatureCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

@@ -29,6 +29,7 @@ public static class Program
 		{ "LevelUp_Spine", "SkeletonAnimation" },
 		{ "Prefabs/PlayGame/DamageUILabel", "DamageLabelScript" },
 		{ "Prefabs/PlayGame/ThrowSpineObject", "ThrowObject" },
+		{ "Prefabs/UI/Popup/Bg_Status", "BgStatusScript" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -41,6 +42,10 @@ public static class Program
 		{ "Cell_SkillIcon", "UISprite" },
 		{ "Cell_ItemDefaultInfo", "UISprite" },
 		{ "Popup_Guide", "UISprite" },
+		{ "Popup_CreatureInfo", "Cell_CreatureRarity" },
+		{ "Popup_CreatureInfo.BgCommentSprite", "TweenAlpha" },
+		{ "Popup_CreatureInfo.CreatureLockBtn", "UISprite" },
+		{ "Cell_CreatureType", "UIButton" },
 		{ "CommonPrice", "UIWidget" },
 		{ "WorldMapScene", "WorldMapObj" },
 		{ "PlayGameScene", "SceneControlMaker" },
@@ -64,6 +69,7 @@ public static class Program
 		{ "Popup_Battle.CreatureTeamBg", new[] { "TeamBg" } },
 		{ "PlayGameScene", new[] { "RootBasic", "ObjLayer" } },
 		{ "ShineEffect", new[] { "LightSprite:UISprite" } },
+		{ "Popup_CreatureInfo", new[] { "UpgradeLabelArea/UpgradeLabel:UILabel" } },
 		{ "Popup_Guide", new[] { "CallbackBtn1/Label:UILabel", "CallbackBtn2/Label:UILabel" } },
 		{ "Popup_Guide.CallbackBtns", new[] { "CallbackBtn1:UIButton", "CallbackBtn2:UIButton" } },
 		{ "GlobalNavigation", new[] { "GOLD", "CASH", "GARNET", "STAMINA" }.Select(r => r + ":UserResource ResourceType=" + r).ToArray() },
@@ -120,6 +126,7 @@ public static class Program
 		{ "ThrowObject.throwPhysicCol", "throwPhysicObj" },
 		{ "ThrowObject.thisTransform", "" },
 		{ "ThrowCreatureBasic.thisThrowObj", "^" },
+		{ "Popup_CreatureInfo.UpgradeLabel", "UpgradeLabelArea/UpgradeLabel" },
 	};
 	// The project's layer collision matrix: the pairs of layers that do not touch.
 	static readonly string[][] IgnoredLayers = { new[] { "PhysicCharacter", "Ground" }, new[] { "PhysicMonster", "Ground" } };

@@ -30,4 +30,19 @@ public class AdventureTests
 		Assert.DoesNotContain("PlayGameScene", refused);
 		Assert.Contains("ValueLabel: 24", refused);
 	}
+
+	[Fact]
+	public void A_creature_taken_out_of_the_squad_leaves_the_lobby_and_stays_out_after_a_new_start()
+	{
+		const string Squad = "tap LobbyScene.onClickBtn Popup_Squad\ntap TeamBg/Cell_CreatureDetailInfo(Clone)/button\ntap TeamChangeBtn\ntap ExitBtn\nwait 2\n";
+		string lobby = Setup.Play(Setup.Lobby + Squad, "squad");
+		Assert.DoesNotContain("CreatureNameLabel: Garo", lobby);
+		Assert.Contains("CreatureNameLabel: Rhea", lobby);
+		Assert.Contains("BattlePointLabel: 2,004", lobby);
+
+		// A new start of the Player on the same data folder: the team comes from the account the server saved.
+		string back = Setup.Play("wait 20\ntap Intro_Animation.requestDataUser\nwait 10\ntap CancelButton\n", "squad");
+		Assert.Contains("CreatureNameLabel: Tamsin", back);
+		Assert.DoesNotContain("CreatureNameLabel: Garo", back);
+	}
 }

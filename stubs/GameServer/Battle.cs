@@ -13,6 +13,7 @@ namespace GameServer
 		{
 			calls["game_battle/battle_stage"] = BattleStage;
 			calls["game_battle/battle_stage_end"] = BattleStageEnd;
+			calls["game_battle/battle_stage_allstar_reward"] = BattleStageAllStarReward;
 		}
 
 		// A row of an info table by its leading key columns.
@@ -158,6 +159,35 @@ namespace GameServer
 			user["StageHistory"] = new JsonArray(history.DeepClone());
 			user["Bag"] = new JsonObject { ["Creatures"] = creatures, ["Materials"] = materials };
 			return new JsonObject { ["User"] = user, ["battle_reward"] = reward };
+		}
+
+		// An area's all-star reward, once every stage of every level of the area has its three stars: the area's reward creature
+		// joins the bag (shown as a mail drop), and the area counts as claimed.
+		JsonObject BattleStageAllStarReward(NameValueCollection f, JsonObject u)
+		{
+			int area = int.Parse(f["area_no"]);
+			JsonArray row = InfoRow("info_stage_area", area);
+			JsonArray claimed = (u["StageAllStar"] ??= new JsonArray()).AsArray();
+			JsonArray[] histories = u["StageHistory"]?.AsArray().Select(h => h.AsArray()).ToArray() ?? new JsonArray[0];
+			bool allStar = data["info"]["info_stage_data"].AsArray().Select(r => r.AsArray()).Where(r => (int)r[0] == area)
+				.All(r => histories.Any(h => (string)h[0] == (int)r[2] + "-" + area + "-" + (int)r[1] && (int)h[3] >= 3));
+			if (row == null || !allStar || claimed.Any(a => (int)a[0] == area)) return new JsonObject { ["rs"] = -1 };
+
+			int no = (int)row[2];
+			JsonArray bag = u["Bag"]["Creatures"].AsArray(), info = InfoRow("info_creature", no);
+			int tag = bag.Select(c => (int)c[1]).DefaultIfEmpty(0).Max() + 1;
+			JsonArray creature = new JsonArray(true, tag, no, (int)info[2], 1, 0, new JsonArray(0, 0, 0), 0, new JsonArray(1, 1),
+				new JsonObject { ["weapon1"] = 0, ["armor1"] = 0, ["acc1"] = 0 }, new JsonObject { ["t_no"] = 0, ["t_tag"] = 0, ["t_pos"] = 0 }, 0);
+			bag.Add(creature);
+			claimed.Add(new JsonArray(area));
+			return new JsonObject
+			{
+				["User"] = new JsonObject
+				{
+					["StageAllStar"] = new JsonArray(new JsonArray(area)),
+					["Bag"] = new JsonObject { ["Creatures"] = new JsonArray(creature.DeepClone()), ["MailDrop"] = new JsonArray(new JsonArray("CREATURE", no, 1)) },
+				},
+			};
 		}
 
 		// Experience in, levels out, as the client counts them: level 1 needs <kind>NeedExp, each next level that times A plus B.

@@ -61,6 +61,7 @@ namespace GameServer
 			CreatureCalls();
 			EquipCalls();
 			ScenarioCalls();
+			BattleCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

@@ -15,9 +15,9 @@ public static class Program
 {
 	// Each scene is the UI root with its camera and the object that carries the scene's script, built as Resources.Load builds prefabs.
 	static readonly Dictionary<string, string> Scenes = new Dictionary<string, string> { { "IntroScene", "Intro_Animation" }, { "GameScene", "Scene" } };
-	// The game's prefabs as far as its code needs more of them than Resources builds from their names and fields:
-	// the script of a prefab not named after it (or of a folder's prefabs, or on the object of a script's field: "<script>.<field>",
-	// or on each of its elements), then the scripts beside a script on its object (a comma between them).
+	// The game's prefabs as far as its code needs more of them than Resources builds from their names and fields: the script of a
+	// prefab not named after it (or of a folder's prefabs), then the scripts beside a script on its object, or on the object that a
+	// script's field holds ("<script>.<field>", each element of an array field), a comma between them.
 	static readonly Dictionary<string, string> Prefabs = new Dictionary<string, string>
 	{
 		{ "Prefabs/UI/Popup/Common/Popup_Panel", "PopupScript" },
@@ -26,12 +26,6 @@ public static class Program
 		{ "Prefabs/Particle/", "ParticleControl" },
 		{ "Prefabs/UI/Common/Cell_ItemDefault", "Cell_ItemDefaultInfo" },
 		{ "Prefabs/UI/Popup/Popup_Guild/GuildNew/Cell_GuildMemberSmallData", "Cell_GuildMemberData" },
-		{ "Popup_GiantInfo.GiantStoryWidget", "TweenAlpha" },
-		{ "Popup_GiantInfo.GiantStoryTouchTween", "UIWidget" },
-		{ "Popup_Guide.CallbackBtns", "UILabel" },
-		{ "Popup_GuildMember.ButtonList", "UILabel" },
-		{ "Popup_SummonResult.SpecialCreatureSummonEffect", "CreatureCardShop" },
-		{ "Popup_Confirm.PriceBg", "CommonPrice" },
 		{ "Prefabs/UI/Popup/Cell_Shop", "Cell_ShopItem" },
 		{ "Prefabs/UI/Popup/Popup_Banner/Popup_BannerPackage", "Popup_BannerPakcage" },
 		{ "Prefabs/UI/Popup/Popup_Summon/BannerPrefab", "BannerScript" },
@@ -40,16 +34,12 @@ public static class Program
 		{ "CreatureEquipEffect_Obj", "SkeletonAnimation" },
 		{ "UI_CreatureUpgrade_Effect", "SkeletonAnimation" },
 		{ "Creature_Evolution_Effect", "SkeletonAnimation" },
-		{ "Popup_CreatureInfo.BgCommentSprite", "TweenAlpha" },
-		{ "Popup_CreatureInfo.BgIllustTouchLabel", "TweenAlpha" },
-		{ "Popup_CreatureInfo.IllustSprite", "TweenAlpha" },
-		{ "Popup_CreatureInfo.CreatureLockBtn", "UISprite" },
-		{ "Popup_CreatureBook.BgCommentSprite", "TweenAlpha" },
-		{ "Popup_CreatureBook.BgIllustTouchLabel", "TweenAlpha" },
-		{ "Popup_CreatureBook.IllustSprite", "TweenAlpha" },
-		{ "Popup_CreatureLevelup.bonusTipButton", "Cell_LevelupBonusTip" },
 		{ "Prefabs/Prologue/", "PrologueObj" },
-		{ "Popup_ScenarioFocus.ScenarioFocusSprite", "UIButton" },
+		{ "Prefabs/PlayGame/Stage/StageMaker/", "StageBgEffect" },
+		{ "BattleTextEvent_Spine", "SkeletonAnimation" },
+		{ "LevelUp_Spine", "SkeletonAnimation" },
+		{ "Prefabs/PlayGame/DamageUILabel", "DamageLabelScript" },
+		{ "Prefabs/PlayGame/ThrowSpineObject", "ThrowObject" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -59,9 +49,12 @@ public static class Program
 		{ "LobbyScene", "LobbyObj" },
 		{ "CreatureSpineInfo", "UIWidget" },
 		{ "NewContentsOpen", "SkeletonAnimation" },
-		{ "Cell_SkillIcon", "UISprite" },
+		{ "Cell_SkillIcon", "UISprite, UILabel" },
 		{ "NewIcon", "UISprite" },
 		{ "Popup_GiantInfo", "Cell_GiantInfoSkillInfo" },
+		{ "Popup_GiantInfo.GiantStoryWidget", "TweenAlpha" },
+		{ "Popup_GiantInfo.GiantStoryTouchTween", "UIWidget" },
+		{ "Popup_Guide", "UISprite" },
 		{ "CommonPrice", "UIWidget" },
 		{ "Cell_Chat", "UIWidget" },
 		{ "Cell_ItemDefaultInfo", "UISprite" },
@@ -75,10 +68,13 @@ public static class Program
 		{ "Cell_GuildMemberData", "UIWidget" },
 		{ "Cell_GuildRequestUserData", "UIWidget" },
 		{ "Cell_GuildJoinData", "UIWidget" },
+		{ "Popup_GuildMember.ButtonList", "UILabel" },
 		{ "UltimateScroll", "UIScrollView" },
 		{ "Cell_Summon", "UIWidget" },
 		{ "Cell_SummonLucky", "UISprite" },
 		{ "Cell_SummonResultItem", "UIWidget" },
+		{ "Popup_SummonResult.SpecialCreatureSummonEffect", "CreatureCardShop" },
+		{ "Popup_Confirm.PriceBg", "CommonPrice" },
 		{ "Cell_Mode", "UIButton" },
 		{ "Cell_ShopItem", "UIButton" },
 		{ "Cell_LevelSpecialPackage", "UIWidget" },
@@ -88,34 +84,119 @@ public static class Program
 		{ "Cell_EquipTypeCheckButton", "UIButton" },
 		{ "Cell_RecycleShopItem", "UIWidget" },
 		{ "Popup_CreatureInfo", "Cell_CreatureRarity" },
+		{ "Popup_CreatureInfo.BgCommentSprite", "TweenAlpha" },
+		{ "Popup_CreatureInfo.BgIllustTouchLabel", "TweenAlpha" },
+		{ "Popup_CreatureInfo.IllustSprite", "TweenAlpha" },
+		{ "Popup_CreatureInfo.CreatureLockBtn", "UISprite" },
 		{ "Popup_CreatureBook", "Cell_CreatureRarity" },
-		{ "ParticleControl", "UnityEngine.ParticleSystem" },
+		{ "Popup_CreatureBook.BgCommentSprite", "TweenAlpha" },
+		{ "Popup_CreatureBook.BgIllustTouchLabel", "TweenAlpha" },
+		{ "Popup_CreatureBook.IllustSprite", "TweenAlpha" },
+		{ "Popup_CreatureLevelup.bonusTipButton", "Cell_LevelupBonusTip" },
+		{ "ParticleControl", "ParticleSystem" },
 		{ "Cell_CreatureInfoEquip", "UIButton" },
 		{ "Cell_CreatureReview", "UIWidget" },
 		{ "Cell_CreatureUpgradeMaterial", "UISprite" },
 		{ "Cell_CreatureThum", "UISprite" },
+		{ "Popup_ScenarioFocus.ScenarioFocusSprite", "UIButton" },
+		{ "WorldMapScene", "WorldMapObj" },
+		{ "PlayGameScene", "SceneControlMaker" },
+		{ "FollowCamera", "Camera" },
+		{ "UIButton", "BoxCollider" },
+		{ "SceneControlData.SkillUIObjPrefab", "Cell_SkillIcon" },
+		{ "CreatureBasicInfo.AttackObj", "BoxCollider2D" },
+		{ "CharacterEnter.stageParentObj", "UIPanel" },
+		{ "CreatureBasicInfo.CreatureStand", "BoxCollider2D" },
+		{ "WorldMapMapObj", "SkeletonAnimation" },
+		{ "WorldMapMapObj.MapWidget", "UIButton" },
+		{ "Popup_StageInfo.StageInfoBg", "TweenPosition" },
+		{ "Popup_StageInfo.StageListBg", "TweenPosition" },
 	};
-	// The children under the object of a script (or of its field: "<script>.<field>", or the items of an array field):
-	// "<script> <field>=<value> ...", a comma between children ("name=<name>" alone: the object's own name).
-	static readonly Dictionary<string, string> Children = new Dictionary<string, string>
+	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
+	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
+	static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>
 	{
-		{ "LobbyObj", "ChatStatus" },
-		{ "Cell_Summon.SummonBtn", "CommonPrice" },
-		{ "Cell_Summon.Summon10Btn", "CommonPrice" },
-		{ "Popup_SummonResult.OneMoreButton", "CommonPrice" },
-		{ "Popup_SummonResult.mGoSpecialSummonLabel", "SkeletonAnimation" },
-		{ "ShineEffect", "UISprite name=LightSprite" },
-		{ "Popup_SummonResult.starGradeGrid", "UISprite, UISprite, UISprite, UISprite, UISprite, UISprite" },
-		{ "Popup_ShopMode", "UltimateScroll Type=LEFT_AND_RIGHT" },
-		{ "Popup_BannerPakcage.BuyBtn", "UIButton name=BuyBtn1, UIButton name=BuyBtn2" },
-		{ "Popup_BannerPakcage.BuyLabel", "UILabel, UILabel" },
-		{ "Popup_SpecialShop.buyBtnArr", "UIButton name=BuyBtn1, UIButton name=BuyBtn2" },
+		{ "LobbyObj", new[] { "ChatStatus:ChatStatus" } },
+		{ "Cell_Summon.SummonBtn", new[] { "CommonPrice:CommonPrice" } },
+		{ "Cell_Summon.Summon10Btn", new[] { "CommonPrice:CommonPrice" } },
+		{ "Popup_SummonResult.OneMoreButton", new[] { "CommonPrice:CommonPrice" } },
+		{ "Popup_SummonResult.mGoSpecialSummonLabel", new[] { "SkeletonAnimation:SkeletonAnimation" } },
+		{ "Popup_SummonResult.starGradeGrid", Enumerable.Range(1, 6).Select(i => "Star" + i + ":UISprite").ToArray() },
+		{ "Popup_ShopMode", new[] { "UltimateScroll:UltimateScroll Type=LEFT_AND_RIGHT" } },
+		{ "Popup_BannerPakcage.BuyBtn", new[] { "BuyBtn1:UIButton", "BuyBtn2:UIButton" } },
+		{ "Popup_BannerPakcage.BuyLabel", new[] { "BuyLabel1:UILabel", "BuyLabel2:UILabel" } },
+		{ "Popup_SpecialShop.buyBtnArr", new[] { "BuyBtn1:UIButton", "BuyBtn2:UIButton" } },
+		{ "Popup_RecycleShop.grid", new[] { "TicketTab:UIButton", "MaterialTab:UIButton", "BuffTicketTab:UIButton" } },
+		{ "Popup_CreatureReview", new[] { "UltimateScrollForPrefab:UltimateScrollForPrefab CellPrefab=Prefabs/UI/Popup/Popup_CreatureReview/Cell_CreatureReview" } },
+		{ "Popup_EquipUpgradeResult", new[] { "Cell_SummonResultItem:Cell_SummonResultItem" } },
+		{ "Popup_CreatureEvolution.skillsBg", Enumerable.Range(1, 5).Select(i => "Skill" + i + ":Cell_SkillIcon").ToArray() },
+		{ "Popup_CreatureInfo", new[] { "UpgradeLabelArea/UpgradeLabel:UILabel", "Cell_EquipEquipped:Cell_EquipEquipped EquipType=WEAPON eLimitKey=eNormal",
+			"ArmorEquipped:Cell_EquipEquipped EquipType=ARMOR eLimitKey=eNormal", "AccEquipped:Cell_EquipEquipped EquipType=ACC eLimitKey=eNormal" } },
+		{ "WorldMapObj.MapScroll", new[] { "Lobby:WorldMapMapObj AreaNo=0", "Area1:WorldMapMapObj AreaNo=1" } },
+		{ "Popup_StageInfo.StageListBg", new[] { "StageList:UltimateScroll MaxPerLine=1" } },
+		{ "Popup_Battle.CreatureTeamBg", new[] { "TeamBg" } },
+		{ "PlayGameScene", new[] { "RootBasic", "ObjLayer" } },
+		{ "ShineEffect", new[] { "LightSprite:UISprite" } },
+		{ "Popup_Guide", new[] { "CallbackBtn1/Label:UILabel", "CallbackBtn2/Label:UILabel" } },
+		{ "Popup_Guide.CallbackBtns", new[] { "CallbackBtn1:UIButton", "CallbackBtn2:UIButton" } },
+		{ "SceneControlData.EffectPanelTransform", new[] { "EffectObjectArea", "DamageLabelCanvas/Canvas", "ThrowObject", "InfoTextArea", "EtcEffectArea" } },
+		{ "SceneControlData.UserBuffGrid", new[] { "BuffSkillUi:UIGrid" } },
+		{ "StageBgEffect.Layer1", new[] { "Ground_Grid/Ground:BoxCollider2D layer=Ground size=100000,200 offset=0,-333" } },
+		{ "InterfaceCreature.interfaceText", Enumerable.Range(1, 3).Select(i => "Text" + i + ":InfoText").ToArray() },
+		{ "InterfaceGiantArea.SkillSpriteArr", new[] { "Action1:UISprite", "Action2:UISprite", "Skill:UISprite" } },
+		{ "CreatureBasicInfo.soundVoice", new[] { "Voice1:AudioSource", "Voice2:AudioSource" } },
+		{ "Popup_StageResult.expArea", new[] { "ExpBg/ExpGage:UISprite", "LvLabel:UILabel", "NickLabel:UILabel", "ExpValueLabel:UILabel", "ExpLabel:UILabel" } },
+		{ "Popup_StageResult.goldArea", new[] { "GoldValueLabel:UILabel", "GoldSprite:UISprite" } },
+		{ "Popup_StageResult.starArea", Enumerable.Range(1, 3).SelectMany(i => new[] { "StarBg" + i + "Sprite/StarSprite:UISprite", "StarBg" + i + "Sprite/StarParticle:ParticleControl" }).ToArray() },
+		{ "BattleData.Cha1DataInfoLabels", new[] { "Damage", "Critical", "Recover", "Damaged", "Block" }.Select(n => "Cha1" + n + ":UILabel").ToArray() },
+		{ "BattleData.Cha2DataInfoLabels", new[] { "Damage", "Critical", "Recover", "Damaged", "Block" }.Select(n => "Cha2" + n + ":UILabel").ToArray() },
+		{ "BattleData.Cha3DataInfoLabels", new[] { "Damage", "Critical", "Recover", "Damaged", "Block" }.Select(n => "Cha3" + n + ":UILabel").ToArray() },
+		{ "Popup_StageResult.DecoSprite", new[] { "Deco1:UISprite", "Deco2:UISprite" } },
+		{ "Popup_StageResult.DecoAction", new[] { "Deco1:Common_Action", "Deco2:Common_Action" } },
+		{ "Popup_StageResult.starToolTip", Enumerable.Range(1, 3).Select(i => "Star" + i + ":StageClearStarTooltip").ToArray() },
+		{ "Popup_StageResult.BattleDataInfos", Enumerable.Range(0, 4).Select(i => "BattleData" + i + ":Common_Cached").ToArray() },
+		{ "BossHpArea.hpEffectList", Enumerable.Range(1, 5).Select(i => "Line" + i + ":UISprite").ToArray() },
+		{ "WaveArea.wavePointArr", Enumerable.Range(1, 5).Select(i => "Wave" + i + ":WavePoint").ToArray() },
+		{ "WaveArea.waveSpriteArr", Enumerable.Range(1, 5).Select(i => "Wave" + i + "Sprite:UISprite").ToArray() },
+		{ "WaveArea.waveWayArr", Enumerable.Range(1, 5).Select(i => "Way" + i + ":UISprite").ToArray() },
+		{ "InterFace.interfaceAreaList", new[] { "Area1:InterfaceArea", "Area2:InterfaceArea" } },
+		{ "DragonArea.boneSpriteArr", Enumerable.Range(1, 12).Select(i => "Bone" + i + ":UISprite").ToArray() },
+		{ "Popup_PriceAnimation.Prices", new[] { "Price:CommonPrice" } },
+		{ "Popup_PriceAnimation.Positions", new[] { "Price:TweenPosition" } },
+		{ "Popup_PriceAnimation.Alphas", new[] { "Price:TweenAlpha" } },
+	};
+	// The values that a prefab set on the object of a field ("[<script>.]<member>=<value> ...", a prefab's path for a member that
+	// holds one), and the fields that refer to another field's object ("" the script's own, "^" the object above carrying the
+	// field's type).
+	static readonly Dictionary<string, string> Values = new Dictionary<string, string>
+	{
 		{ "Popup_CreatureCostumeInfo.c_btnBuy", "name=BtnBuy" },
-		{ "Popup_RecycleShop.grid", "UIButton name=TicketTab, UIButton name=MaterialTab, UIButton name=BuffTicketTab" },
-		{ "Popup_CreatureReview", "UltimateScrollForPrefab CellPrefab=Prefabs/UI/Popup/Popup_CreatureReview/Cell_CreatureReview" },
-		{ "Popup_EquipUpgradeResult", "Cell_SummonResultItem" },
-		{ "Popup_CreatureEvolution.skillsBg", "Cell_SkillIcon+UILabel, Cell_SkillIcon+UILabel, Cell_SkillIcon+UILabel, Cell_SkillIcon+UILabel, Cell_SkillIcon+UILabel" },
-		{ "Popup_CreatureInfo", "Cell_EquipEquipped EquipType=WEAPON eLimitKey=eNormal, Cell_EquipEquipped EquipType=ARMOR eLimitKey=eNormal, Cell_EquipEquipped EquipType=ACC eLimitKey=eNormal" },
+		{ "Popup_CostumeShop.m_ultiScroll", "CellPrefab=Prefabs/UI/Popup/Popup_CostumeShop/Cell_CostumeCardInShop" },
+		{ "Popup_CreatureCostumeInfo.m_UScrlCostumeCard", "CellPrefab=Prefabs/UI/Popup/Popup_CreatureCostumeInfo/Cell_CostumeCard" },
+		{ "CreatureBasicInfo.AttackObj", "BoxCollider2D.isTrigger=True" },
+		{ "CreatureBasicInfo.CreatureCol", "isTrigger=True" },
+		{ "CreatureBasicInfo.CreatureStand", "BoxCollider2D.size=100,100 BoxCollider2D.offset=0,50" },
+		{ "CreatureBasicInfo.CharacterGroundCheck", "localPosition=0,-20" },
+		{ "ThrowObject.boxCol", "isTrigger=True" },
+		{ "ThrowObject.circleCol", "isTrigger=True" },
+		{ "Popup_StageResult.ArenaResultSprite", "spriteName=success" },
+		{ "SceneControlData.StagePause", "buttonKind=PAUSE" },
+		{ "Remover.groundRemover", "isTrigger=True" },
+		{ "Remover.leftRemover", "isTrigger=True" },
+		{ "Remover.rightRemover", "isTrigger=True" },
+	};
+	static readonly Dictionary<string, string> SameAs = new Dictionary<string, string>
+	{
+		{ "CreatureBasicInfo.AttackCol", "AttackObj" },
+		{ "CreatureBasicInfo.CreatureCol", "skeletonAnimation" },
+		{ "CreatureBasicInfo.PhysicCol", "" },
+		{ "CreatureBasicInfo.creatureTransform", "" },
+		{ "ThrowObject.boxCol", "" },
+		{ "ThrowObject.circleCol", "" },
+		{ "ThrowObject.throwPhysicCol", "throwPhysicObj" },
+		{ "ThrowObject.thisTransform", "" },
+		{ "ThrowCreatureBasic.thisThrowObj", "^" },
+		{ "Popup_CreatureInfo.UpgradeLabel", "UpgradeLabelArea/UpgradeLabel" },
 	};
 	// The child (by name: one made for a field, else a blank one) of a script's object that holds the object of one of its fields
 	// ("<script>.<field>").
@@ -124,15 +205,10 @@ public static class Program
 		{ "Popup_SummonResult.ConfirmButton", "Buttons" },
 		{ "Popup_SummonResult.OneMoreButton", "Buttons" },
 		{ "Cell_SpecialShopTab.timeTipLabel", "timeTipBg" },
-		{ "Popup_CreatureInfo.UpgradeLabel", "UpgradeObj" },
 		{ "Popup_Equip.MakeScroll", "EquipMakeArea" },
-	};
-	// The prefab (by path) that a GameObject field of a script refers to ("<script>.<field>", or "<script>.<field>.<field>" for the field
-	// of an object made for a field).
-	static readonly Dictionary<string, string> References = new Dictionary<string, string>
-	{
-		{ "Popup_CostumeShop.m_ultiScroll.CellPrefab", "Prefabs/UI/Popup/Popup_CostumeShop/Cell_CostumeCardInShop" },
-		{ "Popup_CreatureCostumeInfo.m_UScrlCostumeCard.CellPrefab", "Prefabs/UI/Popup/Popup_CreatureCostumeInfo/Cell_CostumeCard" },
+		{ "Cell_GiantSelect.GiantBuyButton", "GiantLockObj" },
+		{ "Cell_GiantSelect.GiantSelectButton", "GiantUnLockObj" },
+		{ "Cell_GiantSelect.GiantUsedButton", "GiantUnLockObj" },
 	};
 	// How many objects a field held (an array's length, 0 for a field that the prefab left empty).
 	static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
@@ -140,7 +216,6 @@ public static class Program
 		{ "Popup_Setting.SettingTabs", 3 },
 		{ "Popup_Setting.SettingObjs", 3 },
 		{ "Popup_Setting.LangBtns", 6 },
-		{ "Popup_Guide.CallbackBtns", 1 },
 		{ "Popup_EquipUpgrade.EquipOptionLabel", 3 },
 		{ "Popup_EquipUpgrade.EquipOptionValueLabel", 3 },
 		{ "Cell_EquipUpgradeMaterialInfo.EquipOptionLabel", 3 },
@@ -262,7 +337,16 @@ public static class Program
 	};
 	// The asset bundles of the game's resource packs whose prefabs the screens load: placeholders in the device's AssetBundle folder,
 	// each loading as the prefab of its name.
-	static readonly string[] Bundles = { "EquipManufacture_Spine", "CreatureEquipEffect_Obj", "UI_CreatureUpgrade_Effect", "Creature_Evolution_Effect" };
+	static readonly string[] Bundles = { "EquipManufacture_Spine", "CreatureEquipEffect_Obj", "UI_CreatureUpgrade_Effect", "Creature_Evolution_Effect", "BattleTextEvent_Spine", "LevelUp_Spine" };
+	// The project's layer collision matrix: the pairs of layers that do not touch.
+	static readonly string[][] IgnoredLayers = { new[] { "PhysicCharacter", "Ground" }, new[] { "PhysicMonster", "Ground" } };
+	// The scripts that hold the objects of a scene (each object of their fields built as deep as a prefab of its own); the scene's
+	// one-of-a-kind objects, which its other objects refer to; the scripts that the game only makes at run time, which no prefab holds.
+	static readonly string[] SceneHolders = { "SceneControlData", "InterFace" };
+	static readonly string[] SceneObjects = { "BattleChainEffect", "BattleTimer", "BossHpArea", "CharacterEnter", "ColorEffect", "CutinPlay", "FastButton", "FollowCamera",
+		"GiantBehindArea", "GiantCameraAction", "GiantStartEffect", "InterFace", "MonsterInfoAlert", "MonsterSpawn", "Remover", "SkillCameraAction", "SkillRangeEffect",
+		"StageTitle" };
+	static readonly string[] RuntimeOnly = { "CreatureBasic", "StageBgEffect" };
 	static string route;
 
 	static void Main()
@@ -309,12 +393,19 @@ public static class Program
 				if (path != null) Resources.Scripts[path] = t;
 			}
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
-		foreach (KeyValuePair<string, string> p in Beside) Resources.Beside[Script(p.Key)] = p.Value.Split(", ").Select(Script).ToArray();
-		foreach (KeyValuePair<string, string> p in Children) Resources.Children[p.Key] = p.Value.Split(", ");
+		foreach (KeyValuePair<string, string> p in Beside)
+			if (p.Key.Contains(".")) Resources.FieldBeside[p.Key] = p.Value.Split(", ").Select(Script).ToArray();
+			else Resources.Beside[Script(p.Key)] = p.Value.Split(", ").Select(Script).ToArray();
+		foreach (KeyValuePair<string, string[]> p in Children) Resources.Children[p.Key] = p.Value;
+		foreach (KeyValuePair<string, string> p in Values) Resources.Values[p.Key] = p.Value;
+		foreach (KeyValuePair<string, string> p in SameAs) Resources.SameAs[p.Key] = p.Value;
 		foreach (KeyValuePair<string, string> p in Under) Resources.Under[p.Key] = p.Value;
-		foreach (KeyValuePair<string, string> p in References) Resources.References[p.Key] = p.Value;
 		foreach (KeyValuePair<string, int> p in Lengths) Resources.Lengths[p.Key] = p.Value;
 		foreach (KeyValuePair<Type, Action<Component>> p in Held) Resources.Held[p.Key] = p.Value;
+		foreach (string[] pair in IgnoredLayers) Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(pair[0]), LayerMask.NameToLayer(pair[1]));
+		foreach (string s in SceneHolders) Resources.SceneHolders.Add(Script(s));
+		foreach (string s in SceneObjects) Resources.SceneObjects.Add(Script(s));
+		foreach (string s in RuntimeOnly) Resources.RuntimeOnly.Add(Script(s));
 	}
 
 	static T Field<T>(Component c, string name)
@@ -324,7 +415,7 @@ public static class Program
 
 	static Type Script(string name)
 	{
-		return typeof(Scene).Assembly.GetType(name) ?? typeof(GameObject).Assembly.GetType(name, true);
+		return typeof(Scene).Assembly.GetType(name) ?? typeof(Camera).Assembly.GetType("UnityEngine." + name, true);
 	}
 
 	static void Build(string name)
@@ -376,7 +467,7 @@ public static class Program
 	{
 		GameObject go = Find(what);
 		if (go != null) { UICamera.Click(go); return; }
-		// A handler that the prefab gave an argument is tapped as "<object>.<handler> <value>".
+		// A handler that the prefab gave an argument is tapped as "<object>.<handler> <argument>": a value, or the object of that name.
 		string[] call = what.Split(new[] { ' ' }, 2);
 		int dot = call[0].LastIndexOf('.');
 		go = dot > 0 ? Find(call[0].Substring(0, dot)) : null;
@@ -385,7 +476,9 @@ public static class Program
 			{
 				MethodInfo handler = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).FirstOrDefault(h => h.Name == call[0].Substring(dot + 1) && h.GetParameters().Length == call.Length - 1);
 				if (handler == null) continue;
-				handler.Invoke(m, call.Length > 1 ? new[] { Convert.ChangeType(call[1], handler.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) } : null);
+				Type arg = call.Length > 1 ? handler.GetParameters()[0].ParameterType : null;
+				GameObject named = arg == typeof(GameObject) || arg != null && typeof(Component).IsAssignableFrom(arg) ? Find(call[1]) : null;
+				handler.Invoke(m, arg == null ? null : new[] { named == null ? Convert.ChangeType(call[1], arg, CultureInfo.InvariantCulture) : arg == typeof(GameObject) ? named : (object)named.GetComponent(arg) });
 				return;
 			}
 		throw new ArgumentException("nothing active to tap named '" + what + "'");

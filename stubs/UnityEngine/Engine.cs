@@ -19,12 +19,14 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<float, Object>> timedDestroy = new List<KeyValuePair<float, Object>>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static bool inFrame;
+		static int frames;
 		internal static string pendingScene;
 		internal class Timer { public MonoBehaviour owner; public string method; public float at; }
 
 		public static void Frame()
 		{
 			inFrame = true;
+			frames++;
 			Time.unscaledDeltaTime = Step;
 			Time.deltaTime = Step * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -173,6 +175,8 @@ namespace UnityEngine
 			if (o is Transform tr) o = tr.gameObject;
 			if (o is GameObject g)
 			{
+				// As Unity does, the whole hierarchy is disabled before any of it is destroyed.
+				foreach (GameObject x in g.Tree(true)) foreach (Component c in x.comps.ToArray()) if (c is Behaviour b) Disable(b);
 				foreach (Transform c in g.transform.children.ToArray()) DestroyNow(c.gameObject);
 				foreach (Component c in g.comps.ToArray()) if (!(c is Transform)) DestroyNow(c);
 				g.transform.Unlink();
@@ -214,6 +218,8 @@ namespace UnityEngine
 		static void Resume(Coroutine co)
 		{
 			object w = co.wait;
+			// What a routine yields is waited for from the next frame on, also when it yielded in this frame's Start or Update.
+			if (co.frame == frames) return;
 			if (w is WaitForSeconds ? Time.time >= co.until : w is Coroutine c ? c.done : !(w is AsyncOperation a) || a.isDone) Advance(co);
 		}
 
@@ -231,6 +237,7 @@ namespace UnityEngine
 				object y = e.Current;
 				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
 				co.wait = y;
+				co.frame = frames;
 				if (y is WaitForSeconds w) co.until = Time.time + w.seconds;
 				return;
 			}
@@ -331,6 +338,7 @@ namespace UnityEngine
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal float until;
+		internal int frame;
 		internal bool done;
 	}
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -12,7 +10,7 @@ public class ScenarioTests
 		+ "tap Popup_Confirm.onClickConfirm\ntap Popup_CountrySelect.onClickConfirm\nwait 10\nscreen\n"
 		+ "wait 3\ntap ScreenButton\nwait 3\nscreen\ntap ScreenButton\nwait 3\ntap ScreenButton\nwait 3\ntap ScreenButton\nwait 2\nscreen\n"
 		+ "tap ScenarioFocusSprite\nwait 3\nscreen\ntap ScenarioFocusSprite\nwait 3\nscreen\ntap ExitBtn\nwait 2\n"
-		+ "tap Cell_GiantSelect(Clone)/GiantBuyButton\ntap Popup_Confirm.onClickConfirm\nquit\n";
+		+ "tap GiantBuyButton#1\ntap Popup_Confirm.onClickConfirm\nquit\n";
 	const string Next = "wait 20\nscreen\ntap Intro_Animation.requestDataUser\nwait 10\n";
 
 	[Fact]
@@ -34,9 +32,8 @@ public class ScenarioTests
 		Assert.Contains("GiantNameLabel: Ymir", screens[7]);
 		Assert.DoesNotContain("Popup_ScenarioFocus", screens[7]);
 
-		// The server keeps the step after the talk, and the tutorial that the next call (Ymir bought) reported.
-		JsonNode alice = JsonNode.Parse(File.ReadAllText(Path.Combine(Setup.Folder("scenario"), "server-accounts.json"))).AsObject()
-			.Select(a => a.Value).First(a => (string)a["Nick"] == "Alice");
+		// The server keeps the step after the talk, and the tutorial that the next call (Thalassa bought) reported.
+		JsonNode alice = Setup.Account("scenario");
 		Assert.Equal("[1,2]", alice["ScenarioData"].ToJsonString());
 		Assert.Equal("[\"8\"]", alice["Tutorial"].ToJsonString());
 

@@ -130,6 +130,7 @@ public static class Program
 		{ "Popup_CreatureReview", new[] { "UltimateScrollForPrefab:UltimateScrollForPrefab CellPrefab=Prefabs/UI/Popup/Popup_CreatureReview/Cell_CreatureReview" } },
 		{ "Popup_EquipUpgradeResult", new[] { "Cell_SummonResultItem:Cell_SummonResultItem" } },
 		{ "Popup_CreatureEvolution.skillsBg", Enumerable.Range(1, 5).Select(i => "Skill" + i + ":Cell_SkillIcon").ToArray() },
+		{ "Popup_CreatureBook.SkillIconObj", Enumerable.Range(1, 5).Select(i => "Skill" + i + ":Cell_SkillIconDetail").ToArray() },
 		{ "Popup_CreatureInfo", new[] { "UpgradeLabelArea/UpgradeLabel:UILabel", "Cell_EquipEquipped:Cell_EquipEquipped EquipType=WEAPON eLimitKey=eNormal",
 			"ArmorEquipped:Cell_EquipEquipped EquipType=ARMOR eLimitKey=eNormal", "AccEquipped:Cell_EquipEquipped EquipType=ACC eLimitKey=eNormal" } },
 		{ "WorldMapObj.MapScroll", new[] { "Lobby:WorldMapMapObj AreaNo=0", "Area1:WorldMapMapObj AreaNo=1" } },

@@ -168,7 +168,7 @@ namespace GameServer
 				float weight = 1f;
 				if (Num(m[2]) == Num(c[2])) weight += (float)Client("MaterialAsExpBonusType");
 				if (Num(mInfo[4]) == Num(info[4])) weight += (float)Client("MaterialAsExpBonusAtt");
-				if (Num(mInfo[1]) == 8 || Num(mInfo[1]) == 9) weight += (float)Client("MaterialAsExpBonusSpec");
+				if (Num(mInfo[1]) == 7 || Num(mInfo[1]) == 8) weight += (float)Client("MaterialAsExpBonusSpec");
 				if (rarity <= 6) exp += (int)Math.Floor((int)Client("MaterialAsExp" + rarity) * weight);
 				gold += rarity == 1 ? (int)Math.Round(Client("CreatureLevelupCostC")) : (int)Math.Round((float)Client("CreatureLevelupCostC") * rarity - (float)Client("CreatureLevelupCostA") * rarity * rarity + (float)Client("CreatureLevelupCostB"));
 			}
@@ -217,7 +217,7 @@ namespace GameServer
 			JsonArray c = Row(u, "Creatures", int.Parse(f["target_tag"])), m = Row(u, "Creatures", int.Parse(f["material_tag"]));
 			string slot = f["equip_slot"] == "WEAPON" ? "weapon1" : f["equip_slot"] == "ARMOR" ? "armor1" : f["equip_slot"] == "ACC" ? "acc1" : null;
 			if (c == null || m == null || m == c || slot == null || Prevented(m) || Num(c[9][slot]) != 0) return Refused(-2);
-			bool special = Num(Info("info_creature", (int)Num(m[2]))[1]) == 8;
+			bool special = Num(Info("info_creature", (int)Num(m[2]))[1]) == 7;
 			if (!special && (Num(m[2]) != Num(c[2]) || Rarity(m) < Client("CreatureBreakLimitMinRarity")) || special && slot == "acc1") return Refused(-2);
 			int count = 1 + new[] { "weapon1", "armor1", "acc1" }.Count(s => Num(c[9][s]) != 0);
 			int gold = (int)Math.Round(Math.Pow(count, 3) * (float)Client("CreatureBreakLimitWeight1") + (float)Client("CreatureBreakLimitWeight2"));

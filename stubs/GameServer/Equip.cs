@@ -147,7 +147,7 @@ namespace GameServer
 			if (e == null || c == null || pos < 1 || pos > 2 || Num(e[7]) == Num(c[1])) return Refused(-2);
 			string slot = EquipInfo(e)[1].ToString(), detail = EquipInfo(e)[2].ToString();
 			int type = (int)Num(Info("info_creature", (int)Num(c[2]))[1]);
-			bool fits = detail.StartsWith("ACC") || (type == 1 ? new[] { "SWORD", "LANCE", "PLATE" } : type == 2 || type == 3 ? new[] { "HAMMER", "BOW", "LEATHER" } : new[] { "STAFF", "LOB" }).Contains(detail);
+			bool fits = detail.StartsWith("ACC") || (type == 0 ? new[] { "SWORD", "LANCE", "PLATE" } : type == 1 || type == 2 ? new[] { "HAMMER", "BOW", "LEATHER" } : new[] { "STAFF", "LOB" }).Contains(detail);
 			if (!fits) return Refused(-2);
 			if (pos == 2 && Num(c[9][slot == "WEAPON" ? "weapon1" : slot == "ARMOR" ? "armor1" : "acc1"]) == 0) return Refused(-2);
 			JsonObject bag = new JsonObject();

@@ -40,6 +40,9 @@ public static class Program
 		{ "LevelUp_Spine", "SkeletonAnimation" },
 		{ "Prefabs/PlayGame/DamageUILabel", "DamageLabelScript" },
 		{ "Prefabs/PlayGame/ThrowSpineObject", "ThrowObject" },
+		{ "Creature_BreakLimit_Effect_Obj", "SkeletonAnimation" },
+		{ "Creature_Equip_Spine", "SkeletonAnimation" },
+		{ "UI_EvoStone_Exchange_Effect_Obj", "SkeletonAnimation" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -111,6 +114,10 @@ public static class Program
 		{ "WorldMapMapObj.MapWidget", "UIButton" },
 		{ "Popup_StageInfo.StageInfoBg", "TweenPosition" },
 		{ "Popup_StageInfo.StageListBg", "TweenPosition" },
+		{ "Popup_CreatureBreakLimit.weaponButton", "ShakeAnimation" },
+		{ "Popup_CreatureBreakLimit.armButton", "ShakeAnimation" },
+		{ "Popup_CreatureBreakLimit.accButton", "ShakeAnimation" },
+		{ "Popup_TwoPriceConfirm.PriceBgs", "CommonPrice" },
 	};
 	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
@@ -131,6 +138,9 @@ public static class Program
 		{ "Popup_EquipUpgradeResult", new[] { "Cell_SummonResultItem:Cell_SummonResultItem" } },
 		{ "Popup_CreatureEvolution.skillsBg", Enumerable.Range(1, 5).Select(i => "Skill" + i + ":Cell_SkillIcon").ToArray() },
 		{ "Popup_CreatureBook.SkillIconObj", Enumerable.Range(1, 5).Select(i => "Skill" + i + ":Cell_SkillIconDetail").ToArray() },
+		{ "Popup_CreatureBreakLimit.CreatureListBg", new[] { "CreatureListScroll:UltimateScroll" } },
+		{ "Popup_CreatureTransmission.CreatureListBg", new[] { "CreatureListScroll:UltimateScroll" } },
+		{ "Popup_CreatureTransmission.SlotBg", Enumerable.Range(1, 6).SelectMany(i => new[] { "Slot" + i + ":Cell_CreatureUpgradeMaterial", "Slot" + i + "/Lock:UISprite" }).ToArray() },
 		{ "Popup_CreatureInfo", new[] { "UpgradeLabelArea/UpgradeLabel:UILabel", "Cell_EquipEquipped:Cell_EquipEquipped EquipType=WEAPON eLimitKey=eNormal",
 			"ArmorEquipped:Cell_EquipEquipped EquipType=ARMOR eLimitKey=eNormal", "AccEquipped:Cell_EquipEquipped EquipType=ACC eLimitKey=eNormal" } },
 		{ "WorldMapObj.MapScroll", new[] { "Lobby:WorldMapMapObj AreaNo=0", "Area1:WorldMapMapObj AreaNo=1" } },
@@ -172,6 +182,7 @@ public static class Program
 	static readonly Dictionary<string, string> Values = new Dictionary<string, string>
 	{
 		{ "Popup_CreatureCostumeInfo.c_btnBuy", "name=BtnBuy" },
+		{ "Popup_CreatureCostumeInfo.c_btnEquip", "name=BtnEquip" },
 		{ "Popup_CostumeShop.m_ultiScroll", "CellPrefab=Prefabs/UI/Popup/Popup_CostumeShop/Cell_CostumeCardInShop" },
 		{ "Popup_CreatureCostumeInfo.m_UScrlCostumeCard", "CellPrefab=Prefabs/UI/Popup/Popup_CreatureCostumeInfo/Cell_CostumeCard" },
 		{ "CreatureBasicInfo.AttackObj", "BoxCollider2D.isTrigger=True" },
@@ -245,6 +256,7 @@ public static class Program
 		{ "Cell_GuildJoinData.Cell_GuildListInfo", 0 },
 		{ "Area_GuildMyInfo._DataLabelArr1", 4 },
 		{ "Area_GuildMyInfo._DataLabelArr2", 5 },
+		{ "Popup_TwoPriceConfirm.PriceBgs", 2 },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children), other scripts on its objects and the values set on them.
@@ -252,7 +264,9 @@ public static class Program
 	{
 		{ typeof(GlobalNavigation), c => {
 			GlobalNavigation n = (GlobalNavigation)c;
-			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET, Item.ENUM_ITEM_BUY_TYPE.RECYCLE })
+			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET, Item.ENUM_ITEM_BUY_TYPE.RECYCLE,
+				Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FIRE1, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FIRE2, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FIRE3, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_WATER1,
+				Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_WATER2, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_WATER3, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FOREST1, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FOREST2, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FOREST3 })
 			{
 				UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString());
 				r.ResourceType = t;
@@ -338,7 +352,8 @@ public static class Program
 	};
 	// The asset bundles of the game's resource packs whose prefabs the screens load: placeholders in the device's AssetBundle folder,
 	// each loading as the prefab of its name.
-	static readonly string[] Bundles = { "EquipManufacture_Spine", "CreatureEquipEffect_Obj", "UI_CreatureUpgrade_Effect", "Creature_Evolution_Effect", "BattleTextEvent_Spine", "LevelUp_Spine" };
+	static readonly string[] Bundles = { "EquipManufacture_Spine", "CreatureEquipEffect_Obj", "UI_CreatureUpgrade_Effect", "Creature_Evolution_Effect", "BattleTextEvent_Spine", "LevelUp_Spine",
+		"Creature_BreakLimit_Effect_Obj", "Creature_Equip_Spine", "UI_EvoStone_Exchange_Effect_Obj" };
 	// The project's layer collision matrix: the pairs of layers that do not touch.
 	static readonly string[][] IgnoredLayers = { new[] { "PhysicCharacter", "Ground" }, new[] { "PhysicMonster", "Ground" } };
 	// The scripts that hold the objects of a scene (each object of their fields built as deep as a prefab of its own); the scene's

@@ -40,6 +40,8 @@ public static class Program
 		{ "LevelUp_Spine", "SkeletonAnimation" },
 		{ "Prefabs/PlayGame/DamageUILabel", "DamageLabelScript" },
 		{ "Prefabs/PlayGame/ThrowSpineObject", "ThrowObject" },
+		{ "Prefabs/UI/Popup/Popup_BattleMode/Cell_battleMode", "Cell_BattleMode" },
+		{ "Prefabs/PlayGame/GateDoor/", "GateDefenseDoor" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -111,6 +113,8 @@ public static class Program
 		{ "WorldMapMapObj.MapWidget", "UIButton" },
 		{ "Popup_StageInfo.StageInfoBg", "TweenPosition" },
 		{ "Popup_StageInfo.StageListBg", "TweenPosition" },
+		{ "Cell_BattleMode", "UIButton" },
+		{ "Cell_GateDefenceAutoSkill", "UIButton" },
 	};
 	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
@@ -164,6 +168,9 @@ public static class Program
 		{ "Popup_PriceAnimation.Prices", new[] { "Price:CommonPrice" } },
 		{ "Popup_PriceAnimation.Positions", new[] { "Price:TweenPosition" } },
 		{ "Popup_PriceAnimation.Alphas", new[] { "Price:TweenAlpha" } },
+		{ "Popup_BattleMode", new[] { "BattleModeScroll:UltimateScroll Type=LEFT_AND_RIGHT" } },
+		{ "Popup_GateDefence", new[] { "AutoSkill:Cell_GateDefenceAutoSkill" } },
+		{ "Popup_GateDefenseResult.DecoSprite", new[] { "Deco1:UISprite", "Deco2:UISprite" } },
 	};
 	// The values that a prefab set on the object of a field ("[<script>.]<member>=<value> ...", a prefab's path for a member that
 	// holds one), and the fields that refer to another field's object ("" the script's own, "^" the object above carrying the
@@ -209,6 +216,9 @@ public static class Program
 		{ "Cell_GiantSelect.GiantBuyButton", "GiantLockObj" },
 		{ "Cell_GiantSelect.GiantSelectButton", "GiantUnLockObj" },
 		{ "Cell_GiantSelect.GiantUsedButton", "GiantUnLockObj" },
+		{ "Popup_GateDefenseResult.GateExitButton", "GateButtonTrans" },
+		{ "Popup_GateDefenseResult.GateRetryButton", "GateButtonTrans" },
+		{ "Popup_GateDefenseResult.retryPrice", "GateButtonTrans/GateRetryButton" },
 	};
 	// How many objects a field held (an array's length, 0 for a field that the prefab left empty).
 	static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
@@ -244,6 +254,7 @@ public static class Program
 		{ "Cell_GuildJoinData.Cell_GuildListInfo", 0 },
 		{ "Area_GuildMyInfo._DataLabelArr1", 4 },
 		{ "Area_GuildMyInfo._DataLabelArr2", 5 },
+		{ "GateDefenseInterface.bossThumbList", 3 },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children), other scripts on its objects and the values set on them.

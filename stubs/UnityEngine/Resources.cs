@@ -119,7 +119,8 @@ namespace UnityEngine
 					Type ft = f.FieldType;
 					if (!Kept(f)) continue;
 					string key = t.Name.Split('`')[0] + "." + f.Name;
-					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, Elements(g, ft, key, depth)); continue; }
+					// The prefab's list replaces an empty one that the script made with new, as Unity's deserialising does.
+					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && (f.GetValue(c) == null || f.GetValue(c) is IList empty && empty.Count == 0 && (Children.ContainsKey(key) || Lengths.ContainsKey(key)))) { f.SetValue(c, Elements(g, ft, key, depth)); continue; }
 					// An array that the script sizes itself has its slots filled, as the prefab filled them.
 					if (ft.IsArray && f.GetValue(c) is Array slots && (ft.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft.GetElementType())))
 						for (int i = 0; i < slots.Length; i++)

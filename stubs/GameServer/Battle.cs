@@ -34,7 +34,7 @@ namespace GameServer
 		int StaminaNow(JsonObject resource)
 		{
 			int stamina = (int)resource["Stamina"], max = (int)resource["StaminaMax"], per = int.Parse(ClientData("StaminaTime"));
-			double full = (double)resource["StaminaTime"];
+			double full = Num(resource["StaminaTime"]);
 			if (full <= 0 || stamina >= max) return stamina;
 			return stamina + (int)(((max - stamina) * per - Math.Max(0, full - UnixNow)) / per);
 		}

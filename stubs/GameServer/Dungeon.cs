@@ -40,10 +40,10 @@ namespace GameServer
 		}
 
 		// One wave of monsters as the client reads them: [tag, item, number, type (0 normal, 2 boss), power, start hp, costume].
-		static JsonArray Wave(IEnumerable<int> monsters, int power, int boss, ref int tag)
+		static JsonArray Wave(IEnumerable<int> monsters, int power, Func<int, bool> boss, ref int tag)
 		{
 			JsonArray wave = new JsonArray();
-			foreach (int no in monsters) wave.Add(new JsonArray(++tag, new JsonArray(), no, no == boss ? 2 : 0, power, -1, 0));
+			foreach (int no in monsters) wave.Add(new JsonArray(++tag, new JsonArray(), no, boss(no) ? 2 : 0, power, -1, 0));
 			return wave;
 		}
 
@@ -59,8 +59,7 @@ namespace GameServer
 			JsonNode waves = data["gate_defence_waves"][gateNo.ToString()];
 			int[] bosses = JsonNode.Parse((string)Info("info_gate_defence", gateNo)[1]).AsArray().Select(b => (int)b).ToArray();
 			int tag = 0;
-			JsonArray wave = Wave(waves["minions"].AsArray().Select(m => (int)m).Concat(bosses), (int)waves["power"], -1, ref tag);
-			foreach (JsonNode m in wave.Where(m => bosses.Contains((int)m[2]))) m[3] = 2;
+			JsonArray wave = Wave(waves["minions"].AsArray().Select(m => (int)m).Concat(bosses), (int)waves["power"], bosses.Contains, ref tag);
 			return new JsonObject { ["stages"] = new JsonArray(wave), ["weight"] = Weights() };
 		}
 
@@ -158,7 +157,7 @@ namespace GameServer
 		int ChanceNow(JsonObject status, int attribute)
 		{
 			int chance = (int)status["dungeon_chance" + attribute], max = int.Parse(ClientValue("DayDungeonChanceMax")), per = int.Parse(ClientValue("DayDungeonChanceCoolTime"));
-			double full = (double)status["dungeon_chance_time" + attribute];
+			double full = Num(status["dungeon_chance_time" + attribute]);
 			if (full <= 0 || chance >= max) return chance;
 			return chance + (int)(((max - chance) * per - Math.Max(0, full - UnixNow)) / per);
 		}
@@ -195,7 +194,7 @@ namespace GameServer
 			int tag = 0, boss = (int)row[2];
 			JsonArray stages = new JsonArray();
 			foreach (JsonNode wave in waves["waves"].AsArray())
-				stages.Add(Wave(wave.AsArray().Select(m => (int)m == 0 ? boss : (int)m), (int)levelInfo[4], boss, ref tag));
+				stages.Add(Wave(wave.AsArray().Select(m => (int)m == 0 ? boss : (int)m), (int)levelInfo[4], m => m == boss, ref tag));
 			return new JsonObject
 			{
 				["User"] = new JsonObject { ["Resource"] = resource.DeepClone(), ["UserDayDungeonStatus"] = status.DeepClone() },

@@ -115,6 +115,12 @@ public static class Program
 		{ "Popup_StageInfo.StageListBg", "TweenPosition" },
 		{ "Cell_BattleMode", "UIButton" },
 		{ "Cell_GateDefenceAutoSkill", "UIButton" },
+		{ "DungeonWorldMap", "SkeletonAnimation" },
+		{ "WorldMapDungeonObj", "UIEventTrigger" },
+		{ "tag_atribute_Btn", "UIButton, UISprite, UIToggle" },
+		{ "Cell_UIIllust", "UISprite" },
+		{ "Cell_DayDungeon_Detail", "UIWidget, UIButton" },
+		{ "Cell_ItemDefaultCtrl", "UIWidget" },
 	};
 	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
@@ -136,7 +142,8 @@ public static class Program
 		{ "Popup_CreatureEvolution.skillsBg", Enumerable.Range(1, 5).Select(i => "Skill" + i + ":Cell_SkillIcon").ToArray() },
 		{ "Popup_CreatureInfo", new[] { "UpgradeLabelArea/UpgradeLabel:UILabel", "Cell_EquipEquipped:Cell_EquipEquipped EquipType=WEAPON eLimitKey=eNormal",
 			"ArmorEquipped:Cell_EquipEquipped EquipType=ARMOR eLimitKey=eNormal", "AccEquipped:Cell_EquipEquipped EquipType=ACC eLimitKey=eNormal" } },
-		{ "WorldMapObj.MapScroll", new[] { "Lobby:WorldMapMapObj AreaNo=0", "Area1:WorldMapMapObj AreaNo=1" } },
+		{ "WorldMapObj.MapScroll", new[] { "Lobby:WorldMapMapObj AreaNo=0", "Area1:WorldMapMapObj AreaNo=1", "DayDungeon:DayDungeonSpine SkeletonAnimation._animationName=CLOSE SkeletonAnimation.loop=True",
+			"SpecialDungeon:SpecialDungeonWorldMap SkeletonAnimation._animationName=CLOSE SkeletonAnimation.loop=True" } },
 		{ "Popup_StageInfo.StageListBg", new[] { "StageList:UltimateScroll MaxPerLine=1" } },
 		{ "Popup_Battle.CreatureTeamBg", new[] { "TeamBg" } },
 		{ "PlayGameScene", new[] { "RootBasic", "ObjLayer" } },
@@ -171,6 +178,9 @@ public static class Program
 		{ "Popup_BattleMode", new[] { "BattleModeScroll:UltimateScroll Type=LEFT_AND_RIGHT" } },
 		{ "Popup_GateDefence", new[] { "AutoSkill:Cell_GateDefenceAutoSkill" } },
 		{ "Popup_GateDefenseResult.DecoSprite", new[] { "Deco1:UISprite", "Deco2:UISprite" } },
+		{ "ClearEffect.DecoSprite", new[] { "Deco1:UISprite", "Deco2:UISprite" } },
+		{ "Popup_DayDungeon", new[] { "tab_bg_fire:tag_atribute_Btn", "tab_bg_forest:tag_atribute_Btn", "tab_bg_water:tag_atribute_Btn", "Illust:Cell_UIIllust" } },
+		{ "Popup_DayDungeon.f_ultimateScs", new[] { "fire", "forest", "water" }.Select(a => a + "Levels:UltimateScrollForPrefab CellPrefab=Prefabs/UI/Popup/Popup_DayDungeon/Cell_DayDungeon_Detail").ToArray() },
 	};
 	// The values that a prefab set on the object of a field ("[<script>.]<member>=<value> ...", a prefab's path for a member that
 	// holds one), and the fields that refer to another field's object ("" the script's own, "^" the object above carrying the
@@ -187,6 +197,7 @@ public static class Program
 		{ "ThrowObject.boxCol", "isTrigger=True" },
 		{ "ThrowObject.circleCol", "isTrigger=True" },
 		{ "Popup_StageResult.ArenaResultSprite", "spriteName=success" },
+		{ "Popup_DayDungeon.f_ultiscrollClearReward", "CellPrefab=Prefabs/UI/Common/Cell_ItemDefaultCtrl" },
 		{ "SceneControlData.StagePause", "buttonKind=PAUSE" },
 		{ "Remover.groundRemover", "isTrigger=True" },
 		{ "Remover.leftRemover", "isTrigger=True" },
@@ -255,6 +266,7 @@ public static class Program
 		{ "Area_GuildMyInfo._DataLabelArr1", 4 },
 		{ "Area_GuildMyInfo._DataLabelArr2", 5 },
 		{ "GateDefenseInterface.bossThumbList", 3 },
+		{ "Popup_DayDungeonResult.f_boxEffects", 3 },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children), other scripts on its objects and the values set on them.

@@ -77,14 +77,19 @@ public class SkeletonAnimation : SkeletonRenderer
 		public BonsParam(string name) { this.name = name; }
 	}
 
+	// The animation that the prefab starts with on track 0 (none on a blank prefab), looped if it says so.
+	[SerializeField] string _animationName;
+	public bool loop;
+
 	public override void Reset() { Reset(null); }
 
-	// Rebuilds skeleton and state, plays initAction once on track 0 if given (a blank prefab loops nothing), then tells CallbackReset.
+	// Rebuilds skeleton and state, plays initAction once on track 0 if given (else the prefab's own), then tells CallbackReset.
 	public void Reset(string initAction)
 	{
 		base.Reset();
 		state = new Spine.AnimationState(skeleton.Data);
 		if (!string.IsNullOrEmpty(initAction)) state.SetAnimation(0, initAction, false);
+		else if (!string.IsNullOrEmpty(_animationName)) state.SetAnimation(0, _animationName, loop);
 		if (CallbackReset != null) CallbackReset();
 	}
 

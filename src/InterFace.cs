@@ -657,7 +657,7 @@ public class InterFace : Common_Cached
 	{
 		if (targetCreature.cachedGameObject != null)
 		{
-			targetCreature.skeletonAction.ActionScale(ActionKind.scale, ActionType.actionTo, ActionEaseType.linear, targetCreature, new Vector3(0.0f, 20.0f, 1.0f), 0.0f, 0.12f, SetTargetScaleEffect1Finish);
+			targetCreature.skeletonAction.ActionScale(ActionKind.scale, ActionType.actionTo, ActionEaseType.linear, targetCreature, new Vector3(0.0f, 20.0f, 1.0f), 0.0f, 0.12f, SetTargetScaleEffect1Finish, true);
 		}
 		else
 		{
@@ -671,7 +671,7 @@ public class InterFace : Common_Cached
 	{
 		if (targetCreature.cachedGameObject != null)
 		{
-			targetCreature.skeletonAction.ActionScale(ActionKind.scale, ActionType.actionTo, ActionEaseType.linear, targetCreature, new Vector3(0.0f, 20.0f, 1.0f), 0.0f, 0.12f, SetTargetScaleEffect2Finish);
+			targetCreature.skeletonAction.ActionScale(ActionKind.scale, ActionType.actionTo, ActionEaseType.linear, targetCreature, new Vector3(0.0f, 20.0f, 1.0f), 0.0f, 0.12f, SetTargetScaleEffect2Finish, true);
 		}
 		else
 		{
@@ -723,11 +723,11 @@ public class InterFace : Common_Cached
 
 				if (i == nowLiveCreatreList.Count - 1)
 				{
-					targetNowCreature.skeletonAction.ActionScale(ActionKind.scale, ActionType.actionTo, ActionEaseType.linear, targetNowCreature, new Vector3(1.0f, 1.0f, 1.0f), 0, 0.1f, SetTargetScaleEffect3Finish);
+					targetNowCreature.skeletonAction.ActionScale(ActionKind.scale, ActionType.actionTo, ActionEaseType.linear, targetNowCreature, new Vector3(1.0f, 1.0f, 1.0f), 0, 0.1f, SetTargetScaleEffect3Finish, true);
 				}
 				else
 				{
-					targetNowCreature.skeletonAction.ActionScale(ActionKind.scale, ActionType.actionTo, ActionEaseType.linear, targetNowCreature, new Vector3(1.0f, 1.0f, 1.0f), 0, 0.1f, SetTargetScaleEffect4Finish);
+					targetNowCreature.skeletonAction.ActionScale(ActionKind.scale, ActionType.actionTo, ActionEaseType.linear, targetNowCreature, new Vector3(1.0f, 1.0f, 1.0f), 0, 0.1f, SetTargetScaleEffect4Finish, true);
 				}
 
 

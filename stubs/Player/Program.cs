@@ -40,6 +40,7 @@ public static class Program
 		{ "LevelUp_Spine", "SkeletonAnimation" },
 		{ "Prefabs/PlayGame/DamageUILabel", "DamageLabelScript" },
 		{ "Prefabs/PlayGame/ThrowSpineObject", "ThrowObject" },
+		{ "Prefabs/PlayGame/InterfaceCreature_for_Cooperator", "InterfaceCreature" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -111,6 +112,9 @@ public static class Program
 		{ "WorldMapMapObj.MapWidget", "UIButton" },
 		{ "Popup_StageInfo.StageInfoBg", "TweenPosition" },
 		{ "Popup_StageInfo.StageListBg", "TweenPosition" },
+		{ "Ctrl_Cell_CreatureThum", "Cell_CreatureThum, UISprite" },
+		{ "GiantText", "UISprite" },
+		{ "Cell_Cooperator", "UIWidget" },
 	};
 	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
@@ -142,6 +146,7 @@ public static class Program
 		{ "SceneControlData.EffectPanelTransform", new[] { "EffectObjectArea", "DamageLabelCanvas/Canvas", "ThrowObject", "InfoTextArea", "EtcEffectArea" } },
 		{ "SceneControlData.UserBuffGrid", new[] { "BuffSkillUi:UIGrid" } },
 		{ "StageBgEffect.Layer1", new[] { "Ground_Grid/Ground:BoxCollider2D layer=Ground size=100000,200 offset=0,-333" } },
+		{ "StageBgEffect.Layer5", new[] { "StarEffectArea" } },
 		{ "InterfaceCreature.interfaceText", Enumerable.Range(1, 3).Select(i => "Text" + i + ":InfoText").ToArray() },
 		{ "InterfaceGiantArea.SkillSpriteArr", new[] { "Action1:UISprite", "Action2:UISprite", "Skill:UISprite" } },
 		{ "CreatureBasicInfo.soundVoice", new[] { "Voice1:AudioSource", "Voice2:AudioSource" } },
@@ -164,6 +169,16 @@ public static class Program
 		{ "Popup_PriceAnimation.Prices", new[] { "Price:CommonPrice" } },
 		{ "Popup_PriceAnimation.Positions", new[] { "Price:TweenPosition" } },
 		{ "Popup_PriceAnimation.Alphas", new[] { "Price:TweenAlpha" } },
+		{ "Popup_GiantBattle.CreatureTeamBg", new[] { "TeamBg", "TeamBg2" } },
+		{ "Popup_Squad.TeamTypeTabObj", new[] { "Team1:UIButton", "Team2:UIButton", "Team3:UIButton" } },
+		{ "Popup_GiantBattle.GiantNameObj", new[] { "Label_GiantTitle:UILabel", "Label_GiantName:UILabel" } },
+		{ "Popup_GiantBattle.f_ctrl_moveAni", new[] { "FriendList:Obj_FriendList_GiantBattle" } },
+		{ "Obj_FriendList_GiantBattle", new[] { "UltimateScrollForPrefab:UltimateScrollForPrefab CellPrefab=Prefabs/UI/Popup/Popup_GiantBattle/Cell_Cooperator" } },
+		{ "Cell_Cooperator", new[] { "Thum:Cell_CreatureThum" } },
+		{ "GiantText", new[] { "Label:UILabel" } },
+		{ "GiantBattle_BurstAlert_ExplainObj", new[] { "Sprite:UISprite" } },
+		{ "ClearEffect.DecoSprite", new[] { "Deco1:UISprite", "Deco2:UISprite" } },
+		{ "ClearEffect.DecoAction", new[] { "Deco1:Common_Action", "Deco2:Common_Action" } },
 	};
 	// The values that a prefab set on the object of a field ("[<script>.]<member>=<value> ...", a prefab's path for a member that
 	// holds one), and the fields that refer to another field's object ("" the script's own, "^" the object above carrying the
@@ -180,6 +195,7 @@ public static class Program
 		{ "ThrowObject.boxCol", "isTrigger=True" },
 		{ "ThrowObject.circleCol", "isTrigger=True" },
 		{ "Popup_StageResult.ArenaResultSprite", "spriteName=success" },
+		{ "ClearEffect.ArenaResultSprite", "spriteName=success" },
 		{ "SceneControlData.StagePause", "buttonKind=PAUSE" },
 		{ "Remover.groundRemover", "isTrigger=True" },
 		{ "Remover.leftRemover", "isTrigger=True" },
@@ -209,6 +225,7 @@ public static class Program
 		{ "Cell_GiantSelect.GiantBuyButton", "GiantLockObj" },
 		{ "Cell_GiantSelect.GiantSelectButton", "GiantUnLockObj" },
 		{ "Cell_GiantSelect.GiantUsedButton", "GiantUnLockObj" },
+		{ "Cell_GiantSelect.GiantNeedPieceLabel", "GiantLockObj" },
 	};
 	// How many objects a field held (an array's length, 0 for a field that the prefab left empty).
 	static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
@@ -244,6 +261,7 @@ public static class Program
 		{ "Cell_GuildJoinData.Cell_GuildListInfo", 0 },
 		{ "Area_GuildMyInfo._DataLabelArr1", 4 },
 		{ "Area_GuildMyInfo._DataLabelArr2", 5 },
+		{ "Popup_GiantBattle.BattlePointLabels", 2 },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children), other scripts on its objects and the values set on them.
@@ -251,7 +269,7 @@ public static class Program
 	{
 		{ typeof(GlobalNavigation), c => {
 			GlobalNavigation n = (GlobalNavigation)c;
-			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET, Item.ENUM_ITEM_BUY_TYPE.RECYCLE })
+			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET, Item.ENUM_ITEM_BUY_TYPE.RECYCLE, Item.ENUM_ITEM_BUY_TYPE.GIANT_PIECE })
 			{
 				UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString());
 				r.ResourceType = t;

@@ -118,7 +118,7 @@ namespace UnityEngine
 				{
 					Type ft = f.FieldType;
 					if (!Kept(f)) continue;
-					string key = t.Name.Split('`')[0] + "." + f.Name;
+					string key = Key(c.GetType(), t, f.Name);
 					if ((ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && f.GetValue(c) == null) { f.SetValue(c, Elements(g, ft, key, depth)); continue; }
 					// An array that the script sizes itself has its slots filled, as the prefab filled them.
 					if (ft.IsArray && f.GetValue(c) is Array slots && (ft.GetElementType() == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft.GetElementType())))
@@ -155,6 +155,15 @@ namespace UnityEngine
 			foreach (Component c in own)
 				for (Type t = c.GetType(); t != null; t = t.BaseType)
 					if (Held.TryGetValue(t, out Action<Component> build)) build(c);
+		}
+
+		// A field's key, "<script>.<field>": the prefab of a script holds its own objects for the fields that it inherits, so its own
+		// name goes before that of the class declaring the field where a table names it.
+		static string Key(Type script, Type declaring, string field)
+		{
+			string own = script.Name + "." + field;
+			bool named = Children.ContainsKey(own) || Lengths.ContainsKey(own) || Values.ContainsKey(own) || SameAs.ContainsKey(own) || Under.ContainsKey(own) || FieldBeside.ContainsKey(own);
+			return script != declaring && named ? own : declaring.Name.Split('`')[0] + "." + field;
 		}
 
 		static Transform Box(string name, Transform parent)

@@ -30,4 +30,42 @@ public class GiantTests
 		string back = Setup.Play("wait 20\ntap Intro_Animation.requestDataUser\nwait 10\ntap CancelButton\ntap LobbyScene.onClickBtn Popup_GiantInfo\ntap GiantButton#2\n", "giant");
 		Assert.Contains("SkillUpgradeLabel: Upgrade 1", back);
 	}
+
+	// The README's giant battle: Brontes is refused for want of pieces and the guide leads to the giant battle, whose start is
+	// refused while the second team (the lobby's page 2) is empty; the squad fills it, Hilda fights beside, and auto battle slays
+	// the boss: its pieces and Hilda's pay for Brontes.
+	const string JoinTeam = "tap CreatureListScroll/Cell_CreatureInfo(Clone)/button\ntap LeftPageBtn\ntap TeamChangeBtn\n";
+	internal const string Battle = "tap RightPageBtn\nwait 2\ntap LobbyScene.onClickBtn Popup_GiantInfo\ntap GiantBuyButton\ntap Popup_Confirm.onClickConfirm\n"
+		+ "tap CallbackBtn1\nwait 2\ntap BattleStartBtn\nscreen\ntap Popup_Message.onClickConfirm\ntap SquadBtn\nwait 2\n" + JoinTeam + JoinTeam + JoinTeam
+		+ "tap ExitBtn\nwait 2\ntap FriendList.InitCooperList\ntap Cell_Cooperator#1\nscreen\ntap BattleStartBtn\nwait 8\ntap StageAuto\nwait 150\nscreen\n"
+		+ "tap Popup_GiantBattleResult.ClickExitButton\nwait 3\ntap LobbyScene.onClickBtn Popup_GiantInfo\ntap GiantBuyButton\ntap Popup_Confirm.onClickConfirm\n";
+
+	[Fact]
+	public void A_giant_battle_with_both_teams_and_a_player_beside_slays_the_boss_and_its_pieces_buy_a_giant()
+	{
+		string[] screens = Setup.Play(Setup.Lobby + Battle, "giantbattle").Split("> screen");
+		string refused = screens[1], ready = screens[2], result = screens[3], bought = screens[4];
+
+		Assert.Contains("Label_GiantName: Brontes", refused);
+		Assert.Contains("TargetGiantHpLabel: 18597/18597", refused);
+		Assert.Contains("MessageLabel: Fill both teams to fight the giant.", refused);
+		Assert.Contains("STAMINALabel: 30", refused);
+
+		Assert.Contains("BattlePointLabels1: 5,006", ready);
+		Assert.Contains("m_labelNickName: Hilda (Lv. 18)", ready);
+		Assert.Contains("battlePoint: 3279", ready);
+
+		Assert.Contains("popup Popup_GiantBattleResult", result);
+		Assert.Contains("giantHpLeftLabel: 0", result);
+		Assert.Contains("rewardGiantValueLabel: 100", result);
+		Assert.Contains("rewardValueGiantValue_Added: 10", result);
+
+		// 400 pieces, 100 for the boss and 10 for the player beside, 500 for Brontes.
+		Assert.Contains("GIANT_PIECELabel: 10", bought);
+		Assert.DoesNotContain("popup Popup_Guide", bought);
+		JsonNode alice = Setup.Account("giantbattle");
+		Assert.Equal(0, (int)alice["GiantBoss"]["hp"]);
+		Assert.Equal(25, (int)alice["Resource"]["Stamina"]);
+		Assert.Contains("[3,[0,0,0,0,0]]", alice["Giant"].ToJsonString());
+	}
 }

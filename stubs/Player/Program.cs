@@ -196,6 +196,7 @@ public static class Program
 		{ "ThrowObject.circleCol", "isTrigger=True" },
 		{ "Popup_StageResult.ArenaResultSprite", "spriteName=success" },
 		{ "ClearEffect.ArenaResultSprite", "spriteName=success" },
+		{ "Popup_GiantBattle.f_colliderFriendPopup", "enabled=False" },
 		{ "SceneControlData.StagePause", "buttonKind=PAUSE" },
 		{ "Remover.groundRemover", "isTrigger=True" },
 		{ "Remover.leftRemover", "isTrigger=True" },

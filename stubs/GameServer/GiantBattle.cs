@@ -19,7 +19,8 @@ namespace GameServer
 			calls["game_battle_giant/battle_giant_end"] = GiantBattleEnd;
 		}
 
-		// The boss's row of its level in the data set: power, health, the pieces that slaying it gives.
+		// The boss's row of its level in the data set: power, health (what the client makes of that power), the pieces that slaying it
+		// gives.
 		JsonNode GiantBossLevel(int level) { return data["giant_battle"]["levels"][level - 1]; }
 
 		// The account's giant boss {level, hp, end, tries}: once its time is over the next one comes, a level higher if it was slain.

@@ -21,15 +21,6 @@ namespace GameServer
 			calls["game_daydungeon/game_daydungeon_battle"] = DayDungeonBattle;
 			calls["game_daydungeon/game_daydungeon_battle_end"] = DayDungeonBattleEnd;
 			calls["game_daydungeon/daydungeon_charge_chance"] = DayDungeonChargeChance;
-			// The battle modes' list (the way to the gate defence) asks for the giant battle's giant before it opens. Until the
-			// giant battle's own game_battle_giant/ calls answer it (and take its place, whichever registers first), the giant
-			// that the player fights with stands, untouched, for the rest of the day.
-			if (!calls.ContainsKey("game_battle_giant/battle_giant_view"))
-				calls["game_battle_giant/battle_giant_view"] = (f, u) => new JsonObject { ["User"] = new JsonObject { ["BattleGiant"] = new JsonObject
-				{
-					["giant_no"] = (int)u["Giant"][0], ["level"] = 1, ["max_level"] = 1, ["now_hp"] = 1, ["max_hp"] = 1,
-					["remain_time"] = (DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds,
-				} } };
 		}
 
 		// The creatures that a battle takes (a JSON list of bag tags): all of them the player's, at least one.

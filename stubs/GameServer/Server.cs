@@ -63,6 +63,7 @@ namespace GameServer
 			ScenarioCalls();
 			BattleCalls();
 			DungeonCalls();
+			GiantBattleCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

@@ -45,6 +45,7 @@ public static class Program
 		{ "UI_EvoStone_Exchange_Effect_Obj", "SkeletonAnimation" },
 		{ "Prefabs/UI/Popup/Popup_BattleMode/Cell_battleMode", "Cell_BattleMode" },
 		{ "Prefabs/PlayGame/GateDoor/", "GateDefenseDoor" },
+		{ "Prefabs/PlayGame/InterfaceCreature_for_Cooperator", "InterfaceCreature" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -128,6 +129,9 @@ public static class Program
 		{ "Cell_UIIllust", "UISprite" },
 		{ "Cell_DayDungeon_Detail", "UIWidget, UIButton" },
 		{ "Cell_ItemDefaultCtrl", "UIWidget" },
+		{ "Ctrl_Cell_CreatureThum", "Cell_CreatureThum, UISprite" },
+		{ "GiantText", "UISprite" },
+		{ "Cell_Cooperator", "UIWidget" },
 	};
 	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
@@ -164,6 +168,7 @@ public static class Program
 		{ "SceneControlData.EffectPanelTransform", new[] { "EffectObjectArea", "DamageLabelCanvas/Canvas", "ThrowObject", "InfoTextArea", "EtcEffectArea" } },
 		{ "SceneControlData.UserBuffGrid", new[] { "BuffSkillUi:UIGrid" } },
 		{ "StageBgEffect.Layer1", new[] { "Ground_Grid/Ground:BoxCollider2D layer=Ground size=100000,200 offset=0,-333" } },
+		{ "StageBgEffect.Layer5", new[] { "StarEffectArea" } },
 		{ "InterfaceCreature.interfaceText", Enumerable.Range(1, 3).Select(i => "Text" + i + ":InfoText").ToArray() },
 		{ "InterfaceGiantArea.SkillSpriteArr", new[] { "Action1:UISprite", "Action2:UISprite", "Skill:UISprite" } },
 		{ "CreatureBasicInfo.soundVoice", new[] { "Voice1:AudioSource", "Voice2:AudioSource" } },
@@ -192,6 +197,15 @@ public static class Program
 		{ "ClearEffect.DecoSprite", new[] { "Deco1:UISprite", "Deco2:UISprite" } },
 		{ "Popup_DayDungeon", new[] { "tab_bg_fire:tag_atribute_Btn", "tab_bg_forest:tag_atribute_Btn", "tab_bg_water:tag_atribute_Btn", "Illust:Cell_UIIllust" } },
 		{ "Popup_DayDungeon.f_ultimateScs", new[] { "fire", "forest", "water" }.Select(a => a + "Levels:UltimateScrollForPrefab CellPrefab=Prefabs/UI/Popup/Popup_DayDungeon/Cell_DayDungeon_Detail").ToArray() },
+		{ "Popup_GiantBattle.CreatureTeamBg", new[] { "TeamBg", "TeamBg2" } },
+		{ "Popup_Squad.TeamTypeTabObj", new[] { "Team1:UIButton", "Team2:UIButton", "Team3:UIButton" } },
+		{ "Popup_GiantBattle.GiantNameObj", new[] { "Label_GiantTitle:UILabel", "Label_GiantName:UILabel" } },
+		{ "Popup_GiantBattle.f_ctrl_moveAni", new[] { "FriendList:Obj_FriendList_GiantBattle" } },
+		{ "Obj_FriendList_GiantBattle", new[] { "UltimateScrollForPrefab:UltimateScrollForPrefab CellPrefab=Prefabs/UI/Popup/Popup_GiantBattle/Cell_Cooperator" } },
+		{ "Cell_Cooperator", new[] { "Thum:Cell_CreatureThum" } },
+		{ "GiantText", new[] { "Label:UILabel" } },
+		{ "GiantBattle_BurstAlert_ExplainObj", new[] { "Sprite:UISprite" } },
+		{ "ClearEffect.DecoAction", new[] { "Deco1:Common_Action", "Deco2:Common_Action" } },
 	};
 	// The values that a prefab set on the object of a field ("[<script>.]<member>=<value> ...", a prefab's path for a member that
 	// holds one), and the fields that refer to another field's object ("" the script's own, "^" the object above carrying the
@@ -210,6 +224,8 @@ public static class Program
 		{ "ThrowObject.circleCol", "isTrigger=True" },
 		{ "Popup_StageResult.ArenaResultSprite", "spriteName=success" },
 		{ "Popup_DayDungeon.f_ultiscrollClearReward", "CellPrefab=Prefabs/UI/Common/Cell_ItemDefaultCtrl" },
+		{ "ClearEffect.ArenaResultSprite", "spriteName=success" },
+		{ "Popup_GiantBattle.f_colliderFriendPopup", "enabled=False" },
 		{ "SceneControlData.StagePause", "buttonKind=PAUSE" },
 		{ "Remover.groundRemover", "isTrigger=True" },
 		{ "Remover.leftRemover", "isTrigger=True" },
@@ -242,6 +258,7 @@ public static class Program
 		{ "Popup_GateDefenseResult.GateExitButton", "GateButtonTrans" },
 		{ "Popup_GateDefenseResult.GateRetryButton", "GateButtonTrans" },
 		{ "Popup_GateDefenseResult.retryPrice", "GateButtonTrans/GateRetryButton" },
+		{ "Cell_GiantSelect.GiantNeedPieceLabel", "GiantLockObj" },
 	};
 	// How many objects a field held (an array's length, 0 for a field that the prefab left empty).
 	static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
@@ -280,6 +297,7 @@ public static class Program
 		{ "Popup_TwoPriceConfirm.PriceBgs", 2 },
 		{ "GateDefenseInterface.bossThumbList", 3 },
 		{ "Popup_DayDungeonResult.f_boxEffects", 3 },
+		{ "Popup_GiantBattle.BattlePointLabels", 2 },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children), other scripts on its objects and the values set on them.
@@ -287,7 +305,7 @@ public static class Program
 	{
 		{ typeof(GlobalNavigation), c => {
 			GlobalNavigation n = (GlobalNavigation)c;
-			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET, Item.ENUM_ITEM_BUY_TYPE.RECYCLE,
+			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET, Item.ENUM_ITEM_BUY_TYPE.RECYCLE, Item.ENUM_ITEM_BUY_TYPE.GIANT_PIECE,
 				Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FIRE1, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FIRE2, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FIRE3, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_WATER1,
 				Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_WATER2, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_WATER3, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FOREST1, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FOREST2, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FOREST3 })
 			{

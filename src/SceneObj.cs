@@ -122,6 +122,10 @@ public class SceneObj : UpdatePopup
 
             InstancePopupList.Add("Popup_GuildExchangeShop", delegate () { PopupInstance<Popup_GuildExChangeShop>.Show(); });
 
+            InstancePopupList.Add("Popup_GuildGreatBattle", delegate () { PopupInstance<Popup_GuildGreatBattle>.Show(); });
+
+            InstancePopupList.Add("Popup_GuildGreatBattleSquad", delegate () { PopupInstance<Popup_GuildGreatBattleSquad>.Show(); });
+
             InstancePopupList.Add("Popup_GuildAttendReward", delegate ()
             {
                 PopupInstance<Popup_GuildAttendReward>.Show().setAttend(false);

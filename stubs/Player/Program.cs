@@ -40,6 +40,11 @@ public static class Program
 		{ "LevelUp_Spine", "SkeletonAnimation" },
 		{ "Prefabs/PlayGame/DamageUILabel", "DamageLabelScript" },
 		{ "Prefabs/PlayGame/ThrowSpineObject", "ThrowObject" },
+		{ "IllustBattle_1001_Atlas", "UIAtlas" },
+		{ "IllustBattle_1002_Atlas", "UIAtlas" },
+		{ "IllustBattle_1003_Atlas", "UIAtlas" },
+		{ "IllustBattle_1004_Atlas", "UIAtlas" },
+		{ "IllustBattle_1005_Atlas", "UIAtlas" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -69,6 +74,9 @@ public static class Program
 		{ "Cell_GuildRequestUserData", "UIWidget" },
 		{ "Cell_GuildJoinData", "UIWidget" },
 		{ "Popup_GuildMember.ButtonList", "UILabel" },
+		{ "Cell_GuildGreatBattleSquad", "UISprite" },
+		{ "Popup_GuildGreatBattleSquad.joinButton", "UISprite" },
+		{ "Cell_GuildGreatBattleBasic", "UIButton" },
 		{ "UltimateScroll", "UIScrollView" },
 		{ "Cell_Summon", "UIWidget" },
 		{ "Cell_SummonLucky", "UISprite" },
@@ -122,6 +130,8 @@ public static class Program
 		{ "Popup_SummonResult.OneMoreButton", new[] { "CommonPrice:CommonPrice" } },
 		{ "Popup_SummonResult.mGoSpecialSummonLabel", new[] { "SkeletonAnimation:SkeletonAnimation" } },
 		{ "Popup_SummonResult.starGradeGrid", Enumerable.Range(1, 6).Select(i => "Star" + i + ":UISprite").ToArray() },
+		{ "Cell_GuildGreatBattleSquad.addButtonContainer", new[] { "NumberLabel:UILabel" } },
+		{ "Popup_GuildGreatBattleSquad.joinButton", new[] { "Label:UILabel" } },
 		{ "Popup_ShopMode", new[] { "UltimateScroll:UltimateScroll Type=LEFT_AND_RIGHT" } },
 		{ "Popup_BannerPakcage.BuyBtn", new[] { "BuyBtn1:UIButton", "BuyBtn2:UIButton" } },
 		{ "Popup_BannerPakcage.BuyLabel", new[] { "BuyLabel1:UILabel", "BuyLabel2:UILabel" } },
@@ -206,6 +216,7 @@ public static class Program
 		{ "Popup_SummonResult.OneMoreButton", "Buttons" },
 		{ "Cell_SpecialShopTab.timeTipLabel", "timeTipBg" },
 		{ "Popup_Equip.MakeScroll", "EquipMakeArea" },
+		{ "Cell_GuildGreatBattleSquad.numberLabel1", "numberBg" },
 		{ "Cell_GiantSelect.GiantBuyButton", "GiantLockObj" },
 		{ "Cell_GiantSelect.GiantSelectButton", "GiantUnLockObj" },
 		{ "Cell_GiantSelect.GiantUsedButton", "GiantUnLockObj" },
@@ -337,7 +348,8 @@ public static class Program
 	};
 	// The asset bundles of the game's resource packs whose prefabs the screens load: placeholders in the device's AssetBundle folder,
 	// each loading as the prefab of its name.
-	static readonly string[] Bundles = { "EquipManufacture_Spine", "CreatureEquipEffect_Obj", "UI_CreatureUpgrade_Effect", "Creature_Evolution_Effect", "BattleTextEvent_Spine", "LevelUp_Spine" };
+	static readonly string[] Bundles = { "EquipManufacture_Spine", "CreatureEquipEffect_Obj", "UI_CreatureUpgrade_Effect", "Creature_Evolution_Effect", "BattleTextEvent_Spine", "LevelUp_Spine",
+		"IllustBattle_1001_Atlas", "IllustBattle_1002_Atlas", "IllustBattle_1003_Atlas", "IllustBattle_1004_Atlas", "IllustBattle_1005_Atlas" };
 	// The project's layer collision matrix: the pairs of layers that do not touch.
 	static readonly string[][] IgnoredLayers = { new[] { "PhysicCharacter", "Ground" }, new[] { "PhysicMonster", "Ground" } };
 	// The scripts that hold the objects of a scene (each object of their fields built as deep as a prefab of its own); the scene's

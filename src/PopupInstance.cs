@@ -111,9 +111,13 @@ public abstract class PopupInstance<T> : Common_Popup where T : PopupInstance<T>
         }
     }
     
+	/// <summary>
+	/// The active popup, else the hidden one made for it, which Show then shows, so a caller can
+	/// set its data before showing it.
+	/// </summary>
 	public static T ActivePopup()
 	{
-		return Popup(true);
+		return Popup(true) ?? Popup(false, false);
 	}
 
     private string PopupSceneName;

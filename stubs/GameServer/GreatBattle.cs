@@ -1,9 +1,9 @@
-// The game server stand-in's game_guild/guild_nantoo_* calls: the guild great battle. A guild's battle starts with its first
-// look at it: the opposing guild is another guild whose members have a defence squad (team 7) of five, and the battle runs a day.
-// Members sign up with a squad of five; each has two attacks and two badges (lives). An attacker picks a defender, gets ready,
-// fights and reports the result: a win takes a badge and gives the attacker's guild points, a lost attack gives the defenders'
-// guild points. The battle is kept in the guild (its "nantoo": opponent, end, both sides' points), each member's part in their
-// account ("Nantoo").
+// The game server stand-in's game_guild/guild_nantoo_* calls: the guild great battle. A guild's battle begins with its first
+// look at it, against another guild whose members have a defence squad (team 7) of five, and runs a day; sign-up is open as long.
+// A member signs up with a squad of five different creatures and has two attacks and two badges (lives). An attacker picks a
+// defender (who is then getting ready, then in battle, for no one else), fights and reports the result: the loser loses a badge,
+// a win gives the attacker's guild points, a loss the defenders' guild. The battle is kept in the guild ("nantoo": the opponent,
+// the end, both sides' points), each member's part in their account ("Nantoo").
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

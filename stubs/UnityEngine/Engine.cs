@@ -74,7 +74,7 @@ namespace UnityEngine
 		static void Run(Component[] all, string method)
 		{
 			foreach (Component c in all)
-				if (c.started && !c.destroyed && c is MonoBehaviour m && m.isActiveAndEnabled) Call(c, method, null, true);
+				if (c.started && !c.destroyed && c is MonoBehaviour m && Find(c.GetType(), method, 0) != null && m.isActiveAndEnabled) Call(c, method, null, true);
 		}
 
 		static MethodInfo Find(Type type, string name, int args)

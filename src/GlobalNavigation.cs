@@ -621,7 +621,7 @@ public class GlobalNavigation : UpdatePopup
 			return ;
 		}
 		// 마스코트 변신 팝업 띄워준다
-		if(PopupInstance<Popup_EditMascot>.ActivePopup() == null)
+		if(!PopupInstance<Popup_EditMascot>.IsActive)
 		{
 			PopupInstance<Popup_EditMascot>.Show();
 		}

@@ -353,7 +353,7 @@ namespace GameServer
 		}
 
 		// ENUM_TEAM_TYPE.MASCOT: a creature row's place in each team is at [6][team].
-		const int MascotTeam = 8;
+		const int MascotTeam = 6;
 
 		JsonObject ChangeGuildMascot(NameValueCollection f, JsonObject u)
 		{

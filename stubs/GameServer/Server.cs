@@ -64,6 +64,7 @@ namespace GameServer
 			BattleCalls();
 			DungeonCalls();
 			GiantBattleCalls();
+			GreatBattleCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

@@ -46,6 +46,12 @@ public static class Program
 		{ "Prefabs/UI/Popup/Popup_BattleMode/Cell_battleMode", "Cell_BattleMode" },
 		{ "Prefabs/PlayGame/GateDoor/", "GateDefenseDoor" },
 		{ "Prefabs/PlayGame/InterfaceCreature_for_Cooperator", "InterfaceCreature" },
+		{ "Prefabs/PlayGame/GuildGreatBattle/GuildGreatBattle_Interface_Area", "Interface_GuildGreatBattle" },
+		{ "IllustBattle_1001_Atlas", "UIAtlas" },
+		{ "IllustBattle_1002_Atlas", "UIAtlas" },
+		{ "IllustBattle_1003_Atlas", "UIAtlas" },
+		{ "IllustBattle_1004_Atlas", "UIAtlas" },
+		{ "IllustBattle_1005_Atlas", "UIAtlas" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -75,6 +81,10 @@ public static class Program
 		{ "Cell_GuildRequestUserData", "UIWidget" },
 		{ "Cell_GuildJoinData", "UIWidget" },
 		{ "Popup_GuildMember.ButtonList", "UILabel" },
+		{ "Cell_GuildGreatBattleSquad", "UISprite" },
+		{ "Popup_GuildGreatBattleSquad.joinButton", "UISprite" },
+		{ "Cell_GuildGreatBattleBasic", "UIButton" },
+		{ "Cell_CreatureInfo", "UIWidget" },
 		{ "UltimateScroll", "UIScrollView" },
 		{ "Cell_Summon", "UIWidget" },
 		{ "Cell_SummonLucky", "UISprite" },
@@ -143,6 +153,11 @@ public static class Program
 		{ "Popup_SummonResult.OneMoreButton", new[] { "CommonPrice:CommonPrice" } },
 		{ "Popup_SummonResult.mGoSpecialSummonLabel", new[] { "SkeletonAnimation:SkeletonAnimation" } },
 		{ "Popup_SummonResult.starGradeGrid", Enumerable.Range(1, 6).Select(i => "Star" + i + ":UISprite").ToArray() },
+		{ "Cell_GuildGreatBattleSquad.addButtonContainer", new[] { "NumberLabel:UILabel" } },
+		{ "Popup_GuildGreatBattleSquad.joinButton", new[] { "Label:UILabel" } },
+		{ "Popup_GuildGreatBattle", new[] { "LeftContainer:UIWidget", "RightContainer:UIWidget", "ResultContainer:UIWidget" } },
+		{ "Popup_GuildGreatBattle.recordsParent1", new[] { "Wins:UILabel", "WinMark:UILabel text=W", "Losses:UILabel", "LossMark:UILabel text=L" } },
+		{ "Popup_GuildGreatBattle.recordsParent2", new[] { "Wins:UILabel", "WinMark:UILabel text=W", "Losses:UILabel", "LossMark:UILabel text=L" } },
 		{ "Popup_ShopMode", new[] { "UltimateScroll:UltimateScroll Type=LEFT_AND_RIGHT" } },
 		{ "Popup_BannerPakcage.BuyBtn", new[] { "BuyBtn1:UIButton", "BuyBtn2:UIButton" } },
 		{ "Popup_BannerPakcage.BuyLabel", new[] { "BuyLabel1:UILabel", "BuyLabel2:UILabel" } },
@@ -169,6 +184,7 @@ public static class Program
 		{ "SceneControlData.UserBuffGrid", new[] { "BuffSkillUi:UIGrid" } },
 		{ "StageBgEffect.Layer1", new[] { "Ground_Grid/Ground:BoxCollider2D layer=Ground size=100000,200 offset=0,-333" } },
 		{ "StageBgEffect.Layer5", new[] { "StarEffectArea" } },
+		{ "StageBgEffect.Layer2", new[] { "LeftArea/PeopleObj1:UISprite", "LeftArea/PeopleObj2:UISprite", "RightArea/PeopleObj1:UISprite", "RightArea/PeopleObj2:UISprite" } },
 		{ "InterfaceCreature.interfaceText", Enumerable.Range(1, 3).Select(i => "Text" + i + ":InfoText").ToArray() },
 		{ "InterfaceGiantArea.SkillSpriteArr", new[] { "Action1:UISprite", "Action2:UISprite", "Skill:UISprite" } },
 		{ "CreatureBasicInfo.soundVoice", new[] { "Voice1:AudioSource", "Voice2:AudioSource" } },
@@ -252,6 +268,10 @@ public static class Program
 		{ "Popup_SummonResult.OneMoreButton", "Buttons" },
 		{ "Cell_SpecialShopTab.timeTipLabel", "timeTipBg" },
 		{ "Popup_Equip.MakeScroll", "EquipMakeArea" },
+		{ "Cell_GuildGreatBattleSquad.numberLabel1", "numberBg" },
+		{ "Popup_GuildGreatBattle.ulScrollView1", "LeftContainer" },
+		{ "Popup_GuildGreatBattle.ulScrollView2", "RightContainer" },
+		{ "Popup_GuildGreatBattle.resultTextSprite", "ResultContainer" },
 		{ "Cell_GiantSelect.GiantBuyButton", "GiantLockObj" },
 		{ "Cell_GiantSelect.GiantSelectButton", "GiantUnLockObj" },
 		{ "Cell_GiantSelect.GiantUsedButton", "GiantUnLockObj" },
@@ -298,6 +318,9 @@ public static class Program
 		{ "GateDefenseInterface.bossThumbList", 3 },
 		{ "Popup_DayDungeonResult.f_boxEffects", 3 },
 		{ "Popup_GiantBattle.BattlePointLabels", 2 },
+		{ "Popup_GuildGreatBattleReady.badges1", 2 },
+		{ "Popup_GuildGreatBattleReady.badges2", 2 },
+		{ "Popup_GuildGreatBattleReady.resultBadgeArr", 4 },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children), other scripts on its objects and the values set on them.
@@ -394,7 +417,8 @@ public static class Program
 	// The asset bundles of the game's resource packs whose prefabs the screens load: placeholders in the device's AssetBundle folder,
 	// each loading as the prefab of its name.
 	static readonly string[] Bundles = { "EquipManufacture_Spine", "CreatureEquipEffect_Obj", "UI_CreatureUpgrade_Effect", "Creature_Evolution_Effect", "BattleTextEvent_Spine", "LevelUp_Spine",
-		"Creature_BreakLimit_Effect_Obj", "Creature_Equip_Spine", "UI_EvoStone_Exchange_Effect_Obj" };
+		"Creature_BreakLimit_Effect_Obj", "Creature_Equip_Spine", "UI_EvoStone_Exchange_Effect_Obj",
+		"IllustBattle_1001_Atlas", "IllustBattle_1002_Atlas", "IllustBattle_1003_Atlas", "IllustBattle_1004_Atlas", "IllustBattle_1005_Atlas" };
 	// The project's layer collision matrix: the pairs of layers that do not touch.
 	static readonly string[][] IgnoredLayers = { new[] { "PhysicCharacter", "Ground" }, new[] { "PhysicMonster", "Ground" } };
 	// The scripts that hold the objects of a scene (each object of their fields built as deep as a prefab of its own); the scene's

@@ -51,7 +51,7 @@ public class GiantTests
 		Assert.Contains("MessageLabel: Fill both teams to fight the giant.", refused);
 		Assert.Contains("STAMINALabel: 30", refused);
 
-		Assert.Contains("BattlePointLabels1: 5,006", ready);
+		Assert.Contains("BattlePointLabels1: 4,604", ready);
 		Assert.Contains("m_labelNickName: Hilda (Lv. 18)", ready);
 		Assert.Contains("battlePoint: 3279", ready);
 

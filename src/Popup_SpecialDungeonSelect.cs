@@ -27,7 +27,7 @@ public class Popup_SpecialDungeonSelect : PopupInstance<Popup_SpecialDungeonSele
 		{
 			if( _Dungeon_Selectors == null )
 			{
-				_Dungeon_Selectors = GetComponentsInChildren<SpecialDungeon_Selector>();
+				_Dungeon_Selectors = GetComponentsInChildren<SpecialDungeon_Selector>(true);
 				for (E_SPECIAL_DUNGEON i = E_SPECIAL_DUNGEON.EVENT_DUNGEON; i <= E_SPECIAL_DUNGEON.ADVENT_DUNGEON; i++)
 				{
 					_Dungeon_Selectors[(int)i].SetDungeon(i);

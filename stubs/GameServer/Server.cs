@@ -62,6 +62,7 @@ namespace GameServer
 			EquipCalls();
 			ScenarioCalls();
 			BattleCalls();
+			AdventCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

@@ -40,6 +40,7 @@ public static class Program
 		{ "LevelUp_Spine", "SkeletonAnimation" },
 		{ "Prefabs/PlayGame/DamageUILabel", "DamageLabelScript" },
 		{ "Prefabs/PlayGame/ThrowSpineObject", "ThrowObject" },
+		{ "Prefabs/UI/Popup/Popup_AdventDungeon/", "Guardian" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -116,7 +117,19 @@ public static class Program
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
 	static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>
 	{
-		{ "LobbyObj", new[] { "ChatStatus:ChatStatus" } },
+		{ "LobbyObj", new[] { "ChatStatus:ChatStatus", "LobbyContents/AdventLobbyBtn:AdventLobbyBtn dungeonKey=ADVENT_DUNGEON",
+			"LobbyContents/EventLobbyBtn:AdventLobbyBtn dungeonKey=EVENT_DUNGEON", "LobbyContents:UserContentsEnable" } },
+		{ "Popup_AdventDungeonResult", new[] { "PointGauge/Point:AdventPoint", "PointGauge/Point/PointLabel:UILabel", "PointGauge/Point/PointLabel/Points:AdventPointUI", "PointGauge:AdventPointAni" } },
+		{ "Popup_AdventBossResultBattle", new[] { "WinEffect", "LoseEffect", "RetryButton", "HelpButton", "FriendPoint", "MyPoint" }.Select(k => k + ":StateControlComponent strEnableKey=" + k)
+			.Concat(new[] { "My", "Friend" }.SelectMany(p => new[] { p + "Point/Point:AdventPoint m_AmountType=" + p, p + "Point/Point/PointLabel:UILabel", p + "Point/Point/PointLabel/Points:AdventPointUI" })).ToArray() },
+		{ "Popup_AdventBossEnter", new[] { "BossInfo:AdventDungeonBossInfo" } },
+		{ "Popup_SpecialDungeonSelect", new[] { "EventDungeon:SpecialDungeon_Selector", "AdventDungeon:SpecialDungeon_Selector" } },
+		{ "Popup_AdventDungeon", new[] { "AdventBossAltar:SkeletonAnimation" }
+			.Concat(new[] { "Nothing", "Towers", "EnterBoss", "ReciveReward", "ReciveReward_Fail" }.Select(k => "AdventBossAltar/" + k + ":StateControlComponent strEnableKey=" + k))
+			.Concat(new[] { "fire", "forest", "water" }.SelectMany(a => Enumerable.Range(1, 3).SelectMany(l => new[] { "AdventBossAltar/Towers/" + a + l + ":SkeletonAnimation",
+				"AdventBossAltar/Towers/" + a + l + ":AdventTower _myAtribute=" + a + " _myLevel=" + l })))
+			.Concat(new[] { "AdventBossAltar:AdventBossAltar", "MyPoint:AdventPoint m_AmountType=My bEnableUse=True", "MyPoint/PointLabel:UILabel", "MyPoint/PointLabel/Points:AdventPointUI",
+				"FriendPoint:AdventPoint m_AmountType=Friend bEnableUse=True", "FriendPoint/PointLabel:UILabel", "FriendPoint/PointLabel/Points:AdventPointUI" }).ToArray() },
 		{ "Cell_Summon.SummonBtn", new[] { "CommonPrice:CommonPrice" } },
 		{ "Cell_Summon.Summon10Btn", new[] { "CommonPrice:CommonPrice" } },
 		{ "Popup_SummonResult.OneMoreButton", new[] { "CommonPrice:CommonPrice" } },
@@ -197,6 +210,10 @@ public static class Program
 		{ "ThrowObject.thisTransform", "" },
 		{ "ThrowCreatureBasic.thisThrowObj", "^" },
 		{ "Popup_CreatureInfo.UpgradeLabel", "UpgradeLabelArea/UpgradeLabel" },
+		{ "AdventBossAltar.goTowers", "Towers" },
+		{ "AdventBossAltar.mSkAnim", "" },
+		{ "AdventTower.mSkAnimBosAltar", "^" },
+		{ "AdventPointAni.adPoint", "Point" },
 	};
 	// The child (by name: one made for a field, else a blank one) of a script's object that holds the object of one of its fields
 	// ("<script>.<field>").
@@ -251,7 +268,7 @@ public static class Program
 	{
 		{ typeof(GlobalNavigation), c => {
 			GlobalNavigation n = (GlobalNavigation)c;
-			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET, Item.ENUM_ITEM_BUY_TYPE.RECYCLE })
+			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET, Item.ENUM_ITEM_BUY_TYPE.RECYCLE, Item.ENUM_ITEM_BUY_TYPE.EVENT_STAMINA })
 			{
 				UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString());
 				r.ResourceType = t;
@@ -274,6 +291,11 @@ public static class Program
 			open.parameters[0].value = "Popup_GiantInfo";
 			giant.onClick.Add(open);
 		} },
+		// The advent dungeon's entry holds the level dungeon's entry, whose start button enters the advent dungeon's battle.
+		{ typeof(Popup_AdventDungeonEnter), c => ((Popup_AdventDungeonEnter)c).mLevelDungeonEnter.BattleStartBtn.onClick.Add(new EventDelegate((Popup_AdventDungeonEnter)c, "OnClickEnter")) },
+		// The lobby's special dungeon buttons, each shown while the account's lobby contents hold its dungeon.
+		{ typeof(UserContentsEnable), c => ((UserContentsEnable)c).contents.AddRange(new[] { "advent", "event" }.Select(k => new UserContentsEnable.KeyValueContents { key = k + "_dungeon",
+			contens = c.transform.Find(char.ToUpper(k[0]) + k.Substring(1) + "LobbyBtn").gameObject })) },
 		{ typeof(Cell_GiantSelect), c => ((Cell_GiantSelect)c).GiantButton.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "GiantInfoBtn" } },
 		{ typeof(LobbyFocusObj), c => {
 			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenScale>();

@@ -66,8 +66,9 @@ public class Popup_AdventDamageRank : PopupInstance<Popup_AdventDamageRank>, IUs
         {
             listRamkInfo.Add(new AdventDamageRankInfo(contribute_rank[i]));
         }
-        // The scroll is toggled off and on so it rebuilds from the refilled list.
+        // The scroll is toggled off and on so it rebuilds from the refilled list, which it is handed here.
         StateCtrlGo.OffToOn("UltiScrol");
+        CommonFunc.InvalidateCall(this);
     }
 }
 /// <summary>

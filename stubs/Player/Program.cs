@@ -101,6 +101,13 @@ public static class Program
 		{ "Cell_CreatureThum", "UISprite" },
 		{ "Popup_ScenarioFocus.ScenarioFocusSprite", "UIButton" },
 		{ "WorldMapScene", "WorldMapObj" },
+		{ "Cell_AdventDamageRank", "UIWidget" },
+		{ "Cell_FriendsAdvent", "UIWidget, TweenPosition" },
+		{ "Cell_EventDungeonBanner", "UIWidget" },
+		{ "Cell_EventDungeonLevel", "UIWidget" },
+		{ "Cell_ItemWithNumber", "UIWidget" },
+		{ "Cell_ExchangeEventItem", "UIWidget" },
+		{ "Cell_ItemDefaultCtrl", "UIWidget" },
 		{ "PlayGameScene", "SceneControlMaker" },
 		{ "FollowCamera", "Camera" },
 		{ "UIButton", "BoxCollider" },
@@ -111,6 +118,7 @@ public static class Program
 		{ "WorldMapMapObj", "SkeletonAnimation" },
 		{ "WorldMapMapObj.MapWidget", "UIButton" },
 		{ "Popup_StageInfo.StageInfoBg", "TweenPosition" },
+		{ "Cell_ExchangeEventItem.goClearMk", "UISprite" },
 		{ "Popup_StageInfo.StageListBg", "TweenPosition" },
 	};
 	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
@@ -122,7 +130,13 @@ public static class Program
 		{ "Popup_AdventDungeonResult", new[] { "PointGauge/Point:AdventPoint", "PointGauge/Point/PointLabel:UILabel", "PointGauge/Point/PointLabel/Points:AdventPointUI", "PointGauge:AdventPointAni" } },
 		{ "Popup_AdventBossResultBattle", new[] { "WinEffect", "LoseEffect", "RetryButton", "HelpButton", "FriendPoint", "MyPoint" }.Select(k => k + ":StateControlComponent strEnableKey=" + k)
 			.Concat(new[] { "My", "Friend" }.SelectMany(p => new[] { p + "Point/Point:AdventPoint m_AmountType=" + p, p + "Point/Point/PointLabel:UILabel", p + "Point/Point/PointLabel/Points:AdventPointUI" })).ToArray() },
+		{ "Popup_AdventDamageRank", new[] { "UltiScrol:StateControlComponent strEnableKey=UltiScrol", "UltiScrol/RankScroll:UltimateScrollForPrefab CellPrefab=Prefabs/UI/Popup/Popup_AdventDungeon/Cell_AdventDamageRank" } },
 		{ "Popup_AdventBossEnter", new[] { "BossInfo:AdventDungeonBossInfo" } },
+		{ "Popup_EventDungeonLevelSelect", new[] { "Illust:UISprite", "Illust:Cell_UIIllust", "EnterBtn:UIButton" } },
+		{ "Popup_EventDungeonLevelSelect.m_enterWidget", new[] { "EnterBtn/BtnSprite:UISprite" } },
+		{ "Popup_DayDungeonResult", new[] { "PointReward:PointReward", "PointReward/Point:EventPrice" } },
+		{ "Popup_ExchangeItemConfirm", new[] { "Count:CountChecker" } },
+		{ "Popup_ExchangeShop", new[] { "Points:EventPrice" } },
 		{ "Popup_SpecialDungeonSelect", new[] { "EventDungeon:SpecialDungeon_Selector", "AdventDungeon:SpecialDungeon_Selector" } },
 		{ "Popup_AdventDungeon", new[] { "AdventBossAltar:SkeletonAnimation" }
 			.Concat(new[] { "Nothing", "Towers", "EnterBoss", "ReciveReward", "ReciveReward_Fail" }.Select(k => "AdventBossAltar/" + k + ":StateControlComponent strEnableKey=" + k))
@@ -186,6 +200,12 @@ public static class Program
 		{ "Popup_CreatureCostumeInfo.c_btnBuy", "name=BtnBuy" },
 		{ "Popup_CostumeShop.m_ultiScroll", "CellPrefab=Prefabs/UI/Popup/Popup_CostumeShop/Cell_CostumeCardInShop" },
 		{ "Popup_CreatureCostumeInfo.m_UScrlCostumeCard", "CellPrefab=Prefabs/UI/Popup/Popup_CreatureCostumeInfo/Cell_CostumeCard" },
+		{ "Popup_EventDungeonSelector.ultimateScrol", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_EventDungeonBanner" },
+		{ "Popup_EventDungeonLevelSelect.m_ultiScrol", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_EventDungeonLevel" },
+		{ "Popup_EventStampCurrent.m_ultItem", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_ItemWithNumber" },
+		{ "Clear_RewardObj.m_Usc", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_ItemDefaultCtrl" },
+		{ "Popup_ExchangeShop.m_Ulti", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_ExchangeEventItem" },
+		{ "Popup_FriendAdventList.m_ultiScroll", "CellPrefab=Prefabs/UI/Popup/Popup_AdventDungeon/Cell_FriendsAdvent" },
 		{ "CreatureBasicInfo.AttackObj", "BoxCollider2D.isTrigger=True" },
 		{ "CreatureBasicInfo.CreatureCol", "isTrigger=True" },
 		{ "CreatureBasicInfo.CreatureStand", "BoxCollider2D.size=100,100 BoxCollider2D.offset=0,50" },
@@ -261,6 +281,9 @@ public static class Program
 		{ "Cell_GuildJoinData.Cell_GuildListInfo", 0 },
 		{ "Area_GuildMyInfo._DataLabelArr1", 4 },
 		{ "Area_GuildMyInfo._DataLabelArr2", 5 },
+		{ "ClearEffect.DecoSprite", 2 },
+		{ "Popup_DayDungeonResult.f_boxEffects", 3 },
+		{ "Popup_EventStampCurrent.m_FirstClearItems", 2 },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children), other scripts on its objects and the values set on them.
@@ -296,6 +319,8 @@ public static class Program
 		// The lobby's special dungeon buttons, each shown while the account's lobby contents hold its dungeon.
 		{ typeof(UserContentsEnable), c => ((UserContentsEnable)c).contents.AddRange(new[] { "advent", "event" }.Select(k => new UserContentsEnable.KeyValueContents { key = k + "_dungeon",
 			contens = c.transform.Find(char.ToUpper(k[0]) + k.Substring(1) + "LobbyBtn").gameObject })) },
+		// The event list's banner cell opens its dungeon's levels.
+		{ typeof(Cell_EventDungeonBanner), c => { if (c.transform.parent == null) ((Cell_EventDungeonBanner)c).clickType = Cell_EventDungeonBanner.E_Type.ToDungeon; } },
 		{ typeof(Cell_GiantSelect), c => ((Cell_GiantSelect)c).GiantButton.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "GiantInfoBtn" } },
 		{ typeof(LobbyFocusObj), c => {
 			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenScale>();

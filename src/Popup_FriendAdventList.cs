@@ -16,8 +16,8 @@ public class Popup_FriendAdventList : PopupInstance<Popup_FriendAdventList>
 	{
 		SingleInstance<NetworkManager>.Instance.requestApi("game_special_dungeon/advent_dungeon_friend_boss_list.php", null,
 			(JSONNode json) => {
-				m_ultiScroll.InvalidateList(SingleInstance<SpecialDungeonMgr>.Instance.GetAdventDungeon().FriendBossUpdate(json["advent_dungeon"]["friend_boss_list"]));
 				base.ShowProcess();
+				m_ultiScroll.InvalidateList(SingleInstance<SpecialDungeonMgr>.Instance.GetAdventDungeon().FriendBossUpdate(json["advent_dungeon"]["friend_boss_list"]));
 			},
 			Popup_Loading.LoadingType.Basic, WWWEx.ENUM_PROGRESS_TYPE.API, true);
 	}

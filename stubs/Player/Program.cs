@@ -132,6 +132,9 @@ public static class Program
 			.Concat(new[] { "My", "Friend" }.SelectMany(p => new[] { p + "Point/Point:AdventPoint m_AmountType=" + p, p + "Point/Point/PointLabel:UILabel", p + "Point/Point/PointLabel/Points:AdventPointUI" })).ToArray() },
 		{ "Popup_AdventDamageRank", new[] { "UltiScrol:StateControlComponent strEnableKey=UltiScrol", "UltiScrol/RankScroll:UltimateScrollForPrefab CellPrefab=Prefabs/UI/Popup/Popup_AdventDungeon/Cell_AdventDamageRank" } },
 		{ "Popup_AdventBossEnter", new[] { "BossInfo:AdventDungeonBossInfo" } },
+		{ "Popup_AdventCoinShop", new[] { "BtnGatcha:StateControlComponent strEnableKey=BtnGatcha" } },
+		{ "Cell_FriendsAdvent", new[] { "btn_Record", "btn_ReadyBattleGray", "btn_ReadyBattle", "btn_GetReward", "btn_RemoveIndex" }.Select(k => k + ":StateControlComponent strEnableKey=" + k)
+			.Append("BossInfo:AdventDungeonBossInfo").ToArray() },
 		{ "Popup_EventDungeonLevelSelect", new[] { "Illust:UISprite", "Illust:Cell_UIIllust", "EnterBtn:UIButton" } },
 		{ "Popup_EventDungeonLevelSelect.m_enterWidget", new[] { "EnterBtn/BtnSprite:UISprite" } },
 		{ "Popup_DayDungeonResult", new[] { "PointReward:PointReward", "PointReward/Point:EventPrice" } },

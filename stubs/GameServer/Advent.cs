@@ -32,7 +32,7 @@ namespace GameServer
 			calls["game_special_dungeon/event_dungeon_buy_item"] = EventBuyItem;
 		}
 
-		JsonNode AdventData { get { return data["special_dungeon"]["advent_dungeon"]; } }
+		JsonNode AdventData { get { return data["advent_dungeon"]; } }
 
 		// The account's part of the advent dungeon: its level, points, coins, the boss gauge, the towers cleared (by attribute), its own
 		// boss and what it did to each boss that it fought ("Joined": boss id -> [damage, tries]).
@@ -40,6 +40,17 @@ namespace GameServer
 		{
 			return (u["Advent"] ??= new JsonObject { ["Level"] = 1, ["MyPoint"] = 0, ["FriendPoint"] = 0, ["Coin"] = 0, ["Gauge"] = 0.0,
 				["Clear"] = new JsonObject { ["1"] = new JsonArray(), ["2"] = new JsonArray(), ["3"] = new JsonArray() }, ["Joined"] = new JsonObject(), ["Done"] = new JsonArray() }).AsObject();
+		}
+
+		// The special dungeon list (game_special_dungeon/special_dungeon_enter, the day dungeon's part) answers with the event dungeons of
+		// the data set's "special_dungeons" and leaves the player's own part to this: the advent dungeon as it stands for the player
+		// and the records of its event dungeons. The list's part declares this too: the declaration here goes when both are in.
+		partial void SpecialDungeonEntries(NameValueCollection f, JsonObject u, JsonObject result);
+
+		partial void SpecialDungeonEntries(NameValueCollection f, JsonObject u, JsonObject result)
+		{
+			result["advent_dungeon"] = AdventDungeon(u);
+			if (u["UserEventDungeon"] != null) (result["User"] ??= new JsonObject())["UserEventDungeon"] = u["UserEventDungeon"].DeepClone();
 		}
 
 		// The advent dungeon as the client reads it (the special dungeon list's "advent_dungeon"): the dungeon, the account's points,
@@ -58,7 +69,7 @@ namespace GameServer
 		JsonObject LobbyContents(JsonObject u)
 		{
 			JsonObject contents = new JsonObject { ["advent_dungeon"] = new JsonObject { ["is_open"] = (int)AdventData["dungeon_info"]["enable"], ["friend_boss_count"] = AdventFriendBosses(u).Count(b => AdventBossState(b) == "BATTLE") } };
-			if (data["special_dungeon"]["event_dungeon"].AsArray().Any(e => (int)e["enable"] == 1 && DateTime.Parse((string)e["end_time"], CultureInfo.InvariantCulture) > DateTime.Now))
+			if (data["special_dungeons"]["event_dungeon"].AsArray().Any(e => (int)e["enable"] == 1 && DateTime.Parse((string)e["end_time"], CultureInfo.InvariantCulture) > DateTime.Now))
 				contents["event_dungeon"] = new JsonObject { ["is_open"] = 1 };
 			return contents;
 		}
@@ -421,7 +432,7 @@ namespace GameServer
 
 		// The event dungeons of the data set (the special dungeon list's "event_dungeon") and an account's record of each: the clears of
 		// each level, the points held and the exchanges made ("UserEventDungeon", as the client reads it).
-		JsonNode EventDungeon(int id) { return data["special_dungeon"]["event_dungeon"].AsArray().FirstOrDefault(e => (string)e["dungeon_id"] == id.ToString()); }
+		JsonNode EventDungeon(int id) { return data["special_dungeons"]["event_dungeon"].AsArray().FirstOrDefault(e => (string)e["dungeon_id"] == id.ToString()); }
 
 		static JsonObject EventRecord(JsonObject u, int id)
 		{

@@ -206,7 +206,7 @@ public static class Program
 		{ "Popup_EventDungeonSelector.ultimateScrol", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_EventDungeonBanner" },
 		{ "Popup_EventDungeonLevelSelect.m_ultiScrol", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_EventDungeonLevel" },
 		{ "Popup_EventStampCurrent.m_ultItem", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_ItemWithNumber" },
-		{ "Clear_RewardObj.m_Usc", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_ItemDefaultCtrl" },
+		{ "Clear_RewardObj.m_Usc", "CellPrefab=Prefabs/UI/Common/Cell_ItemDefaultCtrl" },
 		{ "Popup_ExchangeShop.m_Ulti", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_ExchangeEventItem" },
 		{ "Popup_FriendAdventList.m_ultiScroll", "CellPrefab=Prefabs/UI/Popup/Popup_AdventDungeon/Cell_FriendsAdvent" },
 		{ "CreatureBasicInfo.AttackObj", "BoxCollider2D.isTrigger=True" },

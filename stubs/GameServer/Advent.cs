@@ -60,18 +60,8 @@ namespace GameServer
 			JsonObject wrap = AdventAnswer(u, null, AdventBoss(u)), answer = wrap["advent_dungeon"].AsObject();
 			wrap.Remove("advent_dungeon");
 			answer["dungeon_info"] = AdventData["dungeon_info"].DeepClone();
-			answer["friend_boss_count"] = LobbyContents(u)["advent_dungeon"]["friend_boss_count"].DeepClone();
+			answer["friend_boss_count"] = AdventFriendBosses(u).Count(b => AdventBossState(b) == "BATTLE");
 			return answer;
-		}
-
-		// The lobby's special dungeon buttons: the advent dungeon's with the count of friends' bosses that wait for help, the event
-		// dungeons' while one runs.
-		JsonObject LobbyContents(JsonObject u)
-		{
-			JsonObject contents = new JsonObject { ["advent_dungeon"] = new JsonObject { ["is_open"] = (int)AdventData["dungeon_info"]["enable"], ["friend_boss_count"] = AdventFriendBosses(u).Count(b => AdventBossState(b) == "BATTLE") } };
-			if (data["special_dungeons"]["event_dungeon"].AsArray().Any(e => (int)e["enable"] == 1 && DateTime.Parse((string)e["end_time"], CultureInfo.InvariantCulture) > DateTime.Now))
-				contents["event_dungeon"] = new JsonObject { ["is_open"] = 1 };
-			return contents;
 		}
 
 		// An answer's "advent_dungeon": the account's battle info, a boss's info (when there is one) and a reward.

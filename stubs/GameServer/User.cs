@@ -48,7 +48,7 @@ namespace GameServer
 			user["Token"] = Guid.NewGuid().ToString("N");
 			user["LastConnect"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			AttendToday(user);
-			return new JsonObject { ["User"] = user.DeepClone(), ["lobby_contents"] = LobbyContents(user) };
+			return new JsonObject { ["User"] = user.DeepClone() };
 		}
 	}
 }

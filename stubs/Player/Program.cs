@@ -125,8 +125,7 @@ public static class Program
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
 	static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>
 	{
-		{ "LobbyObj", new[] { "ChatStatus:ChatStatus", "LobbyContents/AdventLobbyBtn:AdventLobbyBtn dungeonKey=ADVENT_DUNGEON",
-			"LobbyContents/EventLobbyBtn:AdventLobbyBtn dungeonKey=EVENT_DUNGEON", "LobbyContents:UserContentsEnable" } },
+		{ "LobbyObj", new[] { "ChatStatus:ChatStatus", "AdventLobbyBtn:AdventLobbyBtn dungeonKey=ADVENT_DUNGEON", "EventLobbyBtn:AdventLobbyBtn dungeonKey=EVENT_DUNGEON" } },
 		{ "Popup_AdventDungeonResult", new[] { "PointGauge/Point:AdventPoint", "PointGauge/Point/PointLabel:UILabel", "PointGauge/Point/PointLabel/Points:AdventPointUI", "PointGauge:AdventPointAni" } },
 		{ "Popup_AdventBossResultBattle", new[] { "WinEffect", "LoseEffect", "RetryButton", "HelpButton", "FriendPoint", "MyPoint" }.Select(k => k + ":StateControlComponent strEnableKey=" + k)
 			.Concat(new[] { "My", "Friend" }.SelectMany(p => new[] { p + "Point/Point:AdventPoint m_AmountType=" + p, p + "Point/Point/PointLabel:UILabel", p + "Point/Point/PointLabel/Points:AdventPointUI" })).ToArray() },
@@ -319,9 +318,6 @@ public static class Program
 		} },
 		// The advent dungeon's entry holds the level dungeon's entry, whose start button enters the advent dungeon's battle.
 		{ typeof(Popup_AdventDungeonEnter), c => ((Popup_AdventDungeonEnter)c).mLevelDungeonEnter.BattleStartBtn.onClick.Add(new EventDelegate((Popup_AdventDungeonEnter)c, "OnClickEnter")) },
-		// The lobby's special dungeon buttons, each shown while the account's lobby contents hold its dungeon.
-		{ typeof(UserContentsEnable), c => ((UserContentsEnable)c).contents.AddRange(new[] { "advent", "event" }.Select(k => new UserContentsEnable.KeyValueContents { key = k + "_dungeon",
-			contens = c.transform.Find(char.ToUpper(k[0]) + k.Substring(1) + "LobbyBtn").gameObject })) },
 		// The event list's banner cell opens its dungeon's levels.
 		{ typeof(Cell_EventDungeonBanner), c => { if (c.transform.parent == null) ((Cell_EventDungeonBanner)c).clickType = Cell_EventDungeonBanner.E_Type.ToDungeon; } },
 		{ typeof(Cell_GiantSelect), c => ((Cell_GiantSelect)c).GiantButton.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "GiantInfoBtn" } },

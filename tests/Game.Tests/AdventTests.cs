@@ -19,9 +19,9 @@ public class AdventTests
 		string[] screens = Setup.Play(Setup.Lobby + Session, "advent").Split("> screen");
 		string dungeon = screens[1], noCoins = screens[2], tower = screens[3], boss = screens[4], fought = screens[5], got = screens[6], rank = screens[7];
 
-		// The lobby's button counts Bram's boss, which waits for help.
-		Assert.Contains("redDotValue: 1", dungeon);
+		// The dungeon counts Bram's boss, which waits for help.
 		Assert.Contains("popup Popup_AdventDungeon", dungeon);
+		Assert.Contains("HelpNum: 1", dungeon);
 		Assert.Contains("MessageLabel: Not enough advent coins.", noCoins);
 
 		Assert.Contains("popup Popup_AdventDungeonResult", tower);

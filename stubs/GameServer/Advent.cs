@@ -157,7 +157,7 @@ namespace GameServer
 			return info;
 		}
 
-		// A player's first creature of its first team, as the boss screens show the player.
+		// A player as the boss screens show him: the first creature of his bag.
 		static JsonArray AdventMascot(JsonObject player)
 		{
 			return player["Bag"]["Creatures"].AsArray().First().DeepClone().AsArray();
@@ -351,7 +351,7 @@ namespace GameServer
 		}
 
 		// A boss whose fight is over leaves the account's altar (its own) or its list (a friend's): a boss beaten gives its reward to
-		// those who fought it, and the finder's dungeon a level more.
+		// those who fought it, and the finder's dungeon a level more, its towers standing again.
 		JsonObject AdventBossComplete(NameValueCollection f, JsonObject u)
 		{
 			int id = int.Parse(f["boss_id"]);
@@ -368,7 +368,11 @@ namespace GameServer
 			}
 			if (boss == AdventBoss(u))
 			{
-				if (AdventBossState(boss) == "SUC") a["Level"] = (int)a["Level"] + 1;
+				if (AdventBossState(boss) == "SUC")
+				{
+					a["Level"] = (int)a["Level"] + 1;
+					foreach (KeyValuePair<string, JsonNode> c in a["Clear"].AsObject()) c.Value.AsArray().Clear();
+				}
 				a.Remove("Boss");
 			}
 			else a["Done"].AsArray().Add(id);

@@ -118,8 +118,8 @@ public static class Program
 		{ "WorldMapMapObj", "SkeletonAnimation" },
 		{ "WorldMapMapObj.MapWidget", "UIButton" },
 		{ "Popup_StageInfo.StageInfoBg", "TweenPosition" },
-		{ "Cell_ExchangeEventItem.goClearMk", "UISprite" },
 		{ "Popup_StageInfo.StageListBg", "TweenPosition" },
+		{ "Cell_ExchangeEventItem.goClearMk", "UISprite" },
 	};
 	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".

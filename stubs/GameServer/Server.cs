@@ -65,6 +65,7 @@ namespace GameServer
 			DungeonCalls();
 			GiantBattleCalls();
 			GreatBattleCalls();
+			AdventCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

@@ -52,6 +52,7 @@ public static class Program
 		{ "IllustBattle_1003_Atlas", "UIAtlas" },
 		{ "IllustBattle_1004_Atlas", "UIAtlas" },
 		{ "IllustBattle_1005_Atlas", "UIAtlas" },
+		{ "Prefabs/UI/Popup/Popup_AdventDungeon/", "Guardian" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -116,6 +117,13 @@ public static class Program
 		{ "Cell_CreatureThum", "UISprite" },
 		{ "Popup_ScenarioFocus.ScenarioFocusSprite", "UIButton" },
 		{ "WorldMapScene", "WorldMapObj" },
+		{ "Cell_AdventDamageRank", "UIWidget" },
+		{ "Cell_FriendsAdvent", "UIWidget, TweenPosition" },
+		{ "Cell_EventDungeonBanner", "UIWidget" },
+		{ "Cell_EventDungeonLevel", "UIWidget" },
+		{ "Cell_ItemWithNumber", "UIWidget" },
+		{ "Cell_ExchangeEventItem", "UIWidget" },
+		{ "Cell_ItemDefaultCtrl", "UIWidget" },
 		{ "PlayGameScene", "SceneControlMaker" },
 		{ "FollowCamera", "Camera" },
 		{ "UIButton", "BoxCollider" },
@@ -138,16 +146,36 @@ public static class Program
 		{ "tag_atribute_Btn", "UIButton, UISprite, UIToggle" },
 		{ "Cell_UIIllust", "UISprite" },
 		{ "Cell_DayDungeon_Detail", "UIWidget, UIButton" },
-		{ "Cell_ItemDefaultCtrl", "UIWidget" },
 		{ "Ctrl_Cell_CreatureThum", "Cell_CreatureThum, UISprite" },
 		{ "GiantText", "UISprite" },
 		{ "Cell_Cooperator", "UIWidget" },
+		{ "Cell_ExchangeEventItem.goClearMk", "UISprite" },
 	};
 	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
 	static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>
 	{
-		{ "LobbyObj", new[] { "ChatStatus:ChatStatus" } },
+		{ "LobbyObj", new[] { "ChatStatus:ChatStatus", "AdventLobbyBtn:AdventLobbyBtn dungeonKey=ADVENT_DUNGEON", "EventLobbyBtn:AdventLobbyBtn dungeonKey=EVENT_DUNGEON" } },
+		{ "Popup_AdventDungeonResult", new[] { "PointGauge/Point:AdventPoint", "PointGauge/Point/PointLabel:UILabel", "PointGauge/Point/PointLabel/Points:AdventPointUI", "PointGauge:AdventPointAni" } },
+		{ "Popup_AdventBossResultBattle", new[] { "WinEffect", "LoseEffect", "RetryButton", "HelpButton", "FriendPoint", "MyPoint" }.Select(k => k + ":StateControlComponent strEnableKey=" + k)
+			.Concat(new[] { "My", "Friend" }.SelectMany(p => new[] { p + "Point/Point:AdventPoint m_AmountType=" + p, p + "Point/Point/PointLabel:UILabel", p + "Point/Point/PointLabel/Points:AdventPointUI" })).ToArray() },
+		{ "Popup_AdventDamageRank", new[] { "UltiScrol:StateControlComponent strEnableKey=UltiScrol", "UltiScrol/RankScroll:UltimateScrollForPrefab CellPrefab=Prefabs/UI/Popup/Popup_AdventDungeon/Cell_AdventDamageRank" } },
+		{ "Popup_AdventBossEnter", new[] { "BossInfo:AdventDungeonBossInfo" } },
+		{ "Popup_AdventCoinShop", new[] { "BtnGatcha:StateControlComponent strEnableKey=BtnGatcha" } },
+		{ "Cell_FriendsAdvent", new[] { "btn_Record", "btn_ReadyBattleGray", "btn_ReadyBattle", "btn_GetReward", "btn_RemoveIndex" }.Select(k => k + ":StateControlComponent strEnableKey=" + k)
+			.Append("BossInfo:AdventDungeonBossInfo").ToArray() },
+		{ "Popup_EventDungeonLevelSelect", new[] { "Illust:UISprite", "Illust:Cell_UIIllust", "EnterBtn:UIButton" } },
+		{ "Popup_EventDungeonLevelSelect.m_enterWidget", new[] { "EnterBtn/BtnSprite:UISprite" } },
+		{ "Popup_DayDungeonResult", new[] { "PointReward:PointReward", "PointReward/Point:EventPrice" } },
+		{ "Popup_ExchangeItemConfirm", new[] { "Count:CountChecker" } },
+		{ "Popup_ExchangeShop", new[] { "Points:EventPrice" } },
+		{ "Popup_SpecialDungeonSelect", new[] { "EventDungeon:SpecialDungeon_Selector", "AdventDungeon:SpecialDungeon_Selector" } },
+		{ "Popup_AdventDungeon", new[] { "AdventBossAltar:SkeletonAnimation" }
+			.Concat(new[] { "Nothing", "Towers", "EnterBoss", "ReciveReward", "ReciveReward_Fail" }.Select(k => "AdventBossAltar/" + k + ":StateControlComponent strEnableKey=" + k))
+			.Concat(new[] { "fire", "forest", "water" }.SelectMany(a => Enumerable.Range(1, 3).SelectMany(l => new[] { "AdventBossAltar/Towers/" + a + l + ":SkeletonAnimation",
+				"AdventBossAltar/Towers/" + a + l + ":AdventTower _myAtribute=" + a + " _myLevel=" + l })))
+			.Concat(new[] { "AdventBossAltar:AdventBossAltar", "MyPoint:AdventPoint m_AmountType=My bEnableUse=True", "MyPoint/PointLabel:UILabel", "MyPoint/PointLabel/Points:AdventPointUI",
+				"FriendPoint:AdventPoint m_AmountType=Friend bEnableUse=True", "FriendPoint/PointLabel:UILabel", "FriendPoint/PointLabel/Points:AdventPointUI" }).ToArray() },
 		{ "Cell_Summon.SummonBtn", new[] { "CommonPrice:CommonPrice" } },
 		{ "Cell_Summon.Summon10Btn", new[] { "CommonPrice:CommonPrice" } },
 		{ "Popup_SummonResult.OneMoreButton", new[] { "CommonPrice:CommonPrice" } },
@@ -232,6 +260,12 @@ public static class Program
 		{ "Popup_CreatureCostumeInfo.c_btnEquip", "name=BtnEquip" },
 		{ "Popup_CostumeShop.m_ultiScroll", "CellPrefab=Prefabs/UI/Popup/Popup_CostumeShop/Cell_CostumeCardInShop" },
 		{ "Popup_CreatureCostumeInfo.m_UScrlCostumeCard", "CellPrefab=Prefabs/UI/Popup/Popup_CreatureCostumeInfo/Cell_CostumeCard" },
+		{ "Popup_EventDungeonSelector.ultimateScrol", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_EventDungeonBanner" },
+		{ "Popup_EventDungeonLevelSelect.m_ultiScrol", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_EventDungeonLevel" },
+		{ "Popup_EventStampCurrent.m_ultItem", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_ItemWithNumber" },
+		{ "Clear_RewardObj.m_Usc", "CellPrefab=Prefabs/UI/Common/Cell_ItemDefaultCtrl" },
+		{ "Popup_ExchangeShop.m_Ulti", "CellPrefab=Prefabs/UI/Popup/Popup_EventDungeon/Cell_ExchangeEventItem" },
+		{ "Popup_FriendAdventList.m_ultiScroll", "CellPrefab=Prefabs/UI/Popup/Popup_AdventDungeon/Cell_FriendsAdvent" },
 		{ "CreatureBasicInfo.AttackObj", "BoxCollider2D.isTrigger=True" },
 		{ "CreatureBasicInfo.CreatureCol", "isTrigger=True" },
 		{ "CreatureBasicInfo.CreatureStand", "BoxCollider2D.size=100,100 BoxCollider2D.offset=0,50" },
@@ -259,6 +293,10 @@ public static class Program
 		{ "ThrowObject.thisTransform", "" },
 		{ "ThrowCreatureBasic.thisThrowObj", "^" },
 		{ "Popup_CreatureInfo.UpgradeLabel", "UpgradeLabelArea/UpgradeLabel" },
+		{ "AdventBossAltar.goTowers", "Towers" },
+		{ "AdventBossAltar.mSkAnim", "" },
+		{ "AdventTower.mSkAnimBosAltar", "^" },
+		{ "AdventPointAni.adPoint", "Point" },
 	};
 	// The child (by name: one made for a field, else a blank one) of a script's object that holds the object of one of its fields
 	// ("<script>.<field>").
@@ -321,6 +359,7 @@ public static class Program
 		{ "Popup_GuildGreatBattleReady.badges1", 2 },
 		{ "Popup_GuildGreatBattleReady.badges2", 2 },
 		{ "Popup_GuildGreatBattleReady.resultBadgeArr", 4 },
+		{ "Popup_EventStampCurrent.m_FirstClearItems", 2 },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children), other scripts on its objects and the values set on them.
@@ -330,7 +369,7 @@ public static class Program
 			GlobalNavigation n = (GlobalNavigation)c;
 			foreach (Item.ENUM_ITEM_BUY_TYPE t in new[] { Item.ENUM_ITEM_BUY_TYPE.GOLD, Item.ENUM_ITEM_BUY_TYPE.CASH, Item.ENUM_ITEM_BUY_TYPE.STAMINA, Item.ENUM_ITEM_BUY_TYPE.GARNET, Item.ENUM_ITEM_BUY_TYPE.RECYCLE, Item.ENUM_ITEM_BUY_TYPE.GIANT_PIECE,
 				Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FIRE1, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FIRE2, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FIRE3, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_WATER1,
-				Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_WATER2, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_WATER3, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FOREST1, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FOREST2, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FOREST3 })
+				Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_WATER2, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_WATER3, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FOREST1, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FOREST2, Item.ENUM_ITEM_BUY_TYPE.EVOLUTION_FOREST3, Item.ENUM_ITEM_BUY_TYPE.EVENT_STAMINA })
 			{
 				UserResource r = Resources.Child<UserResource>(c.gameObject, t.ToString());
 				r.ResourceType = t;
@@ -353,6 +392,10 @@ public static class Program
 			open.parameters[0].value = "Popup_GiantInfo";
 			giant.onClick.Add(open);
 		} },
+		// The advent dungeon's entry holds the level dungeon's entry, whose start button enters the advent dungeon's battle.
+		{ typeof(Popup_AdventDungeonEnter), c => ((Popup_AdventDungeonEnter)c).mLevelDungeonEnter.BattleStartBtn.onClick.Add(new EventDelegate((Popup_AdventDungeonEnter)c, "OnClickEnter")) },
+		// The event list's banner cell opens its dungeon's levels.
+		{ typeof(Cell_EventDungeonBanner), c => { if (c.transform.parent == null) ((Cell_EventDungeonBanner)c).clickType = Cell_EventDungeonBanner.E_Type.ToDungeon; } },
 		{ typeof(Cell_GiantSelect), c => ((Cell_GiantSelect)c).GiantButton.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "GiantInfoBtn" } },
 		{ typeof(LobbyFocusObj), c => {
 			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenScale>();

@@ -78,8 +78,11 @@ namespace GameServer
 			if (free && ((int)kind["f_time"] <= 0 || count != 1 || freeTime != null && (double)freeTime[1] > now)) return new JsonObject { ["error"] = "not_free" };
 
 			// The lucky gift: each creature summoned fills the gauge, and a full gauge gives the gift, a summon ticket that brings its
-			// creature to the bag at once (the result shows what was summoned).
-			JsonNode lucky = data["summon"]["lucky"];
+			// creature to the bag at once (the result shows what was summoned). A tutorial's summon is its gift, once: it fills no gauge,
+			// and the account holds its tutorial done.
+			string tutorial = (string)kind["tutorial_no"];
+			if (tutorial != null && u["Tutorial"] is JsonArray done && done.Any(t => (string)t == tutorial)) return new JsonObject { ["error"] = "not_found_summon" };
+			JsonNode lucky = tutorial != null ? null : data["summon"]["lucky"];
 			bool gift = lucky != null && Running(lucky) && (int)pull[0] + count >= (int)lucky["need_cnt"];
 			if (u["Bag"]["Creatures"].AsArray().Count + count + (gift ? 1 : 0) > (int)u["Bag"]["CreatureMax"]) return new JsonObject { ["rs"] = 7 };
 			// Eleven are paid as ten.
@@ -103,6 +106,11 @@ namespace GameServer
 			}
 			JsonObject user = Pick(u, "Resource", "PullData", "Book", "SummonStartBenefit");
 			user["Bag"] = new JsonObject { ["Creatures"] = newRows, ["Drop"] = drop };
+			if (tutorial != null)
+			{
+				(u["Tutorial"] ??= new JsonArray()).AsArray().Add(tutorial);
+				user["Tutorial"] = new JsonArray(tutorial);
+			}
 			return new JsonObject { ["User"] = user };
 		}
 

@@ -267,14 +267,14 @@ public static class Program
 			t.gameObject.AddComponent<UIButton>();
 			t.EffectSprite.gameObject.AddComponent<TweenScale>();
 			t.EffectSprite.gameObject.AddComponent<TweenAlpha>();
-			// The giant's button, which opens the giant list and is a tutorial's target.
-			UIButton giant = Resources.Child<UIButton>(c.gameObject, "GiantBtn");
-			giant.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "GiantBtn" };
+			// The summon button, which opens the summons and is a tutorial's target.
+			UIButton summon = Resources.Child<UIButton>(c.gameObject, "LobbySummonBtn");
+			summon.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "LobbySummonBtn" };
 			EventDelegate open = new EventDelegate(c.GetComponent<LobbyObj>(), "onClickBtn");
-			open.parameters[0].value = "Popup_GiantInfo";
-			giant.onClick.Add(open);
+			open.parameters[0].value = "Popup_Summon";
+			summon.onClick.Add(open);
 		} },
-		{ typeof(Cell_GiantSelect), c => ((Cell_GiantSelect)c).GiantButton.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "GiantInfoBtn" } },
+		{ typeof(Cell_Summon), c => ((Cell_Summon)c).SummonBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "SummonBtn" } },
 		{ typeof(LobbyFocusObj), c => {
 			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenScale>();
 			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenAlpha>();

@@ -2,9 +2,11 @@ using Xunit;
 
 public class AdventureTests
 {
-	// The README's Adventure row: stage 1-1 fought with auto battle to its result, the lobby, the map, and stage 1-2 with too little stamina.
-	internal const string Stage = "tap LobbyScene.onClickBtn WorldMapScene\ntap Area1/MapWidget\nwait 2\ntap StageInBtn\ntap BattleStartBtn\nwait 8\ntap StageAuto\nwait 80\nscreen\n"
-		+ "tap Popup_StageResult.ClickListener ExitButton\nwait 2\ntap ExitBtn\ntap Lobby/MapWidget\nwait 2\nscreen\n"
+	// The README's Adventure row: stage 1-1 fought with auto battle to its result (its story's talks passed), the lobby, the map,
+	// and stage 1-2 with too little stamina.
+	internal const string Stage = "tap LobbyScene.onClickBtn WorldMapScene\ntap Area1/MapWidget\nwait 2\ntap StageInBtn\ntap BattleStartBtn\nwait 8\ntap PassButton\nwait 2\n"
+		+ "tap StageAuto\nwait 70\ntap PassButton\nwait 10\nscreen\n"
+		+ "tap Popup_StageResult.ClickListener ExitButton\nwait 2\ntap PassButton\nwait 2\ntap ExitBtn\ntap Lobby/MapWidget\nwait 2\nscreen\n"
 		+ "tap LobbyScene.onClickBtn WorldMapScene\ntap Area1/MapWidget\nwait 2\nscreen\ntap StageInBtn\ntap BattleStartBtn\n";
 
 	[Fact]

@@ -33,15 +33,15 @@ public class CreatureTests
 		// Garo rose from one star to two: his cap went from level 10 to 20.
 		Assert.Contains("nowLevelLabel: Lv 20", screens[4]);
 		Assert.Contains("MessageLabel: A locked creature can not be sold.", screens[5]);
-		// Sold for 100 gold: the info popup closes on the squad list.
+		// Sold for 400 gold (the 4★ Lio of the summon tutorial, first of the two Lios): the info popup closes on the squad list.
 		Assert.DoesNotContain("popup Popup_CreatureInfo", screens[6]);
-		Assert.Contains("GOLDLabel: 9,619", screens[6]);
+		Assert.Contains("GOLDLabel: 9,919", screens[6]);
 
 		JsonNode alice = Setup.Account("creatures");
-		// 10000 gold less 211 (the material), 170 (the skill) and 100 (the evolution), and 100 for Lio.
-		Assert.Equal(9619, (int)alice["Resource"]["Gold"]);
-		// Of the six creatures the material and Lio are gone.
-		Assert.Equal(4, alice["Bag"]["Creatures"].AsArray().Count);
+		// 10000 gold less 211 (the material), 170 (the skill) and 100 (the evolution), and 400 for Lio.
+		Assert.Equal(9919, (int)alice["Resource"]["Gold"]);
+		// Of the seven creatures the material and Lio are gone.
+		Assert.Equal(5, alice["Bag"]["Creatures"].AsArray().Count);
 		// A new start shows the level in the lobby.
 		Assert.Contains("CreatureLevelLabel: Lv 3", Setup.Play("wait 20\ntap Intro_Animation.requestDataUser\nwait 10\ntap CancelButton\n", "creatures"));
 	}

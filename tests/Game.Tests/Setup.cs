@@ -14,9 +14,10 @@ static class Setup
 	// A new guest from the start to the lobby, as the README runs it: the first start downloads the resources, and the prologue
 	// that plays meanwhile is left as soon as they are in.
 	internal const string NewPlayer = "wait 20\ntap ConfirmButton\nwait 3\ntap mBtnExit\nwait 3\ntap Popup_AccessTerms.onClickAgree\ntap Intro_Animation.requestDataUser\nwait 10\ntype Popup_UserNickName Alice\ntap Popup_UserNickName.onClickConfirm\ntap Popup_Confirm.onClickConfirm\ntap Popup_CountrySelect.onClickConfirm\n";
-	// In the lobby the first scenario talk plays (skipped), then the giant tutorial asks for two buttons; the lobby's banners and
-	// the day's attendance wait while a scenario runs, so they come with the next start, which follows the "quit".
-	internal const string FirstLobby = "wait 10\ntap PassButton\nwait 2\ntap ScenarioFocusSprite\nwait 3\ntap ScenarioFocusSprite\nwait 3\ntap ExitBtn\nwait 2\ntap ExitBtn\nwait 2\nquit\n"
+	// In the lobby the first scenario talk plays (skipped), then the summon tutorial asks for two buttons (the summons, the
+	// tutorial's free summon: a Lio joins); the lobby's banners and the day's attendance wait while a scenario runs, so they come
+	// with the next start, which follows the "quit".
+	internal const string FirstLobby = "wait 10\ntap PassButton\nwait 2\ntap ScenarioFocusSprite\nwait 3\ntap ScenarioFocusSprite\nwait 5\ntap ConfirmButton\nwait 2\ntap ExitBtn\nwait 2\nquit\n"
 		+ "wait 20\ntap Intro_Animation.requestDataUser\n";
 	internal const string Lobby = NewPlayer + FirstLobby + "wait 10\ntap Button\nwait 3\ntap ConfirmButton\nwait 3\ntap CancelButton\n";
 

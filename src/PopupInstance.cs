@@ -119,8 +119,8 @@ public abstract class PopupInstance<T> : Common_Popup where T : PopupInstance<T>
     private string PopupSceneName;
 
     /// <summary>
-    /// Drops the whole scene entry, not just this instance, so any other instances of this type in
-    /// that scene leave the lookup too.
+    /// Takes this instance out of its scene's lookup, so a scene rebuilt under the same name keeps
+    /// the instances it has already made.
     /// </summary>
     protected override void onExit()
     {
@@ -130,7 +130,7 @@ public abstract class PopupInstance<T> : Common_Popup where T : PopupInstance<T>
 
         if (PopupSceneName != null)
         {
-            ScenePopupDic.Remove(PopupSceneName);
+            ScenePopupDic[PopupSceneName].Remove((T)this);
         }
 
     }

@@ -43,7 +43,7 @@ namespace GameServer
 		{
 			int max = (int)resource["StaminaMax"], per = int.Parse(ClientData("StaminaTime"));
 			resource["Stamina"] = stamina;
-			resource["StaminaTime"] = stamina >= max ? 0 : UnixNow + (max - stamina) * per;
+			resource["StaminaTime"] = stamina >= max ? 0.0 : UnixNow + (max - stamina) * per;
 		}
 
 		// The stage's waves as the client reads them: each monster [tag, item, number, type, power, start hp, costume], the stage's
@@ -78,11 +78,14 @@ namespace GameServer
 				waves.Add(wave);
 			}
 			SetStamina(resource, stamina - cost);
+			// An entry of the auto repeat counts in the account's repeat count, which the entry popup shows against its maximum.
+			JsonObject stages = u["Stage"].AsObject();
+			if (f["stage_auto"] == "1") stages["RepeatCount"] = ((int?)stages["RepeatCount"] ?? 0) + 1;
 			u["Battle"] = new JsonObject { ["main"] = main, ["sub"] = sub, ["level"] = level, ["team"] = new JsonArray(team.Select(t => (JsonNode)t).ToArray()), ["monsters"] = monsters };
 			JsonArray weight = new JsonArray(new JsonArray(1, 1, 1), new JsonArray(1, 1, 1), new JsonArray(1.2, 1.2, 1.5));
 			return new JsonObject
 			{
-				["User"] = new JsonObject { ["Resource"] = resource.DeepClone() },
+				["User"] = new JsonObject { ["Resource"] = resource.DeepClone(), ["Stage"] = new JsonObject { ["RepeatCount"] = stages["RepeatCount"]?.DeepClone() } },
 				["stage"] = new JsonObject { ["stages"] = waves, ["weight"] = weight },
 			};
 		}

@@ -141,6 +141,7 @@ public static class Program
 		{ "Popup_Guide.CallbackBtns", new[] { "CallbackBtn1:UIButton", "CallbackBtn2:UIButton" } },
 		{ "SceneControlData.EffectPanelTransform", new[] { "EffectObjectArea", "DamageLabelCanvas/Canvas", "ThrowObject", "InfoTextArea", "EtcEffectArea" } },
 		{ "SceneControlData.UserBuffGrid", new[] { "BuffSkillUi:UIGrid" } },
+		{ "SceneControlData.UITopAnchor", new[] { "StageAutoRepeatButton:StageAutoRepeatButton", "StageAutoRepeatButton/Label:UILabel" } },
 		{ "StageBgEffect.Layer1", new[] { "Ground_Grid/Ground:BoxCollider2D layer=Ground size=100000,200 offset=0,-333" } },
 		{ "InterfaceCreature.interfaceText", Enumerable.Range(1, 3).Select(i => "Text" + i + ":InfoText").ToArray() },
 		{ "InterfaceGiantArea.SkillSpriteArr", new[] { "Action1:UISprite", "Action2:UISprite", "Skill:UISprite" } },
@@ -214,6 +215,7 @@ public static class Program
 	static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
 	{
 		{ "Popup_Setting.SettingTabs", 3 },
+		{ "Popup_StageRepeat.RepeatCheckArray", 5 },
 		{ "Popup_Setting.SettingObjs", 3 },
 		{ "Popup_Setting.LangBtns", 6 },
 		{ "Popup_EquipUpgrade.EquipOptionLabel", 3 },

@@ -31,7 +31,13 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object obj) { GameObject g = Engine.GO(obj); if (g != null) g.transform.root.gameObject.keep = true; }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
-		public static Object[] FindObjectsOfType(Type type) { return Engine.Live(type).ToArray(); }
+		// The array is of the type asked for, as Unity makes it, so that callers may cast it to that type's array.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			Object[] found = Engine.Live(type).ToArray(), typed = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
+		}
 		public static Object FindObjectOfType(Type type) { return Engine.Live(type).FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Live(typeof(T)).Cast<T>().ToArray(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }

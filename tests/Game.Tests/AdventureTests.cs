@@ -1,3 +1,6 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 
 public class AdventureTests
@@ -26,11 +29,49 @@ public class AdventureTests
 		Assert.Contains("UserLevelLabel: Lv 2", lobby);
 
 		Assert.Contains("StageAreaLabel: Act. 1-2", map);
-		Assert.Contains("StageStarLabel: 3/9", map);
+		Assert.Contains("StageStarLabel: 3/21", map);
 
 		Assert.Contains("MessageLabel: Not enough stamina.", refused);
 		Assert.DoesNotContain("PlayGameScene", refused);
 		Assert.Contains("STAMINALabel: 24", refused);
+	}
+
+	// The README's auto repeat: the game offers it from stage 1-7 on, for a stage cleared with three stars. A new guest gets as far as
+	// stage 1-2, so the test gives the saved account what a player at 1-7 holds: that progress, 1-1's three stars and the story's step.
+	// Stage 1-7's repeat is refused (the game's guide); 1-1 runs once, then again by itself, and the stop ends it.
+	const string Repeat = "tap LobbyScene.onClickBtn WorldMapScene\ntap Area1/MapWidget\nwait 2\ntap StageInBtn\ntap StageRepeatBtn\nscreen\n"
+		+ "tap CancelButton\ntap ExitBtn\ntap Cell_StageInfo#1\ntap StageInBtn\ntap StageRepeatBtn\ntap StartBtn\nwait 8\ntap StageAuto\ntap fastButton\n"
+		+ "wait 50\nscreen\ntap Popup_UserLevelUp.onClickExit\nscreen\nwait 8\nscreen\ntap StageAutoRepeatButton\ntap ConfirmButton\n";
+
+	[Fact]
+	public void A_stage_cleared_with_all_stars_runs_again_by_itself_until_the_repeat_is_stopped()
+	{
+		string[] starts = Setup.Lobby.Split("quit\n");
+		Setup.Play(starts[0], "repeat");
+		string file = Path.Combine(Setup.Folder("repeat"), "server-accounts.json");
+		JsonNode accounts = JsonNode.Parse(File.ReadAllText(file));
+		JsonNode alice = accounts.AsObject().Select(a => a.Value).First(a => (string)a["Nick"] == "Alice");
+		alice["Stage"]["Stage"]["1"] = new JsonArray(7, 0);
+		alice["StageHistory"] = JsonNode.Parse("[[\"0-1-1\", 1, 0, 3]]");
+		alice["ScenarioData"] = new JsonArray(1, 5);
+		File.WriteAllText(file, accounts.ToJsonString());
+
+		string[] screens = Setup.Play(starts[1] + Repeat, "repeat").Split("> screen");
+		Assert.Contains("TitleLabel: 1-7", screens[1]);
+		Assert.Contains("popup Popup_StageRepeatGuide", screens[1]);
+		Assert.Contains("popup Popup_StageResult", screens[2]);
+		Assert.Contains("StageRepeatCountLabel: ([FFFFFF]1[-]/10)", screens[2]);
+		// The result's retry opens the entry by itself, and its countdown starts the next battle, which takes touches.
+		Assert.Contains("popup Popup_StageEnterAuto", screens[3]);
+		Assert.Contains("scene PlayGameScene", screens[4]);
+		Assert.Contains("StageRepeatCountLabel: ([FFFFFF]2[-]/10)", screens[4]);
+		Assert.DoesNotContain("popup Popup_Prevent", screens[4]);
+		Assert.DoesNotContain("Label: Stop repeat", screens[5]);
+
+		// Two entries of 6 stamina, both counted as repeats.
+		alice = Setup.Account("repeat");
+		Assert.Equal(2, (int)alice["Stage"]["RepeatCount"]);
+		Assert.Equal(18, (int)alice["Resource"]["Stamina"]);
 	}
 
 	[Fact]

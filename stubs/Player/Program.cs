@@ -215,9 +215,9 @@ public static class Program
 	static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
 	{
 		{ "Popup_Setting.SettingTabs", 3 },
-		{ "Popup_StageRepeat.RepeatCheckArray", 5 },
 		{ "Popup_Setting.SettingObjs", 3 },
 		{ "Popup_Setting.LangBtns", 6 },
+		{ "Popup_StageRepeat.RepeatCheckArray", 5 },
 		{ "Popup_EquipUpgrade.EquipOptionLabel", 3 },
 		{ "Popup_EquipUpgrade.EquipOptionValueLabel", 3 },
 		{ "Cell_EquipUpgradeMaterialInfo.EquipOptionLabel", 3 },

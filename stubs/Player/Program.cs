@@ -210,6 +210,7 @@ public static class Program
 		{ "Popup_Guide.CallbackBtns", new[] { "CallbackBtn1:UIButton", "CallbackBtn2:UIButton" } },
 		{ "SceneControlData.EffectPanelTransform", new[] { "EffectObjectArea", "DamageLabelCanvas/Canvas", "ThrowObject", "InfoTextArea", "EtcEffectArea" } },
 		{ "SceneControlData.UserBuffGrid", new[] { "BuffSkillUi:UIGrid" } },
+		{ "SceneControlData.UITopAnchor", new[] { "StageAutoRepeatButton:StageAutoRepeatButton", "StageAutoRepeatButton/Label:UILabel" } },
 		{ "StageBgEffect.Layer1", new[] { "Ground_Grid/Ground:BoxCollider2D layer=Ground size=100000,200 offset=0,-333" } },
 		{ "StageBgEffect.Layer5", new[] { "StarEffectArea" } },
 		{ "StageBgEffect.Layer2", new[] { "LeftArea/PeopleObj1:UISprite", "LeftArea/PeopleObj2:UISprite", "RightArea/PeopleObj1:UISprite", "RightArea/PeopleObj2:UISprite" } },
@@ -324,6 +325,7 @@ public static class Program
 		{ "Popup_Setting.SettingTabs", 3 },
 		{ "Popup_Setting.SettingObjs", 3 },
 		{ "Popup_Setting.LangBtns", 6 },
+		{ "Popup_StageRepeat.RepeatCheckArray", 5 },
 		{ "Popup_EquipUpgrade.EquipOptionLabel", 3 },
 		{ "Popup_EquipUpgrade.EquipOptionValueLabel", 3 },
 		{ "Cell_EquipUpgradeMaterialInfo.EquipOptionLabel", 3 },
@@ -385,18 +387,18 @@ public static class Program
 			t.gameObject.AddComponent<UIButton>();
 			t.EffectSprite.gameObject.AddComponent<TweenScale>();
 			t.EffectSprite.gameObject.AddComponent<TweenAlpha>();
-			// The giant's button, which opens the giant list and is a tutorial's target.
-			UIButton giant = Resources.Child<UIButton>(c.gameObject, "GiantBtn");
-			giant.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "GiantBtn" };
+			// The summon button, which opens the summons and is a tutorial's target.
+			UIButton summon = Resources.Child<UIButton>(c.gameObject, "LobbySummonBtn");
+			summon.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "LobbySummonBtn" };
 			EventDelegate open = new EventDelegate(c.GetComponent<LobbyObj>(), "onClickBtn");
-			open.parameters[0].value = "Popup_GiantInfo";
-			giant.onClick.Add(open);
+			open.parameters[0].value = "Popup_Summon";
+			summon.onClick.Add(open);
 		} },
 		// The advent dungeon's entry holds the level dungeon's entry, whose start button enters the advent dungeon's battle.
 		{ typeof(Popup_AdventDungeonEnter), c => ((Popup_AdventDungeonEnter)c).mLevelDungeonEnter.BattleStartBtn.onClick.Add(new EventDelegate((Popup_AdventDungeonEnter)c, "OnClickEnter")) },
 		// The event list's banner cell opens its dungeon's levels.
 		{ typeof(Cell_EventDungeonBanner), c => { if (c.transform.parent == null) ((Cell_EventDungeonBanner)c).clickType = Cell_EventDungeonBanner.E_Type.ToDungeon; } },
-		{ typeof(Cell_GiantSelect), c => ((Cell_GiantSelect)c).GiantButton.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "GiantInfoBtn" } },
+		{ typeof(Cell_Summon), c => ((Cell_Summon)c).SummonBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "SummonBtn" } },
 		{ typeof(LobbyFocusObj), c => {
 			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenScale>();
 			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenAlpha>();

@@ -9,7 +9,7 @@ public class GreatBattleTests
 	internal const string Session =
 		"tap LobbyDoorButton\nwait 2\ntap GuildCreateButton\nwait 3\ntype _Input Dawn\ntap _CreateButton\nwait 5\n" +
 		"tap GuildLobbyScene.onClickBtn Popup_GuildGreatBattleSquad\nwait 3\ntap squadButton\nwait 1\n" +
-		"tap button#1\ntap button#3\ntap button#5\ntap button#6\ntap button#7\ntap joinButton\ntap Popup_Confirm.onClickConfirm\nwait 2\nscreen\n" +
+		"tap button#2\ntap button#4\ntap button#6\ntap button#7\ntap button#8\ntap joinButton\ntap Popup_Confirm.onClickConfirm\nwait 2\nscreen\n" +
 		"tap Popup_Message.onClickConfirm\ntap ExitBtn\nwait 2\ntap GuildLobbyScene.onClickBtn Popup_GuildGreatBattle\nwait 3\n" +
 		"tap ulScrollView2/Cell_GuildGreatBattleBasic(Clone)\nwait 2\ntap startBattleButton\nscreen\n" +
 		"tap Popup_Message.onClickConfirm\ntap squadButton\nwait 1\ntap button#1\ntap button#2\ntap button#4\ntap button#5\ntap button#3\n" +

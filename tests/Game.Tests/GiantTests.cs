@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -33,10 +34,12 @@ public class GiantTests
 
 	// The README's giant battle: Brontes is refused for want of pieces and the guide leads to the giant battle, whose start is
 	// refused while the second team (the lobby's page 2) is empty; the squad fills it, Hilda fights beside, and auto battle slays
-	// the boss: its pieces and Hilda's pay for Brontes.
-	const string JoinTeam = "tap CreatureListScroll/Cell_CreatureInfo(Clone)/button\ntap LeftPageBtn\ntap TeamChangeBtn\n";
+	// the boss: its pieces and Hilda's pay for Brontes. The squad's list cells are `button#4` on (after team 2's three slots): team 2's
+	// creatures, team 1's three, then the others by battle power; the first of the others joins, three times (Tamsin and Garo of
+	// level 10, Nyx).
+	const string JoinTeam = "tap button#7\ntap TeamChangeBtn\ntap button#8\ntap TeamChangeBtn\ntap button#9\ntap TeamChangeBtn\n";
 	internal const string Battle = "tap RightPageBtn\nwait 2\ntap LobbyScene.onClickBtn Popup_GiantInfo\ntap GiantBuyButton\ntap Popup_Confirm.onClickConfirm\n"
-		+ "tap CallbackBtn1\nwait 2\ntap BattleStartBtn\nscreen\ntap Popup_Message.onClickConfirm\ntap SquadBtn\nwait 2\n" + JoinTeam + JoinTeam + JoinTeam
+		+ "tap CallbackBtn1\nwait 2\ntap BattleStartBtn\nscreen\ntap Popup_Message.onClickConfirm\ntap SquadBtn\nwait 2\n" + JoinTeam
 		+ "tap ExitBtn\nwait 2\ntap FriendList.InitCooperList\ntap Cell_Cooperator#1\nscreen\ntap BattleStartBtn\nwait 8\ntap StageAuto\nwait 150\nscreen\n"
 		+ "tap Popup_GiantBattleResult.ClickExitButton\nwait 3\ntap LobbyScene.onClickBtn Popup_GiantInfo\ntap GiantBuyButton\ntap Popup_Confirm.onClickConfirm\n";
 
@@ -51,7 +54,7 @@ public class GiantTests
 		Assert.Contains("MessageLabel: Fill both teams to fight the giant.", refused);
 		Assert.Contains("STAMINALabel: 30", refused);
 
-		Assert.Contains("BattlePointLabels1: 4,604", ready);
+		Assert.Contains("BattlePointLabels1: 5,306", ready);
 		Assert.Contains("m_labelNickName: Hilda (Lv. 18)", ready);
 		Assert.Contains("battlePoint: 3279", ready);
 
@@ -67,5 +70,9 @@ public class GiantTests
 		Assert.Equal(0, (int)alice["GiantBoss"]["hp"]);
 		Assert.Equal(25, (int)alice["Resource"]["Stamina"]);
 		Assert.Contains("[3,[0,0,0,0,0]]", alice["Giant"].ToJsonString());
+		// Team 2 (a creature's second team place) holds Tamsin, Garo and Nyx, none of them in team 1.
+		JsonNode[] team2 = alice["Bag"]["Creatures"].AsArray().Where(c => (int)c[6][1] > 0).OrderBy(c => (int)c[6][1]).ToArray();
+		Assert.Equal(new[] { 1003, 1001, 1005 }, team2.Select(c => (int)c[2]));
+		Assert.All(team2, c => Assert.Equal(0, (int)c[6][0]));
 	}
 }

@@ -100,7 +100,7 @@ public class SceneControlArenaBattle : SceneControl
 
 	protected override IEnumerator StartOnceInfoRator(float delay)
     {
-        yield return new WaitForSeconds(delay);
+        yield return base.StartOnceInfoRator(delay);
         // The enemy gauge is filled without switching off auto screen control. The allied gauge
         // uses the default.
         bool _isAutoScreenCtrlOff = false;

@@ -62,6 +62,7 @@ namespace GameServer
 			EquipCalls();
 			ScenarioCalls();
 			BattleCalls();
+			ArenaCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

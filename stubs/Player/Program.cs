@@ -40,6 +40,7 @@ public static class Program
 		{ "LevelUp_Spine", "SkeletonAnimation" },
 		{ "Prefabs/PlayGame/DamageUILabel", "DamageLabelScript" },
 		{ "Prefabs/PlayGame/ThrowSpineObject", "ThrowObject" },
+		{ "Prefabs/UI/Popup/Popup_BattleMode/Cell_battleMode", "Cell_BattleMode" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -111,6 +112,8 @@ public static class Program
 		{ "WorldMapMapObj.MapWidget", "UIButton" },
 		{ "Popup_StageInfo.StageInfoBg", "TweenPosition" },
 		{ "Popup_StageInfo.StageListBg", "TweenPosition" },
+		{ "Cell_BattleMode", "UIWidget, UIButton" },
+		{ "Popup_ArenaBattle.BattleBtn", "UISprite" },
 	};
 	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
@@ -164,6 +167,8 @@ public static class Program
 		{ "Popup_PriceAnimation.Prices", new[] { "Price:CommonPrice" } },
 		{ "Popup_PriceAnimation.Positions", new[] { "Price:TweenPosition" } },
 		{ "Popup_PriceAnimation.Alphas", new[] { "Price:TweenAlpha" } },
+		{ "Popup_Arena.ArenaInBtn", new[] { "CommonPrice:CommonPrice" } },
+		{ "Popup_BattleMode", new[] { "UltimateScroll:UltimateScroll Type=LEFT_AND_RIGHT MaxPerLine=1" } },
 	};
 	// The values that a prefab set on the object of a field ("[<script>.]<member>=<value> ...", a prefab's path for a member that
 	// holds one), and the fields that refer to another field's object ("" the script's own, "^" the object above carrying the
@@ -244,6 +249,14 @@ public static class Program
 		{ "Cell_GuildJoinData.Cell_GuildListInfo", 0 },
 		{ "Area_GuildMyInfo._DataLabelArr1", 4 },
 		{ "Area_GuildMyInfo._DataLabelArr2", 5 },
+		{ "Popup_Arena.TeamTypeTabObj", 0 },
+		{ "Popup_ArenaDraft.TeamTypeTabObj", 0 },
+		{ "Popup_ArenaBattle.TeamTypeTabObj", 0 },
+		{ "Popup_RumbleBattle.TeamTypeTabObj", 0 },
+		{ "Popup_RumbleBattleDefender.TeamTypeTabObj", 0 },
+		{ "Popup_RumbleBattleFight.TeamTypeTabObj", 0 },
+		{ "Popup_ArenaResult.DecoSprite", 2 },
+		{ "Popup_RumbleBattleResult.DecoSprite", 2 },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children), other scripts on its objects and the values set on them.

@@ -83,28 +83,38 @@ namespace GameServer
 		// the team the client sends with them) and starts a run at round 1 against the first opponent.
 		JsonObject ArenaIn(NameValueCollection f, JsonObject u)
 		{
-			JsonObject arena = Arena(u), resource = u["Resource"].AsObject();
+			JsonObject arena = Arena(u);
 			JsonArray price = JsonNode.Parse(ClientValue("ArenaStamina")).AsArray(), count = arena["ArenaData"].AsArray();
-			int cost = (int)price[1] * (int)u["Level"]["Level"];
 			int[] knights = f["team_creatures"].Split(',').Select(int.Parse).Where(t => t != 0).ToArray();
 			JsonArray[] rows = knights.Select(t => Row(u, "Creatures", t)).ToArray();
 			if (rows.Length != 7 || rows.Any(r => r == null) || rows.Select(r => (int)r[2]).Distinct().Count() != 7 || DraftOf(u).Count != 3) return Refused(-1);
-			if ((int)count[0] >= int.Parse(ClientValue("ArenaDailyCount"))) return new JsonObject { ["error"] = "daily_count" };
-			int refused = (string)price[0] == "STAMINA" ? (StaminaNow(resource) < cost ? 4 : 0) : Affordable(u, (string)price[0], cost);
-			if (refused != 0) return Refused(refused);
 			JsonObject target = ArenaOpponent(u, arena, true);
-			if (target == null) return new JsonObject { ["error"] = "no_user" };
+			if ((int)count[0] >= int.Parse(ClientValue("ArenaDailyCount")) || target == null) return new JsonObject { ["error"] = target == null ? "no_user" : "daily_count" };
+			int cost = (int)price[1] * (int)u["Level"]["Level"], refused = Pay(u, (string)price[0], cost, false);
+			if (refused != 0) return Refused(refused);
+			JsonObject team = f["creature_team_json"] != null ? CreatureTeam(f, u) : new JsonObject { ["User"] = new JsonObject() };
+			if (team["rs"] != null) return team;
 
-			JsonObject user = new JsonObject();
-			if (f["creature_team_json"] != null) user = CreatureTeam(f, u)["User"].DeepClone().AsObject();
-			if ((string)price[0] == "STAMINA") SetStamina(resource, StaminaNow(resource) - cost);
-			else Spend(u, (string)price[0], cost);
+			Pay(u, (string)price[0], cost, true);
+			JsonObject user = team["User"].DeepClone().AsObject();
 			count[0] = (int)count[0] + 1;
 			count[1] = 1;
 			arena["Met"] = new JsonArray();
 			arena["Arena_Battle_History"] = new JsonArray();
-			user["Resource"] = resource.DeepClone();
+			user["Resource"] = u["Resource"].DeepClone();
 			return ArenaRound(u, arena, target, user);
+		}
+
+		// A price of the client data that the account can pay (stamina as it stands after its regeneration), taken when "take" says so:
+		// 0, or the code of the refusal when the account holds too little.
+		int Pay(JsonObject u, string type, int cost, bool take)
+		{
+			JsonObject resource = u["Resource"].AsObject();
+			int refused = type == "STAMINA" ? (StaminaNow(resource) < cost ? 4 : 0) : Affordable(u, type, cost);
+			if (refused != 0 || !take) return refused;
+			if (type == "STAMINA") SetStamina(resource, StaminaNow(resource) - cost);
+			else Spend(u, type, cost);
+			return 0;
 		}
 
 		// The round fought: its reward in garnets (the round's win or loss reward, a draw as a loss) and its line in the run's history.

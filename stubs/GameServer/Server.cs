@@ -63,6 +63,7 @@ namespace GameServer
 			ScenarioCalls();
 			BattleCalls();
 			ArenaCalls();
+			RumbleCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

@@ -41,6 +41,7 @@ public static class Program
 		{ "Prefabs/PlayGame/DamageUILabel", "DamageLabelScript" },
 		{ "Prefabs/PlayGame/ThrowSpineObject", "ThrowObject" },
 		{ "Prefabs/UI/Popup/Popup_BattleMode/Cell_battleMode", "Cell_BattleMode" },
+		{ "Prefabs/PlayGame/Rumble_Interface_Area", "Rumble_Interface" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -114,6 +115,7 @@ public static class Program
 		{ "Popup_StageInfo.StageListBg", "TweenPosition" },
 		{ "Cell_BattleMode", "UIWidget, UIButton" },
 		{ "Popup_ArenaBattle.BattleBtn", "UISprite" },
+		{ "Cell_RumbleBattleRank", "UIWidget" },
 	};
 	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
@@ -168,6 +170,12 @@ public static class Program
 		{ "Popup_PriceAnimation.Positions", new[] { "Price:TweenPosition" } },
 		{ "Popup_PriceAnimation.Alphas", new[] { "Price:TweenAlpha" } },
 		{ "Popup_Arena.ArenaInBtn", new[] { "CommonPrice:CommonPrice" } },
+		{ "Popup_RumbleBattle.BattleTargetTween", Enumerable.Range(1, 3).Select(i => "Target" + i + ":Cell_RumbleBattleTarget").ToArray() },
+		{ "Popup_RumbleBattle.TabButtonsContainer", Enumerable.Range(1, 5).Select(i => "League" + i + ":UIButton").ToArray() },
+		{ "Cell_RumbleBattleTarget.BattleBtn", new[] { "CommonPrice:CommonPrice" } },
+		{ "Rumble_Interface", (from side in new[] { "Aliance", "Enemy" } from i in Enumerable.Range(1, 5) from part in new[] { "Thum_Image:UISprite", "StarGrid:UIGrid",
+			"HpBg/Hp:UISprite", "HpBg/HpEffect:UISprite", "BoxBg_Image:UISprite", "LevelLabel:UILabel", "Thum_Cover:UISprite", "Thum_Cover_Circle:UISprite",
+			"Thum_Cover_Label:UILabel", "Thum_Combi:UISprite", "Thum_AreaChain:UISprite" } select side + "/" + i + "/" + part).ToArray() },
 		{ "Popup_BattleMode", new[] { "UltimateScroll:UltimateScroll Type=LEFT_AND_RIGHT MaxPerLine=1" } },
 	};
 	// The values that a prefab set on the object of a field ("[<script>.]<member>=<value> ...", a prefab's path for a member that
@@ -189,6 +197,7 @@ public static class Program
 		{ "Remover.groundRemover", "isTrigger=True" },
 		{ "Remover.leftRemover", "isTrigger=True" },
 		{ "Remover.rightRemover", "isTrigger=True" },
+		{ "Popup_RumbleBattle.RankScroll", "MaxPerLine=1" },
 	};
 	static readonly Dictionary<string, string> SameAs = new Dictionary<string, string>
 	{
@@ -255,8 +264,10 @@ public static class Program
 		{ "Popup_RumbleBattle.TeamTypeTabObj", 0 },
 		{ "Popup_RumbleBattleDefender.TeamTypeTabObj", 0 },
 		{ "Popup_RumbleBattleFight.TeamTypeTabObj", 0 },
+		{ "Popup_RumbleBattleFight.AnimationObj", 0 },
 		{ "Popup_ArenaResult.DecoSprite", 2 },
 		{ "Popup_RumbleBattleResult.DecoSprite", 2 },
+		{ "Cell_RumbleBattleRank.RankDecoSprites", 2 },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children), other scripts on its objects and the values set on them.

@@ -40,8 +40,8 @@ public class CreatureTests
 		JsonNode alice = Setup.Account("creatures");
 		// 10000 gold less 211 (the material), 170 (the skill) and 100 (the evolution), and 100 for Lio.
 		Assert.Equal(9619, (int)alice["Resource"]["Gold"]);
-		// Of the six creatures the material and Lio are gone.
-		Assert.Equal(4, alice["Bag"]["Creatures"].AsArray().Count);
+		// Of the nine creatures the material and Lio are gone.
+		Assert.Equal(7, alice["Bag"]["Creatures"].AsArray().Count);
 		// A new start shows the level in the lobby.
 		Assert.Contains("CreatureLevelLabel: Lv 3", Setup.Play("wait 20\ntap Intro_Animation.requestDataUser\nwait 10\ntap CancelButton\n", "creatures"));
 	}

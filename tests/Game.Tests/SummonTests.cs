@@ -47,9 +47,9 @@ public class SummonTests
 		Assert.Contains("CASHLabel: 100", screens[2]);
 		Assert.Contains("CountLabel: 0/3", screens[2]);
 		Assert.Contains("SummonTimeLabel: Free again in 23:59:", screens[2]);
-		// Three creatures at the start, three summoned and Lio from the ticket.
+		// Nine creatures at the start, three summoned and Lio from the ticket.
 		Assert.Contains("popup Popup_Squad", screens[3]);
-		Assert.Contains("CreatureCountLabel: 10/50", screens[3]);
+		Assert.Contains("CreatureCountLabel: 13/50", screens[3]);
 		Assert.Contains("CreatureNameLabel: Lio", screens[3]);
 	}
 }

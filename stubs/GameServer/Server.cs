@@ -66,6 +66,8 @@ namespace GameServer
 			GiantBattleCalls();
 			GreatBattleCalls();
 			AdventCalls();
+			ArenaCalls();
+			RumbleCalls();
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

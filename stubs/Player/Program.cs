@@ -53,6 +53,7 @@ public static class Program
 		{ "IllustBattle_1004_Atlas", "UIAtlas" },
 		{ "IllustBattle_1005_Atlas", "UIAtlas" },
 		{ "Prefabs/UI/Popup/Popup_AdventDungeon/", "Guardian" },
+		{ "Prefabs/PlayGame/Rumble_Interface_Area", "Rumble_Interface" },
 	};
 	static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
 	{
@@ -139,7 +140,7 @@ public static class Program
 		{ "Popup_CreatureBreakLimit.armButton", "ShakeAnimation" },
 		{ "Popup_CreatureBreakLimit.accButton", "ShakeAnimation" },
 		{ "Popup_TwoPriceConfirm.PriceBgs", "CommonPrice" },
-		{ "Cell_BattleMode", "UIButton" },
+		{ "Cell_BattleMode", "UIWidget, UIButton" },
 		{ "Cell_GateDefenceAutoSkill", "UIButton" },
 		{ "DungeonWorldMap", "SkeletonAnimation" },
 		{ "WorldMapDungeonObj", "UIEventTrigger" },
@@ -150,6 +151,8 @@ public static class Program
 		{ "GiantText", "UISprite" },
 		{ "Cell_Cooperator", "UIWidget" },
 		{ "Cell_ExchangeEventItem.goClearMk", "UISprite" },
+		{ "Popup_ArenaBattle.BattleBtn", "UISprite" },
+		{ "Cell_RumbleBattleRank", "UIWidget" },
 	};
 	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
@@ -236,7 +239,7 @@ public static class Program
 		{ "Popup_PriceAnimation.Prices", new[] { "Price:CommonPrice" } },
 		{ "Popup_PriceAnimation.Positions", new[] { "Price:TweenPosition" } },
 		{ "Popup_PriceAnimation.Alphas", new[] { "Price:TweenAlpha" } },
-		{ "Popup_BattleMode", new[] { "BattleModeScroll:UltimateScroll Type=LEFT_AND_RIGHT" } },
+		{ "Popup_BattleMode", new[] { "UltimateScroll:UltimateScroll Type=LEFT_AND_RIGHT MaxPerLine=1" } },
 		{ "Popup_GateDefence", new[] { "AutoSkill:Cell_GateDefenceAutoSkill" } },
 		{ "Popup_GateDefenseResult.DecoSprite", new[] { "Deco1:UISprite", "Deco2:UISprite" } },
 		{ "ClearEffect.DecoSprite", new[] { "Deco1:UISprite", "Deco2:UISprite" } },
@@ -251,6 +254,13 @@ public static class Program
 		{ "GiantText", new[] { "Label:UILabel" } },
 		{ "GiantBattle_BurstAlert_ExplainObj", new[] { "Sprite:UISprite" } },
 		{ "ClearEffect.DecoAction", new[] { "Deco1:Common_Action", "Deco2:Common_Action" } },
+		{ "Popup_Arena.ArenaInBtn", new[] { "CommonPrice:CommonPrice" } },
+		{ "Popup_RumbleBattle.BattleTargetTween", Enumerable.Range(1, 3).Select(i => "Target" + i + ":Cell_RumbleBattleTarget").ToArray() },
+		{ "Popup_RumbleBattle.TabButtonsContainer", Enumerable.Range(1, 5).Select(i => "League" + i + ":UIButton").ToArray() },
+		{ "Cell_RumbleBattleTarget.BattleBtn", new[] { "CommonPrice:CommonPrice" } },
+		{ "Rumble_Interface", (from side in new[] { "Aliance", "Enemy" } from i in Enumerable.Range(1, 5) from part in new[] { "Thum_Image:UISprite", "StarGrid:UIGrid",
+			"HpBg/Hp:UISprite", "HpBg/HpEffect:UISprite", "BoxBg_Image:UISprite", "LevelLabel:UILabel", "Thum_Cover:UISprite", "Thum_Cover_Circle:UISprite",
+			"Thum_Cover_Label:UILabel", "Thum_Combi:UISprite", "Thum_AreaChain:UISprite" } select side + "/" + i + "/" + part).ToArray() },
 	};
 	// The values that a prefab set on the object of a field ("[<script>.]<member>=<value> ...", a prefab's path for a member that
 	// holds one), and the fields that refer to another field's object ("" the script's own, "^" the object above carrying the
@@ -281,6 +291,7 @@ public static class Program
 		{ "Remover.groundRemover", "isTrigger=True" },
 		{ "Remover.leftRemover", "isTrigger=True" },
 		{ "Remover.rightRemover", "isTrigger=True" },
+		{ "Popup_RumbleBattle.RankScroll", "MaxPerLine=1" },
 	};
 	static readonly Dictionary<string, string> SameAs = new Dictionary<string, string>
 	{
@@ -362,6 +373,16 @@ public static class Program
 		{ "Popup_GuildGreatBattleReady.badges2", 2 },
 		{ "Popup_GuildGreatBattleReady.resultBadgeArr", 4 },
 		{ "Popup_EventStampCurrent.m_FirstClearItems", 2 },
+		{ "Popup_Arena.TeamTypeTabObj", 0 },
+		{ "Popup_ArenaDraft.TeamTypeTabObj", 0 },
+		{ "Popup_ArenaBattle.TeamTypeTabObj", 0 },
+		{ "Popup_RumbleBattle.TeamTypeTabObj", 0 },
+		{ "Popup_RumbleBattleDefender.TeamTypeTabObj", 0 },
+		{ "Popup_RumbleBattleFight.TeamTypeTabObj", 0 },
+		{ "Popup_RumbleBattleFight.AnimationObj", 0 },
+		{ "Popup_ArenaResult.DecoSprite", 2 },
+		{ "Popup_RumbleBattleResult.DecoSprite", 2 },
+		{ "Cell_RumbleBattleRank.RankDecoSprites", 2 },
 	};
 	// What a script's prefab held beyond its fields: named children (the buttons and labels that the code finds by name or in
 	// children), other scripts on its objects and the values set on them.

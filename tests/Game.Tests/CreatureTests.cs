@@ -25,7 +25,7 @@ public class CreatureTests
 	{
 		string[] screens = Setup.Play(Setup.Lobby + Session, "creatures").Split("> screen");
 		// The book shows the summon's special creature, whom the guest does not own, at her highest level, with her five skills.
-		Assert.Contains("popup Popup_CreatureBook\n  NameLabel: Night Witch Nyx", screens[1].Replace("\r", ""));
+		Assert.Contains("popup Popup_CreatureBook\n  NameLabel: Nyx", screens[1].Replace("\r", ""));
 		Assert.Contains("SkillNameLabel: [b]Nyx's Burst[/b][00FFFC](Cool time:20 s)[-]", screens[1]);
 		Assert.Contains("SkillNameLabel: [b]Nyx and Garo[/b] (opens at 6 stars)", screens[1]);
 		Assert.Contains("StatusAttLabel: 2950", screens[1]);
@@ -49,8 +49,8 @@ public class CreatureTests
 		JsonNode alice = Setup.Account("creatures");
 		// 10000 gold less 211 (the material), 170 (the skill) and 100 (the evolution), and 100 for Nyx.
 		Assert.Equal(9619, (int)alice["Resource"]["Gold"]);
-		// Of the eight creatures the material and Nyx are gone.
-		Assert.Equal(6, alice["Bag"]["Creatures"].AsArray().Count);
+		// Of the eleven creatures the material and Nyx are gone.
+		Assert.Equal(9, alice["Bag"]["Creatures"].AsArray().Count);
 		// A new start shows the level in the lobby.
 		Assert.Contains("CreatureLevelLabel: Lv 3", Setup.Play("wait 20\ntap Intro_Animation.requestDataUser\nwait 10\ntap CancelButton\n", "creatures"));
 	}
@@ -64,7 +64,7 @@ public class CreatureTests
 		+ "tap CreatureUpgradeBtn\nwait 2\ntap stoneMakeButton\nwait 2\ntap rightButton#1\ntap rightButton#1\ntap exchangeButton\nwait 3\nscreen\n"
 		+ "tap Popup_EvolutionStoneMake.onClickExit\nwait 1\ntap Popup_CreatureEvolution.onClickExit\nwait 1\ntap breakLimitButton\nwait 2\nscreen\n"
 		+ "tap Popup_CreatureBreakLimit.onClickExit\nwait 1\ntap RightPageBtn\ntap RightPageBtn\ntap CreatureRebirthBtn\nwait 2\ntap button#9\nscreen\n"
-		+ "tap ConfirmButton\nwait 3\nscreen\ntap Popup_CreatureTransmission.onClickExit\nwait 1\ntap LeftPageBtn\ntap LeftPageBtn\ntap LeftPageBtn\n"
+		+ "tap ConfirmButton\nwait 3\nscreen\ntap Popup_CreatureTransmission.onClickExit\nwait 1\ntap RightPageBtn\ntap RightPageBtn\ntap RightPageBtn\ntap RightPageBtn\ntap RightPageBtn\n"
 		+ "tap TransResetBtn\nwait 2\nscreen\ntap resetBtn\nwait 2\ntap Popup_Message.onClickConfirm\nwait 1\n";
 
 	[Fact]
@@ -83,7 +83,7 @@ public class CreatureTests
 		Assert.Contains("StatusCriLabel: 14% ([56BFDC]4/[D95C4B]20%[-])", screens[5]);
 		Assert.Contains("nowTransOption: Transmission: Block +2%", screens[6]);
 		Assert.Contains("titlelabel: Transmission: Critical +2%", screens[6]);
-		Assert.Contains("NameLabel: Dawn Singer Lio", screens[7]);
+		Assert.Contains("NameLabel: Lio", screens[7]);
 		Assert.Contains("TransmissionValueLabel: Transmission: Critical +2%", screens[7]);
 
 		JsonNode alice = Setup.Account("creature-screens");

@@ -34,7 +34,7 @@ public class ScenarioTests
 		Assert.Contains("popup Popup_Summon", screens[6]);
 		Assert.Contains("popup Popup_ScenarioFocus", screens[6]);
 		Assert.Contains("popup Popup_SummonResult", screens[7]);
-		Assert.Contains("illustNameLabel: Dawn Singer Lio", screens[7]);
+		Assert.Contains("illustNameLabel: Lio", screens[7]);
 		Assert.DoesNotContain("Popup_ScenarioFocus", screens[7]);
 
 		// Stage 1-1's story: a talk as the battle starts and one when its last wave falls.

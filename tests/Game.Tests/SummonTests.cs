@@ -49,7 +49,7 @@ public class SummonTests
 		Assert.Contains("SummonTimeLabel: Free again in 23:59:", screens[2]);
 		// The guest's creatures (the summon tutorial's Lio among them), three summoned and Lio from the ticket.
 		Assert.Contains("popup Popup_Squad", screens[3]);
-		Assert.Contains("CreatureCountLabel: 12/50", screens[3]);
+		Assert.Contains("CreatureCountLabel: 15/50", screens[3]);
 		Assert.Contains("CreatureNameLabel: Lio", screens[3]);
 	}
 }

@@ -132,8 +132,7 @@ namespace UnityEngine
 							}
 					// A component that the script made with new sits on no object: the prefab's own replaces it, as Unity's does.
 					if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft) || f.GetValue(c) is Object o && o && !(o is Component made && made.go == null) || RuntimeOnly.Any(r => r.IsAssignableFrom(ft)) || holders == null && !Holds(c, holders) && SceneObjects.Contains(ft)) continue;
-					// A field that a script inherits may be left empty by one prefab: "<prefab's script>.<field>" says so for that prefab.
-					if ((Lengths.TryGetValue(c.GetType().Name + "." + f.Name, out int none) || Lengths.TryGetValue(key, out none)) && none == 0) continue;
+					if (Lengths.TryGetValue(key, out int none) && none == 0) continue;
 					if (ft == typeof(Rigidbody2D)) { f.SetValue(c, g.GetComponent(ft) ?? g.AddComponent(ft)); continue; }
 					// A field of the very script of an object above refers to that object, as a part of a prefab refers to its owner.
 					Component owner = building.LastOrDefault(b => b.GetType() == ft);
@@ -266,7 +265,7 @@ namespace UnityEngine
 			foreach (string step in path.Take(path.Length - 1))
 			{
 				Transform next = parent.transform.Find(step);
-				if (next == null) (next = Prefab(step, null, 0, null).transform).SetParent(parent.transform, false);
+				if (next == null) next = Box(step, parent.transform);
 				parent = next.gameObject;
 			}
 			Transform made = parent.transform.Find(path.Last());

@@ -177,12 +177,7 @@ namespace UnityEngine
 			{
 				// As Unity does, the whole hierarchy is disabled before any of it is destroyed.
 				foreach (GameObject x in g.Tree(true)) foreach (Component c in x.comps.ToArray()) if (c is Behaviour b) Disable(b);
-				foreach (Transform c in g.transform.children.ToArray()) DestroyNow(c.gameObject);
-				foreach (Component c in g.comps.ToArray()) if (!(c is Transform)) DestroyNow(c);
-				g.transform.Unlink();
-				g.destroyed = g.transform.destroyed = true;
-				components.Remove(g.transform);
-				objects.Remove(g);
+				DestroyTree(g);
 				return;
 			}
 			if (o is Component comp)
@@ -198,6 +193,16 @@ namespace UnityEngine
 				components.Remove(comp);
 			}
 			o.destroyed = true;
+		}
+
+		static void DestroyTree(GameObject g)
+		{
+			foreach (Transform c in g.transform.children.ToArray()) if (!c.gameObject.destroyed) DestroyTree(c.gameObject);
+			foreach (Component c in g.comps.ToArray()) if (!(c is Transform)) DestroyNow(c);
+			g.transform.Unlink();
+			g.destroyed = g.transform.destroyed = true;
+			components.Remove(g.transform);
+			objects.Remove(g);
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)

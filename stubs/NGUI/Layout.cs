@@ -44,7 +44,6 @@ public class UIGrid : UIWidgetContainer
 }
 
 [RequireComponent(typeof(UIPanel))]
-[RequireComponent(typeof(UIPanel))]
 public class UIScrollView : Common_Cached
 {
 	public delegate void OnDragNotification();

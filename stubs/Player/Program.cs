@@ -303,7 +303,6 @@ public static class Program
 		{ "ThrowObject.circleCol", "" },
 		{ "ThrowObject.throwPhysicCol", "throwPhysicObj" },
 		{ "ThrowObject.thisTransform", "" },
-		{ "ThrowCreatureBasic.thisThrowObj", "^" },
 		{ "Popup_CreatureInfo.UpgradeLabel", "UpgradeLabelArea/UpgradeLabel" },
 		{ "AdventBossAltar.goTowers", "Towers" },
 		{ "AdventBossAltar.mSkAnim", "" },
@@ -480,11 +479,6 @@ public static class Program
 			for (int i = 1; i <= 10; i++) Resources.Child<SkeletonAnimation>(c.gameObject, "PrologueScene" + i).gameObject.AddComponent<PrologueScene>();
 		} },
 	};
-	// The asset bundles of the game's resource packs whose prefabs the screens load: placeholders in the device's AssetBundle folder,
-	// each loading as the prefab of its name.
-	static readonly string[] Bundles = { "EquipManufacture_Spine", "CreatureEquipEffect_Obj", "UI_CreatureUpgrade_Effect", "Creature_Evolution_Effect", "BattleTextEvent_Spine", "LevelUp_Spine",
-		"Creature_BreakLimit_Effect_Obj", "Creature_Equip_Spine", "UI_EvoStone_Exchange_Effect_Obj",
-		"IllustBattle_1001_Atlas", "IllustBattle_1002_Atlas", "IllustBattle_1003_Atlas", "IllustBattle_1004_Atlas", "IllustBattle_1005_Atlas" };
 	// The project's layer collision matrix: the pairs of layers that do not touch.
 	static readonly string[][] IgnoredLayers = { new[] { "PhysicCharacter", "Ground" }, new[] { "PhysicMonster", "Ground" } };
 	// The scripts that hold the objects of a scene (each object of their fields built as deep as a prefab of its own); the scene's
@@ -506,7 +500,9 @@ public static class Program
 		RegisterPrefabs();
 		string bundles = System.IO.Path.Combine(Application.persistentDataPath, "AssetBundle");
 		System.IO.Directory.CreateDirectory(bundles);
-		foreach (string bundle in Bundles) System.IO.File.WriteAllText(System.IO.Path.Combine(bundles, bundle + ".ab"), "");
+		// The asset bundles of the game's resource packs whose prefabs the screens load (the prefabs named without a path): placeholders
+		// in the device's AssetBundle folder, each loading as the prefab of its name.
+		foreach (string bundle in Prefabs.Keys.Where(k => !k.Contains('/'))) System.IO.File.WriteAllText(System.IO.Path.Combine(bundles, bundle + ".ab"), "");
 		SceneManager.SceneBuilder = Build;
 		SceneManager.LoadScene("IntroScene");
 

@@ -153,6 +153,8 @@ public static class Program
 		{ "Cell_ExchangeEventItem.goClearMk", "UISprite" },
 		{ "Popup_ArenaBattle.BattleBtn", "UISprite" },
 		{ "Cell_RumbleBattleRank", "UIWidget" },
+		{ "LobbyFocusObj.FocusSprite", "TweenScale, TweenAlpha" },
+		{ "TodoNewicon.EffectSprite", "TweenScale, TweenAlpha" },
 	};
 	// The children that the object of a prefab's field held, or the elements of an array field ("<script>.<field>"), or the object
 	// carrying a script ("<script>"): "<name>[:<script>] <field>=<value> ...".
@@ -405,8 +407,6 @@ public static class Program
 			TodoNewicon t = Resources.Child<TodoNewicon>(c.gameObject, "TodoNewicon");
 			t.gameObject.AddComponent<UISprite>();
 			t.gameObject.AddComponent<UIButton>();
-			t.EffectSprite.gameObject.AddComponent<TweenScale>();
-			t.EffectSprite.gameObject.AddComponent<TweenAlpha>();
 			// The summon button, which opens the summons and is a tutorial's target.
 			UIButton summon = Resources.Child<UIButton>(c.gameObject, "LobbySummonBtn");
 			summon.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "LobbySummonBtn" };
@@ -419,10 +419,6 @@ public static class Program
 		// The event list's banner cell opens its dungeon's levels.
 		{ typeof(Cell_EventDungeonBanner), c => { if (c.transform.parent == null) ((Cell_EventDungeonBanner)c).clickType = Cell_EventDungeonBanner.E_Type.ToDungeon; } },
 		{ typeof(Cell_Summon), c => ((Cell_Summon)c).SummonBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "SummonBtn" } },
-		{ typeof(LobbyFocusObj), c => {
-			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenScale>();
-			((LobbyFocusObj)c).FocusSprite.gameObject.AddComponent<TweenAlpha>();
-		} },
 		{ typeof(FriendLobbyScene), c => {
 			LobbyObj l = c.GetComponent<LobbyObj>();
 			l.Type = LobbyObj.ENUM_LOBBY_CREATURE_TYPE.FRIEND;

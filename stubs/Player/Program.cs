@@ -263,6 +263,11 @@ public static class Program
 		{ "Rumble_Interface", (from side in new[] { "Aliance", "Enemy" } from i in Enumerable.Range(1, 5) from part in new[] { "Thum_Image:UISprite", "StarGrid:UIGrid",
 			"HpBg/Hp:UISprite", "HpBg/HpEffect:UISprite", "BoxBg_Image:UISprite", "LevelLabel:UILabel", "Thum_Cover:UISprite", "Thum_Cover_Circle:UISprite",
 			"Thum_Cover_Label:UILabel", "Thum_Combi:UISprite", "Thum_AreaChain:UISprite" } select side + "/" + i + "/" + part).ToArray() },
+		{ "Popup_Friend.NullMessageObj", new[] { "Label_FriendNull:UILabel", "Label_SearchNull:UILabel", "Label_AcceptNull:UILabel", "Label_RequestNull:UILabel" } },
+		{ "Cell_Friend.FriendObj", new[] { "Visit:UIButton", "Delete:UIButton" } },
+		{ "Cell_Friend.RecommandObj", new[] { "Request:UIButton" } },
+		{ "Cell_Friend.AcceptObj", new[] { "Accept:UIButton", "Delete:UIButton" } },
+		{ "Cell_Friend.RequestObj", new[] { "Delete:UIButton" } },
 	};
 	// The values that a prefab set on the object of a field ("[<script>.]<member>=<value> ...", a prefab's path for a member that
 	// holds one), and the fields that refer to another field's object ("" the script's own, "^" the object above carrying the
@@ -330,6 +335,15 @@ public static class Program
 		{ "Popup_GateDefenseResult.GateRetryButton", "GateButtonTrans" },
 		{ "Popup_GateDefenseResult.retryPrice", "GateButtonTrans/GateRetryButton" },
 		{ "Cell_GiantSelect.GiantNeedPieceLabel", "GiantLockObj" },
+		{ "Cell_SpecialQuest.processTitleLabel", "processTitle" },
+		{ "Intro_Animation._resourceLabel", "_resourceProgressPanel" },
+		{ "Intro_Animation._resourceTotalSprite", "_resourceProgressPanel" },
+		{ "Intro_Animation._resourceSprite", "_resourceProgressPanel" },
+		{ "GlobalNavigation.TitleLabel", "TitleBg" },
+		{ "GlobalNavigation.UserNickLabel", "ProfileBg" },
+		{ "GlobalNavigation.UserLevelLabel", "ProfileBg" },
+		{ "GlobalNavigation.BattlePointLabel", "ProfileBg" },
+		{ "GlobalNavigation.PveTeamLabel", "ProfileBg" },
 	};
 	// How many objects a field held (an array's length, 0 for a field that the prefab left empty).
 	static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
@@ -399,8 +413,6 @@ public static class Program
 				r.ResourceType = t;
 				r.ValueLabel.name = t + "Label";
 			}
-			n.TitleLabel.transform.SetParent(n.TitleBg.transform, false);
-			foreach (UILabel l in new[] { n.UserNickLabel, n.UserLevelLabel, n.BattlePointLabel, n.PveTeamLabel }) l.transform.SetParent(n.ProfileBg.transform, false);
 			n.FriendBtn.gameObject.AddComponent<ScenarioTargetObj>().ScenarioKeys = new[] { "FriendBtn" };
 		} },
 		{ typeof(LobbyScene), c => {
@@ -428,27 +440,13 @@ public static class Program
 			foreach (GameObject o in ((Popup_EquipUpgradeResult)c).OptionUpgradeObj) { Resources.Child<UILabel>(o, "UpgradeValue"); Resources.Child<UILabel>(o, "UpgradeAdd"); }
 		} },
 		{ typeof(Cell_Quest), c => Resources.Child<UILabel>(((Cell_Quest)c).MarkBg.gameObject, "MarkLabel") },
-		{ typeof(Cell_SpecialQuest), c => Field<UILabel>(c, "processTitleLabel").transform.SetParent(Field<UISprite>(c, "processTitle").transform, false) },
 		{ typeof(Cell_UserLevelUpNext), c => ((Cell_UserLevelUpNext)c).RewardItem = Enumerable.Range(0, 3).Select(i => Resources.Child<Cell_UserLevelReward>(c.gameObject, "RewardItem")).ToArray() },
-		{ typeof(Popup_Friend), c => {
-			foreach (string l in new[] { "Label_FriendNull", "Label_SearchNull", "Label_AcceptNull", "Label_RequestNull" }) Resources.Child<UILabel>(((Popup_Friend)c).NullMessageObj, l);
-		} },
 		{ typeof(Cell_Friend), c => {
 			Cell_Friend f = (Cell_Friend)c;
-			Resources.Child<UIButton>(f.FriendObj, "Visit");
-			Resources.Child<UIButton>(f.FriendObj, "Delete");
 			f.MedalBtn.name = "Medal";
 			f.MedalBtn.AddComponent<UIButton>();
 			f.MedalBtn.transform.SetParent(f.FriendObj.transform, false);
 			f.MedalMark.transform.SetParent(f.FriendObj.transform, false);
-			Resources.Child<UIButton>(f.RecommandObj, "Request");
-			Resources.Child<UIButton>(f.AcceptObj, "Accept");
-			Resources.Child<UIButton>(f.AcceptObj, "Delete");
-			Resources.Child<UIButton>(f.RequestObj, "Delete");
-		} },
-		{ typeof(Intro_Animation), c => {
-			Intro_Animation a = (Intro_Animation)c;
-			foreach (UIWidget w in new UIWidget[] { a._resourceLabel, a._resourceTotalSprite, a._resourceSprite }) w.transform.SetParent(a._resourceProgressPanel.transform, false);
 		} },
 		{ typeof(ScenarioMaker), c => {
 			// The talk's widgets, which its fields name though the inspector hides them, and its buttons, each calling ClickButton with itself.
@@ -545,11 +543,6 @@ public static class Program
 		foreach (string s in SceneHolders) Resources.SceneHolders.Add(Script(s));
 		foreach (string s in SceneObjects) Resources.SceneObjects.Add(Script(s));
 		foreach (string s in RuntimeOnly) Resources.RuntimeOnly.Add(Script(s));
-	}
-
-	static T Field<T>(Component c, string name)
-	{
-		return (T)c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(c);
 	}
 
 	static Type Script(string name)

@@ -137,7 +137,9 @@ namespace UnityEngine
 					// A field of the very script of an object above refers to that object, as a part of a prefab refers to its owner.
 					Component owner = building.LastOrDefault(b => b.GetType() == ft);
 					if (owner != null) { f.SetValue(c, owner); continue; }
-					GameObject child = SameAs.TryGetValue(key, out string same) && same != "^" ? same == "" ? g : g.transform.Find(same).gameObject : null;
+					// A field that refers to the object above it is set by Owners once the whole prefab is built.
+					if (SameAs.TryGetValue(key, out string same) && same == "^") continue;
+					GameObject child = same == null ? null : same == "" ? g : g.transform.Find(same).gameObject;
 					if (child != null && ft != typeof(GameObject) && child.GetComponent(ft) == null) Add(child, ft);
 					if (child == null)
 					{
@@ -182,18 +184,14 @@ namespace UnityEngine
 			return child.GetComponent<T>();
 		}
 
-		// A field that refers to the object above it carrying its type ("^" in SameAs) gets that one; the copy built for it goes.
+		// A field that refers to the object above it carrying its type ("^" in SameAs) gets that one.
 		static void Owners(GameObject root)
 		{
 			foreach (Component c in root.GetComponentsInChildren<Component>(true))
 				for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!c.destroyed && SameAs.TryGetValue(t.Name.Split('`')[0] + "." + f.Name, out string same) && same == "^" && c.transform.parent != null)
-						{
-							Component owner = c.transform.parent.GetComponentInParent(f.FieldType), copy = f.GetValue(c) as Component;
-							f.SetValue(c, owner);
-							if (copy != null && copy != owner) Engine.DestroyNow(copy.gameObject);
-						}
+						if (SameAs.TryGetValue(t.Name.Split('`')[0] + "." + f.Name, out string same) && same == "^" && c.transform.parent != null)
+							f.SetValue(c, c.transform.parent.GetComponentInParent(f.FieldType));
 		}
 
 		// A field that the prefab keeps: public or [SerializeField]; one hidden from the inspector is set at run time, unless it is

@@ -173,7 +173,7 @@ namespace GameServer
 		// The event stamina now: what is kept, and one point for each regen interval passed since it was spent, up to the maximum.
 		int EventStaminaNow(JsonObject resource)
 		{
-			int stamina = (int)resource["EventStamina"], max = int.Parse(ClientData("EventStaminaMax")), per = int.Parse(ClientData("EventStaminaTime"));
+			int stamina = (int)resource["EventStamina"], max = int.Parse(ClientValue("EventStaminaMax")), per = int.Parse(ClientValue("EventStaminaTime"));
 			double full = (double)resource["EventStaminaTime"];
 			if (full <= 0 || stamina >= max) return stamina;
 			return stamina + (int)(((max - stamina) * per - Math.Max(0, full - UnixNow)) / per);
@@ -183,24 +183,22 @@ namespace GameServer
 		bool SpendEventStamina(JsonObject u, int cost)
 		{
 			JsonObject resource = u["Resource"].AsObject();
-			int stamina = EventStaminaNow(resource), max = int.Parse(ClientData("EventStaminaMax")), per = int.Parse(ClientData("EventStaminaTime"));
+			int stamina = EventStaminaNow(resource), max = int.Parse(ClientValue("EventStaminaMax")), per = int.Parse(ClientValue("EventStaminaTime"));
 			if (stamina < cost) return false;
 			resource["EventStamina"] = stamina - cost;
 			resource["EventStaminaTime"] = stamina - cost >= max ? 0.0 : (double)(UnixNow + (max - stamina + cost) * per);
 			return true;
 		}
 
-		// A battle's waves as the client reads them: each monster [tag, item, number, type, power, start hp, costume].
+		// A battle's waves as the client reads them, a Wave for each row; the monster of number bossNo is the boss.
 		static JsonArray SpecialWaves(JsonNode rows, int power, int bossNo)
 		{
 			int tag = 0;
 			JsonArray waves = new JsonArray();
 			foreach (JsonNode row in rows.AsArray())
-				waves.Add(new JsonArray(row.AsArray().Select(no => (JsonNode)new JsonArray(++tag, new JsonArray(), (int)no, (int)no == bossNo ? 2 : 0, power, -1, 0)).ToArray()));
+				waves.Add(Wave(row.AsArray().Select(no => (int)no), power, no => no == bossNo, ref tag));
 			return waves;
 		}
-
-		static JsonArray SpecialWeight { get { return new JsonArray(new JsonArray(1, 1, 1), new JsonArray(1, 1, 1), new JsonArray(1.2, 1.2, 1.5)); } }
 
 		// A tower of the dungeon: an attribute's level, fought once until the dungeon is reset; it takes event stamina.
 		JsonObject AdventBattle(NameValueCollection f, JsonObject u)
@@ -210,15 +208,15 @@ namespace GameServer
 			string attribute = f["attribute"];
 			if (int.Parse(f["dungeon_id"]) != (int)AdventData["dungeon_info"]["dungeon_id"] || a["Clear"][attribute] == null || level < 1 || level > AdventData["waves"].AsArray().Count)
 				return new JsonObject { ["error"] = "INVALID_DUNGEON" };
-			if (a["Clear"][attribute].AsArray().Any(l => (int)l == level) || AdventBoss(u) != null) return new JsonObject { ["rs"] = -1 };
-			if (!SpendEventStamina(u, (int)AdventData["cost_stamina"])) return new JsonObject { ["rs"] = 4 };
+			if (a["Clear"][attribute].AsArray().Any(l => (int)l == level) || AdventBoss(u) != null) return Refused(-1);
+			if (!SpendEventStamina(u, (int)AdventData["cost_stamina"])) return Refused(4);
 			u["Battle"] = new JsonObject { ["advent"] = attribute, ["level"] = level };
 			JsonObject guardian = AdventData["guardian"].DeepClone().AsObject();
 			guardian["att"] = int.Parse(attribute);
 			return new JsonObject
 			{
 				["User"] = new JsonObject { ["Resource"] = u["Resource"].DeepClone() },
-				["stage"] = new JsonObject { ["stages"] = SpecialWaves(AdventData["waves"][level - 1], (int)AdventData["stage_power"][level - 1] * (int)a["Level"], 0), ["weight"] = SpecialWeight, ["guardian"] = guardian },
+				["stage"] = new JsonObject { ["stages"] = SpecialWaves(AdventData["waves"][level - 1], (int)AdventData["stage_power"][level - 1] * (int)a["Level"], 0), ["weight"] = Weights(), ["guardian"] = guardian },
 			};
 		}
 
@@ -227,7 +225,7 @@ namespace GameServer
 		JsonObject AdventBattleEnd(NameValueCollection f, JsonObject u)
 		{
 			JsonObject battle = u["Battle"] as JsonObject, a = Advent(u);
-			if (battle == null || (string)battle["advent"] != f["attribute"] || (int)battle["level"] != int.Parse(f["stage_level"])) return new JsonObject { ["rs"] = -1 };
+			if (battle == null || (string)battle["advent"] != f["attribute"] || (int)battle["level"] != int.Parse(f["stage_level"])) return Refused(-1);
 			u.Remove("Battle");
 			int level = (int)battle["level"];
 			JsonObject reward = new JsonObject { ["add_coin"] = 0, ["reward"] = new JsonArray() }, user = new JsonObject();
@@ -260,7 +258,7 @@ namespace GameServer
 		{
 			JsonObject a = Advent(u);
 			string key = f["point_type"] == "FRIEND" ? "FriendPoint" : "MyPoint", max = f["point_type"] == "FRIEND" ? "friend_point_max" : "my_point_max";
-			if ((int)a[key] < (int)AdventData["dungeon_info"][max]) return new JsonObject { ["rs"] = -1 };
+			if ((int)a[key] < (int)AdventData["dungeon_info"][max]) return Refused(-1);
 			a[key] = 0;
 			JsonObject user = new JsonObject(), bag = Bag(user);
 			Give(u, new JsonArray("CREATURE", (int)AdventData["dungeon_info"]["boss_no"], 1), bag);
@@ -294,7 +292,7 @@ namespace GameServer
 			if (refusal != null) return refusal;
 			JsonObject boss = AdventBoss(id);
 			JsonNode b = AdventData["boss"];
-			if (!SpendEventStamina(u, (int)b["cost_stamina"])) return new JsonObject { ["rs"] = 4 };
+			if (!SpendEventStamina(u, (int)b["cost_stamina"])) return Refused(4);
 			u["Battle"] = new JsonObject { ["boss"] = id };
 			JsonObject guardian = AdventData["guardian"].DeepClone().AsObject();
 			guardian["att"] = (int)boss["attribute_no"];
@@ -303,7 +301,7 @@ namespace GameServer
 			answer["stage"] = new JsonObject
 			{
 				["stages"] = SpecialWaves(new JsonArray(new JsonArray((int)b["minion"], (int)AdventData["dungeon_info"]["boss_no"])), (int)b["power"] * (int)boss["boss_level"], (int)AdventData["dungeon_info"]["boss_no"]),
-				["weight"] = SpecialWeight,
+				["weight"] = Weights(),
 				["guardian"] = guardian,
 				["boss_remain_hp"] = AdventBossHp(boss),
 				["boss_status_weight"] = b["weight"].DeepClone(),
@@ -318,7 +316,7 @@ namespace GameServer
 			JsonObject battle = u["Battle"] as JsonObject, a = Advent(u);
 			int id = int.Parse(f["boss_id"]);
 			JsonObject boss = AdventBoss(id);
-			if (battle == null || (int?)battle["boss"] != id || boss == null) return new JsonObject { ["rs"] = -1 };
+			if (battle == null || (int?)battle["boss"] != id || boss == null) return Refused(-1);
 			u.Remove("Battle");
 			if (AdventBossState(boss) != "BATTLE")
 			{
@@ -343,7 +341,7 @@ namespace GameServer
 		JsonObject AdventBossOpen(NameValueCollection f, JsonObject u)
 		{
 			JsonObject boss = AdventBoss(u);
-			if (boss == null || (int)boss["boss_id"] != int.Parse(f["boss_id"])) return new JsonObject { ["rs"] = -1 };
+			if (boss == null || (int)boss["boss_id"] != int.Parse(f["boss_id"])) return Refused(-1);
 			boss["opened"] = 1;
 			return AdventAnswer(u, null, boss);
 		}
@@ -354,7 +352,7 @@ namespace GameServer
 		{
 			int id = int.Parse(f["boss_id"]);
 			JsonObject boss = AdventBoss(id), a = Advent(u);
-			if (boss == null || AdventBossState(boss) == "BATTLE" || boss != AdventBoss(u) && !AdventFriendBosses(u).Contains(boss)) return new JsonObject { ["rs"] = -1 };
+			if (boss == null || AdventBossState(boss) == "BATTLE" || boss != AdventBoss(u) && !AdventFriendBosses(u).Contains(boss)) return Refused(-1);
 			JsonObject reward = new JsonObject { ["add_coin"] = 0, ["reward"] = new JsonArray() }, user = new JsonObject();
 			if (AdventBossState(boss) == "SUC" && a["Joined"][id.ToString()] != null)
 			{
@@ -382,16 +380,16 @@ namespace GameServer
 		// The dungeon back to its first level with every tower standing, for gems (the level times the client's weight).
 		JsonObject AdventReset(NameValueCollection f, JsonObject u)
 		{
-			JsonObject a = Advent(u), resource = u["Resource"].AsObject();
-			int cost = int.Parse(ClientData("AdventDungeonResetCostWeight")) * (int)a["Level"];
+			JsonObject a = Advent(u);
+			int cost = int.Parse(ClientValue("AdventDungeonResetCostWeight")) * (int)a["Level"];
 			bool cleared = a["Clear"].AsObject().Any(c => c.Value.AsArray().Count > 0);
 			if ((int)a["Level"] == 1 && !cleared) return new JsonObject { ["error"] = "NO_STAGE_RECORD" };
-			if ((int)resource["Cash"] < cost) return new JsonObject { ["rs"] = 2 };
-			resource["Cash"] = (int)resource["Cash"] - cost;
+			if (Res(u, "Cash") < cost) return Refused(2);
+			AddRes(u, "Cash", -cost);
 			a["Level"] = 1;
 			foreach (KeyValuePair<string, JsonNode> c in a["Clear"].AsObject()) c.Value.AsArray().Clear();
 			JsonObject answer = AdventAnswer(u, null, AdventBoss(u));
-			answer["User"] = new JsonObject { ["Resource"] = resource.DeepClone() };
+			answer["User"] = new JsonObject { ["Resource"] = u["Resource"].DeepClone() };
 			return answer;
 		}
 
@@ -399,7 +397,7 @@ namespace GameServer
 		JsonObject AdventRank(NameValueCollection f, JsonObject u)
 		{
 			JsonObject boss = AdventBoss(int.Parse(f["boss_id"]));
-			if (boss == null) return new JsonObject { ["rs"] = -1 };
+			if (boss == null) return Refused(-1);
 			JsonArray rank = new JsonArray(AdventContributions(boss).Select(c => (JsonNode)new JsonObject
 			{
 				["boss_id"] = (int)boss["boss_id"], ["user_no"] = (int)c.Item1["No"], ["user_nick"] = (string)c.Item1["Nick"], ["user_level"] = (int)c.Item1["Level"]["Level"],
@@ -413,7 +411,7 @@ namespace GameServer
 		{
 			JsonObject a = Advent(u);
 			int cost = (int)AdventData["dungeon_info"]["coin_shop_cost"];
-			if ((int)a["Coin"] < cost) return new JsonObject { ["rs"] = -1 };
+			if ((int)a["Coin"] < cost) return Refused(-1);
 			a["Coin"] = (int)a["Coin"] - cost;
 			JsonArray goods = AdventData["coin_shop"].AsArray(), pick = goods[random.Next(goods.Count)].AsArray();
 			JsonObject user = new JsonObject(), bag = Bag(user);
@@ -441,13 +439,13 @@ namespace GameServer
 			JsonNode dungeon = EventDungeon(id), row = dungeon?["dungeon_levels"].AsArray().FirstOrDefault(l => (int)l["dungeon_level"] == level);
 			if (row == null || DateTime.Parse((string)dungeon["end_time"], CultureInfo.InvariantCulture) < DateTime.Now) return new JsonObject { ["error"] = "INVALID_DUNGEON" };
 			JsonNode clears = EventRecord(u, id)["clear_data"]["clear_count"];
-			if (level > 1 && ((int?)clears[(level - 1).ToString()] ?? 0) == 0) return new JsonObject { ["rs"] = -1 };
-			if (!SpendEventStamina(u, (int)row["dungeon_stamina"])) return new JsonObject { ["rs"] = 4 };
+			if (level > 1 && ((int?)clears[(level - 1).ToString()] ?? 0) == 0) return Refused(-1);
+			if (!SpendEventStamina(u, (int)row["dungeon_stamina"])) return Refused(4);
 			u["Battle"] = new JsonObject { ["event"] = id, ["level"] = level };
 			return new JsonObject
 			{
 				["User"] = new JsonObject { ["Resource"] = u["Resource"].DeepClone() },
-				["stage"] = new JsonObject { ["stages"] = SpecialWaves(row["waves"], (int)row["dungeon_power"], (int)row["dungeon_boss_no"]), ["weight"] = SpecialWeight, ["scene"] = row["scene"].DeepClone() },
+				["stage"] = new JsonObject { ["stages"] = SpecialWaves(row["waves"], (int)row["dungeon_power"], (int)row["dungeon_boss_no"]), ["weight"] = Weights(), ["scene"] = row["scene"].DeepClone() },
 			};
 		}
 
@@ -457,7 +455,7 @@ namespace GameServer
 		{
 			JsonObject battle = u["Battle"] as JsonObject;
 			int id = int.Parse(f["dungeon_id"]), level = int.Parse(f["dungeon_level"]);
-			if (battle == null || (int?)battle["event"] != id || (int)battle["level"] != level) return new JsonObject { ["rs"] = -1 };
+			if (battle == null || (int?)battle["event"] != id || (int)battle["level"] != level) return Refused(-1);
 			u.Remove("Battle");
 			JsonNode dungeon = EventDungeon(id), row = dungeon["dungeon_levels"].AsArray().First(l => (int)l["dungeon_level"] == level);
 			JsonObject record = EventRecord(u, id), clear = record["clear_data"].AsObject(), user = new JsonObject(), bag = Bag(user);
@@ -497,11 +495,11 @@ namespace GameServer
 		{
 			int id = int.Parse(f["dungeon_id"]), no = int.Parse(f["item_no"]), count = int.Parse(f["item_count"]);
 			JsonNode good = EventDungeon(id)?["event_reward_data"]["point_shop"].AsArray().FirstOrDefault(g => (int)g["no"] == no);
-			if (good == null || count < 1) return new JsonObject { ["rs"] = -1 };
+			if (good == null || count < 1) return Refused(-1);
 			JsonObject clear = EventRecord(u, id)["clear_data"].AsObject();
 			JsonNode bought = clear["buy_record"][no.ToString()];
 			int had = (int?)bought?["count"] ?? 0;
-			if ((int)good["limit_count"] > 0 && had + count > (int)good["limit_count"] || (int)clear["point_count"] < (int)good["price"] * count) return new JsonObject { ["rs"] = -1 };
+			if ((int)good["limit_count"] > 0 && had + count > (int)good["limit_count"] || (int)clear["point_count"] < (int)good["price"] * count) return Refused(-1);
 			clear["point_count"] = (int)clear["point_count"] - (int)good["price"] * count;
 			clear["buy_record"][no.ToString()] = new JsonObject { ["count"] = had + count };
 			JsonArray obj = good["item"].DeepClone().AsArray();

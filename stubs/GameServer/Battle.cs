@@ -22,18 +22,13 @@ namespace GameServer
 			return data["info"][table].AsArray().Select(r => r.AsArray()).FirstOrDefault(r => keys.Select((k, i) => (int)r[i] == k).All(b => b));
 		}
 
-		string ClientData(string name)
-		{
-			return (string)data["info"]["info_client"].AsArray().First(r => (string)r[0] == name)[1];
-		}
-
 		static long UnixNow { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 
 		// The stamina now: what is kept, and one point for each regen interval passed since it was spent, up to the maximum.
 		// StaminaTime is when the bar is full again, as the client reads it.
 		int StaminaNow(JsonObject resource)
 		{
-			int stamina = (int)resource["Stamina"], max = (int)resource["StaminaMax"], per = int.Parse(ClientData("StaminaTime"));
+			int stamina = (int)resource["Stamina"], max = (int)resource["StaminaMax"], per = int.Parse(ClientValue("StaminaTime"));
 			double full = Num(resource["StaminaTime"]);
 			if (full <= 0 || stamina >= max) return stamina;
 			return stamina + (int)(((max - stamina) * per - Math.Max(0, full - UnixNow)) / per);
@@ -41,7 +36,7 @@ namespace GameServer
 
 		void SetStamina(JsonObject resource, int stamina)
 		{
-			int max = (int)resource["StaminaMax"], per = int.Parse(ClientData("StaminaTime"));
+			int max = (int)resource["StaminaMax"], per = int.Parse(ClientValue("StaminaTime"));
 			resource["Stamina"] = stamina;
 			resource["StaminaTime"] = stamina >= max ? 0.0 : UnixNow + (max - stamina) * per;
 		}
@@ -53,14 +48,14 @@ namespace GameServer
 			int main = int.Parse(f["stage_main_no"]), sub = int.Parse(f["stage_sub_no"]), level = int.Parse(f["stage_level"]);
 			JsonArray stage = InfoRow("info_stage_data", main, sub, level);
 			JsonArray progress = u["Stage"]["Stage"][main.ToString()]?.AsArray();
-			if (stage == null || progress == null || (int)progress[1] < level || (int)progress[1] == level && (int)progress[0] < sub) return new JsonObject { ["rs"] = -1 };
+			if (stage == null || progress == null || (int)progress[1] < level || (int)progress[1] == level && (int)progress[0] < sub) return Refused(-1);
 			JsonObject resource = u["Resource"].AsObject();
 			int stamina = StaminaNow(resource), cost = (int)stage[3];
-			if (stamina < cost) return new JsonObject { ["rs"] = 4 };
+			if (stamina < cost) return Refused(4);
 
 			int[] team = f["team_creatures"].Split(',').Select(int.Parse).Where(t => t != 0).ToArray();
 			JsonArray bag = u["Bag"]["Creatures"].AsArray();
-			if (team.Length == 0 || team.Any(t => !bag.Any(c => (int)c[1] == t))) return new JsonObject { ["rs"] = -1 };
+			if (team.Length == 0 || team.Any(t => !bag.Any(c => (int)c[1] == t))) return Refused(-1);
 
 			int power = (int)stage[4], boss = (int)stage[5], tag = 0;
 			JsonArray waves = new JsonArray(), monsters = new JsonArray();
@@ -82,11 +77,10 @@ namespace GameServer
 			JsonObject stages = u["Stage"].AsObject();
 			if (f["stage_auto"] == "1") stages["RepeatCount"] = ((int?)stages["RepeatCount"] ?? 0) + 1;
 			u["Battle"] = new JsonObject { ["main"] = main, ["sub"] = sub, ["level"] = level, ["team"] = new JsonArray(team.Select(t => (JsonNode)t).ToArray()), ["monsters"] = monsters };
-			JsonArray weight = new JsonArray(new JsonArray(1, 1, 1), new JsonArray(1, 1, 1), new JsonArray(1.2, 1.2, 1.5));
 			return new JsonObject
 			{
 				["User"] = new JsonObject { ["Resource"] = resource.DeepClone(), ["Stage"] = new JsonObject { ["RepeatCount"] = stages["RepeatCount"]?.DeepClone() } },
-				["stage"] = new JsonObject { ["stages"] = waves, ["weight"] = weight },
+				["stage"] = new JsonObject { ["stages"] = waves, ["weight"] = Weights() },
 			};
 		}
 
@@ -96,7 +90,7 @@ namespace GameServer
 		JsonObject BattleStageEnd(NameValueCollection f, JsonObject u)
 		{
 			JsonObject battle = u["Battle"] as JsonObject;
-			if (battle == null) return new JsonObject { ["rs"] = -1 };
+			if (battle == null) return Refused(-1);
 			JsonNode datas = JsonNode.Parse(f["stage_datas"]);
 			int[] cleared = datas["clear_monsters"].AsArray().Select(t => (int)t).ToArray();
 			bool win = battle["monsters"].AsArray().All(t => cleared.Contains((int)t));
@@ -109,13 +103,13 @@ namespace GameServer
 			JsonArray stage = InfoRow("info_stage_data", main, sub, level);
 			JsonObject resource = u["Resource"].AsObject(), account = u["Level"].AsObject();
 			int bonus = (string)stage[9] == "GOLD" ? 2 : 1, exp = (int)stage[3] * 5 * ((string)stage[9] == "EXP" ? 2 : 1);
-			resource["Gold"] = (int)resource["Gold"] + (int)stage[4] / 4 * bonus;
+			AddRes(u, "Gold", (int)stage[4] / 4 * bonus);
 			LevelUp(account, "Level", "Exp", "User", exp * 4, int.MaxValue);
 			JsonArray creatures = new JsonArray();
 			foreach (JsonArray c in u["Bag"]["Creatures"].AsArray().Select(c => c.AsArray()).Where(c => battle["team"].AsArray().Any(t => (int)t == (int)c[1])))
 			{
 				JsonObject lv = new JsonObject { ["Level"] = (int)c[4], ["Exp"] = (int)c[5] };
-				LevelUp(lv, "Level", "Exp", "Creature", exp, int.Parse(ClientData("CreatureMaxLevelPerRarity")) * (int)c[3]);
+				LevelUp(lv, "Level", "Exp", "Creature", exp, int.Parse(ClientValue("CreatureMaxLevelPerRarity")) * (int)c[3]);
 				c[4] = (int)lv["Level"];
 				c[5] = (int)lv["Exp"];
 				creatures.Add(c.DeepClone());
@@ -127,8 +121,8 @@ namespace GameServer
 			history[1] = (int)history[1] + 1;
 			int stars = datas["clear_grade"].AsArray().Count;
 			// The first clear with all three stars gives the all-star reward.
-			JsonArray allStar = JsonNode.Parse(ClientData("StageClearAllStarReward")).AsArray();
-			if ((int)history[3] < 3 && stars >= 3 && (string)allStar[0] == "CASH") resource["Cash"] = (int)resource["Cash"] + (int)allStar[1];
+			JsonArray allStar = JsonNode.Parse(ClientValue("StageClearAllStarReward")).AsArray();
+			if ((int)history[3] < 3 && stars >= 3 && (string)allStar[0] == "CASH") AddRes(u, "Cash", (int)allStar[1]);
 			history[3] = Math.Max((int)history[3], stars);
 			JsonArray materials = new JsonArray();
 			void Give(JsonArray obj, int box, string list)
@@ -169,19 +163,16 @@ namespace GameServer
 		JsonObject BattleStageAllStarReward(NameValueCollection f, JsonObject u)
 		{
 			int area = int.Parse(f["area_no"]);
-			JsonArray row = InfoRow("info_stage_area", area);
+			JsonArray row = Info("info_stage_area", area);
 			JsonArray claimed = (u["StageAllStar"] ??= new JsonArray()).AsArray();
 			JsonArray[] histories = u["StageHistory"]?.AsArray().Select(h => h.AsArray()).ToArray() ?? new JsonArray[0];
 			bool allStar = data["info"]["info_stage_data"].AsArray().Select(r => r.AsArray()).Where(r => (int)r[0] == area)
 				.All(r => histories.Any(h => (string)h[0] == (int)r[2] + "-" + area + "-" + (int)r[1] && (int)h[3] >= 3));
-			if (row == null || !allStar || claimed.Any(a => (int)a[0] == area)) return new JsonObject { ["rs"] = -1 };
+			if (row == null || !allStar || claimed.Any(a => (int)a[0] == area)) return Refused(-1);
 
 			int no = (int)row[2];
-			JsonArray bag = u["Bag"]["Creatures"].AsArray(), info = InfoRow("info_creature", no);
-			int tag = bag.Select(c => (int)c[1]).DefaultIfEmpty(0).Max() + 1;
-			JsonArray creature = new JsonArray(true, tag, no, (int)info[2], 1, 0, new JsonArray(0, 0, 0), 0, new JsonArray(1, 1),
-				new JsonObject { ["weapon1"] = 0, ["armor1"] = 0, ["acc1"] = 0 }, new JsonObject { ["t_no"] = 0, ["t_tag"] = 0, ["t_pos"] = 0 }, 0);
-			bag.Add(creature);
+			JsonArray creature = NewCreature(NewTag(u, "Creatures"), no);
+			u["Bag"]["Creatures"].AsArray().Add(creature);
 			claimed.Add(new JsonArray(area));
 			return new JsonObject
 			{
@@ -199,8 +190,8 @@ namespace GameServer
 			int level = (int)holder[levelKey], exp = (int)holder[expKey] + gain;
 			while (level < maxLevel)
 			{
-				double need = int.Parse(ClientData(kind + "NeedExp"));
-				for (int i = 1; i < level; i++) need = need * double.Parse(ClientData(kind + "NeedExpPerLevelA")) + double.Parse(ClientData(kind + "NeedExpPerLevelB"));
+				double need = int.Parse(ClientValue(kind + "NeedExp"));
+				for (int i = 1; i < level; i++) need = need * double.Parse(ClientValue(kind + "NeedExpPerLevelA")) + double.Parse(ClientValue(kind + "NeedExpPerLevelB"));
 				if (exp < (int)Math.Round(need)) break;
 				exp -= (int)Math.Round(need);
 				level++;

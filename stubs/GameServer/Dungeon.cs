@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -60,14 +61,11 @@ namespace GameServer
 			JsonArray gate = Gate(u);
 			int gateNo = (int)gate[0], cost = int.Parse(ClientValue("GateDefenceStamina"));
 			if (Info("info_gate_defence", gateNo) == null || !OwnTeam(u, f["creature_tags"])) return Refused(-1);
-			JsonObject resource = u["Resource"].AsObject();
-			int stamina = StaminaNow(resource);
-			if (stamina < cost) return Refused(4);
+			if (Pay(u, "STAMINA", cost, true) != 0) return Refused(4);
 
-			SetStamina(resource, stamina - cost);
 			gate[2] = (int)gate[2] + 1;
 			u["GateBattle"] = gateNo;
-			return new JsonObject { ["User"] = new JsonObject { ["Resource"] = resource.DeepClone(), ["GateDefence"] = gate.DeepClone() }, ["stage"] = GateStage(gateNo) };
+			return new JsonObject { ["User"] = new JsonObject { ["Resource"] = u["Resource"].DeepClone(), ["GateDefence"] = gate.DeepClone() }, ["stage"] = GateStage(gateNo) };
 		}
 
 		// The gate fought ends: a win gives the gate's rewards and opens the next gate (and counts towards the week), whose
@@ -114,11 +112,11 @@ namespace GameServer
 		{
 			JsonArray gate = Gate(u);
 			int cost = int.Parse(ClientValue("GateDefenceAutoSkillPrice"));
-			if (DateTime.TryParse((string)gate[3], out DateTime end) && end > DateTime.Now) return Refused(-1);
+			if (DateTime.TryParse((string)gate[3], CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime end) && end > DateTime.Now) return Refused(-1);
 			if (Res(u, "Cash") < cost) return Refused(2);
 
 			AddRes(u, "Cash", -cost);
-			gate[3] = DateTime.Now.AddDays((int)data["gate_defence_auto_skill_days"]).ToString("yyyy-MM-dd HH:mm:ss");
+			gate[3] = Date(DateTime.Now.AddDays((int)data["gate_defence_auto_skill_days"]));
 			return new JsonObject { ["User"] = new JsonObject { ["Resource"] = u["Resource"].DeepClone(), ["GateDefence"] = gate.DeepClone() } };
 		}
 
@@ -174,11 +172,8 @@ namespace GameServer
 			if (row == null || level > ((int?)ClearLevels(status)[attribute.ToString()] ?? 0) + 1 || !OwnTeam(u, f["battle_creatures"])) return Refused(-1);
 			int chance = ChanceNow(status, attribute);
 			if (chance <= 0) return Refused(-1);
-			JsonObject resource = u["Resource"].AsObject();
-			int stamina = StaminaNow(resource), cost = (int)levelInfo[1];
-			if (stamina < cost) return Refused(4);
+			if (Pay(u, "STAMINA", (int)levelInfo[1], true) != 0) return Refused(4);
 
-			SetStamina(resource, stamina - cost);
 			SetChance(status, attribute, chance - 1);
 			u["DayDungeonBattle"] = new JsonArray(id, level);
 			JsonNode waves = data["day_dungeon_waves"];
@@ -188,7 +183,7 @@ namespace GameServer
 				stages.Add(Wave(wave.AsArray().Select(m => (int)m == 0 ? boss : (int)m), (int)levelInfo[4], m => m == boss, ref tag));
 			return new JsonObject
 			{
-				["User"] = new JsonObject { ["Resource"] = resource.DeepClone(), ["UserDayDungeonStatus"] = status.DeepClone() },
+				["User"] = new JsonObject { ["Resource"] = u["Resource"].DeepClone(), ["UserDayDungeonStatus"] = status.DeepClone() },
 				["stage"] = new JsonObject { ["scene"] = waves["scene"].DeepClone(), ["stages"] = stages, ["weight"] = Weights() },
 			};
 		}

@@ -38,16 +38,16 @@ namespace GameServer
 		JsonObject GiantBuy(NameValueCollection f, JsonObject u)
 		{
 			JsonArray info = GiantInfo(f["giant_no"]);
-			if (OwnedGiant(u, f["giant_no"]) != null) return new JsonObject { ["rs"] = -2 };
-			if ((int)u["Resource"]["GiantPoint"] < (int)info[3]) return new JsonObject { ["rs"] = PiecesShort };
-			u["Resource"]["GiantPoint"] = (int)u["Resource"]["GiantPoint"] - (int)info[3];
+			if (OwnedGiant(u, f["giant_no"]) != null) return Refused(-2);
+			if (Res(u, "GiantPoint") < (int)info[3]) return Refused(PiecesShort);
+			AddRes(u, "GiantPoint", -(int)info[3]);
 			u["Giant"][1].AsArray().Add(new JsonArray((int)info[0], new JsonArray(0, 0, 0, 0, 0)));
 			return GiantAnswer(u);
 		}
 
 		JsonObject GiantReplace(NameValueCollection f, JsonObject u)
 		{
-			if (OwnedGiant(u, f["giant_no"]) == null) return new JsonObject { ["rs"] = -2 };
+			if (OwnedGiant(u, f["giant_no"]) == null) return Refused(-2);
 			u["Giant"][0] = int.Parse(f["giant_no"]);
 			return GiantAnswer(u);
 		}
@@ -60,11 +60,11 @@ namespace GameServer
 			Dictionary<int, int> wanted = JsonNode.Parse(f["giant_skill_level"]).AsObject().ToDictionary(p => int.Parse(p.Key), p => int.Parse(p.Value.ToString()));
 			foreach (KeyValuePair<int, int> w in wanted)
 			{
-				if (w.Key < 0 || w.Key >= levels.Count || w.Value <= (int)levels[w.Key] || w.Value > max) return new JsonObject { ["rs"] = -2 };
+				if (w.Key < 0 || w.Key >= levels.Count || w.Value <= (int)levels[w.Key] || w.Value > max) return Refused(-2);
 				for (int l = (int)levels[w.Key]; l < w.Value; l++) cost += price * (l + 1);
 			}
-			if ((int)u["Resource"]["GiantPoint"] < cost) return new JsonObject { ["rs"] = PiecesShort };
-			u["Resource"]["GiantPoint"] = (int)u["Resource"]["GiantPoint"] - cost;
+			if (Res(u, "GiantPoint") < cost) return Refused(PiecesShort);
+			AddRes(u, "GiantPoint", -cost);
 			foreach (KeyValuePair<int, int> w in wanted) levels[w.Key] = w.Value;
 			return GiantAnswer(u);
 		}

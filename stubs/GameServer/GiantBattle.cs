@@ -71,12 +71,9 @@ namespace GameServer
 		JsonObject GiantBattleStart(NameValueCollection f, JsonObject u)
 		{
 			JsonObject boss = GiantBoss(u);
-			if ((int)boss["hp"] <= 0) return new JsonObject { ["rs"] = -1 };
-			JsonObject resource = u["Resource"].AsObject();
-			int stamina = StaminaNow(resource), cost = int.Parse(ClientValue("GiantBattleStamina"));
-			if (stamina < cost) return new JsonObject { ["rs"] = 4 };
+			if ((int)boss["hp"] <= 0) return Refused(-1);
+			if (Pay(u, "STAMINA", int.Parse(ClientValue("GiantBattleStamina")), true) != 0) return Refused(4);
 
-			SetStamina(resource, stamina - cost);
 			boss["tries"] = (int)boss["tries"] + 1;
 			u["GiantFight"] = new JsonObject { ["coop"] = int.Parse(f["coop_user_no"]) };
 			int creature = (int)GiantInfo(data["giant_battle"]["giant_no"].ToString())[1];
@@ -84,7 +81,7 @@ namespace GameServer
 			JsonArray weight = new JsonArray(new JsonArray(1, 1, 1), new JsonArray(1, 1, 1), new JsonArray(1, 1, 1));
 			return new JsonObject
 			{
-				["User"] = new JsonObject { ["Resource"] = resource.DeepClone() },
+				["User"] = new JsonObject { ["Resource"] = u["Resource"].DeepClone() },
 				["stage"] = new JsonObject { ["stages"] = new JsonArray(new JsonArray(giant)), ["weight"] = weight },
 				["burst"] = data["giant_battle"]["burst"].DeepClone(),
 			};
@@ -95,7 +92,7 @@ namespace GameServer
 		JsonObject GiantBattleEnd(NameValueCollection f, JsonObject u)
 		{
 			JsonObject fight = u["GiantFight"] as JsonObject;
-			if (fight == null) return new JsonObject { ["rs"] = -1 };
+			if (fight == null) return Refused(-1);
 			u.Remove("GiantFight");
 			JsonObject boss = GiantBoss(u);
 			int hp = Math.Clamp(int.Parse(f["giant_now_hp"]), 0, (int)boss["hp"]), coop = (int)fight["coop"];
@@ -103,7 +100,7 @@ namespace GameServer
 			boss["hp"] = hp;
 			int bonus = Account(coop) == null ? 0 : (int)data["giant_battle"]["reward_info"][FriendRow(u, coop) != null ? "friend" : "normal"];
 			int pieces = bonus + (slain ? (int)GiantBossLevel((int)boss["level"])["reward"] : 0);
-			u["Resource"]["GiantPoint"] = (int)u["Resource"]["GiantPoint"] + pieces;
+			AddRes(u, "GiantPoint", pieces);
 			return new JsonObject
 			{
 				["User"] = new JsonObject { ["Resource"] = Pick(u["Resource"].AsObject(), "GiantPoint"), ["BattleGiant"] = BattleGiant(u) },

@@ -28,7 +28,7 @@ namespace GameServer
 			JsonObject user = result["User"] as JsonObject ?? new JsonObject();
 			if (f["scenario_no"] != null && (int)u["ScenarioData"][0] == int.Parse(f["scenario_no"]))
 			{
-				JsonArray row = data["info"]["info_scenario"].AsArray().FirstOrDefault(r => (int)r[0] == (int)u["ScenarioData"][0])?.AsArray();
+				JsonArray row = Info("info_scenario", (int)u["ScenarioData"][0]);
 				JsonNode step = row == null ? null : JsonNode.Parse((string)row[3]).AsArray()
 					.Where(s => (int)s["step"] >= (int)u["ScenarioData"][1] && s["save_point"] != null).OrderBy(s => (int)s["step"]).FirstOrDefault();
 				if (step != null)

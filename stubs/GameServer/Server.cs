@@ -154,12 +154,12 @@ namespace GameServer
 			JsonObject result;
 			Func<NameValueCollection, JsonObject, JsonObject> call;
 			JsonObject user = users.Values.FirstOrDefault(u => u["No"].ToString() == form["un"] && (string)u["Token"] == form["token"]);
-			if (!calls.TryGetValue(name, out call)) result = new JsonObject { ["rs"] = -1 };
-			else if (user == null && name.StartsWith("game_") && name != "game_user/user_register" && name != "game_user/user_login_v2" && name != "game_user/user_drop_cancel") result = new JsonObject { ["rs"] = -3 };
+			if (!calls.TryGetValue(name, out call)) result = Refused(-1);
+			else if (user == null && name.StartsWith("game_") && name != "game_user/user_register" && name != "game_user/user_login_v2" && name != "game_user/user_drop_cancel") result = Refused(-3);
 			else
 			{
 				try { result = call(form, user); result["rs"] = (int?)result["rs"] ?? 0; }
-				catch (Exception) { result = new JsonObject { ["rs"] = -2 }; }
+				catch (Exception) { result = Refused(-2); }
 				if (name.StartsWith("game_") && (int)result["rs"] == 0)
 				{
 					ScenarioProgress(form, user, result);

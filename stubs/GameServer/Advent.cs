@@ -18,7 +18,7 @@ namespace GameServer
 			calls["game_special_dungeon/advent_dungeon_battle_end"] = AdventBattleEnd;
 			calls["game_special_dungeon/advent_dungeon_boss_get"] = AdventBossGet;
 			calls["game_special_dungeon/advent_dungeon_boss_state"] = (f, u) => AdventAnswer(u, null, AdventBoss(int.Parse(f["boss_id"])));
-			calls["game_special_dungeon/advent_dungeon_boss_battle_ready"] = (f, u) => AdventBossRefusal(u, int.Parse(f["boss_id"])) ?? new JsonObject();
+			calls["game_special_dungeon/advent_dungeon_boss_battle_ready"] = (f, u) => AdventBossRefusal(u, AdventBoss(int.Parse(f["boss_id"]))) ?? new JsonObject();
 			calls["game_special_dungeon/advent_dungeon_boss_battle"] = AdventBossBattle;
 			calls["game_special_dungeon/advent_dungeon_boss_battle_end"] = AdventBossBattleEnd;
 			calls["game_special_dungeon/advent_dungeon_boss_open"] = AdventBossOpen;
@@ -58,7 +58,7 @@ namespace GameServer
 			JsonObject wrap = AdventAnswer(u, null, AdventBoss(u)), answer = wrap["advent_dungeon"].AsObject();
 			wrap.Remove("advent_dungeon");
 			answer["dungeon_info"] = AdventData["dungeon_info"].DeepClone();
-			answer["friend_boss_count"] = AdventFriendBosses(u).Count(b => AdventBossState(b) == "BATTLE");
+			answer["friend_boss_count"] = AdventFriendBosses(u).Count(b => AdventBossState(b, AdventBossHp(b)) == "BATTLE");
 			return answer;
 		}
 
@@ -89,10 +89,12 @@ namespace GameServer
 		// The bosses: the account's own (in its "Advent"), else one of the data set's (found by a player of the data set).
 		JsonObject AdventBoss(JsonObject u) { return Advent(u)["Boss"] as JsonObject; }
 
-		JsonObject AdventBoss(int id)
+		JsonObject AdventBoss(int id) { return AdventBosses().FirstOrDefault(b => (int)b["boss_id"] == id); }
+
+		// All the bosses: the players' own, then the data set's.
+		IEnumerable<JsonObject> AdventBosses()
 		{
-			return users.Values.Select(x => x["Advent"]?["Boss"] as JsonObject).Concat(AdventData["bosses"].AsArray().Select(b => b.AsObject()))
-				.FirstOrDefault(b => b != null && (int)b["boss_id"] == id);
+			return users.Values.Select(x => x["Advent"]?["Boss"] as JsonObject).Where(b => b != null).Concat(AdventData["bosses"].AsArray().Select(b => b.AsObject()));
 		}
 
 		// What the players did to a boss: [player, damage, tries], the most damage first.
@@ -111,10 +113,10 @@ namespace GameServer
 			return boss["found"] == null ? DateTime.Today.AddDays(1) : DateTimeOffset.FromUnixTimeSeconds((long)boss["found"]).LocalDateTime.AddHours((int)AdventData["boss"]["hours"]);
 		}
 
-		// A boss is fought (BATTLE) until its hit points are gone (SUC) or its time is up (FAIL).
-		string AdventBossState(JsonObject boss)
+		// A boss is fought (BATTLE) until its hit points (hp, AdventBossHp) are gone (SUC) or its time is up (FAIL).
+		string AdventBossState(JsonObject boss, int hp)
 		{
-			if (AdventBossHp(boss) <= 0) return "SUC";
+			if (hp <= 0) return "SUC";
 			return DateTime.Now >= AdventBossEnd(boss) ? "FAIL" : "BATTLE";
 		}
 
@@ -124,15 +126,15 @@ namespace GameServer
 			JsonNode b = AdventData["boss"];
 			JsonObject finder = Account((int)boss["user_no"]);
 			List<(JsonObject, int, int)> joined = AdventContributions(boss);
-			int level = (int)boss["boss_level"], self = joined.Where(c => c.Item1 == u).Select(c => c.Item3).FirstOrDefault();
-			string state = AdventBossState(boss);
+			int level = (int)boss["boss_level"], hp = AdventBossHp(boss), self = joined.Where(c => c.Item1 == u).Select(c => c.Item3).FirstOrDefault();
+			string state = AdventBossState(boss, hp);
 			JsonObject info = new JsonObject
 			{
 				["boss_id"] = (int)boss["boss_id"],
 				["boss_level"] = level,
 				["attribute_no"] = (int)boss["attribute_no"],
 				["full_hp"] = (int)b["full_hp"] * level,
-				["remain_hp"] = AdventBossHp(boss),
+				["remain_hp"] = hp,
 				["user_no"] = (int)boss["user_no"],
 				["user_nick"] = (string)finder["Nick"],
 				["endTime"] = AdventBossEnd(boss).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
@@ -166,8 +168,7 @@ namespace GameServer
 		{
 			HashSet<int> friends = new HashSet<int>(FriendList(u, "Friend").Select(f => (int)f["No"]));
 			JsonArray done = Advent(u)["Done"].AsArray();
-			return users.Values.Select(x => x["Advent"]?["Boss"] as JsonObject).Where(b => b != null).Concat(AdventData["bosses"].AsArray().Select(b => b.AsObject()))
-				.Where(b => friends.Contains((int)b["user_no"]) && (int?)b["opened"] == 1 && !done.Any(d => (int)d == (int)b["boss_id"]));
+			return AdventBosses().Where(b => friends.Contains((int)b["user_no"]) && (int?)b["opened"] == 1 && !done.Any(d => (int)d == (int)b["boss_id"]));
 		}
 
 		// The event stamina now: what is kept, and one point for each regen interval passed since it was spent, up to the maximum.
@@ -220,6 +221,16 @@ namespace GameServer
 			};
 		}
 
+		// A reward of the dungeon: its coins and an object ["ITEM"/"CREATURE", number, count], into the answer's reward and User.
+		void AdventReward(JsonObject u, JsonObject user, JsonObject reward, int coin, JsonNode obj)
+		{
+			JsonObject a = Advent(u);
+			a["Coin"] = (int)a["Coin"] + coin;
+			reward["add_coin"] = coin;
+			Give(u, obj.AsArray(), Bag(user));
+			reward["reward"].AsArray().Add(new JsonArray(1, obj.DeepClone()));
+		}
+
 		// A tower fought: a win clears it and gives its points, coins and reward, and fills the boss gauge; a full gauge calls up the
 		// account's boss, of the tower's attribute and the dungeon's level.
 		JsonObject AdventBattleEnd(NameValueCollection f, JsonObject u)
@@ -234,11 +245,7 @@ namespace GameServer
 				JsonNode d = AdventData;
 				a["Clear"][f["attribute"]].AsArray().Add(level);
 				a["MyPoint"] = Math.Min((int)d["dungeon_info"]["my_point_max"], (int)a["MyPoint"] + (int)d["clear_point"][level - 1]);
-				a["Coin"] = (int)a["Coin"] + (int)d["clear_coin"][level - 1];
-				reward["add_coin"] = (int)d["clear_coin"][level - 1];
-				JsonObject bag = Bag(user);
-				Give(u, d["clear_reward"][level - 1].AsArray(), bag);
-				reward["reward"].AsArray().Add(new JsonArray(1, d["clear_reward"][level - 1].DeepClone()));
+				AdventReward(u, user, reward, (int)d["clear_coin"][level - 1], d["clear_reward"][level - 1]);
 				a["Gauge"] = Math.Min(1.0, (double)a["Gauge"] + (double)d["boss_gauge"][level - 1]);
 				if ((double)a["Gauge"] >= 1.0)
 				{
@@ -269,15 +276,14 @@ namespace GameServer
 		}
 
 		// Why the account may not fight a boss (its own, or a friend's opened one), as the client's error; null when it may.
-		JsonObject AdventBossRefusal(JsonObject u, int id)
+		JsonObject AdventBossRefusal(JsonObject u, JsonObject boss)
 		{
-			JsonObject boss = AdventBoss(id);
-			string error = null;
+			string state = boss == null ? null : AdventBossState(boss, AdventBossHp(boss)), error = null;
 			if (boss == null) error = "INVALID_DUNGEON";
 			else if (boss != AdventBoss(u) && !AdventFriendBosses(u).Contains(boss)) error = "NOT_FRIEND_BOSS";
-			else if (AdventBossState(boss) == "SUC") error = "NO_REMAIN_HP";
-			else if (AdventBossState(boss) == "FAIL") error = "BOSS_END";
-			else if (Advent(u)["Joined"][id.ToString()] == null && AdventContributions(boss).Count >= (int)AdventData["boss"]["max_join_count"]) error = "NO_REST_JOIN_BOSS";
+			else if (state == "SUC") error = "NO_REMAIN_HP";
+			else if (state == "FAIL") error = "BOSS_END";
+			else if (Advent(u)["Joined"][((int)boss["boss_id"]).ToString()] == null && AdventContributions(boss).Count >= (int)AdventData["boss"]["max_join_count"]) error = "NO_REST_JOIN_BOSS";
 			if (error == null) return null;
 			JsonObject answer = AdventAnswer(u, null, boss);
 			answer["error"] = error;
@@ -288,9 +294,8 @@ namespace GameServer
 		JsonObject AdventBossBattle(NameValueCollection f, JsonObject u)
 		{
 			int id = int.Parse(f["boss_id"]);
-			JsonObject refusal = AdventBossRefusal(u, id);
+			JsonObject boss = AdventBoss(id), refusal = AdventBossRefusal(u, boss);
 			if (refusal != null) return refusal;
-			JsonObject boss = AdventBoss(id);
 			JsonNode b = AdventData["boss"];
 			if (!SpendEventStamina(u, (int)b["cost_stamina"])) return Refused(4);
 			u["Battle"] = new JsonObject { ["boss"] = id };
@@ -318,13 +323,14 @@ namespace GameServer
 			JsonObject boss = AdventBoss(id);
 			if (battle == null || (int?)battle["boss"] != id || boss == null) return Refused(-1);
 			u.Remove("Battle");
-			if (AdventBossState(boss) != "BATTLE")
+			int hp = AdventBossHp(boss);
+			if (AdventBossState(boss, hp) != "BATTLE")
 			{
 				JsonObject ended = AdventAnswer(u, new JsonObject(), boss);
 				ended["error"] = "BOSS_END";
 				return ended;
 			}
-			int damage = Math.Max(0, Math.Min(AdventBossHp(boss), int.Parse(f["reduce_hp"])));
+			int damage = Math.Max(0, Math.Min(hp, int.Parse(f["reduce_hp"])));
 			JsonNode joined = a["Joined"][id.ToString()];
 			a["Joined"][id.ToString()] = new JsonArray(((int?)joined?[0] ?? 0) + damage, ((int?)joined?[1] ?? 0) + 1);
 			JsonNode b = AdventData["boss"];
@@ -352,19 +358,14 @@ namespace GameServer
 		{
 			int id = int.Parse(f["boss_id"]);
 			JsonObject boss = AdventBoss(id), a = Advent(u);
-			if (boss == null || AdventBossState(boss) == "BATTLE" || boss != AdventBoss(u) && !AdventFriendBosses(u).Contains(boss)) return Refused(-1);
+			bool own = boss == AdventBoss(u);
+			string state = boss == null ? null : AdventBossState(boss, AdventBossHp(boss));
+			if (boss == null || state == "BATTLE" || !own && !AdventFriendBosses(u).Contains(boss)) return Refused(-1);
 			JsonObject reward = new JsonObject { ["add_coin"] = 0, ["reward"] = new JsonArray() }, user = new JsonObject();
-			if (AdventBossState(boss) == "SUC" && a["Joined"][id.ToString()] != null)
+			if (state == "SUC" && a["Joined"][id.ToString()] != null) AdventReward(u, user, reward, (int)AdventData["boss"]["coin"], AdventData["boss"]["reward"]);
+			if (own)
 			{
-				JsonNode b = AdventData["boss"];
-				a["Coin"] = (int)a["Coin"] + (int)b["coin"];
-				reward["add_coin"] = (int)b["coin"];
-				Give(u, b["reward"].AsArray(), Bag(user));
-				reward["reward"].AsArray().Add(new JsonArray(1, b["reward"].DeepClone()));
-			}
-			if (boss == AdventBoss(u))
-			{
-				if (AdventBossState(boss) == "SUC")
+				if (state == "SUC")
 				{
 					a["Level"] = (int)a["Level"] + 1;
 					foreach (KeyValuePair<string, JsonNode> c in a["Clear"].AsObject()) c.Value.AsArray().Clear();
@@ -466,23 +467,23 @@ namespace GameServer
 			{
 				int count = ((int?)clear["clear_count"][level.ToString()] ?? 0) + 1;
 				clear["clear_count"][level.ToString()] = count;
-				void Add(JsonNode obj, string list, JsonArray into)
+				void Add(JsonNode obj, int box, JsonArray into)
 				{
 					Give(u, obj.AsArray(), bag);
-					into.Add(new JsonArray(list == "first" ? 3 : 1, obj.DeepClone()));
+					into.Add(new JsonArray(box, obj.DeepClone()));
 				}
 				if ((string)dungeon["event_type"] == "POINT")
 				{
 					clear["point_count"] = (int)clear["point_count"] + (int)row["clear_point"];
 					reward["point"] = (int)row["clear_point"];
-					foreach (JsonNode obj in row["reward"].AsArray()) Add(obj, "drop", reward["drop"]["drop_reward"].AsArray());
+					foreach (JsonNode obj in row["reward"].AsArray()) Add(obj, 1, reward["drop"]["drop_reward"].AsArray());
 				}
 				else
 				{
 					if (count == 1)
-						foreach (JsonNode obj in row["first_clear_reward"].AsArray()) Add(obj, "first", reward["items"]["first_clear"].AsArray());
+						foreach (JsonNode obj in row["first_clear_reward"].AsArray()) Add(obj, 3, reward["items"]["first_clear"].AsArray());
 					JsonArray stamps = row["stamp_reward"].AsArray();
-					Add(stamps[Math.Min(count, stamps.Count) - 1], "clear", reward["items"]["clear"].AsArray());
+					Add(stamps[Math.Min(count, stamps.Count) - 1], 1, reward["items"]["clear"].AsArray());
 				}
 			}
 			user["UserEventDungeon"] = new JsonArray(record.DeepClone());

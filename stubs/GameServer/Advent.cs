@@ -171,23 +171,20 @@ namespace GameServer
 			return AdventBosses().Where(b => friends.Contains((int)b["user_no"]) && (int?)b["opened"] == 1 && !done.Any(d => (int)d == (int)b["boss_id"]));
 		}
 
-		// The event stamina now: what is kept, and one point for each regen interval passed since it was spent, up to the maximum.
+		// The event stamina now.
 		int EventStaminaNow(JsonObject resource)
 		{
-			int stamina = (int)resource["EventStamina"], max = int.Parse(ClientValue("EventStaminaMax")), per = int.Parse(ClientValue("EventStaminaTime"));
-			double full = (double)resource["EventStaminaTime"];
-			if (full <= 0 || stamina >= max) return stamina;
-			return stamina + (int)(((max - stamina) * per - Math.Max(0, full - UnixNow)) / per);
+			return Refilled((int)resource["EventStamina"], (double)resource["EventStaminaTime"], int.Parse(ClientValue("EventStaminaMax")), int.Parse(ClientValue("EventStaminaTime")));
 		}
 
 		// Takes event stamina when the account has it; false when it has too little.
 		bool SpendEventStamina(JsonObject u, int cost)
 		{
 			JsonObject resource = u["Resource"].AsObject();
-			int stamina = EventStaminaNow(resource), max = int.Parse(ClientValue("EventStaminaMax")), per = int.Parse(ClientValue("EventStaminaTime"));
+			int stamina = EventStaminaNow(resource);
 			if (stamina < cost) return false;
 			resource["EventStamina"] = stamina - cost;
-			resource["EventStaminaTime"] = stamina - cost >= max ? 0.0 : (double)(UnixNow + (max - stamina + cost) * per);
+			resource["EventStaminaTime"] = FullAgain(stamina - cost, int.Parse(ClientValue("EventStaminaMax")), int.Parse(ClientValue("EventStaminaTime")));
 			return true;
 		}
 

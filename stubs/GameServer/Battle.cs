@@ -24,21 +24,27 @@ namespace GameServer
 
 		static long UnixNow { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 
-		// The stamina now: what is kept, and one point for each regen interval passed since it was spent, up to the maximum.
-		// StaminaTime is when the bar is full again, as the client reads it.
+		// A bar that fills again by itself (the stamina, the event stamina, a day dungeon's chances), a point for each interval "per"
+		// up to its maximum: the points now, those kept and one for each interval passed since they were spent ("full" is when the bar
+		// is full again, 0 when it is); and the time when it is full again after a change, as the client reads it.
+		static int Refilled(int kept, double full, int max, int per)
+		{
+			if (full <= 0 || kept >= max) return kept;
+			return kept + (int)(((max - kept) * per - Math.Max(0, full - UnixNow)) / per);
+		}
+
+		static double FullAgain(int points, int max, int per) { return points >= max ? 0.0 : UnixNow + (max - points) * per; }
+
+		// The stamina now; StaminaTime is when the bar is full again.
 		int StaminaNow(JsonObject resource)
 		{
-			int stamina = (int)resource["Stamina"], max = (int)resource["StaminaMax"], per = int.Parse(ClientValue("StaminaTime"));
-			double full = Num(resource["StaminaTime"]);
-			if (full <= 0 || stamina >= max) return stamina;
-			return stamina + (int)(((max - stamina) * per - Math.Max(0, full - UnixNow)) / per);
+			return Refilled((int)resource["Stamina"], Num(resource["StaminaTime"]), (int)resource["StaminaMax"], int.Parse(ClientValue("StaminaTime")));
 		}
 
 		void SetStamina(JsonObject resource, int stamina)
 		{
-			int max = (int)resource["StaminaMax"], per = int.Parse(ClientValue("StaminaTime"));
 			resource["Stamina"] = stamina;
-			resource["StaminaTime"] = stamina >= max ? 0.0 : UnixNow + (max - stamina) * per;
+			resource["StaminaTime"] = FullAgain(stamina, (int)resource["StaminaMax"], int.Parse(ClientValue("StaminaTime")));
 		}
 
 		// The stage's waves as the client reads them: each monster [tag, item, number, type, power, start hp, costume], the stage's

@@ -145,17 +145,13 @@ namespace GameServer
 		// and when they are full again, one coming back each cool time, as the stamina does.
 		int ChanceNow(JsonObject status, int attribute)
 		{
-			int chance = (int)status["dungeon_chance" + attribute], max = int.Parse(ClientValue("DayDungeonChanceMax")), per = int.Parse(ClientValue("DayDungeonChanceCoolTime"));
-			double full = Num(status["dungeon_chance_time" + attribute]);
-			if (full <= 0 || chance >= max) return chance;
-			return chance + (int)(((max - chance) * per - Math.Max(0, full - UnixNow)) / per);
+			return Refilled((int)status["dungeon_chance" + attribute], Num(status["dungeon_chance_time" + attribute]), int.Parse(ClientValue("DayDungeonChanceMax")), int.Parse(ClientValue("DayDungeonChanceCoolTime")));
 		}
 
 		void SetChance(JsonObject status, int attribute, int chance)
 		{
-			int max = int.Parse(ClientValue("DayDungeonChanceMax")), per = int.Parse(ClientValue("DayDungeonChanceCoolTime"));
 			status["dungeon_chance" + attribute] = chance;
-			status["dungeon_chance_time" + attribute] = chance >= max ? 0 : UnixNow + (max - chance) * per;
+			status["dungeon_chance_time" + attribute] = FullAgain(chance, int.Parse(ClientValue("DayDungeonChanceMax")), int.Parse(ClientValue("DayDungeonChanceCoolTime")));
 		}
 
 		// The levels cleared, by attribute, as the JSON text that the client parses.

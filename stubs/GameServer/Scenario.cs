@@ -54,10 +54,13 @@ namespace GameServer
 			{
 				int[] v = { (int)pack[0], (int)pack[1], (int)pack[2] }, client = { int.Parse(f["game_version"]), int.Parse(f["resource_version"]), int.Parse(f["resource_no"]) };
 				if (v[0] != client[0] || v[1] < client[1] || v[1] == client[1] && v[2] <= client[2]) continue;
-				packs.Add(new JsonArray(v[0], v[1], v[2], Pack(pack).Length, Url + "/resource/" + string.Join("_", v) + ".zip"));
+				packs.Add(new JsonArray(v[0], v[1], v[2], Pack(pack).Length, Url + "/resource/" + PackName(pack)));
 			}
 			return new JsonObject { ["resources"] = packs };
 		}
+
+		// A pack's file name: its game version, resource version and number.
+		static string PackName(JsonArray pack) { return string.Join("_", pack.Take(3).Select(v => (int)v)) + ".zip"; }
 
 		// A pack is a zip of the asset bundles that it names, each a blank placeholder, as the art is missing.
 		byte[] Pack(JsonArray pack)
@@ -72,17 +75,13 @@ namespace GameServer
 
 		void ResourcePack(HttpListenerContext ctx, string name)
 		{
-			JsonArray pack = data["resources"].AsArray().Select(p => p.AsArray()).FirstOrDefault(p => string.Join("_", p.Take(3).Select(v => (int)v)) + ".zip" == name);
+			JsonArray pack = data["resources"].AsArray().Select(p => p.AsArray()).FirstOrDefault(p => PackName(p) == name);
 			if (pack == null)
 			{
 				Reply(ctx, 404, null);
 				return;
 			}
-			byte[] bytes = Pack(pack);
-			ctx.Response.ContentType = "application/zip";
-			ctx.Response.ContentLength64 = bytes.Length;
-			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			ctx.Response.Close();
+			Reply(ctx, 200, Pack(pack), "application/zip");
 		}
 	}
 }

@@ -174,9 +174,13 @@ namespace GameServer
 
 		static void Reply(HttpListenerContext ctx, int status, string text)
 		{
+			Reply(ctx, status, Encoding.UTF8.GetBytes(text ?? ""), "application/json; charset=utf-8");
+		}
+
+		static void Reply(HttpListenerContext ctx, int status, byte[] bytes, string contentType)
+		{
 			ctx.Response.StatusCode = status;
-			byte[] bytes = Encoding.UTF8.GetBytes(text ?? "");
-			ctx.Response.ContentType = "application/json; charset=utf-8";
+			ctx.Response.ContentType = contentType;
 			ctx.Response.ContentLength64 = bytes.Length;
 			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			ctx.Response.Close();

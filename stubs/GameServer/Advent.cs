@@ -18,7 +18,7 @@ namespace GameServer
 			calls["game_special_dungeon/advent_dungeon_battle_end"] = AdventBattleEnd;
 			calls["game_special_dungeon/advent_dungeon_boss_get"] = AdventBossGet;
 			calls["game_special_dungeon/advent_dungeon_boss_state"] = (f, u) => AdventAnswer(u, null, AdventBoss(int.Parse(f["boss_id"])));
-			calls["game_special_dungeon/advent_dungeon_boss_battle_ready"] = (f, u) => AdventBossRefusal(u, int.Parse(f["boss_id"])) ?? new JsonObject();
+			calls["game_special_dungeon/advent_dungeon_boss_battle_ready"] = (f, u) => AdventBossRefusal(u, AdventBoss(int.Parse(f["boss_id"]))) ?? new JsonObject();
 			calls["game_special_dungeon/advent_dungeon_boss_battle"] = AdventBossBattle;
 			calls["game_special_dungeon/advent_dungeon_boss_battle_end"] = AdventBossBattleEnd;
 			calls["game_special_dungeon/advent_dungeon_boss_open"] = AdventBossOpen;
@@ -58,7 +58,7 @@ namespace GameServer
 			JsonObject wrap = AdventAnswer(u, null, AdventBoss(u)), answer = wrap["advent_dungeon"].AsObject();
 			wrap.Remove("advent_dungeon");
 			answer["dungeon_info"] = AdventData["dungeon_info"].DeepClone();
-			answer["friend_boss_count"] = AdventFriendBosses(u).Count(b => AdventBossState(b) == "BATTLE");
+			answer["friend_boss_count"] = AdventFriendBosses(u).Count(b => AdventBossState(b, AdventBossHp(b)) == "BATTLE");
 			return answer;
 		}
 
@@ -89,10 +89,12 @@ namespace GameServer
 		// The bosses: the account's own (in its "Advent"), else one of the data set's (found by a player of the data set).
 		JsonObject AdventBoss(JsonObject u) { return Advent(u)["Boss"] as JsonObject; }
 
-		JsonObject AdventBoss(int id)
+		JsonObject AdventBoss(int id) { return AdventBosses().FirstOrDefault(b => (int)b["boss_id"] == id); }
+
+		// All the bosses: the players' own, then the data set's.
+		IEnumerable<JsonObject> AdventBosses()
 		{
-			return users.Values.Select(x => x["Advent"]?["Boss"] as JsonObject).Concat(AdventData["bosses"].AsArray().Select(b => b.AsObject()))
-				.FirstOrDefault(b => b != null && (int)b["boss_id"] == id);
+			return users.Values.Select(x => x["Advent"]?["Boss"] as JsonObject).Where(b => b != null).Concat(AdventData["bosses"].AsArray().Select(b => b.AsObject()));
 		}
 
 		// What the players did to a boss: [player, damage, tries], the most damage first.
@@ -111,10 +113,10 @@ namespace GameServer
 			return boss["found"] == null ? DateTime.Today.AddDays(1) : DateTimeOffset.FromUnixTimeSeconds((long)boss["found"]).LocalDateTime.AddHours((int)AdventData["boss"]["hours"]);
 		}
 
-		// A boss is fought (BATTLE) until its hit points are gone (SUC) or its time is up (FAIL).
-		string AdventBossState(JsonObject boss)
+		// A boss is fought (BATTLE) until its hit points (hp, AdventBossHp) are gone (SUC) or its time is up (FAIL).
+		string AdventBossState(JsonObject boss, int hp)
 		{
-			if (AdventBossHp(boss) <= 0) return "SUC";
+			if (hp <= 0) return "SUC";
 			return DateTime.Now >= AdventBossEnd(boss) ? "FAIL" : "BATTLE";
 		}
 
@@ -124,15 +126,15 @@ namespace GameServer
 			JsonNode b = AdventData["boss"];
 			JsonObject finder = Account((int)boss["user_no"]);
 			List<(JsonObject, int, int)> joined = AdventContributions(boss);
-			int level = (int)boss["boss_level"], self = joined.Where(c => c.Item1 == u).Select(c => c.Item3).FirstOrDefault();
-			string state = AdventBossState(boss);
+			int level = (int)boss["boss_level"], hp = AdventBossHp(boss), self = joined.Where(c => c.Item1 == u).Select(c => c.Item3).FirstOrDefault();
+			string state = AdventBossState(boss, hp);
 			JsonObject info = new JsonObject
 			{
 				["boss_id"] = (int)boss["boss_id"],
 				["boss_level"] = level,
 				["attribute_no"] = (int)boss["attribute_no"],
 				["full_hp"] = (int)b["full_hp"] * level,
-				["remain_hp"] = AdventBossHp(boss),
+				["remain_hp"] = hp,
 				["user_no"] = (int)boss["user_no"],
 				["user_nick"] = (string)finder["Nick"],
 				["endTime"] = AdventBossEnd(boss).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
@@ -166,41 +168,35 @@ namespace GameServer
 		{
 			HashSet<int> friends = new HashSet<int>(FriendList(u, "Friend").Select(f => (int)f["No"]));
 			JsonArray done = Advent(u)["Done"].AsArray();
-			return users.Values.Select(x => x["Advent"]?["Boss"] as JsonObject).Where(b => b != null).Concat(AdventData["bosses"].AsArray().Select(b => b.AsObject()))
-				.Where(b => friends.Contains((int)b["user_no"]) && (int?)b["opened"] == 1 && !done.Any(d => (int)d == (int)b["boss_id"]));
+			return AdventBosses().Where(b => friends.Contains((int)b["user_no"]) && (int?)b["opened"] == 1 && !done.Any(d => (int)d == (int)b["boss_id"]));
 		}
 
-		// The event stamina now: what is kept, and one point for each regen interval passed since it was spent, up to the maximum.
+		// The event stamina now.
 		int EventStaminaNow(JsonObject resource)
 		{
-			int stamina = (int)resource["EventStamina"], max = int.Parse(ClientData("EventStaminaMax")), per = int.Parse(ClientData("EventStaminaTime"));
-			double full = (double)resource["EventStaminaTime"];
-			if (full <= 0 || stamina >= max) return stamina;
-			return stamina + (int)(((max - stamina) * per - Math.Max(0, full - UnixNow)) / per);
+			return Refilled((int)resource["EventStamina"], (double)resource["EventStaminaTime"], int.Parse(ClientValue("EventStaminaMax")), int.Parse(ClientValue("EventStaminaTime")));
 		}
 
 		// Takes event stamina when the account has it; false when it has too little.
 		bool SpendEventStamina(JsonObject u, int cost)
 		{
 			JsonObject resource = u["Resource"].AsObject();
-			int stamina = EventStaminaNow(resource), max = int.Parse(ClientData("EventStaminaMax")), per = int.Parse(ClientData("EventStaminaTime"));
+			int stamina = EventStaminaNow(resource);
 			if (stamina < cost) return false;
 			resource["EventStamina"] = stamina - cost;
-			resource["EventStaminaTime"] = stamina - cost >= max ? 0.0 : (double)(UnixNow + (max - stamina + cost) * per);
+			resource["EventStaminaTime"] = FullAgain(stamina - cost, int.Parse(ClientValue("EventStaminaMax")), int.Parse(ClientValue("EventStaminaTime")));
 			return true;
 		}
 
-		// A battle's waves as the client reads them: each monster [tag, item, number, type, power, start hp, costume].
+		// A battle's waves as the client reads them, a Wave for each row; the monster of number bossNo is the boss.
 		static JsonArray SpecialWaves(JsonNode rows, int power, int bossNo)
 		{
 			int tag = 0;
 			JsonArray waves = new JsonArray();
 			foreach (JsonNode row in rows.AsArray())
-				waves.Add(new JsonArray(row.AsArray().Select(no => (JsonNode)new JsonArray(++tag, new JsonArray(), (int)no, (int)no == bossNo ? 2 : 0, power, -1, 0)).ToArray()));
+				waves.Add(Wave(row.AsArray().Select(no => (int)no), power, no => no == bossNo, ref tag));
 			return waves;
 		}
-
-		static JsonArray SpecialWeight { get { return new JsonArray(new JsonArray(1, 1, 1), new JsonArray(1, 1, 1), new JsonArray(1.2, 1.2, 1.5)); } }
 
 		// A tower of the dungeon: an attribute's level, fought once until the dungeon is reset; it takes event stamina.
 		JsonObject AdventBattle(NameValueCollection f, JsonObject u)
@@ -210,16 +206,26 @@ namespace GameServer
 			string attribute = f["attribute"];
 			if (int.Parse(f["dungeon_id"]) != (int)AdventData["dungeon_info"]["dungeon_id"] || a["Clear"][attribute] == null || level < 1 || level > AdventData["waves"].AsArray().Count)
 				return new JsonObject { ["error"] = "INVALID_DUNGEON" };
-			if (a["Clear"][attribute].AsArray().Any(l => (int)l == level) || AdventBoss(u) != null) return new JsonObject { ["rs"] = -1 };
-			if (!SpendEventStamina(u, (int)AdventData["cost_stamina"])) return new JsonObject { ["rs"] = 4 };
+			if (a["Clear"][attribute].AsArray().Any(l => (int)l == level) || AdventBoss(u) != null) return Refused(-1);
+			if (!SpendEventStamina(u, (int)AdventData["cost_stamina"])) return Refused(4);
 			u["Battle"] = new JsonObject { ["advent"] = attribute, ["level"] = level };
 			JsonObject guardian = AdventData["guardian"].DeepClone().AsObject();
 			guardian["att"] = int.Parse(attribute);
 			return new JsonObject
 			{
 				["User"] = new JsonObject { ["Resource"] = u["Resource"].DeepClone() },
-				["stage"] = new JsonObject { ["stages"] = SpecialWaves(AdventData["waves"][level - 1], (int)AdventData["stage_power"][level - 1] * (int)a["Level"], 0), ["weight"] = SpecialWeight, ["guardian"] = guardian },
+				["stage"] = new JsonObject { ["stages"] = SpecialWaves(AdventData["waves"][level - 1], (int)AdventData["stage_power"][level - 1] * (int)a["Level"], 0), ["weight"] = Weights(), ["guardian"] = guardian },
 			};
+		}
+
+		// A reward of the dungeon: its coins and an object ["ITEM"/"CREATURE", number, count], into the answer's reward and User.
+		void AdventReward(JsonObject u, JsonObject user, JsonObject reward, int coin, JsonNode obj)
+		{
+			JsonObject a = Advent(u);
+			a["Coin"] = (int)a["Coin"] + coin;
+			reward["add_coin"] = coin;
+			Give(u, obj.AsArray(), Bag(user));
+			reward["reward"].AsArray().Add(new JsonArray(1, obj.DeepClone()));
 		}
 
 		// A tower fought: a win clears it and gives its points, coins and reward, and fills the boss gauge; a full gauge calls up the
@@ -227,7 +233,7 @@ namespace GameServer
 		JsonObject AdventBattleEnd(NameValueCollection f, JsonObject u)
 		{
 			JsonObject battle = u["Battle"] as JsonObject, a = Advent(u);
-			if (battle == null || (string)battle["advent"] != f["attribute"] || (int)battle["level"] != int.Parse(f["stage_level"])) return new JsonObject { ["rs"] = -1 };
+			if (battle == null || (string)battle["advent"] != f["attribute"] || (int)battle["level"] != int.Parse(f["stage_level"])) return Refused(-1);
 			u.Remove("Battle");
 			int level = (int)battle["level"];
 			JsonObject reward = new JsonObject { ["add_coin"] = 0, ["reward"] = new JsonArray() }, user = new JsonObject();
@@ -236,11 +242,7 @@ namespace GameServer
 				JsonNode d = AdventData;
 				a["Clear"][f["attribute"]].AsArray().Add(level);
 				a["MyPoint"] = Math.Min((int)d["dungeon_info"]["my_point_max"], (int)a["MyPoint"] + (int)d["clear_point"][level - 1]);
-				a["Coin"] = (int)a["Coin"] + (int)d["clear_coin"][level - 1];
-				reward["add_coin"] = (int)d["clear_coin"][level - 1];
-				JsonObject bag = Bag(user);
-				Give(u, d["clear_reward"][level - 1].AsArray(), bag);
-				reward["reward"].AsArray().Add(new JsonArray(1, d["clear_reward"][level - 1].DeepClone()));
+				AdventReward(u, user, reward, (int)d["clear_coin"][level - 1], d["clear_reward"][level - 1]);
 				a["Gauge"] = Math.Min(1.0, (double)a["Gauge"] + (double)d["boss_gauge"][level - 1]);
 				if ((double)a["Gauge"] >= 1.0)
 				{
@@ -260,7 +262,7 @@ namespace GameServer
 		{
 			JsonObject a = Advent(u);
 			string key = f["point_type"] == "FRIEND" ? "FriendPoint" : "MyPoint", max = f["point_type"] == "FRIEND" ? "friend_point_max" : "my_point_max";
-			if ((int)a[key] < (int)AdventData["dungeon_info"][max]) return new JsonObject { ["rs"] = -1 };
+			if ((int)a[key] < (int)AdventData["dungeon_info"][max]) return Refused(-1);
 			a[key] = 0;
 			JsonObject user = new JsonObject(), bag = Bag(user);
 			Give(u, new JsonArray("CREATURE", (int)AdventData["dungeon_info"]["boss_no"], 1), bag);
@@ -271,15 +273,14 @@ namespace GameServer
 		}
 
 		// Why the account may not fight a boss (its own, or a friend's opened one), as the client's error; null when it may.
-		JsonObject AdventBossRefusal(JsonObject u, int id)
+		JsonObject AdventBossRefusal(JsonObject u, JsonObject boss)
 		{
-			JsonObject boss = AdventBoss(id);
-			string error = null;
+			string state = boss == null ? null : AdventBossState(boss, AdventBossHp(boss)), error = null;
 			if (boss == null) error = "INVALID_DUNGEON";
 			else if (boss != AdventBoss(u) && !AdventFriendBosses(u).Contains(boss)) error = "NOT_FRIEND_BOSS";
-			else if (AdventBossState(boss) == "SUC") error = "NO_REMAIN_HP";
-			else if (AdventBossState(boss) == "FAIL") error = "BOSS_END";
-			else if (Advent(u)["Joined"][id.ToString()] == null && AdventContributions(boss).Count >= (int)AdventData["boss"]["max_join_count"]) error = "NO_REST_JOIN_BOSS";
+			else if (state == "SUC") error = "NO_REMAIN_HP";
+			else if (state == "FAIL") error = "BOSS_END";
+			else if (Advent(u)["Joined"][((int)boss["boss_id"]).ToString()] == null && AdventContributions(boss).Count >= (int)AdventData["boss"]["max_join_count"]) error = "NO_REST_JOIN_BOSS";
 			if (error == null) return null;
 			JsonObject answer = AdventAnswer(u, null, boss);
 			answer["error"] = error;
@@ -290,11 +291,10 @@ namespace GameServer
 		JsonObject AdventBossBattle(NameValueCollection f, JsonObject u)
 		{
 			int id = int.Parse(f["boss_id"]);
-			JsonObject refusal = AdventBossRefusal(u, id);
+			JsonObject boss = AdventBoss(id), refusal = AdventBossRefusal(u, boss);
 			if (refusal != null) return refusal;
-			JsonObject boss = AdventBoss(id);
 			JsonNode b = AdventData["boss"];
-			if (!SpendEventStamina(u, (int)b["cost_stamina"])) return new JsonObject { ["rs"] = 4 };
+			if (!SpendEventStamina(u, (int)b["cost_stamina"])) return Refused(4);
 			u["Battle"] = new JsonObject { ["boss"] = id };
 			JsonObject guardian = AdventData["guardian"].DeepClone().AsObject();
 			guardian["att"] = (int)boss["attribute_no"];
@@ -303,7 +303,7 @@ namespace GameServer
 			answer["stage"] = new JsonObject
 			{
 				["stages"] = SpecialWaves(new JsonArray(new JsonArray((int)b["minion"], (int)AdventData["dungeon_info"]["boss_no"])), (int)b["power"] * (int)boss["boss_level"], (int)AdventData["dungeon_info"]["boss_no"]),
-				["weight"] = SpecialWeight,
+				["weight"] = Weights(),
 				["guardian"] = guardian,
 				["boss_remain_hp"] = AdventBossHp(boss),
 				["boss_status_weight"] = b["weight"].DeepClone(),
@@ -318,15 +318,16 @@ namespace GameServer
 			JsonObject battle = u["Battle"] as JsonObject, a = Advent(u);
 			int id = int.Parse(f["boss_id"]);
 			JsonObject boss = AdventBoss(id);
-			if (battle == null || (int?)battle["boss"] != id || boss == null) return new JsonObject { ["rs"] = -1 };
+			if (battle == null || (int?)battle["boss"] != id || boss == null) return Refused(-1);
 			u.Remove("Battle");
-			if (AdventBossState(boss) != "BATTLE")
+			int hp = AdventBossHp(boss);
+			if (AdventBossState(boss, hp) != "BATTLE")
 			{
 				JsonObject ended = AdventAnswer(u, new JsonObject(), boss);
 				ended["error"] = "BOSS_END";
 				return ended;
 			}
-			int damage = Math.Max(0, Math.Min(AdventBossHp(boss), int.Parse(f["reduce_hp"])));
+			int damage = Math.Max(0, Math.Min(hp, int.Parse(f["reduce_hp"])));
 			JsonNode joined = a["Joined"][id.ToString()];
 			a["Joined"][id.ToString()] = new JsonArray(((int?)joined?[0] ?? 0) + damage, ((int?)joined?[1] ?? 0) + 1);
 			JsonNode b = AdventData["boss"];
@@ -343,7 +344,7 @@ namespace GameServer
 		JsonObject AdventBossOpen(NameValueCollection f, JsonObject u)
 		{
 			JsonObject boss = AdventBoss(u);
-			if (boss == null || (int)boss["boss_id"] != int.Parse(f["boss_id"])) return new JsonObject { ["rs"] = -1 };
+			if (boss == null || (int)boss["boss_id"] != int.Parse(f["boss_id"])) return Refused(-1);
 			boss["opened"] = 1;
 			return AdventAnswer(u, null, boss);
 		}
@@ -354,19 +355,14 @@ namespace GameServer
 		{
 			int id = int.Parse(f["boss_id"]);
 			JsonObject boss = AdventBoss(id), a = Advent(u);
-			if (boss == null || AdventBossState(boss) == "BATTLE" || boss != AdventBoss(u) && !AdventFriendBosses(u).Contains(boss)) return new JsonObject { ["rs"] = -1 };
+			bool own = boss == AdventBoss(u);
+			string state = boss == null ? null : AdventBossState(boss, AdventBossHp(boss));
+			if (boss == null || state == "BATTLE" || !own && !AdventFriendBosses(u).Contains(boss)) return Refused(-1);
 			JsonObject reward = new JsonObject { ["add_coin"] = 0, ["reward"] = new JsonArray() }, user = new JsonObject();
-			if (AdventBossState(boss) == "SUC" && a["Joined"][id.ToString()] != null)
+			if (state == "SUC" && a["Joined"][id.ToString()] != null) AdventReward(u, user, reward, (int)AdventData["boss"]["coin"], AdventData["boss"]["reward"]);
+			if (own)
 			{
-				JsonNode b = AdventData["boss"];
-				a["Coin"] = (int)a["Coin"] + (int)b["coin"];
-				reward["add_coin"] = (int)b["coin"];
-				Give(u, b["reward"].AsArray(), Bag(user));
-				reward["reward"].AsArray().Add(new JsonArray(1, b["reward"].DeepClone()));
-			}
-			if (boss == AdventBoss(u))
-			{
-				if (AdventBossState(boss) == "SUC")
+				if (state == "SUC")
 				{
 					a["Level"] = (int)a["Level"] + 1;
 					foreach (KeyValuePair<string, JsonNode> c in a["Clear"].AsObject()) c.Value.AsArray().Clear();
@@ -382,16 +378,16 @@ namespace GameServer
 		// The dungeon back to its first level with every tower standing, for gems (the level times the client's weight).
 		JsonObject AdventReset(NameValueCollection f, JsonObject u)
 		{
-			JsonObject a = Advent(u), resource = u["Resource"].AsObject();
-			int cost = int.Parse(ClientData("AdventDungeonResetCostWeight")) * (int)a["Level"];
+			JsonObject a = Advent(u);
+			int cost = int.Parse(ClientValue("AdventDungeonResetCostWeight")) * (int)a["Level"];
 			bool cleared = a["Clear"].AsObject().Any(c => c.Value.AsArray().Count > 0);
 			if ((int)a["Level"] == 1 && !cleared) return new JsonObject { ["error"] = "NO_STAGE_RECORD" };
-			if ((int)resource["Cash"] < cost) return new JsonObject { ["rs"] = 2 };
-			resource["Cash"] = (int)resource["Cash"] - cost;
+			if (Res(u, "Cash") < cost) return Refused(2);
+			AddRes(u, "Cash", -cost);
 			a["Level"] = 1;
 			foreach (KeyValuePair<string, JsonNode> c in a["Clear"].AsObject()) c.Value.AsArray().Clear();
 			JsonObject answer = AdventAnswer(u, null, AdventBoss(u));
-			answer["User"] = new JsonObject { ["Resource"] = resource.DeepClone() };
+			answer["User"] = new JsonObject { ["Resource"] = u["Resource"].DeepClone() };
 			return answer;
 		}
 
@@ -399,7 +395,7 @@ namespace GameServer
 		JsonObject AdventRank(NameValueCollection f, JsonObject u)
 		{
 			JsonObject boss = AdventBoss(int.Parse(f["boss_id"]));
-			if (boss == null) return new JsonObject { ["rs"] = -1 };
+			if (boss == null) return Refused(-1);
 			JsonArray rank = new JsonArray(AdventContributions(boss).Select(c => (JsonNode)new JsonObject
 			{
 				["boss_id"] = (int)boss["boss_id"], ["user_no"] = (int)c.Item1["No"], ["user_nick"] = (string)c.Item1["Nick"], ["user_level"] = (int)c.Item1["Level"]["Level"],
@@ -413,7 +409,7 @@ namespace GameServer
 		{
 			JsonObject a = Advent(u);
 			int cost = (int)AdventData["dungeon_info"]["coin_shop_cost"];
-			if ((int)a["Coin"] < cost) return new JsonObject { ["rs"] = -1 };
+			if ((int)a["Coin"] < cost) return Refused(-1);
 			a["Coin"] = (int)a["Coin"] - cost;
 			JsonArray goods = AdventData["coin_shop"].AsArray(), pick = goods[random.Next(goods.Count)].AsArray();
 			JsonObject user = new JsonObject(), bag = Bag(user);
@@ -441,13 +437,13 @@ namespace GameServer
 			JsonNode dungeon = EventDungeon(id), row = dungeon?["dungeon_levels"].AsArray().FirstOrDefault(l => (int)l["dungeon_level"] == level);
 			if (row == null || DateTime.Parse((string)dungeon["end_time"], CultureInfo.InvariantCulture) < DateTime.Now) return new JsonObject { ["error"] = "INVALID_DUNGEON" };
 			JsonNode clears = EventRecord(u, id)["clear_data"]["clear_count"];
-			if (level > 1 && ((int?)clears[(level - 1).ToString()] ?? 0) == 0) return new JsonObject { ["rs"] = -1 };
-			if (!SpendEventStamina(u, (int)row["dungeon_stamina"])) return new JsonObject { ["rs"] = 4 };
+			if (level > 1 && ((int?)clears[(level - 1).ToString()] ?? 0) == 0) return Refused(-1);
+			if (!SpendEventStamina(u, (int)row["dungeon_stamina"])) return Refused(4);
 			u["Battle"] = new JsonObject { ["event"] = id, ["level"] = level };
 			return new JsonObject
 			{
 				["User"] = new JsonObject { ["Resource"] = u["Resource"].DeepClone() },
-				["stage"] = new JsonObject { ["stages"] = SpecialWaves(row["waves"], (int)row["dungeon_power"], (int)row["dungeon_boss_no"]), ["weight"] = SpecialWeight, ["scene"] = row["scene"].DeepClone() },
+				["stage"] = new JsonObject { ["stages"] = SpecialWaves(row["waves"], (int)row["dungeon_power"], (int)row["dungeon_boss_no"]), ["weight"] = Weights(), ["scene"] = row["scene"].DeepClone() },
 			};
 		}
 
@@ -457,7 +453,7 @@ namespace GameServer
 		{
 			JsonObject battle = u["Battle"] as JsonObject;
 			int id = int.Parse(f["dungeon_id"]), level = int.Parse(f["dungeon_level"]);
-			if (battle == null || (int?)battle["event"] != id || (int)battle["level"] != level) return new JsonObject { ["rs"] = -1 };
+			if (battle == null || (int?)battle["event"] != id || (int)battle["level"] != level) return Refused(-1);
 			u.Remove("Battle");
 			JsonNode dungeon = EventDungeon(id), row = dungeon["dungeon_levels"].AsArray().First(l => (int)l["dungeon_level"] == level);
 			JsonObject record = EventRecord(u, id), clear = record["clear_data"].AsObject(), user = new JsonObject(), bag = Bag(user);
@@ -468,23 +464,23 @@ namespace GameServer
 			{
 				int count = ((int?)clear["clear_count"][level.ToString()] ?? 0) + 1;
 				clear["clear_count"][level.ToString()] = count;
-				void Add(JsonNode obj, string list, JsonArray into)
+				void Add(JsonNode obj, int box, JsonArray into)
 				{
 					Give(u, obj.AsArray(), bag);
-					into.Add(new JsonArray(list == "first" ? 3 : 1, obj.DeepClone()));
+					into.Add(new JsonArray(box, obj.DeepClone()));
 				}
 				if ((string)dungeon["event_type"] == "POINT")
 				{
 					clear["point_count"] = (int)clear["point_count"] + (int)row["clear_point"];
 					reward["point"] = (int)row["clear_point"];
-					foreach (JsonNode obj in row["reward"].AsArray()) Add(obj, "drop", reward["drop"]["drop_reward"].AsArray());
+					foreach (JsonNode obj in row["reward"].AsArray()) Add(obj, 1, reward["drop"]["drop_reward"].AsArray());
 				}
 				else
 				{
 					if (count == 1)
-						foreach (JsonNode obj in row["first_clear_reward"].AsArray()) Add(obj, "first", reward["items"]["first_clear"].AsArray());
+						foreach (JsonNode obj in row["first_clear_reward"].AsArray()) Add(obj, 3, reward["items"]["first_clear"].AsArray());
 					JsonArray stamps = row["stamp_reward"].AsArray();
-					Add(stamps[Math.Min(count, stamps.Count) - 1], "clear", reward["items"]["clear"].AsArray());
+					Add(stamps[Math.Min(count, stamps.Count) - 1], 1, reward["items"]["clear"].AsArray());
 				}
 			}
 			user["UserEventDungeon"] = new JsonArray(record.DeepClone());
@@ -497,11 +493,11 @@ namespace GameServer
 		{
 			int id = int.Parse(f["dungeon_id"]), no = int.Parse(f["item_no"]), count = int.Parse(f["item_count"]);
 			JsonNode good = EventDungeon(id)?["event_reward_data"]["point_shop"].AsArray().FirstOrDefault(g => (int)g["no"] == no);
-			if (good == null || count < 1) return new JsonObject { ["rs"] = -1 };
+			if (good == null || count < 1) return Refused(-1);
 			JsonObject clear = EventRecord(u, id)["clear_data"].AsObject();
 			JsonNode bought = clear["buy_record"][no.ToString()];
 			int had = (int?)bought?["count"] ?? 0;
-			if ((int)good["limit_count"] > 0 && had + count > (int)good["limit_count"] || (int)clear["point_count"] < (int)good["price"] * count) return new JsonObject { ["rs"] = -1 };
+			if ((int)good["limit_count"] > 0 && had + count > (int)good["limit_count"] || (int)clear["point_count"] < (int)good["price"] * count) return Refused(-1);
 			clear["point_count"] = (int)clear["point_count"] - (int)good["price"] * count;
 			clear["buy_record"][no.ToString()] = new JsonObject { ["count"] = had + count };
 			JsonArray obj = good["item"].DeepClone().AsArray();

@@ -154,12 +154,12 @@ namespace GameServer
 			JsonObject result;
 			Func<NameValueCollection, JsonObject, JsonObject> call;
 			JsonObject user = users.Values.FirstOrDefault(u => u["No"].ToString() == form["un"] && (string)u["Token"] == form["token"]);
-			if (!calls.TryGetValue(name, out call)) result = new JsonObject { ["rs"] = -1 };
-			else if (user == null && name.StartsWith("game_") && name != "game_user/user_register" && name != "game_user/user_login_v2" && name != "game_user/user_drop_cancel") result = new JsonObject { ["rs"] = -3 };
+			if (!calls.TryGetValue(name, out call)) result = Refused(-1);
+			else if (user == null && name.StartsWith("game_") && name != "game_user/user_register" && name != "game_user/user_login_v2" && name != "game_user/user_drop_cancel") result = Refused(-3);
 			else
 			{
 				try { result = call(form, user); result["rs"] = (int?)result["rs"] ?? 0; }
-				catch (Exception) { result = new JsonObject { ["rs"] = -2 }; }
+				catch (Exception) { result = Refused(-2); }
 				if (name.StartsWith("game_") && (int)result["rs"] == 0)
 				{
 					ScenarioProgress(form, user, result);
@@ -174,9 +174,13 @@ namespace GameServer
 
 		static void Reply(HttpListenerContext ctx, int status, string text)
 		{
+			Reply(ctx, status, Encoding.UTF8.GetBytes(text ?? ""), "application/json; charset=utf-8");
+		}
+
+		static void Reply(HttpListenerContext ctx, int status, byte[] bytes, string contentType)
+		{
 			ctx.Response.StatusCode = status;
-			byte[] bytes = Encoding.UTF8.GetBytes(text ?? "");
-			ctx.Response.ContentType = "application/json; charset=utf-8";
+			ctx.Response.ContentType = contentType;
 			ctx.Response.ContentLength64 = bytes.Length;
 			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			ctx.Response.Close();

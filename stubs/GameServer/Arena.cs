@@ -52,7 +52,7 @@ namespace GameServer
 
 		static JsonArray DraftOf(JsonObject x)
 		{
-			return new JsonArray(x["Bag"]["Creatures"].AsArray().Where(c => c[6].AsArray().Count > ArenaDraft && (int)c[6][ArenaDraft] > 0).Select(c => c.DeepClone()).ToArray());
+			return new JsonArray(InTeam(x, ArenaDraft).Select(c => c.DeepClone()).ToArray());
 		}
 
 		// The draft's strength as the server judges another player's fight against it: each creature's level times its rarity.
@@ -86,8 +86,7 @@ namespace GameServer
 			JsonObject arena = Arena(u);
 			JsonArray price = JsonNode.Parse(ClientValue("ArenaStamina")).AsArray(), count = arena["ArenaData"].AsArray();
 			int[] knights = f["team_creatures"].Split(',').Select(int.Parse).Where(t => t != 0).ToArray();
-			JsonArray[] rows = knights.Select(t => Row(u, "Creatures", t)).ToArray();
-			if (rows.Length != 7 || rows.Any(r => r == null) || rows.Select(r => (int)r[2]).Distinct().Count() != 7 || DraftOf(u).Count != 3) return Refused(-1);
+			if (!IsSquad(u, knights, 7) || DraftOf(u).Count != 3) return Refused(-1);
 			JsonObject target = ArenaOpponent(u, arena, true);
 			if ((int)count[0] >= int.Parse(ClientValue("ArenaDailyCount")) || target == null) return new JsonObject { ["error"] = target == null ? "no_user" : "daily_count" };
 			int cost = (int)price[1] * (int)u["Level"]["Level"], refused = Pay(u, (string)price[0], cost, false);

@@ -71,6 +71,19 @@ namespace GameServer
 		#region account helpers
 		static JsonObject Refused(int code) { return new JsonObject { ["rs"] = code }; }
 
+		// The creatures of a player's bag (none without a bag) that have a place in the team type: a row's place in each team is at [6][team].
+		static IEnumerable<JsonNode> InTeam(JsonObject x, int team)
+		{
+			return (x["Bag"]?["Creatures"] as JsonArray ?? new JsonArray()).Where(c => c[6].AsArray().Count > team && Num(c[6][team]) > 0);
+		}
+
+		// A squad of the given size: creatures of the bag by tag, no kind twice.
+		static bool IsSquad(JsonObject u, int[] tags, int size)
+		{
+			JsonArray[] rows = tags.Select(t => Row(u, "Creatures", t)).ToArray();
+			return rows.Length == size && rows.All(r => r != null) && rows.Select(r => (int)r[2]).Distinct().Count() == size;
+		}
+
 		static double Num(JsonNode n) { return n == null ? 0 : double.Parse(n.ToJsonString().Trim('"'), CultureInfo.InvariantCulture); }
 
 		static JsonArray Rows(JsonObject u, string list) { return u["Bag"][list].AsArray(); }
@@ -353,7 +366,7 @@ namespace GameServer
 			JsonArray c = Row(u, "Creatures", int.Parse((string)team["creature_team"]));
 			if (c == null || (string)team["creature_team_type"] != "6") return Refused(-2);
 			JsonObject bag = new JsonObject();
-			foreach (JsonArray old in Rows(u, "Creatures").Select(r => r.AsArray()).Where(r => r.AsArray()[6].AsArray().Count > 6 && Num(r[6][6]) > 0).ToList())
+			foreach (JsonArray old in InTeam(u, 6).ToList())
 			{
 				old[6][6] = 0;
 				Put(bag, "Creatures", old);

@@ -49,7 +49,7 @@ namespace GameServer
 		// A player who may fight beside: one with a mascot (a creature in team MASCOT, 6), which is the creature that comes along.
 		static bool HasMascot(JsonObject p)
 		{
-			return p["Bag"]?["Creatures"] is JsonArray bag && bag.Any(c => c[6].AsArray().Count > 6 && (int)c[6][6] > 0);
+			return InTeam(p, MascotTeam).Any();
 		}
 
 		// The account's friends first, then other players; the giant pieces that each kind brings.

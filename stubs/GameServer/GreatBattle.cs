@@ -69,14 +69,14 @@ namespace GameServer
 		// Members with a full defence squad, in squad order.
 		IEnumerable<JsonObject> Defenders(JsonObject g)
 		{
-			return MemberAccounts(g).Where(x => x["Bag"]?["Creatures"] is JsonArray c && c.Count(r => r[6].AsArray().Count > DefenderTeam && (int)r[6][DefenderTeam] > 0) == SquadSize);
+			return MemberAccounts(g).Where(x => InTeam(x, DefenderTeam).Count() == SquadSize);
 		}
 
 		// A member as the great battle screens show one: their guild and their defence squad.
 		JsonObject Defender(JsonObject x)
 		{
 			JsonObject user = Other(x);
-			user["Bag"] = new JsonObject { ["Creatures"] = new JsonArray(x["Bag"]["Creatures"].AsArray().Where(r => r[6].AsArray().Count > DefenderTeam && (int)r[6][DefenderTeam] > 0).OrderBy(r => (int)r[6][DefenderTeam]).Select(r => r.DeepClone()).ToArray()) };
+			user["Bag"] = new JsonObject { ["Creatures"] = new JsonArray(InTeam(x, DefenderTeam).OrderBy(r => (int)r[6][DefenderTeam]).Select(r => r.DeepClone()).ToArray()) };
 			return user;
 		}
 
@@ -137,9 +137,7 @@ namespace GameServer
 				if ((int?)g["g_closed"] == 1) return new JsonObject { ["error"] = "guild_closing" };
 				JsonNode team = JsonNode.Parse(f["creature_team_json"])[0];
 				int[] tags = ((string)team["creature_team"]).Split(',').Select(int.Parse).ToArray();
-				JsonArray bag = u["Bag"]["Creatures"].AsArray();
-				List<JsonNode> squad = tags.Select(t => bag.FirstOrDefault(c => (int)c[1] == t)).ToList();
-				if ((string)team["creature_team_type"] != DefenderTeam.ToString() || squad.Count != SquadSize || squad.Contains(null) || squad.Select(c => (int)c[2]).Distinct().Count() != SquadSize)
+				if ((string)team["creature_team_type"] != DefenderTeam.ToString() || !IsSquad(u, tags, SquadSize))
 					return new JsonObject { ["rs"] = -1 };
 				JsonObject result = CreatureTeam(f, u);
 				Nantoo(u);

@@ -150,8 +150,8 @@ namespace GameServer
 			user["UserGuild"] = new JsonObject { ["user_guild"] = Standing(x).DeepClone() };
 			if (GuildOf(x) is JsonObject g) user["UserGuild"]["guild"] = GuildJson(g);
 			// Their guild creature, which the guild lobby and the member screens show.
-			if (x["Bag"]?["Creatures"] is JsonArray creatures)
-				user["Bag"] = new JsonObject { ["Creatures"] = new JsonArray(creatures.Where(c => c[6].AsArray().Count > MascotTeam && (int)c[6][MascotTeam] > 0).Select(c => c.DeepClone()).ToArray()) };
+			if (x["Bag"]?["Creatures"] is JsonArray)
+				user["Bag"] = new JsonObject { ["Creatures"] = new JsonArray(InTeam(x, MascotTeam).Select(c => c.DeepClone()).ToArray()) };
 			return user;
 		}
 

@@ -24,7 +24,7 @@ namespace GameServer
 
 		static JsonArray RumbleDefenders(JsonObject x)
 		{
-			return new JsonArray(x["Bag"]["Creatures"].AsArray().Where(c => c[6].AsArray().Count > RumbleDefender && (int)c[6][RumbleDefender] > 0).Select(c => c.DeepClone()).ToArray());
+			return new JsonArray(InTeam(x, RumbleDefender).Select(c => c.DeepClone()).ToArray());
 		}
 
 		static int LeagueOf(JsonObject x) { return (int)x["RoyalRumble"]["LeagueData"][0]; }
@@ -112,8 +112,7 @@ namespace GameServer
 			JsonObject rumble = RumbleStanding(u);
 			JsonObject target = rumble["Target"] == null ? null : Account((int)rumble["Target"]);
 			int[] tags = JsonNode.Parse(f["battle_creatures"]).AsArray().Select(t => int.Parse(t.ToString().Trim('"'))).ToArray();
-			JsonArray[] rows = tags.Select(t => Row(u, "Creatures", t)).ToArray();
-			if (target == null || rows.Length != RumbleDefenders(target).Count || rows.Any(r => r == null) || rows.Select(r => (int)r[2]).Distinct().Count() != rows.Length) return Refused(-1);
+			if (target == null || !IsSquad(u, tags, RumbleDefenders(target).Count)) return Refused(-1);
 			rumble["Squad"] = new JsonArray(tags.Select(t => (JsonNode)t).ToArray());
 			return new JsonObject();
 		}

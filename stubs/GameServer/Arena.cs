@@ -34,7 +34,7 @@ namespace GameServer
 		static JsonObject Arena(JsonObject u)
 		{
 			JsonObject arena = u["Arena"].AsObject();
-			string today = DateTime.UtcNow.ToString("yyyy-MM-dd");
+			string today = Today;
 			if ((string)arena["Day"] != today)
 			{
 				arena["Day"] = today;

@@ -138,7 +138,7 @@ namespace GameServer
 		{
 			JsonObject account;
 			lock (users) account = users.Values.FirstOrDefault(u => u["No"].ToString() == me.no);
-			if (account != null && (long?)account["ChatBlock"] > DateTimeOffset.UtcNow.ToUnixTimeSeconds()) return "block";
+			if (account != null && (long?)account["ChatBlock"] > UnixNow) return "block";
 			DateTime now = DateTime.UtcNow;
 			while (me.said.Count > 0 && now - me.said.Peek() > TalkWindow) me.said.Dequeue();
 			if (me.said.Count >= TalkLimit) return "too_much_talk";

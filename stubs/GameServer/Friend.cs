@@ -20,7 +20,7 @@ namespace GameServer
 			calls["game_friend/friend_accept"] = FriendAccept;
 			calls["game_friend/friend_delete"] = FriendDelete;
 			calls["game_friend/friend_medal"] = FriendMedal;
-			calls["game_friend/friend_visit"] = (f, u) => Account(int.Parse(f["friend_no"])) is JsonObject other ? new JsonObject { ["visit"] = Pick(other, "No", "Nick", "Level", "LastConnect", "Bag", "Giant") } : new JsonObject { ["rs"] = -2 };
+			calls["game_friend/friend_visit"] = (f, u) => Account(int.Parse(f["friend_no"])) is JsonObject other ? new JsonObject { ["visit"] = Pick(other, "No", "Nick", "Level", "LastConnect", "Bag", "Giant") } : Refused(-2);
 		}
 
 		// An account's friendships: "Friend" rows {No, Friendly, MedalTime}, the numbers it sent requests to ("Request") and
@@ -85,7 +85,7 @@ namespace GameServer
 		{
 			int no = int.Parse(f["friend_no"]), max = int.Parse(ClientValue("FriendMax"));
 			JsonObject other = Account(no);
-			if (other == null) return new JsonObject { ["rs"] = -2 };
+			if (other == null) return Refused(-2);
 			if (!Stranger(u, no)) return new JsonObject { ["error"] = "request_already_add" };
 			if (FriendList(u, "Friend").Count >= max) return new JsonObject { ["error"] = "request_friend_max" };
 			if (FriendList(other, "Friend").Count >= max) return new JsonObject { ["error"] = "target_friend_max" };
@@ -132,7 +132,7 @@ namespace GameServer
 					if (!Has(u, "Requested", no)) return new JsonObject { ["error"] = "already_requested_accept" };
 					Drop(u, "Requested", no); Drop(other, "Request", me);
 					break;
-				default: return new JsonObject { ["rs"] = -2 };
+				default: return Refused(-2);
 			}
 			return FriendAnswer(u);
 		}
@@ -140,7 +140,7 @@ namespace GameServer
 		// A medal to each friend named whose wait is over: the friendship grows and the next medal waits a day.
 		JsonObject FriendMedal(NameValueCollection f, JsonObject u)
 		{
-			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			long now = UnixNow;
 			List<JsonNode> rows = new List<JsonNode>();
 			foreach (JsonNode no in JsonNode.Parse(f["friend_no"]).AsArray())
 			{

@@ -137,8 +137,7 @@ namespace GameServer
 				if ((int?)g["g_closed"] == 1) return new JsonObject { ["error"] = "guild_closing" };
 				JsonNode team = JsonNode.Parse(f["creature_team_json"])[0];
 				int[] tags = ((string)team["creature_team"]).Split(',').Select(int.Parse).ToArray();
-				if ((string)team["creature_team_type"] != DefenderTeam.ToString() || !IsSquad(u, tags, SquadSize))
-					return new JsonObject { ["rs"] = -1 };
+				if ((string)team["creature_team_type"] != DefenderTeam.ToString() || !IsSquad(u, tags, SquadSize)) return Refused(-1);
 				JsonObject result = CreatureTeam(f, u);
 				Nantoo(u);
 				result["guild_defence_list"] = Squads(g);
@@ -194,8 +193,8 @@ namespace GameServer
 				g["g_a_battle_point"] = ((int?)g["g_a_battle_point"] ?? 0) + point;
 				JsonObject opponent = guilds[b["target"].ToString()].AsObject();
 				opponent["g_a_battle_point"] = ((int?)opponent["g_a_battle_point"] ?? 0) + defence;
-				u["Resource"]["GuildCoin"] = ((int?)u["Resource"]["GuildCoin"] ?? 0) + AttackerCoin;
-				if (x["Resource"] is JsonObject resource) resource["GuildCoin"] = ((int?)resource["GuildCoin"] ?? 0) + DefenderCoin;
+				AddRes(u, "GuildCoin", AttackerCoin);
+				if (x["Resource"] is JsonObject) AddRes(x, "GuildCoin", DefenderCoin);
 				return new JsonObject
 				{
 					["User"] = new JsonObject { ["Resource"] = u["Resource"].DeepClone() },

@@ -235,8 +235,8 @@ namespace GameServer
 			string error = NameError(u, f["guild_name"]);
 			if (error != null) return new JsonObject { ["error"] = error };
 			int cost = int.Parse(ClientValue("GuildCreateCost"));
-			if ((int)u["Resource"]["Gold"] < cost) return new JsonObject { ["rs"] = 1 };
-			u["Resource"]["Gold"] = (int)u["Resource"]["Gold"] - cost;
+			if (Affordable(u, "GOLD", cost) != 0) return Refused(1);
+			Spend(u, "GOLD", cost);
 			int no = guilds.Select(p => (int)p.Value["g_no"]).DefaultIfEmpty(0).Max() + 1;
 			JsonObject g = new JsonObject
 			{
@@ -369,31 +369,26 @@ namespace GameServer
 			return new JsonObject { ["User"] = new JsonObject { ["Bag"] = new JsonObject { ["Creatures"] = u["Bag"]["Creatures"].DeepClone() } } };
 		}
 
-		// A donation row of the info table: [no, type, min, max, coin per unit, point per unit].
-		JsonArray DonationRow(int no)
-		{
-			return data["info"]["info_guild_donation"].AsArray().Select(r => r.AsArray()).FirstOrDefault(r => (int)r[0] == no);
-		}
-
 		static readonly Dictionary<string, (string resource, int rs)> DonationResources = new Dictionary<string, (string, int)> { { "GOLD", ("Gold", 1) }, { "GARNET", ("Garnet", 3) }, { "CASH", ("Cash", 2) } };
 
 		JsonObject Donate(NameValueCollection f, JsonObject u)
 		{
 			return Guilded(u, Personal, g =>
 			{
-				JsonArray row = DonationRow(int.Parse(f["donation_no"]));
+				// A donation row of the info table: [no, type, min, max, coin per unit, point per unit].
+				JsonArray row = Info("info_guild_donation", int.Parse(f["donation_no"]));
 				int count = int.Parse(f["donation_count"]);
 				JsonObject s = Standing(u);
 				string no = row[0].ToString(), day = DateTime.Now.ToString("yyyy-MM-dd");
 				// What was given today counts against the day's most; a new day starts from nothing.
 				if ((string)s["g_d_date"] != day) { s["g_d_date"] = day; s["g_d_donation"] = new JsonObject(); }
 				int today = (int?)s["g_d_donation"]?[no] ?? 0;
-				if (count <= 0 || count % (int)row[2] != 0 || today + count > (int)row[3]) return new JsonObject { ["rs"] = -2 };
+				if (count <= 0 || count % (int)row[2] != 0 || today + count > (int)row[3]) return Refused(-2);
 				(string resource, int rs) = DonationResources[(string)row[1]];
-				if (((int?)u["Resource"][resource] ?? 0) < count) return new JsonObject { ["rs"] = rs };
+				if (((int?)u["Resource"][resource] ?? 0) < count) return Refused(rs);
 				u["Resource"][resource] = (int)u["Resource"][resource] - count;
 				int coin = (int)(count * (double)row[4]), point = (int)(count * (double)row[5]);
-				u["Resource"]["GuildCoin"] = ((int?)u["Resource"]["GuildCoin"] ?? 0) + coin;
+				AddRes(u, "GuildCoin", coin);
 				foreach (JsonObject holder in new[] { s, g })
 				{
 					foreach (string key in new[] { "g_d_donation", "g_w_donation", "g_a_donation" })
@@ -419,30 +414,22 @@ namespace GameServer
 			return Guilded(u, Personal, g =>
 			{
 				int itemNo = int.Parse(f["item_no"]), count = int.Parse(f["item_count"]);
-				JsonArray shopRow = data["info"]["info_guild_shop"].AsArray().Select(r => r.AsArray()).FirstOrDefault(r => (int)r[0] == itemNo);
-				JsonArray item = data["info"]["info_item"].AsArray().Select(r => r.AsArray()).FirstOrDefault(r => (int)r[0] == itemNo);
-				if (shopRow == null || item == null || count <= 0) return new JsonObject { ["rs"] = -2 };
+				JsonArray shopRow = Info("info_guild_shop", itemNo), item = Info("info_item", itemNo);
+				if (shopRow == null || item == null || count <= 0) return Refused(-2);
 				JsonArray price = JsonNode.Parse((string)item[6])["GuildShop"].AsArray();
 				int cost = (int)price[1] * count;
 				if (!(u["GuildShop"] is JsonArray bought)) u["GuildShop"] = bought = new JsonArray();
 				JsonArray mine = bought.Select(r => r.AsArray()).FirstOrDefault(r => (int)r[0] == itemNo);
 				int limit = (int?)JsonNode.Parse((string)shopRow[1])[g["g_grade_no"].ToString()] ?? 0;
-				if (((int?)mine?[1] ?? 0) + count > limit) return new JsonObject { ["rs"] = -2 };
-				if (((int?)u["Resource"]["GuildCoin"] ?? 0) < cost) return new JsonObject { ["rs"] = 5 };
-				u["Resource"]["GuildCoin"] = (int)u["Resource"]["GuildCoin"] - cost;
+				if (((int?)mine?[1] ?? 0) + count > limit) return Refused(-2);
+				if (Res(u, "GuildCoin") < cost) return Refused(5);
+				AddRes(u, "GuildCoin", -cost);
 				if (mine == null) bought.Add(mine = new JsonArray(itemNo, 0));
 				mine[1] = (int)mine[1] + count;
-				JsonArray material = u["Bag"]["Materials"].AsArray().Select(r => r.AsArray()).FirstOrDefault(r => (int)r[1] == itemNo);
-				if (material == null) u["Bag"]["Materials"].AsArray().Add(material = new JsonArray(true, itemNo, 0));
-				material[2] = (int)material[2] + count;
-				return new JsonObject
-				{
-					["User"] = new JsonObject
-					{
-						["Resource"] = u["Resource"].DeepClone(), ["GuildShop"] = bought.DeepClone(),
-						["Bag"] = new JsonObject { ["Materials"] = new JsonArray(material.DeepClone()), ["Drop"] = new JsonArray(new JsonArray("ITEM", itemNo, count)) },
-					},
-				};
+				JsonObject user = new JsonObject { ["Resource"] = u["Resource"].DeepClone(), ["GuildShop"] = bought.DeepClone() };
+				JsonNode drop = Give(u, user, new JsonArray("ITEM", itemNo, count));
+				Bag(user)["Drop"] = new JsonArray(drop);
+				return new JsonObject { ["User"] = user };
 			});
 		}
 	}

@@ -45,7 +45,7 @@ namespace GameServer
 			foreach (JsonNode tag in JsonNode.Parse(f["mail_tag"]).AsArray())
 			{
 				JsonNode mail = Mails(u).FirstOrDefault(m => (int)m[1] == (int)tag);
-				if (mail == null) return new JsonObject { ["rs"] = 5 };
+				if (mail == null) return Refused(5);
 				take.Add(mail);
 			}
 			JsonObject user = new JsonObject(), mails = new JsonObject { ["UserList"] = new JsonArray(), ["MailList"] = new JsonArray(), ["RemoveMailList"] = new JsonArray() };
@@ -83,7 +83,7 @@ namespace GameServer
 		JsonNode Give(JsonObject u, JsonObject user, JsonNode obj)
 		{
 			int no = (int)obj[1], count = (int)obj[2];
-			JsonNode info = data["info"]["info_item"].AsArray().First(i => (int)i[0] == no);
+			JsonNode info = Info("info_item", no);
 			string resource = null;
 			switch ((string)info[3])
 			{
@@ -104,8 +104,7 @@ namespace GameServer
 				JsonNode row = materials.FirstOrDefault(m => (int)m[1] == no);
 				if (row == null) materials.Add(row = new JsonArray(true, no, 0));
 				row[2] = (int)row[2] + count;
-				if (Bag(user)["Materials"] == null) Bag(user)["Materials"] = new JsonArray();
-				Bag(user)["Materials"].AsArray().Add(row.DeepClone());
+				Put(Bag(user), "Materials", row.AsArray());
 			}
 			return new JsonArray("ITEM", no, count);
 		}

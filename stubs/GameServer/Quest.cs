@@ -37,8 +37,7 @@ namespace GameServer
 				JsonNode row = (u["Quest"] as JsonArray ?? new JsonArray()).FirstOrDefault(q => (int)q[0] == (int)info[0]);
 				if (row == null) continue;
 				row[1] = (int)row[1] + count;
-				if (user["Quest"] == null) user["Quest"] = new JsonArray();
-				user["Quest"].AsArray().Add(row.DeepClone());
+				Put(user, "Quest", row.AsArray());
 			}
 			foreach (JsonNode quest in data["flexible_special_quest"].AsArray().Where(q => (string)q["quest_type"] == target))
 			{
@@ -60,9 +59,8 @@ namespace GameServer
 		// The experience a level needs, as the client computes it from its client data.
 		int UserNeedExp(int level)
 		{
-			Func<string, double> client = key => double.Parse((string)data["info"]["info_client"].AsArray().First(r => (string)r[0] == key)[1], System.Globalization.CultureInfo.InvariantCulture);
-			double need = client("UserNeedExp");
-			for (int i = 1; i < level; i++) need = need * client("UserNeedExpPerLevelA") + client("UserNeedExpPerLevelB");
+			double need = Client("UserNeedExp");
+			for (int i = 1; i < level; i++) need = need * Client("UserNeedExpPerLevelA") + Client("UserNeedExpPerLevelB");
 			return (int)Math.Round(need, MidpointRounding.AwayFromZero);
 		}
 
@@ -76,7 +74,7 @@ namespace GameServer
 			{
 				level["Exp"] = (int)level["Exp"] - UserNeedExp((int)level["Level"]);
 				level["Level"] = (int)level["Level"] + 1;
-				JsonNode rewards = data["info"]["info_user_level_reward"].AsArray().FirstOrDefault(r => (int)r[0] == (int)level["Level"]);
+				JsonNode rewards = Info("info_user_level_reward", (int)level["Level"]);
 				if (rewards != null)
 					foreach (JsonNode reward in JsonNode.Parse((string)rewards[1]).AsArray()) drop.Add(Give(u, user, reward));
 			}
@@ -88,7 +86,7 @@ namespace GameServer
 		JsonObject QuestComplete(NameValueCollection f, JsonObject u)
 		{
 			int no = (int)JsonNode.Parse(f["quest_no"]).AsArray()[0];
-			JsonNode info = data["info"]["info_quest"].AsArray().FirstOrDefault(q => (int)q[0] == no);
+			JsonNode info = Info("info_quest", no);
 			JsonNode row = u["Quest"].AsArray().FirstOrDefault(q => (int)q[0] == no);
 			if (info == null || row == null) return new JsonObject { ["error"] = "not_found_quest" };
 			int[] steps = JsonNode.Parse((string)info[6]).AsArray().Select(n => (int)n).ToArray();
@@ -151,7 +149,7 @@ namespace GameServer
 			if (!(bool)u["Attend"][0]) return new JsonObject { ["error"] = "already_attend" };
 			JsonArray days = data["info"]["info_attend"].AsArray();
 			int day = (int)u["Attend"][1] % days.Count + 1;
-			JsonNode reward = JsonNode.Parse((string)days.First(d => (int)d[0] == day)[1]);
+			JsonNode reward = JsonNode.Parse((string)Info("info_attend", day)[1]);
 			u["Attend"] = new JsonArray(false, day);
 			u["AttendDate"] = Today;
 			SendMail(u, 3, reward, day);

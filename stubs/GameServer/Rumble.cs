@@ -56,7 +56,7 @@ namespace GameServer
 		JsonObject RumbleStanding(JsonObject u)
 		{
 			JsonObject rumble = u["RoyalRumble"].AsObject();
-			string today = DateTime.UtcNow.ToString("yyyy-MM-dd");
+			string today = Today;
 			if ((string)rumble["Day"] != today)
 			{
 				rumble["Day"] = today;
@@ -98,7 +98,7 @@ namespace GameServer
 			if (target == null || target == u || target["RoyalRumble"] == null || LeagueOf(target) != LeagueOf(u) || RumbleDefenders(u).Count < RumbleSquad) return Refused(-1);
 			JsonArray price = JsonNode.Parse(ClientValue("RoyalRumbleStamina")).AsArray();
 			if ((int)rumble["DailyCount"] >= int.Parse(ClientValue("RoyalRumbleDailyCount")))
-				price = new JsonArray("CASH", (int)Math.Floor(RumbleReward(target) * double.Parse(ClientValue("RoyalRumbleStaminaCash"), System.Globalization.CultureInfo.InvariantCulture)));
+				price = new JsonArray("CASH", (int)Math.Floor(RumbleReward(target) * Client("RoyalRumbleStaminaCash")));
 			int refused = Pay(u, (string)price[0], (int)price[1], true);
 			if (refused != 0) return Refused(refused);
 			rumble["DailyCount"] = (int)rumble["DailyCount"] + 1;

@@ -20,13 +20,6 @@ namespace GameServer
 			calls["game_battle_arena/battle_arena_end"] = ArenaEnd;
 			calls["game_battle_arena/battle_arena_draft_history"] = (f, u) => ArenaAnswer(u, new JsonObject());
 			calls["game_battle_arena/battle_arena_draft_reward"] = ArenaDraftReward;
-			// The battle-mode list, the arena's and the rumble's way in, first asks how the giant battle stands. Until the giant battle's
-			// own call answers that, no giant is out: the first giant, gone.
-			if (!calls.ContainsKey("game_battle_giant/battle_giant_view"))
-				calls["game_battle_giant/battle_giant_view"] = (f, u) => new JsonObject { ["User"] = new JsonObject { ["BattleGiant"] = new JsonObject
-				{
-					["giant_no"] = data["info"]["info_giant"][0][0].DeepClone(), ["level"] = 1, ["max_level"] = 1, ["now_hp"] = 0, ["max_hp"] = 1, ["remain_time"] = 0,
-				} } };
 		}
 
 		// The account's arena as the client reads it (ArenaData: [entries today, round], the histories [player, result, reward] with the
@@ -116,6 +109,9 @@ namespace GameServer
 			return 0;
 		}
 
+		// The battle's result as the client posts it (is_win: 1 a win, 2 a draw, else a loss): 0 a win, 1 a loss, 2 a draw.
+		static int Outcome(NameValueCollection f) { return f["is_win"] == "1" ? 0 : f["is_win"] == "2" ? 2 : 1; }
+
 		// The round fought: its reward in garnets (the round's win or loss reward, a draw as a loss) and its line in the run's history.
 		// The opponent fights the guest's draft in turn, won by the stronger draft, and that fight's reward waits in the draft's history.
 		JsonObject ArenaResult(NameValueCollection f, JsonObject u)
@@ -124,7 +120,7 @@ namespace GameServer
 			if (arena["Target"] == null || (int)arena["ArenaData"][1] == 0) return Refused(-1);
 			JsonObject target = Account((int)arena["Target"]);
 			JsonArray reward = data["arena_rewards"][(int)arena["ArenaData"][1] - 1].AsArray();
-			int result = f["is_win"] == "1" ? 0 : f["is_win"] == "2" ? 2 : 1;
+			int result = Outcome(f);
 			int garnets = (int)reward[result == 0 ? 0 : 1];
 			AddRes(u, "Garnet", garnets);
 			arena["Arena_Battle_History"].AsArray().Add(new JsonArray((int)target["No"], result, garnets));

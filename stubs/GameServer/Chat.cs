@@ -133,11 +133,16 @@ namespace GameServer
 			}
 		}
 
+		// The chatter's account; null for none.
+		JsonObject Account(Chatter c)
+		{
+			lock (users) return users.Values.FirstOrDefault(u => u["No"].ToString() == c.no);
+		}
+
 		// A player whom the account marks as blocked until a later time may not talk; nor may one who said too much in a short time.
 		string Refused(Chatter me)
 		{
-			JsonObject account;
-			lock (users) account = users.Values.FirstOrDefault(u => u["No"].ToString() == me.no);
+			JsonObject account = Account(me);
 			if (account != null && (long?)account["ChatBlock"] > UnixNow) return "block";
 			DateTime now = DateTime.UtcNow;
 			while (me.said.Count > 0 && now - me.said.Peek() > TalkWindow) me.said.Dequeue();
@@ -151,7 +156,7 @@ namespace GameServer
 		{
 			lock (users)
 			{
-				JsonObject account = users.Values.FirstOrDefault(u => u["No"].ToString() == c.no);
+				JsonObject account = Account(c);
 				return account == null ? 0 : (int?)account["UserGuild"]?["guild"]?["g_no"] ?? 0;
 			}
 		}

@@ -56,7 +56,11 @@ namespace GameServer
 		// A member's part in the great battle, made on first use.
 		static JsonObject Nantoo(JsonObject x)
 		{
-			if (!(x["Nantoo"] is JsonObject n)) x["Nantoo"] = n = new JsonObject { ["a_count"] = Attacks, ["d_life"] = Lives, ["b_status"] = 0, ["b_time"] = "0000-00-00 00:00:00" };
+			if (!(x["Nantoo"] is JsonObject n))
+			{
+				x["Nantoo"] = n = new JsonObject { ["a_count"] = Attacks, ["d_life"] = Lives };
+				Free(n);
+			}
 			return n;
 		}
 
@@ -183,7 +187,7 @@ namespace GameServer
 			{
 				bool win = f["is_win"] == "1";
 				JsonObject x = Account((int)a["target"]), mine = Nantoo(u), theirs = Nantoo(x);
-				Nantoo(u).Remove("battle");
+				mine.Remove("battle");
 				Free(theirs);
 				JsonObject loser = win ? theirs : mine;
 				loser["d_life"] = Math.Max(0, (int)loser["d_life"] - 1);

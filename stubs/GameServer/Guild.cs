@@ -119,7 +119,7 @@ namespace GameServer
 			// A guild whose closing day has come is gone, and its members with it.
 			if (g != null && g["g_closed_date"] != null && DateTime.Parse((string)g["g_closed_date"]) <= DateTime.Now)
 			{
-				foreach (JsonObject member in users.Values.Where(x => (int)Standing(x)["g_no"] == (int)g["g_no"]).ToList()) Leave(member);
+				foreach (JsonObject member in MemberAccounts(g).ToList()) Leave(member);
 				guilds.Remove(g["g_no"].ToString());
 				return null;
 			}
@@ -140,15 +140,17 @@ namespace GameServer
 
 		JsonArray Members(JsonObject g)
 		{
-			return new JsonArray(MemberAccounts(g).Select(Other).ToArray());
+			JsonObject guild = GuildJson(g);
+			return new JsonArray(MemberAccounts(g).Select(x => Other(x, guild)).ToArray());
 		}
 
-		// Another player as the guild screens show a user, with the guild that their share of its donations is of.
-		JsonObject Other(JsonObject x)
+		// Another player as the guild screens show a user, with the guild that their share of its donations is of (as the caller
+		// made it, when it shows several players of one guild).
+		JsonObject Other(JsonObject x, JsonObject guild = null)
 		{
 			JsonObject user = Pick(x, "No", "Nick", "Level", "LastConnect");
 			user["UserGuild"] = new JsonObject { ["user_guild"] = Standing(x).DeepClone() };
-			if (GuildOf(x) is JsonObject g) user["UserGuild"]["guild"] = GuildJson(g);
+			if (GuildOf(x) is JsonObject g) user["UserGuild"]["guild"] = guild?.DeepClone() ?? GuildJson(g);
 			// Their guild creature, which the guild lobby and the member screens show.
 			if (x["Bag"]?["Creatures"] is JsonArray)
 				user["Bag"] = new JsonObject { ["Creatures"] = new JsonArray(InTeam(x, MascotTeam).Select(c => c.DeepClone()).ToArray()) };
@@ -217,7 +219,7 @@ namespace GameServer
 		{
 			JsonObject g = GuildOf(u);
 			if (g == null) return new JsonObject { ["error"] = "already_guild_drop" };
-			if ((int)Standing(u)["g_class"] > least) return new JsonObject { ["error"] = least == Boss ? "no_guild_boss" : lower };
+			if ((int)Standing(u)["g_class"] > least) return new JsonObject { ["error"] = lower };
 			return then(g);
 		}
 

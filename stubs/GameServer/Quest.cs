@@ -70,9 +70,9 @@ namespace GameServer
 		{
 			JsonObject level = u["Level"].AsObject();
 			level["Exp"] = (int)level["Exp"] + exp;
-			while ((int)level["Exp"] >= UserNeedExp((int)level["Level"]))
+			for (int need = UserNeedExp((int)level["Level"]); (int)level["Exp"] >= need; need = UserNeedExp((int)level["Level"]))
 			{
-				level["Exp"] = (int)level["Exp"] - UserNeedExp((int)level["Level"]);
+				level["Exp"] = (int)level["Exp"] - need;
 				level["Level"] = (int)level["Level"] + 1;
 				JsonNode rewards = Info("info_user_level_reward", (int)level["Level"]);
 				if (rewards != null)

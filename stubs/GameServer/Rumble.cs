@@ -38,10 +38,10 @@ namespace GameServer
 		}
 
 		// A player as the rumble screens read them: their points and place, and their defenders for a fight or a look at the squad.
-		JsonObject RumbleUser(JsonObject x, bool squad)
+		JsonObject RumbleUser(JsonObject x, List<JsonObject> league, bool squad)
 		{
 			JsonObject user = Pick(x, "No", "Nick", "Level", "Giant");
-			user["RoyalRumble"] = new JsonObject { ["Point"] = Points(x), ["Rank"] = League(LeagueOf(x)).IndexOf(x) + 1 };
+			user["RoyalRumble"] = new JsonObject { ["Point"] = Points(x), ["Rank"] = league.IndexOf(x) + 1 };
 			if (squad) user["Bag"] = new JsonObject { ["Creatures"] = RumbleDefenders(x) };
 			return user;
 		}
@@ -49,7 +49,7 @@ namespace GameServer
 		JsonObject RumbleTargetSquad(NameValueCollection f, JsonObject u)
 		{
 			JsonObject target = Account(int.Parse(f["target_user_no"]));
-			return target?["RoyalRumble"] == null ? Refused(-1) : new JsonObject { ["target_user"] = RumbleUser(target, true) };
+			return target?["RoyalRumble"] == null ? Refused(-1) : new JsonObject { ["target_user"] = RumbleUser(target, League(LeagueOf(target)), true) };
 		}
 
 		// The guest's rumble as the client reads it: points, place in the league and its size, today's fights, season record, league.
@@ -76,15 +76,16 @@ namespace GameServer
 		{
 			JsonObject rumble = RumbleStanding(u);
 			int league = int.Parse(f["league_no"]);
-			JsonObject[] targets = League(LeagueOf(u)).Where(x => x != u && RumbleDefenders(x).Count == RumbleSquad)
+			List<JsonObject> own = League(LeagueOf(u)), top = league > 0 ? League(league) : own;
+			JsonObject[] targets = own.Where(x => x != u && RumbleDefenders(x).Count == RumbleSquad)
 				.OrderBy(x => Math.Abs(Points(x) - Points(u))).ThenBy(x => (int)x["No"]).Take(RumbleTargets).ToArray();
 			return new JsonObject
 			{
 				["User"] = new JsonObject { ["RoyalRumble"] = rumble.DeepClone() },
 				["RoyalRumble"] = new JsonObject
 				{
-					["top_rank"] = new JsonArray(League(league > 0 ? league : LeagueOf(u)).Select(x => (JsonNode)RumbleUser(x, false)).ToArray()),
-					["target"] = new JsonArray(targets.Select(x => (JsonNode)RumbleUser(x, true)).ToArray()),
+					["top_rank"] = new JsonArray(top.Select(x => (JsonNode)RumbleUser(x, top, false)).ToArray()),
+					["target"] = new JsonArray(targets.Select(x => (JsonNode)RumbleUser(x, own, true)).ToArray()),
 					["reward"] = new JsonArray(targets.Select(x => (JsonNode)new JsonArray((int)x["No"], RumbleReward(x))).ToArray()),
 				},
 			};
@@ -123,7 +124,7 @@ namespace GameServer
 			JsonObject rumble = RumbleStanding(u);
 			if (rumble["Target"] == null || rumble["Squad"] == null) return Refused(-1);
 			JsonObject target = Account((int)rumble["Target"]);
-			int result = f["is_win"] == "1" ? 0 : f["is_win"] == "2" ? 2 : 1;
+			int result = Outcome(f);
 			string[] outcome = { "win", "lose", "draw" };
 			rumble["Point"] = Math.Max(0, Points(u) + (int)data["rumble_points"][outcome[result]]);
 			JsonArray season = rumble["SeasonData"].AsArray();

@@ -151,13 +151,13 @@ namespace GameServer
 			return null;
 		}
 
-		// The guild of the chatter's account, as its login gives it to the client (UserGuild.guild.g_no); 0 for none.
+		// The guild of the chatter's account, as its standing in the guild holds it (UserGuild.user_guild.g_no); 0 for none.
 		int Guild(Chatter c)
 		{
 			lock (users)
 			{
 				JsonObject account = Account(c);
-				return account == null ? 0 : (int?)account["UserGuild"]?["guild"]?["g_no"] ?? 0;
+				return account == null ? 0 : (int?)account["UserGuild"]?["user_guild"]?["g_no"] ?? 0;
 			}
 		}
 

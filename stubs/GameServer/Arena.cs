@@ -20,13 +20,6 @@ namespace GameServer
 			calls["game_battle_arena/battle_arena_end"] = ArenaEnd;
 			calls["game_battle_arena/battle_arena_draft_history"] = (f, u) => ArenaAnswer(u, new JsonObject());
 			calls["game_battle_arena/battle_arena_draft_reward"] = ArenaDraftReward;
-			// The battle-mode list, the arena's and the rumble's way in, first asks how the giant battle stands. Until the giant battle's
-			// own call answers that, no giant is out: the first giant, gone.
-			if (!calls.ContainsKey("game_battle_giant/battle_giant_view"))
-				calls["game_battle_giant/battle_giant_view"] = (f, u) => new JsonObject { ["User"] = new JsonObject { ["BattleGiant"] = new JsonObject
-				{
-					["giant_no"] = data["info"]["info_giant"][0][0].DeepClone(), ["level"] = 1, ["max_level"] = 1, ["now_hp"] = 0, ["max_hp"] = 1, ["remain_time"] = 0,
-				} } };
 		}
 
 		// The account's arena as the client reads it (ArenaData: [entries today, round], the histories [player, result, reward] with the
@@ -34,7 +27,7 @@ namespace GameServer
 		static JsonObject Arena(JsonObject u)
 		{
 			JsonObject arena = u["Arena"].AsObject();
-			string today = DateTime.UtcNow.ToString("yyyy-MM-dd");
+			string today = Today;
 			if ((string)arena["Day"] != today)
 			{
 				arena["Day"] = today;
@@ -52,7 +45,7 @@ namespace GameServer
 
 		static JsonArray DraftOf(JsonObject x)
 		{
-			return new JsonArray(x["Bag"]["Creatures"].AsArray().Where(c => c[6].AsArray().Count > ArenaDraft && (int)c[6][ArenaDraft] > 0).Select(c => c.DeepClone()).ToArray());
+			return new JsonArray(InTeam(x, ArenaDraft).Select(c => c.DeepClone()).ToArray());
 		}
 
 		// The draft's strength as the server judges another player's fight against it: each creature's level times its rarity.
@@ -86,8 +79,7 @@ namespace GameServer
 			JsonObject arena = Arena(u);
 			JsonArray price = JsonNode.Parse(ClientValue("ArenaStamina")).AsArray(), count = arena["ArenaData"].AsArray();
 			int[] knights = f["team_creatures"].Split(',').Select(int.Parse).Where(t => t != 0).ToArray();
-			JsonArray[] rows = knights.Select(t => Row(u, "Creatures", t)).ToArray();
-			if (rows.Length != 7 || rows.Any(r => r == null) || rows.Select(r => (int)r[2]).Distinct().Count() != 7 || DraftOf(u).Count != 3) return Refused(-1);
+			if (!IsSquad(u, knights, 7) || DraftOf(u).Count != 3) return Refused(-1);
 			JsonObject target = ArenaOpponent(u, arena, true);
 			if ((int)count[0] >= int.Parse(ClientValue("ArenaDailyCount")) || target == null) return new JsonObject { ["error"] = target == null ? "no_user" : "daily_count" };
 			int cost = (int)price[1] * (int)u["Level"]["Level"], refused = Pay(u, (string)price[0], cost, false);
@@ -117,6 +109,9 @@ namespace GameServer
 			return 0;
 		}
 
+		// The battle's result as the client posts it (is_win: 1 a win, 2 a draw, else a loss): 0 a win, 1 a loss, 2 a draw.
+		static int Outcome(NameValueCollection f) { return f["is_win"] == "1" ? 0 : f["is_win"] == "2" ? 2 : 1; }
+
 		// The round fought: its reward in garnets (the round's win or loss reward, a draw as a loss) and its line in the run's history.
 		// The opponent fights the guest's draft in turn, won by the stronger draft, and that fight's reward waits in the draft's history.
 		JsonObject ArenaResult(NameValueCollection f, JsonObject u)
@@ -125,7 +120,7 @@ namespace GameServer
 			if (arena["Target"] == null || (int)arena["ArenaData"][1] == 0) return Refused(-1);
 			JsonObject target = Account((int)arena["Target"]);
 			JsonArray reward = data["arena_rewards"][(int)arena["ArenaData"][1] - 1].AsArray();
-			int result = f["is_win"] == "1" ? 0 : f["is_win"] == "2" ? 2 : 1;
+			int result = Outcome(f);
 			int garnets = (int)reward[result == 0 ? 0 : 1];
 			AddRes(u, "Garnet", garnets);
 			arena["Arena_Battle_History"].AsArray().Add(new JsonArray((int)target["No"], result, garnets));

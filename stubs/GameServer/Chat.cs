@@ -133,12 +133,17 @@ namespace GameServer
 			}
 		}
 
+		// The chatter's account; null for none.
+		JsonObject Account(Chatter c)
+		{
+			lock (users) return users.Values.FirstOrDefault(u => u["No"].ToString() == c.no);
+		}
+
 		// A player whom the account marks as blocked until a later time may not talk; nor may one who said too much in a short time.
 		string Refused(Chatter me)
 		{
-			JsonObject account;
-			lock (users) account = users.Values.FirstOrDefault(u => u["No"].ToString() == me.no);
-			if (account != null && (long?)account["ChatBlock"] > DateTimeOffset.UtcNow.ToUnixTimeSeconds()) return "block";
+			JsonObject account = Account(me);
+			if (account != null && (long?)account["ChatBlock"] > UnixNow) return "block";
 			DateTime now = DateTime.UtcNow;
 			while (me.said.Count > 0 && now - me.said.Peek() > TalkWindow) me.said.Dequeue();
 			if (me.said.Count >= TalkLimit) return "too_much_talk";
@@ -146,13 +151,13 @@ namespace GameServer
 			return null;
 		}
 
-		// The guild of the chatter's account, as its login gives it to the client (UserGuild.guild.g_no); 0 for none.
+		// The guild of the chatter's account, as its standing in the guild holds it (UserGuild.user_guild.g_no); 0 for none.
 		int Guild(Chatter c)
 		{
 			lock (users)
 			{
-				JsonObject account = users.Values.FirstOrDefault(u => u["No"].ToString() == c.no);
-				return account == null ? 0 : (int?)account["UserGuild"]?["guild"]?["g_no"] ?? 0;
+				JsonObject account = Account(c);
+				return account == null ? 0 : (int?)account["UserGuild"]?["user_guild"]?["g_no"] ?? 0;
 			}
 		}
 

@@ -56,7 +56,11 @@ namespace GameServer
 		// A member's part in the great battle, made on first use.
 		static JsonObject Nantoo(JsonObject x)
 		{
-			if (!(x["Nantoo"] is JsonObject n)) x["Nantoo"] = n = new JsonObject { ["a_count"] = Attacks, ["d_life"] = Lives, ["b_status"] = 0, ["b_time"] = "0000-00-00 00:00:00" };
+			if (!(x["Nantoo"] is JsonObject n))
+			{
+				x["Nantoo"] = n = new JsonObject { ["a_count"] = Attacks, ["d_life"] = Lives };
+				Free(n);
+			}
 			return n;
 		}
 
@@ -69,14 +73,14 @@ namespace GameServer
 		// Members with a full defence squad, in squad order.
 		IEnumerable<JsonObject> Defenders(JsonObject g)
 		{
-			return MemberAccounts(g).Where(x => x["Bag"]?["Creatures"] is JsonArray c && c.Count(r => r[6].AsArray().Count > DefenderTeam && (int)r[6][DefenderTeam] > 0) == SquadSize);
+			return MemberAccounts(g).Where(x => InTeam(x, DefenderTeam).Count() == SquadSize);
 		}
 
 		// A member as the great battle screens show one: their guild and their defence squad.
 		JsonObject Defender(JsonObject x)
 		{
 			JsonObject user = Other(x);
-			user["Bag"] = new JsonObject { ["Creatures"] = new JsonArray(x["Bag"]["Creatures"].AsArray().Where(r => r[6].AsArray().Count > DefenderTeam && (int)r[6][DefenderTeam] > 0).OrderBy(r => (int)r[6][DefenderTeam]).Select(r => r.DeepClone()).ToArray()) };
+			user["Bag"] = new JsonObject { ["Creatures"] = new JsonArray(InTeam(x, DefenderTeam).OrderBy(r => (int)r[6][DefenderTeam]).Select(r => r.DeepClone()).ToArray()) };
 			return user;
 		}
 
@@ -137,10 +141,7 @@ namespace GameServer
 				if ((int?)g["g_closed"] == 1) return new JsonObject { ["error"] = "guild_closing" };
 				JsonNode team = JsonNode.Parse(f["creature_team_json"])[0];
 				int[] tags = ((string)team["creature_team"]).Split(',').Select(int.Parse).ToArray();
-				JsonArray bag = u["Bag"]["Creatures"].AsArray();
-				List<JsonNode> squad = tags.Select(t => bag.FirstOrDefault(c => (int)c[1] == t)).ToList();
-				if ((string)team["creature_team_type"] != DefenderTeam.ToString() || squad.Count != SquadSize || squad.Contains(null) || squad.Select(c => (int)c[2]).Distinct().Count() != SquadSize)
-					return new JsonObject { ["rs"] = -1 };
+				if ((string)team["creature_team_type"] != DefenderTeam.ToString() || !IsSquad(u, tags, SquadSize)) return Refused(-1);
 				JsonObject result = CreatureTeam(f, u);
 				Nantoo(u);
 				result["guild_defence_list"] = Squads(g);
@@ -186,7 +187,7 @@ namespace GameServer
 			{
 				bool win = f["is_win"] == "1";
 				JsonObject x = Account((int)a["target"]), mine = Nantoo(u), theirs = Nantoo(x);
-				Nantoo(u).Remove("battle");
+				mine.Remove("battle");
 				Free(theirs);
 				JsonObject loser = win ? theirs : mine;
 				loser["d_life"] = Math.Max(0, (int)loser["d_life"] - 1);
@@ -196,8 +197,8 @@ namespace GameServer
 				g["g_a_battle_point"] = ((int?)g["g_a_battle_point"] ?? 0) + point;
 				JsonObject opponent = guilds[b["target"].ToString()].AsObject();
 				opponent["g_a_battle_point"] = ((int?)opponent["g_a_battle_point"] ?? 0) + defence;
-				u["Resource"]["GuildCoin"] = ((int?)u["Resource"]["GuildCoin"] ?? 0) + AttackerCoin;
-				if (x["Resource"] is JsonObject resource) resource["GuildCoin"] = ((int?)resource["GuildCoin"] ?? 0) + DefenderCoin;
+				AddRes(u, "GuildCoin", AttackerCoin);
+				if (x["Resource"] is JsonObject) AddRes(x, "GuildCoin", DefenderCoin);
 				return new JsonObject
 				{
 					["User"] = new JsonObject { ["Resource"] = u["Resource"].DeepClone() },

@@ -24,7 +24,7 @@ namespace GameServer
 
 		static JsonArray RumbleDefenders(JsonObject x)
 		{
-			return new JsonArray(x["Bag"]["Creatures"].AsArray().Where(c => c[6].AsArray().Count > RumbleDefender && (int)c[6][RumbleDefender] > 0).Select(c => c.DeepClone()).ToArray());
+			return new JsonArray(InTeam(x, RumbleDefender).Select(c => c.DeepClone()).ToArray());
 		}
 
 		static int LeagueOf(JsonObject x) { return (int)x["RoyalRumble"]["LeagueData"][0]; }
@@ -38,10 +38,10 @@ namespace GameServer
 		}
 
 		// A player as the rumble screens read them: their points and place, and their defenders for a fight or a look at the squad.
-		JsonObject RumbleUser(JsonObject x, bool squad)
+		JsonObject RumbleUser(JsonObject x, List<JsonObject> league, bool squad)
 		{
 			JsonObject user = Pick(x, "No", "Nick", "Level", "Giant");
-			user["RoyalRumble"] = new JsonObject { ["Point"] = Points(x), ["Rank"] = League(LeagueOf(x)).IndexOf(x) + 1 };
+			user["RoyalRumble"] = new JsonObject { ["Point"] = Points(x), ["Rank"] = league.IndexOf(x) + 1 };
 			if (squad) user["Bag"] = new JsonObject { ["Creatures"] = RumbleDefenders(x) };
 			return user;
 		}
@@ -49,14 +49,14 @@ namespace GameServer
 		JsonObject RumbleTargetSquad(NameValueCollection f, JsonObject u)
 		{
 			JsonObject target = Account(int.Parse(f["target_user_no"]));
-			return target?["RoyalRumble"] == null ? Refused(-1) : new JsonObject { ["target_user"] = RumbleUser(target, true) };
+			return target?["RoyalRumble"] == null ? Refused(-1) : new JsonObject { ["target_user"] = RumbleUser(target, League(LeagueOf(target)), true) };
 		}
 
 		// The guest's rumble as the client reads it: points, place in the league and its size, today's fights, season record, league.
 		JsonObject RumbleStanding(JsonObject u)
 		{
 			JsonObject rumble = u["RoyalRumble"].AsObject();
-			string today = DateTime.UtcNow.ToString("yyyy-MM-dd");
+			string today = Today;
 			if ((string)rumble["Day"] != today)
 			{
 				rumble["Day"] = today;
@@ -76,15 +76,16 @@ namespace GameServer
 		{
 			JsonObject rumble = RumbleStanding(u);
 			int league = int.Parse(f["league_no"]);
-			JsonObject[] targets = League(LeagueOf(u)).Where(x => x != u && RumbleDefenders(x).Count == RumbleSquad)
+			List<JsonObject> own = League(LeagueOf(u)), top = league > 0 ? League(league) : own;
+			JsonObject[] targets = own.Where(x => x != u && RumbleDefenders(x).Count == RumbleSquad)
 				.OrderBy(x => Math.Abs(Points(x) - Points(u))).ThenBy(x => (int)x["No"]).Take(RumbleTargets).ToArray();
 			return new JsonObject
 			{
 				["User"] = new JsonObject { ["RoyalRumble"] = rumble.DeepClone() },
 				["RoyalRumble"] = new JsonObject
 				{
-					["top_rank"] = new JsonArray(League(league > 0 ? league : LeagueOf(u)).Select(x => (JsonNode)RumbleUser(x, false)).ToArray()),
-					["target"] = new JsonArray(targets.Select(x => (JsonNode)RumbleUser(x, true)).ToArray()),
+					["top_rank"] = new JsonArray(top.Select(x => (JsonNode)RumbleUser(x, top, false)).ToArray()),
+					["target"] = new JsonArray(targets.Select(x => (JsonNode)RumbleUser(x, own, true)).ToArray()),
 					["reward"] = new JsonArray(targets.Select(x => (JsonNode)new JsonArray((int)x["No"], RumbleReward(x))).ToArray()),
 				},
 			};
@@ -98,7 +99,7 @@ namespace GameServer
 			if (target == null || target == u || target["RoyalRumble"] == null || LeagueOf(target) != LeagueOf(u) || RumbleDefenders(u).Count < RumbleSquad) return Refused(-1);
 			JsonArray price = JsonNode.Parse(ClientValue("RoyalRumbleStamina")).AsArray();
 			if ((int)rumble["DailyCount"] >= int.Parse(ClientValue("RoyalRumbleDailyCount")))
-				price = new JsonArray("CASH", (int)Math.Floor(RumbleReward(target) * double.Parse(ClientValue("RoyalRumbleStaminaCash"), System.Globalization.CultureInfo.InvariantCulture)));
+				price = new JsonArray("CASH", (int)Math.Floor(RumbleReward(target) * Client("RoyalRumbleStaminaCash")));
 			int refused = Pay(u, (string)price[0], (int)price[1], true);
 			if (refused != 0) return Refused(refused);
 			rumble["DailyCount"] = (int)rumble["DailyCount"] + 1;
@@ -112,8 +113,7 @@ namespace GameServer
 			JsonObject rumble = RumbleStanding(u);
 			JsonObject target = rumble["Target"] == null ? null : Account((int)rumble["Target"]);
 			int[] tags = JsonNode.Parse(f["battle_creatures"]).AsArray().Select(t => int.Parse(t.ToString().Trim('"'))).ToArray();
-			JsonArray[] rows = tags.Select(t => Row(u, "Creatures", t)).ToArray();
-			if (target == null || rows.Length != RumbleDefenders(target).Count || rows.Any(r => r == null) || rows.Select(r => (int)r[2]).Distinct().Count() != rows.Length) return Refused(-1);
+			if (target == null || !IsSquad(u, tags, RumbleDefenders(target).Count)) return Refused(-1);
 			rumble["Squad"] = new JsonArray(tags.Select(t => (JsonNode)t).ToArray());
 			return new JsonObject();
 		}
@@ -124,7 +124,7 @@ namespace GameServer
 			JsonObject rumble = RumbleStanding(u);
 			if (rumble["Target"] == null || rumble["Squad"] == null) return Refused(-1);
 			JsonObject target = Account((int)rumble["Target"]);
-			int result = f["is_win"] == "1" ? 0 : f["is_win"] == "2" ? 2 : 1;
+			int result = Outcome(f);
 			string[] outcome = { "win", "lose", "draw" };
 			rumble["Point"] = Math.Max(0, Points(u) + (int)data["rumble_points"][outcome[result]]);
 			JsonArray season = rumble["SeasonData"].AsArray();

@@ -48,7 +48,7 @@ namespace GameServer
 			foreach (JsonNode team in teams)
 			{
 				int[] tags = ((string)team["creature_team"]).Split(',').Select(int.Parse).ToArray();
-				if (tags.Any(t => t != 0 && !bag.Any(c => (int)c[1] == t)) || tags.All(t => t == 0)) return new JsonObject { ["rs"] = -1 };
+				if (tags.Any(t => t != 0 && !bag.Any(c => (int)c[1] == t)) || tags.All(t => t == 0)) return Refused(-1);
 			}
 			List<JsonArray> changed = new List<JsonArray>();
 			foreach (JsonNode team in teams)
@@ -99,7 +99,7 @@ namespace GameServer
 		// A creature that the game keeps out of selling and feeding: locked or in a team (or the mascot).
 		static bool Prevented(JsonArray c) { return (int)Num(c[7]) == 1 || c[6].AsArray().Any(p => Num(p) > 0); }
 
-		int Rarity(JsonArray c) { return (int)Num(c[3]) > 0 ? (int)Num(c[3]) : (int)Num(Info("info_creature", (int)Num(c[2]))[2]); }
+		int Rarity(JsonArray c) { return (int)Num(c[3]) > 0 ? (int)Num(c[3]) : Rarity((int)Num(c[2])); }
 
 		int MaxLevel(JsonArray c) { return (int)Client("CreatureMaxLevelPerRarity") * Rarity(c); }
 
@@ -262,7 +262,7 @@ namespace GameServer
 		// Skill points bought at the price of the client data's SkillPointCharge: [points, [currency, price]].
 		JsonObject SkillPointCharge(NameValueCollection f, JsonObject u)
 		{
-			JsonNode charge = JsonNode.Parse(data["info"]["info_client"].AsArray().Last(r => (string)r[0] == "SkillPointCharge")[1].GetValue<string>());
+			JsonNode charge = JsonNode.Parse(ClientValue("SkillPointCharge"));
 			string currency = (string)charge[1][0] == "GOLD" ? "Gold" : "Cash";
 			int price = (int)Num(charge[1][1]);
 			if (Res(u, currency) < price) return Refused(currency == "Gold" ? 1 : 2);
@@ -387,7 +387,7 @@ namespace GameServer
 				if (tags.Length == 0 || equips.Any(e => e == null || Num(e[7]) != 0)) return Refused(-2);
 				foreach (JsonArray e in equips.Distinct())
 				{
-					gold += price * (int)Num(Info("info_item", (int)Num(e[2]))[4]);
+					gold += price * EquipRarity(e);
 					Rows(u, "Equips").Remove(e);
 					e[0] = false;
 					Put(bag, "Equips", e);
@@ -397,7 +397,7 @@ namespace GameServer
 				int count = int.Parse(f["item_count"] ?? "1");
 				JsonArray m = tags.Length == 1 ? Rows(u, "Materials").Select(r => r.AsArray()).FirstOrDefault(r => Num(r[1]) == tags[0]) : null;
 				if (m == null || count < 1 || Num(m[2]) < count) return Refused(5);
-				JsonArray item = Info("info_item", tags[0]), prices = JsonNode.Parse(data["info"]["info_client"].AsArray().Last(r => (string)r[0] == "MaterialSellPriceDatas")[1].GetValue<string>()).AsArray();
+				JsonArray item = Info("info_item", tags[0]), prices = JsonNode.Parse(ClientValue("MaterialSellPriceDatas")).AsArray();
 				int rarity = (int)Num(item[4]);
 				gold = ((string)item[3] != "MATERIAL" ? price * rarity : rarity <= prices.Count ? (int)Num(prices[rarity - 1]) : 0) * count;
 				m[2] = (int)Num(m[2]) - count;

@@ -22,7 +22,7 @@ namespace GameServer
 			JsonObject payment = new JsonObject { ["kind"] = kind, ["pay_key_no"] = int.Parse(f["pay_key_no"]) };
 			if (kind == "shop")
 			{
-				JsonNode item = Row(data["info"]["info_item"], int.Parse(f["item_no"]));
+				JsonNode item = Info("info_item", int.Parse(f["item_no"]));
 				if (item == null || (int)item[7] != (int)payment["pay_key_no"]) return new JsonObject { ["error"] = "not_found_item" };
 				payment["item_no"] = (int)item[0];
 			}
@@ -58,8 +58,8 @@ namespace GameServer
 			JsonObject user;
 			if (kind == "shop")
 			{
-				JsonNode item = Row(data["info"]["info_item"], (int)payment["item_no"]), bonus = Row(data["info"]["info_cash_bonus"], (int)item[0]);
-				GiveResource(u, (string)item[3], bonus != null ? (int)bonus[1] + (int)bonus[2] : (int)item[5]);
+				JsonNode item = Info("info_item", (int)payment["item_no"]), bonus = Info("info_cash_bonus", (int)item[0]);
+				AddRes(u, ResourceOf((string)item[3]), bonus != null ? (int)bonus[1] + (int)bonus[2] : (int)item[5]);
 				user = Pick(u, "Resource");
 			}
 			else

@@ -28,13 +28,13 @@ namespace GameServer
 			// The account is dropped when its time of grace has passed; until then its login meets the drop, which it may cancel.
 			calls["game_user/user_drop_immediate"] = (f, u) =>
 			{
-				u["DropDate"] = DateTime.UtcNow.Add(DropGrace).ToString("yyyy-MM-dd HH:mm:ss");
+				u["DropDate"] = Date(DateTime.UtcNow.Add(DropGrace));
 				return new JsonObject();
 			};
 			calls["game_user/user_drop_cancel"] = (f, u) =>
 			{
 				JsonObject dropped = users.Values.FirstOrDefault(x => x["No"].ToString() == f["drop_user_no"] && x["DropDate"] != null);
-				if (dropped == null) return new JsonObject { ["rs"] = -1 };
+				if (dropped == null) return Refused(-1);
 				dropped.Remove("DropDate");
 				return new JsonObject();
 			};
@@ -51,18 +51,16 @@ namespace GameServer
 
 			if (used == null) u["Coupons"] = used = new JsonArray();
 			used.Add(key);
-			JsonObject resource = u["Resource"].AsObject();
-			resource["Gold"] = (int)resource["Gold"] + ((int?)coupon["Gold"] ?? 0);
-			JsonArray materials = u["Bag"]["Materials"].AsArray(), changed = new JsonArray(), got = new JsonArray();
+			AddRes(u, "Gold", (int?)coupon["Gold"] ?? 0);
+			JsonArray got = new JsonArray();
+			JsonObject bag = new JsonObject { ["Materials"] = new JsonArray(), ["MailDrop"] = got };
 			foreach (JsonNode item in coupon["Materials"]?.AsArray() ?? new JsonArray())
 			{
-				JsonNode row = materials.FirstOrDefault(m => (int)m[1] == (int)item[0]);
-				if (row == null) materials.Add(row = new JsonArray(true, (int)item[0], 0));
-				row[2] = (int)row[2] + (int)item[1];
-				changed.Add(row.DeepClone());
-				got.Add(new JsonArray("ITEM", (int)item[0], (int)item[1]));
+				JsonArray reward = new JsonArray("ITEM", (int)item[0], (int)item[1]);
+				Give(u, reward, bag);
+				got.Add(reward);
 			}
-			return new JsonObject { ["User"] = new JsonObject { ["Resource"] = resource.DeepClone(), ["Bag"] = new JsonObject { ["Materials"] = changed, ["MailDrop"] = got } } };
+			return Changed(u, bag);
 		}
 	}
 }

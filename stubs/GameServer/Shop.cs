@@ -84,11 +84,11 @@ namespace GameServer
 			if (tutorial != null && u["Tutorial"] is JsonArray done && done.Any(t => (string)t == tutorial)) return new JsonObject { ["error"] = "not_found_summon" };
 			JsonNode lucky = tutorial != null ? null : data["summon"]["lucky"];
 			bool gift = lucky != null && Running(lucky) && (int)pull[0] + count >= (int)lucky["need_cnt"];
-			if (u["Bag"]["Creatures"].AsArray().Count + count + (gift ? 1 : 0) > (int)u["Bag"]["CreatureMax"]) return new JsonObject { ["rs"] = 7 };
+			if (u["Bag"]["Creatures"].AsArray().Count + count + (gift ? 1 : 0) > (int)u["Bag"]["CreatureMax"]) return Refused(7);
 			// Eleven are paid as ten.
 			int price = free ? 0 : (int)kind["s_price"] * (count == 11 ? 10 : count);
 			int refused = Affordable(u, (string)kind["s_price_type"], price);
-			if (refused != 0) return new JsonObject { ["rs"] = refused };
+			if (refused != 0) return Refused(refused);
 
 			Spend(u, (string)kind["s_price_type"], price);
 			if (free)
@@ -118,7 +118,7 @@ namespace GameServer
 		int AddCreature(JsonObject u, int no, JsonArray rows)
 		{
 			JsonArray creatures = u["Bag"]["Creatures"].AsArray(), book = u["Book"]["book"].AsArray();
-			int tag = creatures.Select(c => (int)c[1]).DefaultIfEmpty(0).Max() + 1;
+			int tag = NewTag(u, "Creatures");
 			JsonArray row = NewCreature(tag, no);
 			creatures.Add(row);
 			rows.Add(row.DeepClone());
@@ -129,12 +129,12 @@ namespace GameServer
 		// The creature that a creature summon ticket names.
 		int TicketCreature(int itemNo)
 		{
-			return (int)Row(data["info"]["info_creature_summon"], (int)Row(data["info"]["info_item"], itemNo)[5])[1];
+			return (int)Info("info_creature_summon", (int)Info("info_item", itemNo)[5])[1];
 		}
 
 		int Rarity(int creatureNo)
 		{
-			return (int)Row(data["info"]["info_creature"], creatureNo)[2];
+			return (int)Info("info_creature", creatureNo)[2];
 		}
 
 		// The creatures of one summon: each rarity drawn by the kind's rates (its event rates while a rate event runs), then a creature of
@@ -188,13 +188,11 @@ namespace GameServer
 			return result;
 		}
 
-		static JsonNode Row(JsonNode table, int no) { return table.AsArray().FirstOrDefault(r => (int)r[0] == no); }
-
 		// A purchase in the item shop: the price of its item (a bonus added while its event runs), as often as the item's limit allows.
 		JsonObject BuyShopItem(NameValueCollection f, JsonObject u)
 		{
 			int itemNo = int.Parse(f["item_no"]), count = int.Parse(f["item_count"]);
-			JsonNode item = Row(data["info"]["info_item"], itemNo), shop = Row(data["info"]["info_currency_shop"], itemNo);
+			JsonNode item = Info("info_item", itemNo), shop = Info("info_currency_shop", itemNo);
 			JsonArray price = JsonNode.Parse((string)item[6])["default"].AsArray();
 			if (shop == null || count < 1 || (string)price[0] == "MONEY") return new JsonObject { ["error"] = "NOT_ENABLE_BUY_ITEM" };
 			JsonNode bought = u["UserCurrencyShop"].AsArray().FirstOrDefault(b => (int)b["item_no"] == itemNo);
@@ -202,10 +200,10 @@ namespace GameServer
 			JsonNode bonus = data["currency_event"].AsArray().FirstOrDefault(e => (int)e["item_no"] == itemNo && Running(e));
 			if (f["event_type"] == "EVENT" && bonus == null) return new JsonObject { ["error"] = "INVALID_BONUS_EVENT" };
 			int refused = Affordable(u, (string)price[0], (int)price[1] * count);
-			if (refused != 0) return new JsonObject { ["rs"] = refused };
+			if (refused != 0) return Refused(refused);
 
 			Spend(u, (string)price[0], (int)price[1] * count);
-			GiveResource(u, (string)item[3], ((int)item[5] + (f["event_type"] == "EVENT" ? (int)bonus["bonus"] : 0)) * count);
+			AddRes(u, ResourceOf((string)item[3]), ((int)item[5] + (f["event_type"] == "EVENT" ? (int)bonus["bonus"] : 0)) * count);
 			if ((int)shop[1] >= 0)
 			{
 				if (bought == null) u["UserCurrencyShop"].AsArray().Add(bought = new JsonObject { ["item_no"] = itemNo, ["buy_count"] = 0 });
@@ -229,12 +227,6 @@ namespace GameServer
 			return "EvolutionStone" + stone[0] + stone.Substring(1, stone.Length - 2).ToLowerInvariant() + "_" + stone[stone.Length - 1];
 		}
 
-		static void GiveResource(JsonObject u, string itemType, int amount)
-		{
-			string resource = ResourceOf(itemType);
-			u["Resource"][resource] = ((int?)u["Resource"][resource] ?? 0) + amount;
-		}
-
 		// Gives a reward of the data set (["ITEM", number, count] or ["CREATURE", number, count]) to the account: a resource item to its
 		// resource, another item to the bag's materials, a creature to the bag. The answer's bag gets the rows that changed.
 		void Give(JsonObject u, JsonArray reward, JsonObject bag)
@@ -246,10 +238,11 @@ namespace GameServer
 				for (int i = 0; i < count; i++) AddCreature(u, no, bag["Creatures"].AsArray());
 				return;
 			}
-			string itemType = (string)Row(data["info"]["info_item"], no)[3];
-			if (ResourceOf(itemType) != null)
+			JsonArray item = Info("info_item", no);
+			string resource = ResourceOf((string)item[3]);
+			if (resource != null)
 			{
-				GiveResource(u, itemType, (int)Row(data["info"]["info_item"], no)[5] * count);
+				AddRes(u, resource, (int)item[5] * count);
 				return;
 			}
 			JsonArray materials = u["Bag"]["Materials"].AsArray();
@@ -289,11 +282,11 @@ namespace GameServer
 		JsonObject BuyCostume(NameValueCollection f, JsonObject u)
 		{
 			int costumeNo = int.Parse(f["costume_no"]);
-			JsonNode costume = Row(data["info"]["info_creature_costume"], costumeNo);
+			JsonNode costume = Info("info_creature_costume", costumeNo);
 			JsonArray owned = u["CreatureCostume"].AsArray();
 			if (costume == null || (int)costume[4] != 2 || owned.Any(c => (int)c[0] == costumeNo) || f["is_discount"] == "1") return new JsonObject { ["error"] = "not_enable_buy" };
 			int refused = Affordable(u, (string)costume[6], (int)costume[5]);
-			if (refused != 0) return new JsonObject { ["rs"] = refused };
+			if (refused != 0) return Refused(refused);
 			Spend(u, (string)costume[6], (int)costume[5]);
 			owned.Add(new JsonArray(costumeNo));
 			return new JsonObject { ["User"] = Pick(u, "Resource", "CreatureCostume") };
@@ -302,11 +295,11 @@ namespace GameServer
 		// A purchase in the recycle shop: its item, as many as asked, for recycle points.
 		JsonObject BuyRecycle(NameValueCollection f, JsonObject u)
 		{
-			JsonNode goods = Row(data["info"]["info_recycle_shop"], int.Parse(f["recycle_no"]));
+			JsonNode goods = Info("info_recycle_shop", int.Parse(f["recycle_no"]));
 			int count = int.Parse(f["item_count"]);
 			if (goods == null || (int)goods[1] != int.Parse(f["item_no"]) || count < 1) return new JsonObject { ["error"] = "not_found_item" };
 			int refused = Affordable(u, (string)goods[2], (int)goods[3] * count);
-			if (refused != 0) return new JsonObject { ["rs"] = refused };
+			if (refused != 0) return Refused(refused);
 			Spend(u, (string)goods[2], (int)goods[3] * count);
 			JsonArray reward = new JsonArray("ITEM", (int)goods[1], count);
 			JsonObject bag = new JsonObject { ["Drop"] = new JsonArray(reward.DeepClone()) };
@@ -325,8 +318,8 @@ namespace GameServer
 			int points = 0;
 			foreach (JsonNode c in recycled)
 			{
-				double price = Info("CreatureRecycleSellWeight3");
-				for (int rarity = 4; rarity <= (int)c[3]; rarity++) price = price * Info("CreatureRecycleSellWeight1") + Info("CreatureRecycleSellWeight2");
+				double price = Client("CreatureRecycleSellWeight3");
+				for (int rarity = 4; rarity <= (int)c[3]; rarity++) price = price * Client("CreatureRecycleSellWeight1") + Client("CreatureRecycleSellWeight2");
 				points += (int)Math.Round(price, MidpointRounding.ToEven);
 				creatures.Remove(c);
 				rows.Add(new JsonArray(false, (int)c[1]));
@@ -337,23 +330,21 @@ namespace GameServer
 			return new JsonObject { ["User"] = user };
 		}
 
-		double Info(string key) { return double.Parse((string)data["info"]["info_client"].AsArray().First(r => (string)r[0] == key)[1], CultureInfo.InvariantCulture); }
-
 		// Evolution stones of an element traded up a grade: every EvolutionStoneExchangeRate stones make one of the next, for gold.
 		JsonObject ExchangeStones(NameValueCollection f, JsonObject u)
 		{
 			string element = f["resource_type"] == "EARTH" ? "Forest" : f["resource_type"] == "FIRE" ? "Fire" : f["resource_type"] == "WATER" ? "Water" : null;
-			int rate = (int)Info("EvolutionStoneExchangeRate"), count1 = int.Parse(f["resource_count1"]), count2 = int.Parse(f["resource_count2"]);
+			int rate = (int)Client("EvolutionStoneExchangeRate"), count1 = int.Parse(f["resource_count1"]), count2 = int.Parse(f["resource_count2"]);
 			if (element == null || count1 < 0 || count2 < 0) return new JsonObject { ["error"] = "not_enable_exchange" };
 			string[] stone = { "EvolutionStone" + element + "_1", "EvolutionStone" + element + "_2", "EvolutionStone" + element + "_3" };
-			int made1 = count1 / rate, made2 = count2 / rate, gold = (int)(made1 * Info("EvoStoneExchangeCostWeight1") + made2 * Info("EvoStoneExchangeCostWeight2"));
-			if (((int?)u["Resource"][stone[0]] ?? 0) < count1 || ((int?)u["Resource"][stone[1]] ?? 0) < count2) return new JsonObject { ["rs"] = 5 };
+			int made1 = count1 / rate, made2 = count2 / rate, gold = (int)(made1 * Client("EvoStoneExchangeCostWeight1") + made2 * Client("EvoStoneExchangeCostWeight2"));
+			if (Res(u, stone[0]) < count1 || Res(u, stone[1]) < count2) return Refused(5);
 			int refused = Affordable(u, "GOLD", gold);
-			if (refused != 0) return new JsonObject { ["rs"] = refused };
+			if (refused != 0) return Refused(refused);
 			Spend(u, "GOLD", gold);
 			u["Resource"][stone[0]] = (int)u["Resource"][stone[0]] - made1 * rate;
-			u["Resource"][stone[1]] = ((int?)u["Resource"][stone[1]] ?? 0) - made2 * rate + made1;
-			u["Resource"][stone[2]] = ((int?)u["Resource"][stone[2]] ?? 0) + made2;
+			AddRes(u, stone[1], made1 - made2 * rate);
+			AddRes(u, stone[2], made2);
 			return new JsonObject { ["User"] = Pick(u, "Resource") };
 		}
 

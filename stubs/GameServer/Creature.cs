@@ -115,22 +115,44 @@ namespace GameServer
 		void RemoveCreature(JsonObject u, JsonArray c, JsonObject bag)
 		{
 			int tag = (int)Num(c[1]);
-			foreach (JsonArray e in Rows(u, "Equips").Select(r => r.AsArray()).Where(r => (int)Num(r[7]) == tag))
-			{
-				e[7] = 0;
-				e[9] = 0;
-				Put(bag, "Equips", e);
-			}
+			Unequip(u, tag, bag);
 			foreach (JsonArray t in Rows(u, "Creatures").Select(r => r.AsArray()).Where(r => (int)Num(r[10]["t_tag"]) == tag))
 			{
 				t[10]["t_tag"] = 0;
 				t[10]["t_pos"] = 0;
 				Put(bag, "Creatures", t);
 			}
-			Rows(u, "Creatures").Remove(c);
-			c[0] = false;
-			Put(bag, "Creatures", c);
+			RemoveRow(u, "Creatures", c, bag);
 		}
+
+		static void TakeOff(JsonArray e, JsonObject bag)
+		{
+			e[7] = 0;
+			e[9] = 0;
+			Put(bag, "Equips", e);
+		}
+
+		static void Unequip(JsonObject u, int tag, JsonObject bag)
+		{
+			foreach (JsonArray e in Rows(u, "Equips").Select(r => r.AsArray()).Where(r => (int)Num(r[7]) == tag)) TakeOff(e, bag);
+		}
+
+		static void RemoveRow(JsonObject u, string list, JsonArray row, JsonObject bag)
+		{
+			Rows(u, list).Remove(row);
+			row[0] = false;
+			Put(bag, list, row);
+		}
+
+		static void TakeMaterial(JsonObject u, JsonArray m, int count, JsonObject bag)
+		{
+			m[2] = (int)Num(m[2]) - count;
+			if (Num(m[2]) == 0) { Rows(u, "Materials").Remove(m); m[0] = false; }
+			Put(bag, "Materials", m);
+		}
+
+		// The creature's limit-break slot for an equipment slot (WEAPON, ARMOR, ACC), else null.
+		static string LimitSlot(string slot) { return slot == "WEAPON" ? "weapon1" : slot == "ARMOR" ? "armor1" : slot == "ACC" ? "acc1" : null; }
 		#endregion
 
 		JsonObject Lock(NameValueCollection f, JsonObject u)
@@ -215,7 +237,7 @@ namespace GameServer
 		JsonObject LimitBreak(NameValueCollection f, JsonObject u)
 		{
 			JsonArray c = Row(u, "Creatures", int.Parse(f["target_tag"])), m = Row(u, "Creatures", int.Parse(f["material_tag"]));
-			string slot = f["equip_slot"] == "WEAPON" ? "weapon1" : f["equip_slot"] == "ARMOR" ? "armor1" : f["equip_slot"] == "ACC" ? "acc1" : null;
+			string slot = LimitSlot(f["equip_slot"]);
 			if (c == null || m == null || m == c || slot == null || Prevented(m) || Num(c[9][slot]) != 0) return Refused(-2);
 			bool special = Num(Info("info_creature", (int)Num(m[2]))[1]) == 7;
 			if (!special && (Num(m[2]) != Num(c[2]) || Rarity(m) < Client("CreatureBreakLimitMinRarity")) || special && slot == "acc1") return Refused(-2);
@@ -301,12 +323,7 @@ namespace GameServer
 					AddRes(u, "Gold", -gold);
 					AddRes(u, "Garnet", -garnet);
 				}
-				foreach (JsonArray e in Rows(u, "Equips").Select(r => r.AsArray()).Where(r => (int)Num(r[7]) == (int)Num(m[1])))
-				{
-					e[7] = 0;
-					e[9] = 0;
-					Put(bag, "Equips", e);
-				}
+				Unequip(u, (int)Num(m[1]), bag);
 				m[10]["t_tag"] = tag;
 				m[10]["t_pos"] = pos;
 			}
@@ -388,9 +405,7 @@ namespace GameServer
 				foreach (JsonArray e in equips.Distinct())
 				{
 					gold += price * EquipRarity(e);
-					Rows(u, "Equips").Remove(e);
-					e[0] = false;
-					Put(bag, "Equips", e);
+					RemoveRow(u, "Equips", e, bag);
 				}
 				break;
 			default:
@@ -400,9 +415,7 @@ namespace GameServer
 				JsonArray item = Info("info_item", tags[0]), prices = JsonNode.Parse(ClientValue("MaterialSellPriceDatas")).AsArray();
 				int rarity = (int)Num(item[4]);
 				gold = ((string)item[3] != "MATERIAL" ? price * rarity : rarity <= prices.Count ? (int)Num(prices[rarity - 1]) : 0) * count;
-				m[2] = (int)Num(m[2]) - count;
-				if (Num(m[2]) == 0) { Rows(u, "Materials").Remove(m); m[0] = false; }
-				Put(bag, "Materials", m);
+				TakeMaterial(u, m, count, bag);
 				break;
 			}
 			AddRes(u, "Gold", gold);

@@ -48,12 +48,7 @@ namespace GameServer
 			if (Rows(u, "Equips").Count >= Num(u["Bag"]["EquipMax"])) return Refused(6);
 			AddRes(u, "Gold", -(int)Num(combine[3]));
 			JsonObject bag = new JsonObject();
-			for (int i = 0; i < needs.Count; i++)
-			{
-				held[i][2] = (int)Num(held[i][2]) - (int)Num(needs[i][1]);
-				if (Num(held[i][2]) == 0) { Rows(u, "Materials").Remove(held[i]); held[i][0] = false; }
-				Put(bag, "Materials", held[i]);
-			}
+			for (int i = 0; i < needs.Count; i++) TakeMaterial(u, held[i], (int)Num(needs[i][1]), bag);
 			int tag = NewTag(u, "Equips");
 			JsonArray e = new JsonArray(true, tag, (int)Num(combine[2]), new JsonArray(), new JsonArray(), 0, 0, 0, 0, 0, new JsonArray());
 			JsonArray info = EquipInfo(e);
@@ -99,12 +94,7 @@ namespace GameServer
 			e[5] = upgrade;
 			e[6] = exp;
 			JsonObject bag = new JsonObject();
-			foreach (JsonArray m in materials)
-			{
-				Rows(u, "Equips").Remove(m);
-				m[0] = false;
-				Put(bag, "Equips", m);
-			}
+			foreach (JsonArray m in materials) RemoveRow(u, "Equips", m, bag);
 			Put(bag, "Equips", e);
 			return Changed(u, bag);
 		}
@@ -149,14 +139,9 @@ namespace GameServer
 			int type = (int)Num(Info("info_creature", (int)Num(c[2]))[1]);
 			bool fits = detail.StartsWith("ACC") || (type == 0 ? new[] { "SWORD", "LANCE", "PLATE" } : type == 1 || type == 2 ? new[] { "HAMMER", "BOW", "LEATHER" } : new[] { "STAFF", "LOB" }).Contains(detail);
 			if (!fits) return Refused(-2);
-			if (pos == 2 && Num(c[9][slot == "WEAPON" ? "weapon1" : slot == "ARMOR" ? "armor1" : "acc1"]) == 0) return Refused(-2);
+			if (pos == 2 && Num(c[9][LimitSlot(slot)]) == 0) return Refused(-2);
 			JsonObject bag = new JsonObject();
-			foreach (JsonArray worn in Rows(u, "Equips").Select(r => r.AsArray()).Where(r => Num(r[7]) == Num(c[1]) && Num(r[9]) == pos && EquipInfo(r)[1].ToString() == slot).ToList())
-			{
-				worn[7] = 0;
-				worn[9] = 0;
-				Put(bag, "Equips", worn);
-			}
+			foreach (JsonArray worn in Rows(u, "Equips").Select(r => r.AsArray()).Where(r => Num(r[7]) == Num(c[1]) && Num(r[9]) == pos && EquipInfo(r)[1].ToString() == slot).ToList()) TakeOff(worn, bag);
 			e[7] = (int)Num(c[1]);
 			e[9] = pos;
 			Put(bag, "Equips", e);
@@ -171,10 +156,8 @@ namespace GameServer
 			int gold = (int)Math.Round(Math.Pow(EquipRarity(e), 2) * 10 / (float)Client("EquipClearCashValue"));
 			if (Res(u, "Gold") < gold) return Refused(1);
 			AddRes(u, "Gold", -gold);
-			e[7] = 0;
-			e[9] = 0;
 			JsonObject bag = new JsonObject();
-			Put(bag, "Equips", e);
+			TakeOff(e, bag);
 			return Changed(u, bag);
 		}
 	}

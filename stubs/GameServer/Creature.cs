@@ -45,16 +45,18 @@ namespace GameServer
 		JsonObject CreatureTeam(NameValueCollection f, JsonObject u)
 		{
 			JsonArray bag = u["Bag"]["Creatures"].AsArray(), teams = JsonNode.Parse(f["creature_team_json"]).AsArray();
+			List<int[]> tagsOf = new List<int[]>();
 			foreach (JsonNode team in teams)
 			{
 				int[] tags = ((string)team["creature_team"]).Split(',').Select(int.Parse).ToArray();
 				if (tags.Any(t => t != 0 && !bag.Any(c => (int)c[1] == t)) || tags.All(t => t == 0)) return Refused(-1);
+				tagsOf.Add(tags);
 			}
 			List<JsonArray> changed = new List<JsonArray>();
-			foreach (JsonNode team in teams)
+			for (int i = 0; i < teams.Count; i++)
 			{
-				int type = int.Parse(team["creature_team_type"].ToString().Trim('"'));
-				int[] tags = ((string)team["creature_team"]).Split(',').Select(int.Parse).ToArray();
+				int type = int.Parse(teams[i]["creature_team_type"].ToString().Trim('"'));
+				int[] tags = tagsOf[i];
 				foreach (JsonArray c in bag.Select(c => c.AsArray()))
 				{
 					JsonArray places = c[6].AsArray();

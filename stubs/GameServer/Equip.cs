@@ -135,7 +135,8 @@ namespace GameServer
 			JsonArray e = Row(u, "Equips", int.Parse(f["equip_tag"])), c = Row(u, "Creatures", int.Parse(f["creature_tag"]));
 			int pos = int.Parse(f["equipped_pos"]);
 			if (e == null || c == null || pos < 1 || pos > 2 || Num(e[7]) == Num(c[1])) return Refused(-2);
-			string slot = EquipInfo(e)[1].ToString(), detail = EquipInfo(e)[2].ToString();
+			JsonArray info = EquipInfo(e);
+			string slot = info[1].ToString(), detail = info[2].ToString();
 			int type = (int)Num(Info("info_creature", (int)Num(c[2]))[1]);
 			bool fits = detail.StartsWith("ACC") || (type == 0 ? new[] { "SWORD", "LANCE", "PLATE" } : type == 1 || type == 2 ? new[] { "HAMMER", "BOW", "LEATHER" } : new[] { "STAFF", "LOB" }).Contains(detail);
 			if (!fits) return Refused(-2);

@@ -28,10 +28,10 @@ namespace GameServer
 			}
 			else
 			{
-				JsonNode package = data["packages"].AsArray().FirstOrDefault(p => (int)p["b_no"] == int.Parse(f["banner_no"]));
+				JsonNode package = Package(int.Parse(f["banner_no"]));
 				int index = int.Parse(f["banner_index"]);
 				if (package == null || index >= package["pay_key"].AsArray().Count || (int)package["pay_key"][index] != (int)payment["pay_key_no"]
-					|| ((int?)u["BannerPackage"][f["banner_no"] + "-" + index] ?? 0) >= (int)package["buy_count"])
+					|| ((int?)u["BannerPackage"][BannerKey(f["banner_no"], index)] ?? 0) >= (int)package["buy_count"])
 					return new JsonObject { ["error"] = "not_enable_buy" };
 				payment["banner_no"] = (int)package["b_no"];
 				payment["banner_index"] = index;
@@ -64,10 +64,10 @@ namespace GameServer
 			}
 			else
 			{
-				JsonNode package = data["packages"].AsArray().First(p => (int)p["b_no"] == (int)payment["banner_no"]);
-				string bought = payment["banner_no"] + "-" + payment["banner_index"];
-				u["BannerPackage"][bought] = ((int?)u["BannerPackage"][bought] ?? 0) + 1;
+				JsonNode package = Package((int)payment["banner_no"]);
 				JsonObject bag = new JsonObject { ["MailDrop"] = package["rewards"].DeepClone() };
+				string bought = BannerKey(payment["banner_no"].ToString(), (int)payment["banner_index"]);
+				u["BannerPackage"][bought] = ((int?)u["BannerPackage"][bought] ?? 0) + 1;
 				foreach (JsonNode reward in package["rewards"].AsArray()) Give(u, reward.AsArray(), bag);
 				user = Pick(u, "Resource", "BannerPackage");
 				user["Bag"] = bag;

@@ -1,4 +1,4 @@
-// The game server stand-in's game_shop/ calls: the summons and the shops, on the account's resources and bag (with the two game_creature/ calls that they lead to).
+// The game server stand-in's game_shop/ calls: the summons and the shops, on the account's resources and bag.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -17,14 +17,12 @@ namespace GameServer
 		{
 			calls["game_shop/summon_list"] = (f, u) => new JsonObject { ["summon"] = SummonList(u), ["User"] = Pick(u, "PullData", "SummonStartBenefit") };
 			calls["game_shop/item_summon_shop_new"] = SummonCall;
-			// The client reports the power of a creature that it has worked out anew (a summoned one, first of all); the account knows the creature.
 			calls["game_shop/shop_enter"] = ShopEnter;
 			calls["game_shop/item_buy_shop"] = BuyShopItem;
 			calls["game_shop/special_shop_enter"] = (f, u) => new JsonObject { ["special_package"] = Packages(), ["User"] = Pick(u, "BannerPackage", "UserPremiumLevelPackage") };
 			calls["game_shop/special_level_package_receive"] = ReceiveLevelPackage;
 			calls["game_shop/shop_costume_enter"] = (f, u) => new JsonObject { ["info_banner_costume"] = Banners(data["costume_banner"].AsArray()), ["User"] = Pick(u, "CreatureCostume") };
 			calls["game_shop/shop_buy_costume"] = BuyCostume;
-			// The costumes that the account owns, which the costume screen asks for before it opens.
 			calls["game_shop/item_buy_recycle"] = BuyRecycle;
 			calls["game_shop/item_recycle_shop"] = RecycleCreatures;
 			calls["game_shop/evolution_stone_exchange"] = ExchangeStones;
@@ -83,7 +81,8 @@ namespace GameServer
 			string tutorial = (string)kind["tutorial_no"];
 			if (tutorial != null && u["Tutorial"] is JsonArray done && done.Any(t => (string)t == tutorial)) return new JsonObject { ["error"] = "not_found_summon" };
 			JsonNode lucky = tutorial != null ? null : data["summon"]["lucky"];
-			bool gift = lucky != null && Running(lucky) && (int)pull[0] + count >= (int)lucky["need_cnt"];
+			bool luckyRunning = lucky != null && Running(lucky);
+			bool gift = luckyRunning && (int)pull[0] + count >= (int)lucky["need_cnt"];
 			if (u["Bag"]["Creatures"].AsArray().Count + count + (gift ? 1 : 0) > (int)u["Bag"]["CreatureMax"]) return Refused(7);
 			// Eleven are paid as ten.
 			int price = free ? 0 : (int)kind["s_price"] * (count == 11 ? 10 : count);
@@ -98,7 +97,7 @@ namespace GameServer
 			}
 			JsonArray newRows = new JsonArray(), drop = new JsonArray();
 			foreach (int no in Draw(u, kind, count)) drop.Add(new JsonArray("CREATURE", AddCreature(u, no, newRows), 1));
-			if (lucky != null && Running(lucky)) pull[0] = gift ? 0 : (int)pull[0] + count;
+			if (luckyRunning) pull[0] = gift ? 0 : (int)pull[0] + count;
 			if (gift)
 			{
 				AddCreature(u, TicketCreature((int)lucky["reward"][1]), newRows);
@@ -259,14 +258,19 @@ namespace GameServer
 			return Banners(new JsonArray(data["packages"].AsArray().Select(p => (JsonNode)Pick(p.AsObject(), "b_no", "b_url", "l_url", "l_type", "view_type", "depth", "is_daily", "pay_key", "buy_count", "title", "end_date", "is_monthly", "level_package")).ToArray()));
 		}
 
+		JsonNode Package(int no) { return data["packages"].AsArray().FirstOrDefault(p => (int)p["b_no"] == no); }
+
+		// The key of a package's purchases on the account's BannerPackage: its banner number and its index.
+		static string BannerKey(string no, int index) { return no + "-" + index; }
+
 		// A level package gives the item of a level that the player has reached, once, to those who bought the package.
 		JsonObject ReceiveLevelPackage(NameValueCollection f, JsonObject u)
 		{
-			JsonNode package = data["packages"].AsArray().FirstOrDefault(p => (int)p["b_no"] == int.Parse(f["banner_no"]));
+			JsonNode package = Package(int.Parse(f["banner_no"]));
 			JsonNode reward = package?["level_package"]?[f["level"]];
 			JsonArray received = u["UserPremiumLevelPackage"].AsArray();
 			JsonNode record = received.FirstOrDefault(r => (int)r["banner_no"] == int.Parse(f["banner_no"]));
-			if (reward == null || ((int?)u["BannerPackage"][f["banner_no"] + "-0"] ?? 0) == 0 || (int)u["Level"]["Level"] < int.Parse(f["level"])
+			if (reward == null || ((int?)u["BannerPackage"][BannerKey(f["banner_no"], 0)] ?? 0) == 0 || (int)u["Level"]["Level"] < int.Parse(f["level"])
 				|| record != null && record["record_data"].AsArray().Any(l => (int)l == int.Parse(f["level"])))
 				return new JsonObject { ["error"] = "not_enable_receive" };
 			if (record == null) received.Add(record = new JsonObject { ["banner_no"] = int.Parse(f["banner_no"]), ["record_data"] = new JsonArray() });

@@ -45,16 +45,18 @@ namespace GameServer
 		JsonObject CreatureTeam(NameValueCollection f, JsonObject u)
 		{
 			JsonArray bag = u["Bag"]["Creatures"].AsArray(), teams = JsonNode.Parse(f["creature_team_json"]).AsArray();
+			List<int[]> tagsOf = new List<int[]>();
 			foreach (JsonNode team in teams)
 			{
 				int[] tags = ((string)team["creature_team"]).Split(',').Select(int.Parse).ToArray();
-				if (tags.Any(t => t != 0 && !bag.Any(c => (int)c[1] == t)) || tags.All(t => t == 0)) return new JsonObject { ["rs"] = -1 };
+				if (tags.Any(t => t != 0 && !bag.Any(c => (int)c[1] == t)) || tags.All(t => t == 0)) return Refused(-1);
+				tagsOf.Add(tags);
 			}
 			List<JsonArray> changed = new List<JsonArray>();
-			foreach (JsonNode team in teams)
+			for (int i = 0; i < teams.Count; i++)
 			{
-				int type = int.Parse(team["creature_team_type"].ToString().Trim('"'));
-				int[] tags = ((string)team["creature_team"]).Split(',').Select(int.Parse).ToArray();
+				int type = int.Parse(teams[i]["creature_team_type"].ToString().Trim('"'));
+				int[] tags = tagsOf[i];
 				foreach (JsonArray c in bag.Select(c => c.AsArray()))
 				{
 					JsonArray places = c[6].AsArray();
@@ -112,7 +114,7 @@ namespace GameServer
 		// A creature that the game keeps out of selling and feeding: locked or in a team (or the mascot).
 		static bool Prevented(JsonArray c) { return (int)Num(c[7]) == 1 || c[6].AsArray().Any(p => Num(p) > 0); }
 
-		int Rarity(JsonArray c) { return (int)Num(c[3]) > 0 ? (int)Num(c[3]) : (int)Num(Info("info_creature", (int)Num(c[2]))[2]); }
+		int Rarity(JsonArray c) { return (int)Num(c[3]) > 0 ? (int)Num(c[3]) : Rarity((int)Num(c[2])); }
 
 		int MaxLevel(JsonArray c) { return (int)Client("CreatureMaxLevelPerRarity") * Rarity(c); }
 
@@ -128,22 +130,44 @@ namespace GameServer
 		void RemoveCreature(JsonObject u, JsonArray c, JsonObject bag)
 		{
 			int tag = (int)Num(c[1]);
-			foreach (JsonArray e in Rows(u, "Equips").Select(r => r.AsArray()).Where(r => (int)Num(r[7]) == tag))
-			{
-				e[7] = 0;
-				e[9] = 0;
-				Put(bag, "Equips", e);
-			}
+			Unequip(u, tag, bag);
 			foreach (JsonArray t in Rows(u, "Creatures").Select(r => r.AsArray()).Where(r => (int)Num(r[10]["t_tag"]) == tag))
 			{
 				t[10]["t_tag"] = 0;
 				t[10]["t_pos"] = 0;
 				Put(bag, "Creatures", t);
 			}
-			Rows(u, "Creatures").Remove(c);
-			c[0] = false;
-			Put(bag, "Creatures", c);
+			RemoveRow(u, "Creatures", c, bag);
 		}
+
+		static void TakeOff(JsonArray e, JsonObject bag)
+		{
+			e[7] = 0;
+			e[9] = 0;
+			Put(bag, "Equips", e);
+		}
+
+		static void Unequip(JsonObject u, int tag, JsonObject bag)
+		{
+			foreach (JsonArray e in Rows(u, "Equips").Select(r => r.AsArray()).Where(r => (int)Num(r[7]) == tag)) TakeOff(e, bag);
+		}
+
+		static void RemoveRow(JsonObject u, string list, JsonArray row, JsonObject bag)
+		{
+			Rows(u, list).Remove(row);
+			row[0] = false;
+			Put(bag, list, row);
+		}
+
+		static void TakeMaterial(JsonObject u, JsonArray m, int count, JsonObject bag)
+		{
+			m[2] = (int)Num(m[2]) - count;
+			if (Num(m[2]) == 0) { Rows(u, "Materials").Remove(m); m[0] = false; }
+			Put(bag, "Materials", m);
+		}
+
+		// The creature's limit-break slot for an equipment slot (WEAPON, ARMOR, ACC), else null.
+		static string LimitSlot(string slot) { return slot == "WEAPON" ? "weapon1" : slot == "ARMOR" ? "armor1" : slot == "ACC" ? "acc1" : null; }
 		#endregion
 
 		JsonObject Lock(NameValueCollection f, JsonObject u)
@@ -228,7 +252,7 @@ namespace GameServer
 		JsonObject LimitBreak(NameValueCollection f, JsonObject u)
 		{
 			JsonArray c = Row(u, "Creatures", int.Parse(f["target_tag"])), m = Row(u, "Creatures", int.Parse(f["material_tag"]));
-			string slot = f["equip_slot"] == "WEAPON" ? "weapon1" : f["equip_slot"] == "ARMOR" ? "armor1" : f["equip_slot"] == "ACC" ? "acc1" : null;
+			string slot = LimitSlot(f["equip_slot"]);
 			if (c == null || m == null || m == c || slot == null || Prevented(m) || Num(c[9][slot]) != 0) return Refused(-2);
 			bool special = Num(Info("info_creature", (int)Num(m[2]))[1]) == 7;
 			if (!special && (Num(m[2]) != Num(c[2]) || Rarity(m) < Client("CreatureBreakLimitMinRarity")) || special && slot == "acc1") return Refused(-2);
@@ -275,7 +299,7 @@ namespace GameServer
 		// Skill points bought at the price of the client data's SkillPointCharge: [points, [currency, price]].
 		JsonObject SkillPointCharge(NameValueCollection f, JsonObject u)
 		{
-			JsonNode charge = JsonNode.Parse(data["info"]["info_client"].AsArray().Last(r => (string)r[0] == "SkillPointCharge")[1].GetValue<string>());
+			JsonNode charge = JsonNode.Parse(ClientValue("SkillPointCharge"));
 			string currency = (string)charge[1][0] == "GOLD" ? "Gold" : "Cash";
 			int price = (int)Num(charge[1][1]);
 			if (Res(u, currency) < price) return Refused(currency == "Gold" ? 1 : 2);
@@ -314,12 +338,7 @@ namespace GameServer
 					AddRes(u, "Gold", -gold);
 					AddRes(u, "Garnet", -garnet);
 				}
-				foreach (JsonArray e in Rows(u, "Equips").Select(r => r.AsArray()).Where(r => (int)Num(r[7]) == (int)Num(m[1])))
-				{
-					e[7] = 0;
-					e[9] = 0;
-					Put(bag, "Equips", e);
-				}
+				Unequip(u, (int)Num(m[1]), bag);
 				m[10]["t_tag"] = tag;
 				m[10]["t_pos"] = pos;
 			}
@@ -400,22 +419,18 @@ namespace GameServer
 				if (tags.Length == 0 || equips.Any(e => e == null || Num(e[7]) != 0)) return Refused(-2);
 				foreach (JsonArray e in equips.Distinct())
 				{
-					gold += price * (int)Num(Info("info_item", (int)Num(e[2]))[4]);
-					Rows(u, "Equips").Remove(e);
-					e[0] = false;
-					Put(bag, "Equips", e);
+					gold += price * EquipRarity(e);
+					RemoveRow(u, "Equips", e, bag);
 				}
 				break;
 			default:
 				int count = int.Parse(f["item_count"] ?? "1");
 				JsonArray m = tags.Length == 1 ? Rows(u, "Materials").Select(r => r.AsArray()).FirstOrDefault(r => Num(r[1]) == tags[0]) : null;
 				if (m == null || count < 1 || Num(m[2]) < count) return Refused(5);
-				JsonArray item = Info("info_item", tags[0]), prices = JsonNode.Parse(data["info"]["info_client"].AsArray().Last(r => (string)r[0] == "MaterialSellPriceDatas")[1].GetValue<string>()).AsArray();
+				JsonArray item = Info("info_item", tags[0]), prices = JsonNode.Parse(ClientValue("MaterialSellPriceDatas")).AsArray();
 				int rarity = (int)Num(item[4]);
 				gold = ((string)item[3] != "MATERIAL" ? price * rarity : rarity <= prices.Count ? (int)Num(prices[rarity - 1]) : 0) * count;
-				m[2] = (int)Num(m[2]) - count;
-				if (Num(m[2]) == 0) { Rows(u, "Materials").Remove(m); m[0] = false; }
-				Put(bag, "Materials", m);
+				TakeMaterial(u, m, count, bag);
 				break;
 			}
 			AddRes(u, "Gold", gold);

@@ -22,16 +22,16 @@ namespace GameServer
 			JsonObject payment = new JsonObject { ["kind"] = kind, ["pay_key_no"] = int.Parse(f["pay_key_no"]) };
 			if (kind == "shop")
 			{
-				JsonNode item = Row(data["info"]["info_item"], int.Parse(f["item_no"]));
+				JsonNode item = Info("info_item", int.Parse(f["item_no"]));
 				if (item == null || (int)item[7] != (int)payment["pay_key_no"]) return new JsonObject { ["error"] = "not_found_item" };
 				payment["item_no"] = (int)item[0];
 			}
 			else
 			{
-				JsonNode package = data["packages"].AsArray().FirstOrDefault(p => (int)p["b_no"] == int.Parse(f["banner_no"]));
+				JsonNode package = Package(int.Parse(f["banner_no"]));
 				int index = int.Parse(f["banner_index"]);
 				if (package == null || index >= package["pay_key"].AsArray().Count || (int)package["pay_key"][index] != (int)payment["pay_key_no"]
-					|| ((int?)u["BannerPackage"][f["banner_no"] + "-" + index] ?? 0) >= (int)package["buy_count"])
+					|| ((int?)u["BannerPackage"][BannerKey(f["banner_no"], index)] ?? 0) >= (int)package["buy_count"])
 					return new JsonObject { ["error"] = "not_enable_buy" };
 				payment["banner_no"] = (int)package["b_no"];
 				payment["banner_index"] = index;
@@ -58,16 +58,16 @@ namespace GameServer
 			JsonObject user;
 			if (kind == "shop")
 			{
-				JsonNode item = Row(data["info"]["info_item"], (int)payment["item_no"]), bonus = Row(data["info"]["info_cash_bonus"], (int)item[0]);
-				GiveResource(u, (string)item[3], bonus != null ? (int)bonus[1] + (int)bonus[2] : (int)item[5]);
+				JsonNode item = Info("info_item", (int)payment["item_no"]), bonus = Info("info_cash_bonus", (int)item[0]);
+				AddRes(u, ResourceOf((string)item[3]), bonus != null ? (int)bonus[1] + (int)bonus[2] : (int)item[5]);
 				user = Pick(u, "Resource");
 			}
 			else
 			{
-				JsonNode package = data["packages"].AsArray().First(p => (int)p["b_no"] == (int)payment["banner_no"]);
-				string bought = payment["banner_no"] + "-" + payment["banner_index"];
-				u["BannerPackage"][bought] = ((int?)u["BannerPackage"][bought] ?? 0) + 1;
+				JsonNode package = Package((int)payment["banner_no"]);
 				JsonObject bag = new JsonObject { ["MailDrop"] = package["rewards"].DeepClone() };
+				string bought = BannerKey(payment["banner_no"].ToString(), (int)payment["banner_index"]);
+				u["BannerPackage"][bought] = ((int?)u["BannerPackage"][bought] ?? 0) + 1;
 				foreach (JsonNode reward in package["rewards"].AsArray()) Give(u, reward.AsArray(), bag);
 				user = Pick(u, "Resource", "BannerPackage");
 				user["Bag"] = bag;

@@ -11,7 +11,7 @@ public class ArenaTests
 		"tap DraftBtn\nwait 2\ntap button#4\ntap button#5\ntap button#7\ntap DraftPickBtn\nwait 2\n" +
 		"tap button#8\ntap button#9\ntap button#10\ntap button#11\ntap button#14\ntap button#15\ntap button#16\n" +
 		"tap ArenaInBtn\nwait 3\ntap button#1\ntap button#2\ntap button#3\nscreen\n" +
-		"tap BattleBtn\nwait 8\ntap StageAuto\ntap fastButton\nwait 36\nscreen\n" +
+		"tap BattleBtn\nwait 8\ntap StageAuto\ntap fastButton\nwait 90\nscreen\n" +
 		"tap ArenaStartButton\nwait 3\ntap BattleBtn\nwait 16\ntap ArenaStopButton\nwait 3\nscreen\n" +
 		"tap Popup_ArenaBattleResult.onClickExit\nwait 3\ntap DraftRewardBtn\nwait 3\nscreen\ntap RewardBtn\nwait 3\nscreen\n" +
 		"tap Popup_ItemGet.onClickExit\ntap Popup_ArenaDraftResult.onClickExit\ntap ArenaInBtn\nwait 2\n";

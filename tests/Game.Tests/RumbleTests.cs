@@ -8,7 +8,7 @@ public class RumbleTests
 	internal const string Session =
 		"tap LobbyScene.onClickBtn Popup_BattleMode\nwait 3\ntap Cell_battleMode(Clone)#1\nwait 3\nscreen\n" +
 		"tap DefenderBtn\nwait 2\ntap button#6\ntap button#7\ntap button#9\ntap button#12\ntap button#13\ntap DefenderPickBtn\nwait 2\n" +
-		"tap BattleBtn#1\nwait 3\ntap AutoBatchBtn\nwait 1\ntap BattleBtn\nwait 8\ntap fastButton\nwait 60\nscreen\n" +
+		"tap BattleBtn#1\nwait 3\ntap AutoBatchBtn\nwait 1\ntap BattleBtn\nwait 8\ntap fastButton\nwait 90\nscreen\n" +
 		"tap Popup_RumbleBattleResult.ClickRumble Popup_RumbleBattleResult\nwait 4\n";
 
 	[Fact]

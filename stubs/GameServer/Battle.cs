@@ -107,10 +107,9 @@ namespace GameServer
 			if (!win) return new JsonObject { ["User"] = user, ["battle_reward"] = reward };
 
 			JsonArray stage = InfoRow("info_stage_data", main, sub, level);
-			JsonObject resource = u["Resource"].AsObject(), account = u["Level"].AsObject();
+			JsonObject resource = u["Resource"].AsObject();
 			int bonus = (string)stage[9] == "GOLD" ? 2 : 1, exp = (int)stage[3] * 5 * ((string)stage[9] == "EXP" ? 2 : 1);
 			AddRes(u, "Gold", (int)stage[4] / 4 * bonus);
-			LevelUp(account, "Level", "Exp", "User", exp * 4, int.MaxValue);
 			JsonArray creatures = new JsonArray();
 			foreach (JsonArray c in u["Bag"]["Creatures"].AsArray().Select(c => c.AsArray()).Where(c => battle["team"].AsArray().Any(t => (int)t == (int)c[1])))
 			{
@@ -156,11 +155,15 @@ namespace GameServer
 				if (level == 0 && InfoRow("info_stage_data", main, sub + 1, 0) == null && InfoRow("info_stage_data", main + 1, 1, 0) != null && u["Stage"]["Stage"][(main + 1).ToString()] == null)
 					u["Stage"]["Stage"][(main + 1).ToString()] = new JsonArray(1, 0);
 			}
-			user["Level"] = account.DeepClone();
 			user["Resource"] = resource.DeepClone();
 			user["Stage"] = new JsonObject { ["Stage"] = u["Stage"]["Stage"].DeepClone() };
 			user["StageHistory"] = new JsonArray(history.DeepClone());
 			user["Bag"] = new JsonObject { ["Creatures"] = creatures, ["Materials"] = materials };
+			// The account's experience, with the rewards of each level reached (the result's level-up popup shows them from the
+			// client's own table); the clear counts towards the quests of stage clears and the stage quest of the area and level.
+			GainExp(u, user, exp * 4, new JsonArray());
+			Progress(u, user, "STAGE_CLEAR", 1, main, sub, level);
+			if ((int?)InfoRow("info_stage_quest", main, level)?[2] > 0) Progress(u, user, "STAGE");
 			return new JsonObject { ["User"] = user, ["battle_reward"] = reward };
 		}
 

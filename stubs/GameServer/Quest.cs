@@ -28,9 +28,10 @@ namespace GameServer
 		}
 
 		// Counts what the player did (a target type: "STAGE_CLEAR", "SUMMON", "DAY_ATTEND", "FRIEND_GIFT", "FRIEND_ADD", ...) into
-		// the account's quests of that target and its special quests of that type, and writes the changed rows into the answer's
-		// User, so that the client shows them done (and the quest clear banner). A call that ends a stage or a summon calls it.
-		public void Progress(JsonObject u, JsonObject user, string target, int count = 1)
+		// the account's quests of that target and its special quests of that type whose target begins with "on" (a stage clear's
+		// area, stage and level; all of them without), and writes the changed rows into the answer's User, so that the client shows
+		// them done (and the quest clear banner). A call that ends a stage or a summon calls it.
+		public void Progress(JsonObject u, JsonObject user, string target, int count = 1, params int[] on)
 		{
 			foreach (JsonNode info in data["info"]["info_quest"].AsArray().Where(q => (string)q[5] == target))
 			{
@@ -41,6 +42,8 @@ namespace GameServer
 			}
 			foreach (JsonNode quest in data["flexible_special_quest"].AsArray().Where(q => (string)q["quest_type"] == target))
 			{
+				JsonArray goal = JsonNode.Parse((string)quest["target_object"]).AsArray();
+				if (on.Where((v, i) => v != (int)goal[i]).Any()) continue;
 				JsonObject row = SpecialRow(u, (int)quest["quest_no"]);
 				row["total_count"] = (int)row["total_count"] + count;
 				if (user["UserSpecialQuestData"] == null) user["UserSpecialQuestData"] = new JsonArray();

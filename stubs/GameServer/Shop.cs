@@ -77,7 +77,7 @@ namespace GameServer
 
 			// The lucky gift: each creature summoned fills the gauge, and a full gauge gives the gift, a summon ticket that brings its
 			// creature to the bag at once (the result shows what was summoned). A tutorial's summon is its gift, once: it fills no gauge,
-			// and the account holds its tutorial done.
+			// counts towards no quest, and the account holds its tutorial done.
 			string tutorial = (string)kind["tutorial_no"];
 			if (tutorial != null && u["Tutorial"] is JsonArray done && done.Any(t => (string)t == tutorial)) return new JsonObject { ["error"] = "not_found_summon" };
 			JsonNode lucky = tutorial != null ? null : data["summon"]["lucky"];
@@ -110,6 +110,7 @@ namespace GameServer
 				(u["Tutorial"] ??= new JsonArray()).AsArray().Add(tutorial);
 				user["Tutorial"] = new JsonArray(tutorial);
 			}
+			else Progress(u, user, "SUMMON", count);
 			return new JsonObject { ["User"] = user };
 		}
 

@@ -5,28 +5,35 @@ using Xunit;
 
 public class AdventureTests
 {
-	// The README's Adventure row: stage 1-1 fought with auto battle to its result (its story's talks passed), the lobby, the map,
-	// and stage 1-2 with too little stamina.
+	// The README's Adventure row: stage 1-1 fought with auto battle to its result (its story's talks passed), the lobby with the next
+	// level's rewards, the quests, the map, and stage 1-2 with too little stamina.
 	internal const string Stage = "tap LobbyScene.onClickBtn WorldMapScene\ntap Area1/MapWidget\nwait 2\ntap StageInBtn\ntap BattleStartBtn\nwait 8\ntap PassButton\nwait 2\n"
-		+ "tap StageAuto\nwait 70\ntap PassButton\nwait 10\nscreen\n"
-		+ "tap Popup_StageResult.ClickListener ExitButton\nwait 2\ntap PassButton\nwait 2\ntap ExitBtn\ntap Lobby/MapWidget\nwait 2\nscreen\n"
+		+ "tap StageAuto\nwait 70\ntap PassButton\nwait 15\nscreen\n"
+		+ "tap Popup_StageResult.ClickListener ExitButton\nwait 2\ntap PassButton\nwait 2\ntap ExitBtn\ntap Lobby/MapWidget\nwait 2\ntap UserLevelRewardBtn\nscreen\n"
+		+ "tap Popup_UserLevelUpReward.onClickExit\ntap LobbyScene.onClickBtn Popup_Quest\nwait 3\nscreen\ntap ExitBtn\nwait 2\n"
 		+ "tap LobbyScene.onClickBtn WorldMapScene\ntap Area1/MapWidget\nwait 2\nscreen\ntap StageInBtn\ntap BattleStartBtn\n";
 
 	[Fact]
 	public void A_stage_is_won_by_fighting_its_rewards_reach_the_lobby_the_next_stage_opens_and_too_little_stamina_starts_no_battle()
 	{
 		string[] screens = Setup.Play(Setup.Lobby + Stage, "adventure").Split("> screen");
-		string result = screens[1], lobby = screens[2], map = screens[3], refused = screens[4];
+		string result = screens[1], lobby = screens[2], quests = screens[3], map = screens[4], refused = screens[5];
 
+		// The stage's 200 gold and level 2's 3,000; the damage that the battle dealt.
 		Assert.Contains("popup Popup_StageResult", result);
-		Assert.Contains("GoldValueLabel: +200", result);
+		Assert.Contains("GoldValueLabel: +3200", result);
 		Assert.Contains("ExpValueLabel: +120", result);
-		Assert.DoesNotContain("Cha1Damage: 0", result);
+		Assert.Matches(@"Cha\dDamage: [1-9]", result);
 
-		// Gold 10,000 + 200, gems 300 + 50 for the three stars, stamina 30 - 6, and the level the experience gave.
+		// Gold 10,000 + 3,200, gems 300 + 50 for the three stars, stamina 30 - 6, the level the experience gave and the next one's rewards.
 		Assert.Contains("scene LobbyScene", lobby);
-		Assert.Contains("GOLDLabel: 10,200\n  CASHLabel: 350\n  STAMINALabel: 24", lobby.Replace("\r", ""));
+		Assert.Contains("GOLDLabel: 13,200\n  CASHLabel: 350\n  STAMINALabel: 24", lobby.Replace("\r", ""));
 		Assert.Contains("UserLevelLabel: Lv 2", lobby);
+		Assert.Contains("LevelLabel: Lv3", lobby);
+		Assert.Contains("RewardInfoLabel: 50 Gems", lobby);
+
+		// The clear counts towards the area's stage quest.
+		Assert.Contains("Clear stages of the Whisper Forest.[-] ([FF0000]1[-]/3)", quests);
 
 		Assert.Contains("StageAreaLabel: Act. 1-2", map);
 		Assert.Contains("StageStarLabel: 3/21", map);
@@ -41,7 +48,7 @@ public class AdventureTests
 	// Stage 1-7's repeat is refused (the game's guide); 1-1 runs once, then again by itself, and the stop ends it.
 	const string Repeat = "tap LobbyScene.onClickBtn WorldMapScene\ntap Area1/MapWidget\nwait 2\ntap StageInBtn\ntap StageRepeatBtn\nscreen\n"
 		+ "tap CancelButton\ntap ExitBtn\ntap Cell_StageInfo#1\ntap StageInBtn\ntap StageRepeatBtn\ntap StartBtn\nwait 8\ntap StageAuto\ntap fastButton\n"
-		+ "wait 50\nscreen\ntap Popup_UserLevelUp.onClickExit\nscreen\nwait 8\nscreen\ntap StageAutoRepeatButton\ntap ConfirmButton\n";
+		+ "wait 50\nscreen\ntap Popup_UserLevelUp.onClickExit\nwait 2\nscreen\nwait 6\nscreen\ntap StageAutoRepeatButton\ntap ConfirmButton\n";
 
 	[Fact]
 	public void A_stage_cleared_with_all_stars_runs_again_by_itself_until_the_repeat_is_stopped()
@@ -61,7 +68,8 @@ public class AdventureTests
 		Assert.Contains("popup Popup_StageRepeatGuide", screens[1]);
 		Assert.Contains("popup Popup_StageResult", screens[2]);
 		Assert.Contains("StageRepeatCountLabel: ([FFFFFF]1[-]/10)", screens[2]);
-		// The result's retry opens the entry by itself, and its countdown starts the next battle, which takes touches.
+		// After the banner of the quest that the clear did, the result's retry opens the entry by itself, and its countdown starts the
+		// next battle, which takes touches.
 		Assert.Contains("popup Popup_StageEnterAuto", screens[3]);
 		Assert.Contains("scene PlayGameScene", screens[4]);
 		Assert.Contains("StageRepeatCountLabel: ([FFFFFF]2[-]/10)", screens[4]);

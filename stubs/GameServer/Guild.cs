@@ -110,7 +110,19 @@ namespace GameServer
 		{
 			if (!(u["UserGuild"] is JsonObject ug)) u["UserGuild"] = ug = new JsonObject();
 			if (!(ug["user_guild"] is JsonObject s)) ug["user_guild"] = s = new JsonObject { ["g_no"] = 0, ["g_class"] = Personal };
+			if (NewWeek(s)) u["GuildShop"] = new JsonArray();
 			return s;
+		}
+
+		// A new week (from Monday) starts a member's or a guild's weekly counts (g_w_*) again, as a new day does the day's; counts
+		// that were never dated are this week's.
+		static bool NewWeek(JsonObject holder)
+		{
+			string week = DateTime.UtcNow.AddDays(-((int)DateTime.UtcNow.DayOfWeek + 6) % 7).ToString("yyyy-MM-dd");
+			if ((string)(holder["g_week"] ??= week) == week) return false;
+			holder["g_week"] = week;
+			foreach (string key in holder.Select(p => p.Key).Where(k => k.StartsWith("g_w_")).ToList()) holder[key] = holder[key] is JsonObject ? new JsonObject() : 0;
+			return true;
 		}
 
 		JsonObject GuildOf(JsonObject u)
@@ -166,6 +178,7 @@ namespace GameServer
 
 		JsonObject GuildJson(JsonObject g)
 		{
+			NewWeek(g);
 			JsonObject guild = g.DeepClone().AsObject();
 			foreach (string own in new[] { "requests", "votes", "accepts_requests", "g_closed_date" }) guild.Remove(own);
 			guild["g_user_count"] = MemberAccounts(g).Count();
@@ -391,6 +404,7 @@ namespace GameServer
 				u["Resource"][resource] = (int)u["Resource"][resource] - count;
 				int coin = (int)(count * (double)row[4]), point = (int)(count * (double)row[5]);
 				AddRes(u, "GuildCoin", coin);
+				NewWeek(g);
 				foreach (JsonObject holder in new[] { s, g })
 				{
 					foreach (string key in new[] { "g_d_donation", "g_w_donation", "g_a_donation" })

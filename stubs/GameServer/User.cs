@@ -48,6 +48,7 @@ namespace GameServer
 			user["Token"] = Guid.NewGuid().ToString("N");
 			user["LastConnect"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			AttendToday(user);
+			if (user["UserGuild"] != null) Standing(user);
 			return new JsonObject { ["User"] = user.DeepClone() };
 		}
 	}

@@ -43,6 +43,14 @@ public class GuildTests
 		Assert.Equal(4000, (int)alice["Resource"]["Gold"]);
 		Assert.Equal(50, (int)alice["Resource"]["GuildCoin"]);
 
+		// In a new week (the guest's counted in a week long gone) the shop offers the crest three times again.
+		string file = Path.Combine(Setup.Folder("guild"), "server-accounts.json");
+		JsonObject accounts = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+		accounts.Select(a => a.Value).First(a => (string)a["Nick"] == "Alice")["UserGuild"]["user_guild"]["g_week"] = "2020-01-06";
+		File.WriteAllText(file, accounts.ToJsonString());
+		string shop = Setup.Play("wait 20\ntap Intro_Animation.requestDataUser\nwait 10\ntap CancelButton\ntap LobbyDoorButton\nwait 2\ntap GuildLobbyScene.onClickBtn Popup_GuildShop\nwait 3\n", "guild");
+		Assert.Contains("RestBuyCountLabel: Left this week:3", shop);
+
 		string bob = Setup.Play(Setup.Lobby.Replace("Alice", "Bob") + Join, "guild-bob");
 		Assert.Contains("scene GuildLobbyScene", bob);
 		Assert.Contains("guileTitle: Ironhold", bob);

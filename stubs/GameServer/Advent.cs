@@ -105,7 +105,20 @@ namespace GameServer
 				.Select(x => (x, (int)x["Advent"]["Joined"][id][0], (int)x["Advent"]["Joined"][id][1])).OrderByDescending(c => c.Item2).ToList();
 		}
 
-		int AdventBossHp(JsonObject boss) { return Math.Max(0, (int)AdventData["boss"]["full_hp"] * (int)boss["boss_level"] - AdventContributions(boss).Sum(c => c.Item2)); }
+		int AdventBossHp(JsonObject boss) { return Math.Max(0, AdventBossFullHp(boss) - AdventContributions(boss).Sum(c => c.Item2)); }
+
+		// A boss's full hit points as the battle works them out from what the boss battle sends (Creature.setData): the hp that the
+		// boss's power (power times level) gives its creature's status row (UpdateStatusWithPower, whose damage ratio is 0.35), times the
+		// boss's hp weight.
+		int AdventBossFullHp(JsonObject boss)
+		{
+			static int Round(float v) => (int)MathF.Round(v, MidpointRounding.AwayFromZero);
+			JsonNode b = AdventData["boss"], factor = JsonNode.Parse(ClientValue("BattleDamageCalFactor"));
+			JsonArray status = Info("info_creature_status", (int)AdventData["dungeon_info"]["boss_no"]);
+			float power = (int)b["power"] * (int)boss["boss_level"], def = power * (float)status[3], damage = power * 0.35f;
+			float decrease = Round(Round(def / (1f + (int)status[6] / 100f)) * (float)factor[0] + (int)factor[1]);
+			return (int)(Round(power * (1 - def / (def + decrease)) / ((float)status[2] * (1 - damage / (damage + decrease)))) * (float)b["weight"]["hp"]);
+		}
 
 		// A data set's boss ends with the day it was found on (today); a player's when its hours are up.
 		DateTime AdventBossEnd(JsonObject boss)
@@ -133,7 +146,7 @@ namespace GameServer
 				["boss_id"] = (int)boss["boss_id"],
 				["boss_level"] = level,
 				["attribute_no"] = (int)boss["attribute_no"],
-				["full_hp"] = (int)b["full_hp"] * level,
+				["full_hp"] = AdventBossFullHp(boss),
 				["remain_hp"] = hp,
 				["user_no"] = (int)boss["user_no"],
 				["user_nick"] = (string)finder["Nick"],

@@ -5,7 +5,7 @@ using Xunit;
 public class CreatureTests
 {
 	// The README's "Creatures" row: the summon's tip opens the book on Nyx; Tamsin (a lobby creature) is levelled up with the spare
-	// Tamsin as material, her skill upgraded and reviewed; from the squad list Garo (at his level cap) evolves; Lio is locked, refused
+	// Tamsin as material, her skill upgraded and reviewed; from the squad list Garo (at his level cap) evolves; Nyx is locked, refused
 	// for sale, unlocked and sold.
 	internal const string Session = "tap LobbyScene.onClickBtn Popup_Summon\nwait 3\ntap TipButton\nwait 2\nscreen\ntap Popup_CreatureBook.onClickExit\nwait 1\n"
 		+ "tap ExitBtn\nwait 2\ntap New Game Object\nwait 2\ntap LevelUpBtn\nwait 2\ntap CreatureListScroll/Cell_CreatureInfo(Clone)/button\n"

@@ -33,12 +33,9 @@ namespace GameServer
 		Server(string url, string dataDir)
 		{
 			Url = url;
-			// The data set is the files of data/, each a part of one object: objects merge, lists add their rows.
-			string[] files = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*.json").OrderBy(p => p, StringComparer.Ordinal).ToArray();
-			data = new JsonObject();
-			foreach (string file in files) Merge(data, JsonNode.Parse(File.ReadAllText(file)).AsObject());
+			data = DataSet();
 			// The game data is stamped with the files' time, so a client holding an older copy gets it again.
-			infoTime = files.Max(p => new DateTimeOffset(File.GetLastWriteTimeUtc(p)).ToUnixTimeSeconds());
+			infoTime = DataFiles().Max(p => new DateTimeOffset(File.GetLastWriteTimeUtc(p)).ToUnixTimeSeconds());
 			Directory.CreateDirectory(dataDir);
 			accountsFile = Path.Combine(dataDir, "server-accounts.json");
 			if (File.Exists(accountsFile))
@@ -68,6 +65,19 @@ namespace GameServer
 			AdventCalls();
 			ArenaCalls();
 			RumbleCalls();
+		}
+
+		static string[] DataFiles()
+		{
+			return Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*.json").OrderBy(p => p, StringComparer.Ordinal).ToArray();
+		}
+
+		// The data set is the files of data/, each a part of one object: objects merge, lists add their rows.
+		public static JsonObject DataSet()
+		{
+			JsonObject data = new JsonObject();
+			foreach (string file in DataFiles()) Merge(data, JsonNode.Parse(File.ReadAllText(file)).AsObject());
+			return data;
 		}
 
 		static void Merge(JsonObject into, JsonObject part)

@@ -70,8 +70,15 @@ public class UIAtlas : MonoBehaviour
 
 public class UISprite : UIBasicSprite
 {
-	public UIAtlas atlas;
+	[SerializeField] UIAtlas mAtlas;
 	public string spriteName;
+
+	// As NGUI does, a sprite without a name that is given an atlas takes the atlas's first sprite.
+	public UIAtlas atlas
+	{
+		get { return mAtlas; }
+		set { mAtlas = value; if (string.IsNullOrEmpty(spriteName) && value != null && value.spriteList.Count > 0) spriteName = value.spriteList[0].name; }
+	}
 
 	// As NGUI does, a sprite without a name takes its atlas's first one. The game's atlases come in asset bundles that are missing art here:
 	// a sprite of a missing atlas is blank, as an atlas's missing sprites are.

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.Json.Nodes;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -47,11 +48,7 @@ public static class Program
 		{ "Prefabs/PlayGame/GateDoor/", "GateDefenseDoor" },
 		{ "Prefabs/PlayGame/InterfaceCreature_for_Cooperator", "InterfaceCreature" },
 		{ "Prefabs/PlayGame/GuildGreatBattle/GuildGreatBattle_Interface_Area", "Interface_GuildGreatBattle" },
-		{ "IllustBattle_1001_Atlas", "UIAtlas" },
-		{ "IllustBattle_1002_Atlas", "UIAtlas" },
-		{ "IllustBattle_1003_Atlas", "UIAtlas" },
-		{ "IllustBattle_1004_Atlas", "UIAtlas" },
-		{ "IllustBattle_1005_Atlas", "UIAtlas" },
+		{ "UI_Alarm_Atlas", "UIAtlas" },
 		{ "Prefabs/UI/Popup/Popup_AdventDungeon/", "Guardian" },
 		{ "Prefabs/PlayGame/Rumble_Interface_Area", "Rumble_Interface" },
 	};
@@ -439,6 +436,8 @@ public static class Program
 		{ typeof(Popup_EquipUpgradeResult), c => {
 			foreach (GameObject o in ((Popup_EquipUpgradeResult)c).OptionUpgradeObj) { Resources.Child<UILabel>(o, "UpgradeValue"); Resources.Child<UILabel>(o, "UpgradeAdd"); }
 		} },
+		// An atlas holds its sprites, blank as the art is missing: one, named after the atlas.
+		{ typeof(UIAtlas), c => ((UIAtlas)c).GetSprite(c.name) },
 		{ typeof(Cell_Quest), c => Resources.Child<UILabel>(((Cell_Quest)c).MarkBg.gameObject, "MarkLabel") },
 		{ typeof(Cell_UserLevelUpNext), c => ((Cell_UserLevelUpNext)c).RewardItem = Enumerable.Range(0, 3).Select(i => Resources.Child<Cell_UserLevelReward>(c.gameObject, "RewardItem")).ToArray() },
 		{ typeof(Cell_Friend), c => {
@@ -529,6 +528,8 @@ public static class Program
 				string path = (string)t.BaseType.GetField("_PopupName", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 				if (path != null) Resources.Scripts[path] = t;
 			}
+		// Each creature kind of the data set (its info_creature rows) has its battle picture, an atlas in a bundle of its own.
+		foreach (JsonNode kind in GameServer.Server.DataSet()["info"]["info_creature"].AsArray()) Prefabs["IllustBattle_" + (int)kind[0] + "_Atlas"] = "UIAtlas";
 		foreach (KeyValuePair<string, string> p in Prefabs) Resources.Scripts[p.Key] = Script(p.Value);
 		foreach (KeyValuePair<string, string> p in Beside)
 			if (p.Key.Contains(".")) Resources.FieldBeside[p.Key] = p.Value.Split(", ").Select(Script).ToArray();

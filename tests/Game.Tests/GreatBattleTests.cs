@@ -4,12 +4,13 @@ using Xunit;
 
 public class GreatBattleTests
 {
-	// The README's "Great battle" row: a guild made, a defence squad of five signed up, the status, Vesk of the opposing guild
-	// picked, the fight started with no creature in the squad, then with five, played to its result and back to the status.
+	// The README's "Great battle" row: a guild made, a defence squad of five (Kael among them) signed up, the status, Vesk of the
+	// opposing guild picked, the fight started with no creature in the squad, then with five, played to its result and back to the
+	// status.
 	internal const string Session =
 		"tap LobbyDoorButton\nwait 2\ntap GuildCreateButton\nwait 3\ntype _Input Dawn\ntap _CreateButton\nwait 5\n" +
 		"tap GuildLobbyScene.onClickBtn Popup_GuildGreatBattleSquad\nwait 3\ntap squadButton\nwait 1\n" +
-		"tap button#2\ntap button#4\ntap button#6\ntap button#7\ntap button#8\ntap joinButton\ntap Popup_Confirm.onClickConfirm\nwait 2\nscreen\n" +
+		"tap button#2\ntap button#4\ntap button#6\ntap button#7\ntap button#9\ntap joinButton\ntap Popup_Confirm.onClickConfirm\nwait 2\nscreen\n" +
 		"tap Popup_Message.onClickConfirm\ntap ExitBtn\nwait 2\ntap GuildLobbyScene.onClickBtn Popup_GuildGreatBattle\nwait 3\n" +
 		"tap ulScrollView2/Cell_GuildGreatBattleBasic(Clone)\nwait 2\ntap startBattleButton\nscreen\n" +
 		"tap Popup_Message.onClickConfirm\ntap squadButton\nwait 1\ntap button#1\ntap button#2\ntap button#4\ntap button#5\ntap button#3\n" +
@@ -40,8 +41,9 @@ public class GreatBattleTests
 		Assert.Contains("badgeCountLabel1: 10", screens[3]);
 		Assert.Contains("remainAttackCountLabel: 1", screens[3]);
 
-		// Vesk lost a badge; Alice spent an attack and earned the coins.
+		// Vesk lost a badge; Alice spent an attack and earned the coins. Kael (9601) is the defence squad's fifth.
 		JsonNode alice = Setup.Account("greatbattle");
+		Assert.Contains(alice["Bag"]["Creatures"].AsArray(), c => (int)c[2] == 9601 && (int)c[6][7] == 5);
 		Assert.Equal(1, (int)alice["Nantoo"]["a_count"]);
 		Assert.Equal(10, (int)alice["Resource"]["GuildCoin"]);
 		Assert.Equal(1, (int)Setup.Account("greatbattle", "Vesk")["Nantoo"]["d_life"]);

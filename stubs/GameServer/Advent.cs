@@ -183,9 +183,14 @@ namespace GameServer
 			JsonObject resource = u["Resource"].AsObject();
 			int stamina = EventStaminaNow(resource);
 			if (stamina < cost) return false;
-			resource["EventStamina"] = stamina - cost;
-			resource["EventStaminaTime"] = FullAgain(stamina - cost, int.Parse(ClientValue("EventStaminaMax")), int.Parse(ClientValue("EventStaminaTime")));
+			SetEventStamina(resource, stamina - cost);
 			return true;
+		}
+
+		void SetEventStamina(JsonObject resource, int stamina)
+		{
+			resource["EventStamina"] = stamina;
+			resource["EventStaminaTime"] = FullAgain(stamina, int.Parse(ClientValue("EventStaminaMax")), int.Parse(ClientValue("EventStaminaTime")));
 		}
 
 		// A battle's waves as the client reads them, a Wave for each row; the monster of number bossNo is the boss.

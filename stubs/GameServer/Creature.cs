@@ -96,7 +96,14 @@ namespace GameServer
 
 		static int Res(JsonObject u, string key) { return (int)Num(u["Resource"][key]); }
 
-		static void AddRes(JsonObject u, string key, int value) { u["Resource"][key] = Res(u, key) + value; }
+		// Stamina and event stamina are added to what their bar holds now, and a bar filled to its maximum or more is a full one.
+		void AddRes(JsonObject u, string key, int value)
+		{
+			JsonObject resource = u["Resource"].AsObject();
+			if (key == "Stamina") SetStamina(resource, StaminaNow(resource) + value);
+			else if (key == "EventStamina") SetEventStamina(resource, EventStaminaNow(resource) + value);
+			else resource[key] = Res(u, key) + value;
+		}
 
 		double Client(string key) { return double.Parse(ClientValue(key), CultureInfo.InvariantCulture); }
 

@@ -95,7 +95,7 @@ namespace GameServer
 			}
 			if (resource != null)
 			{
-				u["Resource"][resource] = (int)u["Resource"][resource] + (int)info[5] * count;
+				AddRes(u, resource, (int)info[5] * count);
 				user["Resource"] = u["Resource"].DeepClone();
 			}
 			else

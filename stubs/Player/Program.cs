@@ -94,7 +94,7 @@ public static class Program
 		{ "Popup_SummonResult.SpecialCreatureSummonEffect", "CreatureCardShop" },
 		{ "Popup_Confirm.PriceBg", "CommonPrice" },
 		{ "Cell_Mode", "UIButton" },
-		{ "Cell_ShopItem", "UIButton" },
+		{ "Cell_ShopItem", "UIButton, UIWidget" },
 		{ "Cell_LevelSpecialPackage", "UIWidget" },
 		{ "BannerScript", "UITexture" },
 		{ "Cell_CostumeCard", "UIWidget" },

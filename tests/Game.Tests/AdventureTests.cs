@@ -11,11 +11,13 @@ public class AdventureTests
 		+ "tap StageAuto\nwait 70\ntap PassButton\nwait 10\nscreen\n"
 		+ "tap Popup_StageResult.ClickListener ExitButton\nwait 2\ntap PassButton\nwait 2\ntap ExitBtn\ntap Lobby/MapWidget\nwait 2\nscreen\n"
 		+ "tap LobbyScene.onClickBtn WorldMapScene\ntap Area1/MapWidget\nwait 2\nscreen\ntap StageInBtn\ntap BattleStartBtn\n";
+	// The message's "Buy stamina" opens the shop on its stamina goods: 30 bought, which the lobby shows over the 24 left.
+	const string BuyStamina = "screen\ntap CallbackBtn1\nwait 3\ntap Cell_Shop\ntap Popup_Confirm.onClickConfirm\nwait 2\ntap Popup_ShopBuyResult.onClickExit\ntap ExitBtn\ntap HomeBtn\nwait 2\n";
 
 	[Fact]
 	public void A_stage_is_won_by_fighting_its_rewards_reach_the_lobby_the_next_stage_opens_and_too_little_stamina_starts_no_battle()
 	{
-		string[] screens = Setup.Play(Setup.Lobby + Stage, "adventure").Split("> screen");
+		string[] screens = Setup.Play(Setup.Lobby + Stage + BuyStamina, "adventure").Split("> screen");
 		string result = screens[1], lobby = screens[2], map = screens[3], refused = screens[4];
 
 		Assert.Contains("popup Popup_StageResult", result);
@@ -34,6 +36,7 @@ public class AdventureTests
 		Assert.Contains("MessageLabel: Not enough stamina.", refused);
 		Assert.DoesNotContain("PlayGameScene", refused);
 		Assert.Contains("STAMINALabel: 24", refused);
+		Assert.Contains("STAMINALabel: 54", screens[5]);
 	}
 
 	// The README's auto repeat: the game offers it from stage 1-7 on, for a stage cleared with three stars. A new guest gets as far as

@@ -74,14 +74,19 @@ public class AdventureTests
 		Assert.Equal(18, (int)alice["Resource"]["Stamina"]);
 	}
 
+	// Garo and Rhea are taken out of the team; the last creature, Tamsin, can not be (the game's message).
 	[Fact]
 	public void A_creature_taken_out_of_the_squad_leaves_the_lobby_and_stays_out_after_a_new_start()
 	{
-		const string Squad = "tap LobbyScene.onClickBtn Popup_Squad\ntap TeamBg/Cell_CreatureDetailInfo(Clone)/button\ntap TeamChangeBtn\ntap ExitBtn\nwait 2\n";
-		string lobby = Setup.Play(Setup.Lobby + Squad, "squad");
+		const string Squad = "tap LobbyScene.onClickBtn Popup_Squad\ntap TeamBg/Cell_CreatureDetailInfo(Clone)/button\ntap TeamChangeBtn\n"
+			+ "tap button#2\ntap TeamChangeBtn\ntap button#3\ntap TeamChangeBtn\nscreen\ntap Popup_Message.onClickConfirm\ntap Popup_CreatureInfo.onClickExit\ntap ExitBtn\nwait 2\n";
+		string[] screens = Setup.Play(Setup.Lobby + Squad, "squad").Split("> screen");
+		Assert.Contains("MessageLabel: A team needs at least one creature.", screens[1]);
+		string lobby = screens[2];
 		Assert.DoesNotContain("CreatureNameLabel: Garo", lobby);
-		Assert.Contains("CreatureNameLabel: Rhea", lobby);
-		Assert.Contains("BattlePointLabel: 2,004", lobby);
+		Assert.DoesNotContain("CreatureNameLabel: Rhea", lobby);
+		Assert.Contains("CreatureNameLabel: Tamsin", lobby);
+		Assert.Contains("BattlePointLabel: 1,002", lobby);
 
 		// A new start of the Player on the same data folder: the team comes from the account the server saved.
 		string back = Setup.Play("wait 20\ntap Intro_Animation.requestDataUser\nwait 10\ntap CancelButton\n", "squad");

@@ -113,10 +113,10 @@ namespace GameServer
 			JsonArray creatures = new JsonArray();
 			foreach (JsonArray c in u["Bag"]["Creatures"].AsArray().Select(c => c.AsArray()).Where(c => battle["team"].AsArray().Any(t => (int)t == (int)c[1])))
 			{
-				JsonObject lv = new JsonObject { ["Level"] = (int)c[4], ["Exp"] = (int)c[5] };
-				LevelUp(lv, "Level", "Exp", "Creature", exp, int.Parse(ClientValue("CreatureMaxLevelPerRarity")) * (int)c[3]);
-				c[4] = (int)lv["Level"];
-				c[5] = (int)lv["Exp"];
+				int lv = (int)c[4], have = (int)c[5] + exp, max = int.Parse(ClientValue("CreatureMaxLevelPerRarity")) * (int)c[3];
+				while (lv < max && have >= CreatureNeedExp(lv)) have -= CreatureNeedExp(lv++);
+				c[4] = lv;
+				c[5] = have;
 				creatures.Add(c.DeepClone());
 			}
 
@@ -191,22 +191,6 @@ namespace GameServer
 					["Bag"] = new JsonObject { ["Creatures"] = new JsonArray(creature.DeepClone()), ["MailDrop"] = new JsonArray(new JsonArray("CREATURE", no, 1)) },
 				},
 			};
-		}
-
-		// Experience in, levels out, as the client counts them: level 1 needs <kind>NeedExp, each next level that times A plus B.
-		void LevelUp(JsonObject holder, string levelKey, string expKey, string kind, int gain, int maxLevel)
-		{
-			int level = (int)holder[levelKey], exp = (int)holder[expKey] + gain;
-			while (level < maxLevel)
-			{
-				double need = int.Parse(ClientValue(kind + "NeedExp"));
-				for (int i = 1; i < level; i++) need = need * double.Parse(ClientValue(kind + "NeedExpPerLevelA")) + double.Parse(ClientValue(kind + "NeedExpPerLevelB"));
-				if (exp < (int)Math.Round(need)) break;
-				exp -= (int)Math.Round(need);
-				level++;
-			}
-			holder[levelKey] = level;
-			holder[expKey] = exp;
 		}
 	}
 }

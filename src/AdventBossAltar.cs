@@ -159,7 +159,7 @@ public class AdventBossAltar : MonoBehaviour, IUsePrcieValue
 		bossApearWarring.cachedGameObject.SetActive(bWarringSeco); 
 
 		//예외 
-		if(bWarringSeco)
+		if(bWarringSeco && bossApearWarring.state != null)
 		{
 			// 파훼 되기 전
 			if(mAdventDungeonData.BossApearGauegeInt >= 100)

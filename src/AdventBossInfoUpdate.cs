@@ -32,7 +32,7 @@ public class AdventBossInfoUpdate : MonoBehaviour
 			if(bossUse.BossInfo.State != AdventBossData.BossState.CAL_TOTAL) 
 				break;
 
-			if(bossUse.BossInfo.BossRemainTimeSpan.Seconds <= 0)
+			if(bossUse.BossInfo.BossRemainTimeSpan.TotalSeconds <= 0)
 			{
 				StartCoroutine(bossUse.BossInfo.CheckTimeStateUpdate());
 				break;

@@ -51,7 +51,7 @@ public class AdventDungeonBossInfo : MonoBehaviour
 		// hide label current state
 		lbRemainTime.cachedGameObject.SetActive(  bossInfo.BossRemainTime != "0" && bossInfo.State == AdventBossData.BossState.BATTLE);
 
-		if(bossInfo == null || bossInfo.State == currentState) return;
+		if(bossInfo == null || (bossInfo.State == currentState && currentState != AdventBossData.BossState.BATTLE)) return;
 
 		currentState = bossInfo.State;
 

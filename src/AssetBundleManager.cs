@@ -174,7 +174,8 @@ public class AssetBundleManager : MonoSingleInstance<AssetBundleManager>
 						if (!ManagedResourceDic.ContainsKey(BundleName))
 							ManagedResourceDic.Add(BundleName, new Dictionary<string, ObjectRef>());
 
-						ManagedResourceDic[BundleName].Add(iName, Ref);
+						if (!ManagedResourceDic[BundleName].ContainsKey(iName))
+							ManagedResourceDic[BundleName].Add(iName, Ref);
 					}
 
 					if (!AllResourceDic[BundleName].ContainsKey(iName))
@@ -252,7 +253,8 @@ public class AssetBundleManager : MonoSingleInstance<AssetBundleManager>
 						if (!ManagedResourceDic.ContainsKey(BundleName))
 							ManagedResourceDic.Add(BundleName, new Dictionary<string, ObjectRef>());
 
-						ManagedResourceDic[BundleName].Add(iName, Ref);
+						if (!ManagedResourceDic[BundleName].ContainsKey(iName))
+							ManagedResourceDic[BundleName].Add(iName, Ref);
 					}
 
 					if (!AllResourceDic[BundleName].ContainsKey(iName))

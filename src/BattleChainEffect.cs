@@ -30,7 +30,15 @@ public class BattleChainEffect : Common_Cached
 		// Only the area chain is registered, so totalChainCount is 0 or 1; when it is 0, nothing
 		// below runs.
 		totalChainCount = chainEffectDic.Count;
+		for(int i = 0; i < chainSpriteList.Count; i++)
+		{
+			if(chainSpriteList[i] != null)
+			{
+				NGUITools.Destroy(chainSpriteList[i].cachedGameObject);
+			}
+		}
 		chainSpriteList.Clear();
+		isStartEffect = true;
 		
 		if(targetList.Count > 0 && chainEffectDic.Count > 0)
 		{
@@ -120,7 +128,7 @@ public class BattleChainEffect : Common_Cached
 			battleChainSkeleton.cachedRenderer.sortingOrder = 3;
 			
 			// Only the first effect of a sequence starts the cut-in slide and the fade-out;
-			// isStartEffect is never set back to true here.
+			// ReadyChainInfo sets isStartEffect back to true for the next sequence.
 			if(isStartEffect)
 			{
 				StartCoroutine("OutEffectDelay");

@@ -70,6 +70,8 @@ public static class NGUITools
 	public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
 
 	public static void DestroyImmediate(Object obj) { if (obj != null) Object.DestroyImmediate(obj); }
+	// Taken off its parent first, so that a grid laid out in the same frame no longer counts it.
+	public static void Destroy(Object obj) { if (obj is GameObject go) go.transform.parent = null; if (obj != null) Object.Destroy(obj); }
 }
 
 public static class NGUIText

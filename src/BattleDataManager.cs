@@ -4,6 +4,7 @@ using SimpleJSON;
 using Spine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 #endregion
@@ -507,10 +508,10 @@ public class BattleDataManager : SingleInstance<BattleDataManager>
                 this.GiantGainValue = 0.2f;
                 break;
             default:
-                this.GiantGainValue = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("CreatureSoulWeight"));
+                this.GiantGainValue = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("CreatureSoulWeight"), CultureInfo.InvariantCulture);
                 break;
         }
-        this._AttributeWin = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("AttributeWin"));
+        this._AttributeWin = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("AttributeWin"), CultureInfo.InvariantCulture);
         var data3 = SimpleJSON.JSON.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("BattleDamageCalFactor"));
         this.damageCalFactor1 = data3[0].AsFloat;
         this.damageCalFactor2 = data3[1].AsInt;
@@ -2464,7 +2465,11 @@ public class BattleDataManager : SingleInstance<BattleDataManager>
 
         }
 
-        // A null target reaches this call, which dereferences it.
+        // Without a target there is no unit to receive the option.
+        if (targetCreature == null)
+        {
+            return false;
+        }
         return targetCreature.setForceBuffDebuff(targetEtc, ref attackInfos);
     }
 

@@ -135,6 +135,7 @@ public class BattleStageManager : SingleInstance<BattleStageManager>
         // into this one.
         this.readyMonsterList.Clear();
         this.clearMonsterList.Clear();
+        this.totalWaveCount = 0;
 
         this.BigStageNo = 1;
         this.SubStageNo = 1;
@@ -311,8 +312,8 @@ public class BattleStageManager : SingleInstance<BattleStageManager>
         monInfo.isGiant = CheckGiantNo(monInfo.monNo);
         
         this.readyMonsterList.Add(monInfo);
-        // totalWaveCount only grows; it becomes the highest wave number seen and is not reset by
-        // ReadyBattleData, so it carries over between battles unless reset elsewhere.
+        // totalWaveCount only grows; it becomes the highest wave number seen and is reset by
+        // ReadyBattleData at the start of each battle.
         if (this.totalWaveCount <= monInfo.monIncomeStage)
         {
             this.totalWaveCount = monInfo.monIncomeStage;

@@ -73,6 +73,11 @@ public class BattleStatus : Common_Cached
 
 		this.creatureTransform = creature.cachedTransform;
 
+		if(this.creature != null)
+		{
+			this.creature.etcSkeleton2.state.End -= new Spine.AnimationState.StartEndDelegate(EtcSkeletonAnimation2_End);
+		}
+
         this.creature = creature;
         // Clears the skeleton's event handlers before adding End, so rebinding does not stack
         // handlers.
@@ -509,6 +514,10 @@ public class BattleStatus : Common_Cached
 	public void DestroyObj()
 	{
 		StopAllCoroutines();
+		if(creature != null)
+		{
+			creature.etcSkeleton2.state.End -= new Spine.AnimationState.StartEndDelegate(EtcSkeletonAnimation2_End);
+		}
 		creature = null;
 		etcViewer.DestroyObj();
 		Destroy(cachedGameObject);

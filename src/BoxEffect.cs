@@ -72,6 +72,9 @@ public class BoxEffect : MonoBehaviour
 
         for (int i = 0; i < DropItemList.Count; i++)
         {
+            if (!DropItemList[i].cachedGameObject.activeSelf)
+                continue;
+
             if (DropItemList.Count > i)
             {
                 iTween.ScaleTo(DropItemList[i].cachedGameObject, scaleItemHash);
@@ -106,6 +109,8 @@ public class BoxEffect : MonoBehaviour
             for (int i = 0; i < DropItemList.Count; i++)
             {
                 Cell_ItemDefaultInfo targetItem = DropItemList[i];
+                if (!targetItem.cachedGameObject.activeSelf)
+                    continue;
                 {
                         GameObject particle1 = Resources.Load("Prefabs/Particle/BattleFinishStar") as GameObject;
                         particle1 = NGUITools.AddChild(targetItem.cachedGameObject, particle1);

@@ -431,10 +431,12 @@ public class BuffControl:CreatureBasicInfo {
 			
 			int optionKind = etcOption.OptionKind;
 			if (Random.Range(1, 100+1) <= etcOption.OptionRate) {
+				bool isApplied = false;
 				switch(optionKind) {
 					case (int)ENUM_ETC_KIND.BUFF :
 					{
 						result = true;
+						isApplied = true;
 						setAddBuff(etcOption, ref attInfo);
 					}
 					break;
@@ -445,13 +447,14 @@ public class BuffControl:CreatureBasicInfo {
 						if(Random.Range(1, 100+1) > creature.resultResist)
 						{
 							result = true;
+							isApplied = true;
 							setAddDeBuff(etcOption, ref attInfo);
 						}
 					}
 					break;
 				}
 				
-				if (result) {
+				if (isApplied) {
 					setBuffDebuffTimer(etcOption);
 				}
 			}
@@ -992,7 +995,8 @@ public class BuffControl:CreatureBasicInfo {
 			case EtcOptionData.ENUM_ETC_OPTION.BUFF_CONTRACT_EXTENSION :			//ContractExtension
 				break;
 			case EtcOptionData.ENUM_ETC_OPTION.BUFF_IMMUNITY_DAMAGE :				//ImmunityDamage
-				creature.IsImmuneDamage = false;
+				if (!EtcOptionDic.ContainsKey(data.OptionType))
+					creature.IsImmuneDamage = false;
 				break;
 			case EtcOptionData.ENUM_ETC_OPTION.BUFF_INCREASE_DEF :				//IncDef
 				creature.battleAddRate.def -= (int)data.OptionValue;
@@ -1041,10 +1045,12 @@ public class BuffControl:CreatureBasicInfo {
 				creature.battleAddRate.cri += (int)data.OptionValue;
 				break;
 			case EtcOptionData.ENUM_ETC_OPTION.DEBUFF_SILENT :	//Silent
-				creature.isSilentStatus = false;
+				if (!EtcOptionDic.ContainsKey(data.OptionType))
+					creature.isSilentStatus = false;
 				break;
 			case EtcOptionData.ENUM_ETC_OPTION.DEBUFF_FREEZ :	//Freez
-				creature.IsImmuneDamageFreez = false;
+				if (!EtcOptionDic.ContainsKey(data.OptionType))
+					creature.IsImmuneDamageFreez = false;
 				break;
 			case EtcOptionData.ENUM_ETC_OPTION.DEBUFF_STUN :	//Extrardinary 초월함수(스턴)
 				creature.setRecoverExtrardinaryAction();
@@ -1265,6 +1271,8 @@ public class BuffControl:CreatureBasicInfo {
 	//2014-10-29 Passive 관련 처리 Trigger를 예외 처리하여 있는것만 불러옴.
 	protected void SetPassiveEventHpBuffDebuff(CreatureBasic attackerCreature)
 	{
+		bool isHpBuffTriggered = false;
+		bool isHpDebuffTriggered = false;
 		for (int i = 0; i < creature.battleOrigin.mPassiveList.Count; i++)
 		{
 			Passive passiveTarget = creature.battleOrigin.mPassiveList[i];
@@ -1282,15 +1290,22 @@ public class BuffControl:CreatureBasicInfo {
 				//버프인지 Kind ==1 체력값 발동 버프 개시 
 				if (passiveTarget.PassiveEtcOption.OptionKind == (int)ENUM_ETC_KIND.BUFF)
 				{
-					SetPassiveEventTriggerBuff(Passive.ENUM_PASSIVE_TRIGGER.HP);
+					isHpBuffTriggered = true;
 				}
 				//kind == 2 : 체력값 발동 디버프 개시
 				else
 				{
-					
-					SetPassiveEventTriggerDebuff(Passive.ENUM_PASSIVE_TRIGGER.HP, this.creature, attackerCreature);
+					isHpDebuffTriggered = true;
 				}
 			}
+		}
+		if (isHpBuffTriggered)
+		{
+			SetPassiveEventTriggerBuff(Passive.ENUM_PASSIVE_TRIGGER.HP);
+		}
+		if (isHpDebuffTriggered)
+		{
+			SetPassiveEventTriggerDebuff(Passive.ENUM_PASSIVE_TRIGGER.HP, this.creature, attackerCreature);
 		}
 	}
 
@@ -1312,6 +1327,12 @@ public class BuffControl:CreatureBasicInfo {
 			}
 			//버프 착용시만 Buff 발동시킴. => 디버프 착용시 디버프 발동 예외! 
 			if (passiveTarget.PassiveEtcOption.OptionKind != (int)ENUM_ETC_KIND.BUFF)
+			{
+				continue;
+			}
+			if (trigger == Passive.ENUM_PASSIVE_TRIGGER.HP &&
+				!(this.battleOrigin.hpAmount <= passiveTarget.PassiveValue &&
+				  this.prevHpAmount >= passiveTarget.PassiveValue))
 			{
 				continue;
 			}
@@ -1377,6 +1398,12 @@ public class BuffControl:CreatureBasicInfo {
 				continue;		
 			}
 			if (passiveTarget.PassiveEtcOption.OptionKind != (int)ENUM_ETC_KIND.DEBUFF)
+			{
+				continue;
+			}
+			if (trigger == Passive.ENUM_PASSIVE_TRIGGER.HP &&
+				!(this.battleOrigin.hpAmount <= passiveTarget.PassiveValue &&
+				  this.prevHpAmount >= passiveTarget.PassiveValue))
 			{
 				continue;
 			}

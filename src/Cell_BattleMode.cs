@@ -37,9 +37,7 @@ public class Cell_BattleMode : Common_Init
 	{
 		base.onInit();
 		this._Button = this.GetComponent<UIButton>();
-		// The iterator is created once and reused by onEnter and the giant branch. Once it runs to
-		// completion, starting it again does nothing, because the same instance is already
-		// finished.
+		// The iterator is resumed by onEnter; the giant branch creates a new one when none runs.
 		this.Routine = this.TimeRoutine();
 	}
 
@@ -179,7 +177,11 @@ public class Cell_BattleMode : Common_Init
 							}
 							else
 							{
-								StartCoroutine(Routine);
+								if (!IsPlayRoutine)
+								{
+									Routine = TimeRoutine();
+									StartCoroutine(Routine);
+								}
 							}
 						}
 						break;
@@ -254,9 +256,10 @@ public class Cell_BattleMode : Common_Init
 			}
 			yield return new WaitForSeconds(0.5f);
 		}
-		IsPlayRoutine = false;
-		// Assigning the property to itself is intended: the setter redraws everything.
+		// Assigning the property to itself is intended: the setter redraws everything. IsPlayRoutine
+		// is still set, so the redraw starts no new countdown before the fresh giant data arrives.
 		this.UserBattleMode = this.UserBattleMode;
+		IsPlayRoutine = false;
 	}
 
 	private void ResponseGiantBattle(SimpleJSON.JSONNode data)

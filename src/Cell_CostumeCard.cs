@@ -80,9 +80,9 @@ public class Cell_CostumeCard : Cell_Base
         }
         c_DecoGradeSkin.SetActive(descLabelState);
 
-        // Assumes the creature always has a costume; the card matching it becomes the selected
+        // When the creature has a costume, the card matching it becomes the selected
         // one.
-        if (m_Data.CostumeNo == m_Creature.Costume.CostumeNo)
+        if ((m_Creature.Costume != null) && (m_Data.CostumeNo == m_Creature.Costume.CostumeNo))
         {
             PopupInstance<Popup_CreatureCostumeInfo>.ActivePopup().Set_SelectedCellCostume(this);
             PopupInstance<Popup_CreatureCostumeInfo>.ActivePopup().UserChar.setCostume(m_Data);

@@ -239,6 +239,7 @@ public class Cell_Equip : Common_Init
 	{
 		this.SelectedSellList.Clear();
 		this.UpdateSellList();
+		this.onClickTypeTab(this.EquipTypeTab.Tabs[(int)this.SelectedEquipType]);
 	}
 
 	protected void SetEquipList(bool IsReset = true)

@@ -44,10 +44,12 @@ public class Cell_EquipClopedia : Common_Init
 		{
 			EquipTypeIcon.cachedGameObject.SetActive(false);
 		}
-		for (int i = 0; i < equip2.OptionList.Count; i++)
+		for (int i = 0; i < EquipOptionLabel.Length; i++)
 		{
-			if (EquipOptionLabel.Length > i)
+			if (equip2.OptionList.Count > i)
 			{
+				EquipOptionLabel[i].cachedGameObject.SetActive(true);
+				EquipOptionValueLabel[i].cachedGameObject.SetActive(true);
 				EquipOptionLabel[i].text = equip2.OptionList[i].OptionName;
 				EquipOptionValueLabel[i].text = equip2.OptionList[i].OptionValueComment;
 			}

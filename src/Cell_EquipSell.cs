@@ -67,8 +67,7 @@ public class Cell_EquipSell : Common_Init
 				{
 					EquipUpgradeLabel.cachedGameObject.SetActive(true);
 
-					CommonNew.StrBuilder.AppendFormat("{0} {1}", SingleInstance<StringManager>.Instance.getString("Upgrade"), UserEquip.Upgrade);
-					EquipUpgradeLabel.text = CommonNew.StrBuilder.ToString();
+					EquipUpgradeLabel.text = CommonNew.StrBuilder.AppendFormat("{0} {1}", SingleInstance<StringManager>.Instance.getString("Upgrade"), UserEquip.Upgrade).ToString();
 				}
 				else
 				{

@@ -54,12 +54,13 @@ public class Cell_EquipUpgradeMaterialInfo : Common_Init
 
 				
 
-                // The loop runs once per option, and slots beyond OptionList.Count keep their
-                // earlier text and visibility.
-                for(int i = 0; i < UserEquip.OptionList.Count; i++)
+                // The loop runs once per label slot, and slots beyond OptionList.Count are hidden.
+                for(int i = 0; i < EquipOptionLabel.Length; i++)
 				{
-					if (EquipOptionLabel.Length > i)
+					if (UserEquip.OptionList.Count > i)
 					{
+						EquipOptionLabel[i].cachedGameObject.SetActive(true);
+						EquipOptionValueLabel[i].cachedGameObject.SetActive(true);
 						EquipOptionLabel[i].text = UserEquip.OptionList[i].OptionName;
                         EquipOptionValueLabel[i].text = UserEquip.OptionList[i].OptionValueComment;
 					}

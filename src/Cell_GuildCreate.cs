@@ -226,9 +226,9 @@ public class Cell_GuildCreate : Common_Init
         else if (targetButton == _CreateButton)
         {
             // Creation needs both enough gold for the configured cost and a non-empty name;
-            // otherwise the click does nothing. The placeholder text is not excluded here, unlike
-            // in the name check.
-            if(MonoSingleInstance<AccountManager>.Instance.checkForResource(Item.ENUM_ITEM_BUY_TYPE.GOLD, int.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("GuildCreateCost"))) && _Input.label.text.Length > 0)
+            // otherwise the click does nothing. The placeholder text is excluded here, as in the
+            // name check.
+            if(MonoSingleInstance<AccountManager>.Instance.checkForResource(Item.ENUM_ITEM_BUY_TYPE.GOLD, int.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("GuildCreateCost"))) && _Input.label.text.Length > 0 && _Input.label.text.CompareTo(SingleInstance<StringManager>.Instance.getString("GuildMakeBasic")) != 0)
             {
                 Dictionary<string, string> parameters = new Dictionary<string, string>();
                 parameters.Add("guild_name", _Input.label.text);

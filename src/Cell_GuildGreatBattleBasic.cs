@@ -344,9 +344,9 @@ public class Cell_GuildGreatBattleBasic : Common_Init
                     vec.x = grid.cachedTransform.localPosition.x - 55f;
                     battlePowerTitleLabel.cachedTransform.localPosition = vec;
 
-                    vec = battlePowerTitleLabel.cachedTransform.localPosition;
+                    vec = battlePowerLabel.cachedTransform.localPosition;
                     vec.x = battlePowerTitleLabel.cachedTransform.localPosition.x;
-                    battlePowerTitleLabel.cachedTransform.localPosition = vec;
+                    battlePowerLabel.cachedTransform.localPosition = vec;
                 }
                 break;
             case ENUM_GUILDGREATBATTLE_BASICCELL_SIDE.RIGHT:

@@ -121,16 +121,17 @@ public class Cell_GuildInfo : Common_Init
                 GuildJoinRequestBtn.isEnabled = false;
 
                 // The cached lists are patched locally instead of fetched again: the guild is
-                // marked as requested in the full list and removed from the requested list.
+                // marked as requested in the full list and added to the requested list.
                 GuildData allData = SingleInstance<GuildManager>.Instance.GuildNew_AllGuildList.Find(target => target.GuildInfo.No == _GuildInfoData.GuildDataInfo.GuildInfo.No);
                 GuildData requestData = SingleInstance<GuildManager>.Instance.GuildNew_UserRequestedGuildList.Find(target => target.GuildInfo.No == _GuildInfoData.GuildDataInfo.GuildInfo.No);
                 if (allData != null)
                 {
                     allData.IsRequestJoinStatus = true;
                 }
-                if (requestData != null)
+                if (requestData == null)
                 {
-                    SingleInstance<GuildManager>.Instance.GuildNew_UserRequestedGuildList.Remove(requestData);
+                    _GuildInfoData.GuildDataInfo.IsRequestJoinStatus = true;
+                    SingleInstance<GuildManager>.Instance.GuildNew_UserRequestedGuildList.Add(_GuildInfoData.GuildDataInfo);
                 }
 
                 // Redraws only the list for the active tab; other sort types are left as they are.

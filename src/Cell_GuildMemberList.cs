@@ -54,10 +54,11 @@ public class Cell_GuildMemberList : Common_Init
 
 	public void setGuildMemberList(bool IsReposition = true, List<GuildMemberData> memberList = null)
 	{
-		GuildMemberDataList.Clear();
+		if (GuildMemberDataList != memberList)
+			GuildMemberDataList.Clear();
 		// The caller's list is used directly rather than copied, so later changes to it show on
 		// the next refresh.
-		GuildMemberDataList = memberList;
+		GuildMemberDataList = memberList ?? new List<GuildMemberData>();
 
 		// The scroll and its rows are built only once; later calls only rebind the data.
 		if (!GuildMemberScroll.IsInit)

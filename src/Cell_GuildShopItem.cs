@@ -120,6 +120,7 @@ public class Cell_GuildShopItem : Common_Init
                         }
                         break;
                     case Item.ENUM_ITEM_TYPE.MATERIAL_RECIPE:
+                        GradeGrid.cachedGameObject.SetActive(false);
                         // A recipe shows the type of the equip it produces, built from ItemParam.
                         Equip resultEquipRecipe = new Equip(_ShopItem.GuildShopItem.ItemParam);
                         if (Creature.IsEqualType(resultEquipRecipe.EquipEnableCreatureType))

@@ -52,6 +52,7 @@ public class Cell_Market : Common_Init
                 switch (UserItem.UserItem.ItemType)
                 {
                     case Item.ENUM_ITEM_TYPE.MATERIAL_RECIPE:
+                        GradeGrid.cachedGameObject.SetActive(false);
                         Equip e = new Equip(UserItem.UserItem.ItemParam);
                         if (Creature.IsEqualType(e.EquipEnableCreatureType))
                         {

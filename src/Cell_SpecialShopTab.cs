@@ -170,7 +170,7 @@ public class Cell_SpecialShopTab : Common_Init {
 		else if(hours > 0) {
 			builder.AppendFormat(SingleInstance<StringManager>.Instance.getString("SpecialShopTip_TimeHour"), hours, minutes);
 		}
-		else if(seconds > 0) {
+		else if(minutes > 0 || seconds > 0) {
 			// Less than a minute left still shows "1 minute" until the seconds reach zero.
 			minutes = Mathf.Max(minutes, 1);
 			builder.AppendFormat(SingleInstance<StringManager>.Instance.getString("SpecialShopTip_TimeMin"), minutes);

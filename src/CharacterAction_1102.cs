@@ -5,8 +5,16 @@ public class CharacterAction_1102 : AutoActionDetecter
 {
     public CharacterAction_1102() { }
 
+    private Coroutine updateRoutine;
+
     void OnDisable()
     {
+        if (updateRoutine != null)
+        {
+            StopCoroutine(updateRoutine);
+            updateRoutine = null;
+        }
+
         // Cleanup runs on every disable, not only on destroy.
         OnDestroyScript();
     }
@@ -42,9 +50,9 @@ public class CharacterAction_1102 : AutoActionDetecter
     {
         BasicOnEnable();
 
-        // Per-frame logic runs in this coroutine instead of in Update. Unity stops the coroutine
-        // when the object is disabled, and OnEnable starts a new one.
-        StartCoroutine(UpdateRator());
+        // Per-frame logic runs in this coroutine instead of in Update. OnDisable stops the
+        // coroutine, and OnEnable starts a new one.
+        updateRoutine = StartCoroutine(UpdateRator());
     }
 
     System.Collections.IEnumerator UpdateRator()

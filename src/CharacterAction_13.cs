@@ -120,8 +120,8 @@ public class CharacterAction_13 : AutoActionDetecter
                     EffectObject effectObj = PrefabManager.Instance.getAbleEffectObj(creatureBasic);
 					//오브젝 안에 접근
 					SkeletonAnimation skeletonEffect = effectObj.effectSkeleton;
-                    // The effect is bound as Action1 while it plays the skill animation.
-                    effectObj.setThrowForEffect(creatureBasic, EnumAction.Action1);
+                    // The effect is bound as ToSkill_1 while it plays the skill animation.
+                    effectObj.setThrowForEffect(creatureBasic, EnumAction.ToSkill_1);
                     skeletonEffect.state.SetAnimation(0, "skill_1", false);
 					// The effect ignores time scale so it keeps playing during any slow-down.
 					skeletonEffect.IgnoreTimeScale = true;

@@ -35,18 +35,27 @@ public class CharacterAction_15 : AutoActionDetecter {
 		BasicStart();
 	}
 
+	Coroutine updateRatorRoutine;
+
 	void OnEnable(){
 		BasicOnEnable();
 		// Basic Init
 		// update Rator IEnumerator 시작
-		StartCoroutine( UpdateRator());
+		updateRatorRoutine = StartCoroutine( UpdateRator());
+	}
+
+	void OnDisable(){
+		if( updateRatorRoutine != null){
+			StopCoroutine( updateRatorRoutine);
+			updateRatorRoutine = null;
+		}
 	}
 
 	// BackGround Rator
 	IEnumerator UpdateRator(){
 		// BasicUpdate runs once per frame for as long as the object is active. OnEnable starts a
-		// fresh loop after each re-enable, because Unity stops a behaviour's coroutines when it is
-		// disabled.
+		// fresh loop after each re-enable, because OnDisable stops the running loop when the
+		// behaviour is disabled.
 		while( true){
 			// 개별로 만들어줌.
 			BasicUpdate(); // 필수!!

@@ -34,12 +34,21 @@ public class CharacterAction_2001 : AutoActionDetecter
     {
         BasicStart();
     }
+    private Coroutine updateRoutine;
     void OnEnable()
     {
         BasicOnEnable();
         // The coroutine replaces Update; it stops when the component is disabled and restarts on
         // the next OnEnable, so BasicUpdate runs only while enabled.
-        StartCoroutine(UpdateRator());
+        updateRoutine = StartCoroutine(UpdateRator());
+    }
+    void OnDisable()
+    {
+        if (updateRoutine != null)
+        {
+            StopCoroutine(updateRoutine);
+            updateRoutine = null;
+        }
     }
     IEnumerator UpdateRator()
     {

@@ -31,13 +31,19 @@ public class CharacterAction_3 : AutoActionDetecter
         BasicStart();
     }
 
+    private Coroutine updateRoutine;
+
     void OnEnable()
     {
         BasicOnEnable();
 
-        // The update loop starts again each time the object is enabled. Unity stops a
-        // MonoBehaviour's coroutines when it is disabled, so this does not create a second loop.
-        StartCoroutine(UpdateRator());
+        // The update loop starts again each time the object is enabled. Disabling only the
+        // component does not stop its coroutines, so any earlier loop is stopped first.
+        if (updateRoutine != null)
+        {
+            StopCoroutine(updateRoutine);
+        }
+        updateRoutine = StartCoroutine(UpdateRator());
     }
 
     IEnumerator UpdateRator()

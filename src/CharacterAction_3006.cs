@@ -10,6 +10,7 @@ using System.Collections.Generic;
 public class CharacterAction_3006 : AutoActionDetecter
 {
 	private int randDetectCount = 0;
+	private Coroutine updateRoutine;
 	public CharacterAction_3006 () : base()
 	{
 		
@@ -42,7 +43,9 @@ public class CharacterAction_3006 : AutoActionDetecter
 	{
 		BasicOnEnable ();
 		// Runs BasicUpdate once per frame for as long as this coroutine lives.
-		StartCoroutine (UpdateRator ());
+		if (updateRoutine != null)
+			StopCoroutine (updateRoutine);
+		updateRoutine = StartCoroutine (UpdateRator ());
 	}
 	
 	IEnumerator UpdateRator()

@@ -13,6 +13,11 @@ public class CharacterAction_3402 : AutoActionDetecter {
 	/// </summary>
 	private int optionDuplicateTagValue;
 
+	/// <summary>
+	/// The update loop started in OnEnable.
+	/// </summary>
+	private Coroutine updateRoutine;
+
 
 	public CharacterAction_3402() {
 	}
@@ -52,9 +57,12 @@ public class CharacterAction_3402 : AutoActionDetecter {
 	void OnEnable() {
 		BasicOnEnable();
 
-		// Started on every enable, so each disable and re-enable starts a fresh loop; Unity stops
-		// a MonoBehaviour's coroutines when it is disabled.
-		StartCoroutine( UpdateRator() );
+		// Started on every enable; a loop left from an earlier enable is stopped first, since
+		// disabling only the component does not stop its coroutines.
+		if( updateRoutine != null ) {
+			StopCoroutine( updateRoutine );
+		}
+		updateRoutine = StartCoroutine( UpdateRator() );
 	} // OnEnable()
 	//------------------------------------------------------------------------------------------
 	IEnumerator UpdateRator() {

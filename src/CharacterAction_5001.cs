@@ -46,12 +46,16 @@ public class CharacterAction_5001 : AutoActionDetecter
 		BasicStart ();
 	}
 
+	Coroutine updateRatorRoutine;
+
 	void OnEnable ()
 	{
 		BasicOnEnable ();
-		// Coroutine runs BasicUpdate once per frame while enabled; Unity stops it on disable, so
-		// each OnEnable starts exactly one.
-		StartCoroutine (UpdateRator());
+		// Coroutine runs BasicUpdate once per frame while enabled; disabling the component alone
+		// does not stop it, so each OnEnable stops the previous one and starts exactly one.
+		if (updateRatorRoutine != null)
+			StopCoroutine (updateRatorRoutine);
+		updateRatorRoutine = StartCoroutine (UpdateRator());
 	}
 
 	IEnumerator UpdateRator ()

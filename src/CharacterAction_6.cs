@@ -108,9 +108,9 @@ public class CharacterAction_6 : AutoActionDetecter
 		case BattleInfos.EnumAction.Action4:
 			break;
 		case BattleInfos.EnumAction.ToSkill_1:
-			// The skill builds no collider here. Its targets come from the skill range handling
-			// instead.
-			base.SetSkillRangeTargetAttack(actionInfo);
+			// The skill builds no collider here. It throws its animation at the enemy, and the
+			// throw's actDone hits the skill range targets.
+			this.setThrowAttack(actionInfo);
 			break;
 		}
 	}

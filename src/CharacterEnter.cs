@@ -178,7 +178,7 @@ public class CharacterEnter : Common_Cached
 
 		// 아레나 PvP 캐릭터 능력치
 		AbilityStruct tAbilityPvpRate = new AbilityStruct();
-		tAbilityPvpRate.nAtt = (int)(targetCreature.battleOrigin.def * (ability.mAbility.fPvpAtt + ability.mAddAbility.fPvpAtt + ability.mBuffAbility.fPvpAtt) / 100f);
+		tAbilityPvpRate.nAtt = (int)(targetCreature.battleOrigin.att * (ability.mAbility.fPvpAtt + ability.mAddAbility.fPvpAtt + ability.mBuffAbility.fPvpAtt) / 100f);
 		tAbilityPvpRate.nDef = (int)(targetCreature.battleOrigin.def * (ability.mAbility.fPvpDef + ability.mAddAbility.fPvpDef + ability.mBuffAbility.fPvpDef) / 100f);
 		targetCreature.battlePvpRate = tAbilityPvpRate;
 
@@ -455,7 +455,7 @@ public class CharacterEnter : Common_Cached
 									targetGiantAbility.mAbility.nKind = BattleInfos.EnumCharacterKind.kindMonster;
 
 									targetGiantCreature = SingleInstance<CreateCharacterManager>.Instance.CreateCreature(targetGiantAbility, 0);
-									targetGiantAbility.mSkill1.Level = MonoSingleInstance<AccountManager>.Instance.Player.SelectedGiant.UserCreature.mSkill1.Level;
+									targetGiantAbility.mSkill1.Level = SingleInstance<BattleStageManager>.Instance.userPvpPlayer.SelectedGiant.UserCreature.mSkill1.Level;
 									battleDataSetting(targetGiantCreature, targetGiantAbility);
 									// 이펙트를 위해 좌우 반전
 									targetGiantCreature.Flip(false);

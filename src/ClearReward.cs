@@ -12,7 +12,7 @@ public class ClearReward
 		}
 		// One entry whose first child has one key is read as a single reward box; otherwise each
 		// child becomes a box.
-		if (_node [0] != null && _node [0].Count == 1) {
+		if (_node.Count == 1 && _node [0] != null && _node [0].Count == 1) {
 			stageRewardItems.Add (new StageRewardBox (_node));
 			return;
 		}

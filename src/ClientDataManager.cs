@@ -1567,6 +1567,8 @@ public class ClientDataManager : SingleInstance<ClientDataManager>
                 // Rewards for league 3 are stored under the type "RB3".
                 List<SeasonReward> tmpData = getSeasonRewardList(CommonNew.StrBuilder.AppendFormat("RB{0}", enumtor.Current.Key).ToString());
                 Debug.Log(CommonNew.StrBuilder.AppendFormat("RB{0}", enumtor.Current.Key).ToString());
+                if (tmpData == null)
+                    continue;
                 for (int i = 0; i < tmpData.Count; i++)
                 {
                     RumbleBattleSeasonReward data = new RumbleBattleSeasonReward(tmpData[i], enumtor.Current.Key);

@@ -148,7 +148,7 @@ public class Combine : Item {
 			}
 		}
 
-		if(Result == true)
+		if(Result == true && Recipe != null)
 		{
 			Item recipeItem = MonoSingleInstance<AccountManager>.Instance.Player.Bag.MaterialList.Find(delegate(Item item){return item.ItemNo == Recipe.ItemNo;});
 			if(IsRecipe == true && (recipeItem == null || recipeItem.ItemAmount < Recipe.ItemAmount) )

@@ -170,7 +170,6 @@ public class CommonPrice : Common_Cached {
     void Awake()
     {
         IsInit = false;
-        IsUpdate = false;
     }
 
     void OnEnable()
@@ -223,7 +222,8 @@ public class CommonPrice : Common_Cached {
 		{
 			setPrice(0, UserItem.ProductBuyType);
 			PriceLabel.text = UserItem.ProductBuyPriceString;
-			RepositionLabel();
+			if (Init())
+				RepositionLabel();
 		}
 		else
 		{

@@ -5,6 +5,7 @@ using UnityEngine;
 public abstract class Common_Popup : UIParent
 {
 	Vector3 _PopupPos;
+	Vector3 _AnchorOffset;
 	/// <summary>
 	/// Setting moves the navigation panel the opposite way and repositions this popup and its
 	/// anchors.
@@ -120,11 +121,13 @@ public abstract class Common_Popup : UIParent
 			}
 		}
 
+		Vector3 anchorShift = _PopupPos - _AnchorOffset;
+		_AnchorOffset = _PopupPos;
 		// Inactive anchors are included so they are shifted too.
 		foreach( UIAnchor uiansc in cachedGameObject.GetComponentsInChildren<UIAnchor>(true) )
 		{
-			// Anchors move back by PopupPos so they keep their screen place while the popup moves.
-			uiansc.cachedTransform.localPosition -= _PopupPos;
+			// Anchors move back by the change in PopupPos so they keep their screen place while the popup moves.
+			uiansc.cachedTransform.localPosition -= anchorShift;
 		}
 	}
 

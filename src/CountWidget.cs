@@ -150,6 +150,7 @@ public class CountWidget : Common_Init {
         // A click applies one step right away; the press coroutine waits 0.6 s before its first
         // repeat, so a quick tap counts only once.
         setCountLabel();
+        _addPerCount = 0;
     }
 
     private void onPressAddCount(UIEventTrigger button)

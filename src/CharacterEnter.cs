@@ -824,7 +824,7 @@ public class CharacterEnter : Common_Cached
 		{
 			// 전웨이브 삭제 해당 몹은 또 들어가기 떄문에 예외처리..
 			List<CreatureBasic> tWaves = SingleInstance<CreateCharacterManager>.Instance.getListMonster( waveCount - 1 );
-			for( int c = 0; c < tWaves.Count; c++ )
+			for( int c = tWaves.Count - 1; c >= 0; c-- )
 			{
 				if (tWaves[c] != null)			
 					SingleInstance< CreateCharacterManager >.Instance.RemoveCreature( tWaves[c], true );

@@ -82,8 +82,8 @@ public class CreateCharacterManager : SingleInstance<CreateCharacterManager> {
 		
 		if(isAliance)
 		{
-			// May be null when no party or wave is registered under the current key, and the Count
-			// read below would then throw.
+			// May be null when no party or wave is registered under the current key; that case is
+			// treated as an empty list below.
 			baseList = getListCharacter ();
 			giant = SingleInstance<CreateCharacterManager>.Instance.GetGiantCreature(true);
 		}
@@ -94,6 +94,9 @@ public class CreateCharacterManager : SingleInstance<CreateCharacterManager> {
 			giant = SingleInstance<CreateCharacterManager>.Instance.GetGiantCreature(false);
 		}
 										  
+		if (baseList == null)
+			baseList = new List<CreatureBasic>();
+
 		// The shuffle works on a copy so the registered list keeps its order.
 		CreatureBasic[] copyList = new CreatureBasic[baseList.Count];
 		baseList.CopyTo (copyList);
@@ -337,11 +340,10 @@ public class CreateCharacterManager : SingleInstance<CreateCharacterManager> {
                 m_CharacterList.Remove(tempObj);
 
             List<CreatureBasic> charList = null;
-            // This drops the whole party entry for the creature's IncomeStageInfo, not only this
-            // creature, so the counts for that party fall to 0.
+            // Only this creature is taken out of the party entry for its IncomeStageInfo.
             if (m_CharacterDic.TryGetValue(obj.IncomeStageInfo, out charList))
             {
-                m_CharacterDic.Remove(obj.IncomeStageInfo);
+                charList.Remove(obj);
             }
         }
         else
@@ -351,12 +353,14 @@ public class CreateCharacterManager : SingleInstance<CreateCharacterManager> {
                 m_MonsterList.Remove(tempObj);
 
             List<CreatureBasic> charList = null;
-            // Removes the whole wave entry, including any other monsters from the same wave.
+            // Only this monster is taken out of its wave entry.
             if (m_MonsterDic.TryGetValue(obj.IncomeStageInfo, out charList))
             {
-                m_MonsterDic.Remove(obj.IncomeStageInfo);
+                charList.Remove(obj);
             }
         }
+
+        m_SummonList.Remove(obj);
 
         if (m_AllCreatureList.ContainsKey(obj.CreatureCol))
             m_AllCreatureList.Remove(obj.CreatureCol);
@@ -911,7 +915,7 @@ public class CreateCharacterManager : SingleInstance<CreateCharacterManager> {
             baseList = SingleInstance<CreateCharacterManager>.Instance.getListCharacter();
             summonList = SingleInstance<CreateCharacterManager>.Instance.getListSummon();
 
-            for (int i = 0; i < baseList.Count; i++)
+            for (int i = 0; baseList != null && i < baseList.Count; i++)
             {
                 CreatureBasic _cb = baseList[i];
                 if (isDeadOrInActive == true)
@@ -933,7 +937,7 @@ public class CreateCharacterManager : SingleInstance<CreateCharacterManager> {
             baseList2 = SingleInstance<CreateCharacterManager>.Instance.getListMonster();
             summonList = SingleInstance<CreateCharacterManager>.Instance.getListSummon();
 
-            for (int i = 0; i < baseList2.Count; i++)
+            for (int i = 0; baseList2 != null && i < baseList2.Count; i++)
             {
                 CreatureBasic _cb = baseList2[i];
                 if (isDeadOrInActive == true)

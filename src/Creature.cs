@@ -130,7 +130,7 @@ public class Creature : CommonObj, ProductInterface, LoginProcessInterface
 			if (A > 0) {
 				vA = Mathf.Pow (A, (float)(1.0 / 3));
 			} else {
-				vA = -Mathf.Pow (A, (float)(1.0 / 3));
+				vA = -Mathf.Pow (-A, (float)(1.0 / 3));
 			}
 
 			vB = -getQ () / 2 - Mathf.Sqrt (getD ());
@@ -1030,10 +1030,10 @@ public class Creature : CommonObj, ProductInterface, LoginProcessInterface
 	}
 
 	/// <summary>
-	/// int.MaxValue is never equal to int.MinValue, so the check in IsAbleToLimitBreak never runs
-	/// and the setting is never loaded.
+	/// int.MinValue marks the setting as not loaded yet, so IsAbleToLimitBreak loads it on first
+	/// use.
 	/// </summary>
-	static int minRarity = int.MaxValue;
+	static int minRarity = int.MinValue;
 	static int iMaxBreakLevel = 3;
 	
 	public int LimitBreakLevel()

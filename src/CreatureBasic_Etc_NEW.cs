@@ -50,7 +50,7 @@ public partial class CreatureBasic : BuffControl
 	public EtcEffectObject GetEtcEffectObjLast(ENUM_ETC_OPTION eKey)
 	{
 		List<EtcEffectObject> effectList = GetEtcEffectObjList(eKey);
-		if(effectList != null && effectList.Count >= 2)
+		if(effectList != null && effectList.Count >= 1)
 			return effectList[effectList.Count - 1];
 
 		return null;

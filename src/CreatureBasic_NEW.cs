@@ -1776,7 +1776,7 @@ public partial class CreatureBasic : BuffControl
 				{
 					SingleInstance<BattleDataManager>.Instance.deadCount++;
 				}
-				else if(creatureMonsterScript.isBoss || isGiantCreature)
+				else if((creatureMonsterScript != null && creatureMonsterScript.isBoss) || isGiantCreature)
 				{
 					sceneColtrol.SetAllMonsterForceDead(this);
 					if(SingleInstance<BattleStageManager>.Instance.stageMode == BattleStageMode.AdventDungeon)

@@ -263,7 +263,7 @@ public class CreatureCardShop : Common_Cached
                 MinRarityCheck = 3;
 
             //소환구슬일경우에는 보상이 여러개일수 있기때문에 보상아이템중 최고등급에서 플레이어 소환 등급 -1 을 하여 등급차이를 구한다.
-            int Check_CloneValue = CurrenRarity - userPull.MinRarity + 1;
+            int Check_CloneValue = CurrenRarity - MinRarityCheck + 1;
 
             //가져온 등급차이를 이용하여 확률값을 구한다.
             List<int> RareLst = SingleInstance<ClientDataManager>.Instance.GetSummonEffect_Rate(Check_CloneValue);

@@ -113,6 +113,7 @@ public class CreatureSummon : Item {
 		
 		switch (InfoData.LockType)
 		{
+		case ENUM_SUMMON_LOCK_TYPE.NONE:
 		case ENUM_SUMMON_LOCK_TYPE.FREE:			// 오픈
 			IsEnable = false;
 			break;

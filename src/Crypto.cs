@@ -117,7 +117,7 @@ public class Crypto
             xBuff = ms.ToArray();
         }
 
-        return System.Text.Encoding.UTF8.GetString(xBuff);
+        return System.Text.Encoding.UTF8.GetString(xBuff).TrimEnd('\0');
     }
 
 }

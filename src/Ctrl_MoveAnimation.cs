@@ -19,6 +19,7 @@ public class Ctrl_MoveAnimation : MonoBehaviour
 	public float m_fSpd = 1f;
 	private ANI_STATUS m_aniStatus = ANI_STATUS.IDDLE;
 	private bool bIsSwap = false;
+	private Coroutine m_coMove = null;
 
 	public GameObject[]	f_goFinDeActives;
 	public BoxCollider[]	f_compFinDeActives;
@@ -74,10 +75,11 @@ public class Ctrl_MoveAnimation : MonoBehaviour
 			m_fSpd = _spd;
 		}
 		
-		// StopCoroutine with a new enumerator does not stop the one running, so a repeat call runs
-		// two movements at once.
-		StopCoroutine( MoveAni() );
-		StartCoroutine( MoveAni() );
+		// A repeat call stops the running movement before starting a new one.
+		if( m_coMove != null ){
+			StopCoroutine( m_coMove );
+		}
+		m_coMove = StartCoroutine( MoveAni() );
 	}
 	
 	IEnumerator MoveAni()

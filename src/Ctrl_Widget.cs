@@ -11,21 +11,25 @@ public class Ctrl_Widget : Ctrl_Class
     public bool bUseDisableColor = false;
     public Color color;
     public Color colorBefore;
+    private Color[] mColorsBefore;
 
     public void Awake()
     {
         // An unset array falls back to every UIWidget below this object.
-        if(mWidgets == null)
+        if(mWidgets == null || mWidgets.Length == 0)
             mWidgets = GetComponentsInChildren<UIWidget>();
     }
 
     public void OnEnable()
     {
+        if (mColorsBefore == null || mColorsBefore.Length != mWidgets.Length)
+            mColorsBefore = new Color[mWidgets.Length];
         for (int i = 0; i < mWidgets.Length; i++)
         {
-            // Only one colour is kept, so on disable every widget gets the last widget's original
-            // colour.
+            // Each widget's original colour is kept, so on disable every widget gets its own
+            // colour back.
             colorBefore = mWidgets[i].color;
+            mColorsBefore[i] = colorBefore;
             mWidgets[i].color = color;
         }
     }
@@ -40,7 +44,7 @@ public class Ctrl_Widget : Ctrl_Class
         {
             for (int i = 0; i < mWidgets.Length; i++)
             {
-                mWidgets[i].color = colorBefore;
+                mWidgets[i].color = mColorsBefore[i];
             }
         }
     }

@@ -50,7 +50,7 @@ public class DragonArea : MonoBehaviour
 		{
 			this.boneSpriteArr[i].spriteName = CommonNew.StrBuilder1.AppendFormat("dragon_part_gray{0}", i + 1).ToString();
 			Transform cachedTransform = this.boneSpriteArr[i].cachedTransform;
-			this.boneDataOnEffectList.Add(new DragonArea.BoneData(cachedTransform.localPosition, cachedTransform.localRotation.z, this.boneSpriteArr[i], this.boneSpriteArr[i].cachedTransform));
+			this.boneDataOnEffectList.Add(new DragonArea.BoneData(cachedTransform.localPosition, cachedTransform.localEulerAngles.z, this.boneSpriteArr[i], this.boneSpriteArr[i].cachedTransform));
 		}
 		// The scattered poses are hard-coded for exactly 12 bones; if boneSpriteArr has fewer,
 		// Start throws here.
@@ -267,8 +267,7 @@ public class DragonArea : MonoBehaviour
 		}
 		float lerpTime = this.actionDuration * speedRate;
 		float currentLerpTime = 0f;
-		// Reads the quaternion z component, not an Euler angle, while endValue is in degrees.
-		float startValue = targetData.targetTransform.localRotation.z;
+		float startValue = targetData.targetTransform.localEulerAngles.z;
 		float endValue = targetData.toRotate;
 		for (;;)
 		{

@@ -198,18 +198,15 @@ public class EffectObject : PrefabBasic
         Transform targetOtherTransform = null;
         if (isGuided)
         {
-            targetOtherTransform = otherCreature.creatureTransform;
-
-            endPos = new Vector3(0, 0, 0);
-
             if (otherCreature != null)
             {
+                targetOtherTransform = otherCreature.creatureTransform;
                 endPos = UpdateTargetCreaturePos(otherCreature);
             }
             else
             {
-                endPos = otherCreature.creatureTransform.localPosition;
-                targetOtherTransform = otherCreature.creatureTransform;
+                // Without a creature to follow, the throw flies to the given end point.
+                isGuided = false;
             }
         }
 
@@ -353,7 +350,7 @@ public class EffectObject : PrefabBasic
                 // Reaching the end point early in the lead-out also ends the throw and fires the
                 // delegate.
                 if (isAutoRemove && CheckPointtoPointFinish(targetTransform.localPosition, endPos, minimiDelegate))
-                    break;
+                    yield break;
 
                 bool isFinish = false;
 

@@ -1335,7 +1335,7 @@ public class ThrowObject : PrefabBasic
                 if (isAutoRemove == true)
                 {
                     if (CheckPointtoPointFinish(targetTransform.localPosition, endPos, finishDelegate))
-                        break;
+                        yield break;
                 }
 
                 bool isFinish = false;

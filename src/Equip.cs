@@ -676,7 +676,7 @@ public class Equip : Item
 
     /// <summary>
     /// The option lists are copied so that the clone can change them on its own. The cloned options
-    /// still point their Parent at the source equip.
+    /// point their Parent at the copy.
     /// </summary>
     public override object Clone()
     {
@@ -688,6 +688,7 @@ public class Equip : Item
         for ( int i = 0; i < Copy.OptionList.Count; ++i)
         {
             TempList.Add(Copy.OptionList[i].Clone() as Option);
+            TempList[i].Parent = Copy;
         }
         Copy._OptionList = TempList;
         // TempOption 깊은 복사
@@ -695,6 +696,7 @@ public class Equip : Item
         for (int i = 0; i < Copy.TempOptionList.Count; ++i)
         {
             TempList.Add(Copy.TempOptionList[i].Clone() as Option);
+            TempList[i].Parent = Copy;
         }
         Copy._TempOptionList = TempList;
         return Copy;

@@ -42,8 +42,8 @@ public class EyeEffect : Common_Cached
 	}
 
 	/// <summary>
-	/// Only the first call builds the overlay; a call while it exists only restarts the effect, and
-	/// it replaces no callback, touch flag or event type.
+	/// Only the first call builds the overlay; a call while it exists restarts the effect and
+	/// replaces the event type, but not the callback or touch flag.
 	/// </summary>
 	public static void ShowEffect(EyeEffectKind kind, System.Action call, bool isPrevent, int eventInfo = 0)
 	{
@@ -84,6 +84,10 @@ public class EyeEffect : Common_Cached
 
 			// Kept across level loads; only EndEffectFinishCall destroys it.
 			DontDestroyOnLoad(parentObject);
+		}
+		else
+		{
+			eventType = eventInfo;
 		}
 
 		SetEyeEffect(kind);

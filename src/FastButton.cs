@@ -62,12 +62,14 @@ public class FastButton : Common_Cached
         {
             case BattleSpeedKind.X1:
                 toSpeed = BattleSpeedKind.X2;
-                buttonOnEffect.StartEffect(50);
+                if (buttonOnEffect != null)
+                    buttonOnEffect.StartEffect(50);
                 isButtonStatus = true;
                 break;
             case BattleSpeedKind.X2:
                 toSpeed = BattleSpeedKind.X1;
-                buttonOnEffect.StopEffect();
+                if (buttonOnEffect != null)
+                    buttonOnEffect.StopEffect();
                 isButtonStatus = false;
                 break;
         }

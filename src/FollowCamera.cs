@@ -179,7 +179,7 @@ public class FollowCamera : Common_Cached
         }
         else
         {
-            fZcam = fZcamConst;
+            fZcam = fZcamRecover;
         }
 
         // Same easing for height but without timeScale, so the height keeps recovering while the
@@ -1180,11 +1180,11 @@ public class FollowCamera : Common_Cached
             // The lerp uses raw timer, not the eased t, so the move is linear over one second and
             // the eased value goes unused.
             float changeValue = Mathf.Lerp(nowX, toX, timer);
-            Vector3 basicPos = new Vector3(nowX, cacheTramsformInfo.localPosition.y, 0f);
+            Vector3 basicPos = new Vector3(toX, cacheTramsformInfo.localPosition.y, 0f);
 
             cacheTramsformInfo.localPosition = new Vector3(changeValue, cacheTramsformInfo.localPosition.y, 0f);
 
-            // The loop ends when the camera is within 5 units of its starting x, so x tracking is
+            // The loop ends when the camera is within 5 units of its target x, so x tracking is
             // turned off once it has settled there.
             if (Vector3.Distance(basicPos, cacheTramsformInfo.localPosition) < 5f)
             {

@@ -36,7 +36,7 @@ public class CustomEvent
         {
             // Caches the target's GameObject on first use; a destroyed target compares equal to
             // null and is fetched again.
-            if (this.cachedGameObj == null)
+            if (this.cachedGameObj == null && this.eventdelegate.target != null)
             {
                 this.cachedGameObj = this.eventdelegate.target.gameObject;
             }
@@ -52,7 +52,7 @@ public class CustomEvent
     {
         get
         {
-            return this.CachedGameObj.activeInHierarchy;
+            return this.CachedGameObj != null && this.CachedGameObj.activeInHierarchy;
         }
     }
 
@@ -73,21 +73,23 @@ public class FunctionReserver : MonoSingleInstance<FunctionReserver>
     /// </summary>
     private void Update()
     {
-        for (int i = 0; i < this.UpdateList.Count; i++)
+        List<CustomEvent> list = new List<CustomEvent>(this.UpdateList);
+        this.UpdateList.Clear();
+        for (int i = 0; i < list.Count; i++)
         {
             // Events whose object is inactive in the hierarchy are discarded, not retried next
             // frame.
-            if (this.UpdateList[i].bIsActive)
+            if (list[i].bIsActive)
             {
-                this.UpdateList[i].Execute();
+                list[i].Execute();
             }
         }
-        this.UpdateList.Clear();
     }
 
     private void LateUpdate()
     {
         // Coroutines start before plain late-update calls reserved for the same frame.
+        int lateCount = this.lateUpdateList.Count;
         for (int i = 0; i < this.CorutineListLateUpdate.Count; i++)
         {
             if (this.CorutineListLateUpdate[i].bIsActive)
@@ -95,7 +97,7 @@ public class FunctionReserver : MonoSingleInstance<FunctionReserver>
                 this.CorutineListLateUpdate[i].Coroutine();
             }
         }
-        for (int i = 0; i < this.lateUpdateList.Count; i++)
+        for (int i = 0; i < lateCount; i++)
         {
             if (this.lateUpdateList[i].bIsActive)
             {

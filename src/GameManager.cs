@@ -902,7 +902,7 @@ public class GameManager : SingleInstance<GameManager>
 	
 	public bool IsCheckInput(string Id)
 	{
-		return IDRegex.IsMatch(Id);
+		return InputRegex.IsMatch(Id);
 	}
 	
 	/** 게임 버전 체크...?? **/

@@ -620,7 +620,7 @@ public class GateDefenseInterface : Common_Cached
 	
 	void OnDisable()
 	{
-		if(SingleInstance<PlayGameManager>.Instance.IsEnableGateAutoSkill == true)
+		if(SingleInstance<PlayGameManager>.Instance.IsEnableGateAutoSkill == false)
 		{
 			SingleInstance<GameManager>.Instance.IsAutoStatus = bPreeAutoStatus;
 		}

@@ -12,7 +12,7 @@ public class GiantBattle_BurstAlert_ExplainObj : MonoBehaviour
 
 	private TimeChecker timeChecker = new TimeChecker(0.7f);
 
-	private void Start()
+	private void OnEnable()
 	{
 		this.c_Sprite = base.GetComponentInChildren<UISprite>();
 		base.StartCoroutine(this.CheckAndShowSpriteMove());

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Wraps one requesting User. DataNo comes from a static counter and is unique per run.
 /// </summary>
-public class GuildRequestUserData : MonoBehaviour 
+public class GuildRequestUserData
 {
 	static int DataNoOrder = 0;
 	int _DataNo;

@@ -28,9 +28,8 @@ public class GuildShop
             {
                 GuildGradeCountDic.Add(Grade, 0);
             }
-            // _MinimumGrade starts at 0 and is only ever lowered by Mathf.Min, so it stays 0
-            // unless a key is negative.
-            this._MinimumGrade = Mathf.Min(this._MinimumGrade, Grade);
+            // _MinimumGrade takes the first grade key, then the lowest of the keys.
+            this._MinimumGrade = (i == 0) ? Grade : Mathf.Min(this._MinimumGrade, Grade);
             GuildGradeCountDic[Grade] = itemCount[i].AsInt;
         }
         this._LimitBeyondLevel = (int)row["beyond_level"];
@@ -113,9 +112,8 @@ public class GuildShop
             }
             isEnableBeyond = true;
         }        
-        // This reads user.GuildData without the null checks above, so a null user or null guild
-        // data throws here.
-        string GradeName = SingleInstance<StringManager>.Instance.getString("GuildGradeName" + (int)user.GuildData.Grade);
+        // The grade name is empty when there is no user or no guild data.
+        string GradeName = (user != null && user.GuildData != null) ? SingleInstance<StringManager>.Instance.getString("GuildGradeName" + (int)user.GuildData.Grade) : string.Empty;
         var Str = CommonNew.StrBuilder;
         if (isEnableGrade == false)
         {           

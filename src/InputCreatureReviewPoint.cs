@@ -44,12 +44,11 @@ public class InputCreatureReviewPoint : MonoBehaviour, IUsePointGrade {
 		this.Creature.SendReviewPoint(this.iPoint);
 	}
 	/// <summary>
-	/// Starts the picker on the character's current average. The float is formatted with ToString
-	/// and then parsed as an int, so a fractional average such as "3.5" throws.
+	/// Starts the picker on the character's current average, rounded to the nearest whole star.
 	/// </summary>
 	public void OnEnable() {
 		if (this.Creature != null) {
-			this.ClickStar(this.Creature.PointGrade.ToString());
+			this.ClickStar(Mathf.RoundToInt(this.Creature.PointGrade).ToString());
 		}
 	}
 }

@@ -11,7 +11,13 @@ public class InstancePrefab : Common_Cached
 	public List<GameObject> goGameObjectList = new List<GameObject>();
 	public void Start()
 	{
-		// The references are cleared but the objects spawned before are not destroyed.
+		// The objects spawned before are destroyed, then the references are cleared.
+		for (int i = 0; i < goGameObjectList.Count; ++i)
+		{
+			if (goGameObjectList[i] == null) continue;
+			if (Application.isPlaying) Destroy(goGameObjectList[i]);
+			else DestroyImmediate(goGameObjectList[i]);
+		}
 		goGameObjectList.Clear();
 		for (int i = 0; i< goFrefabList.Count; ++i)
 			goGameObjectList.Add(NGUITools.AddChild(gameObject, goFrefabList[i]));

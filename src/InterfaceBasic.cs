@@ -77,6 +77,18 @@ public class InterfaceBasic : Common_Cached
         {
             StopCoroutine("UpdatBbuttonPushStatus");
             SingleInstance<BattleDataManager>.Instance.getSceneControl().skillRangeEffect.SetStopView();
+
+            if (prevSkillButtonStatus == UIButtonColor.State.Pressed)
+            {
+                SingleInstance<BattleDataManager>.Instance.isSkillRangeStatus = false;
+
+                if (!SingleInstance<BattleDataManager>.Instance.isSkillReadyStopIng)
+                {
+                    SingleInstance<BattleDataManager>.Instance.AllGameTimeScale = 1;
+                }
+            }
+
+            prevSkillButtonStatus = UIButtonColor.State.Normal;
         }
 	}
 

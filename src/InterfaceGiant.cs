@@ -218,10 +218,10 @@ public class InterfaceGiantArea : Common_Cached
 					SoulLabel.text = labelString;
 				}
 
-				// Maps 0..9 onto fill 0..1: (100 / 9) * soul * 0.1, e.g. soul 4.5 gives 0.5.
+				// Maps 0..9 onto fill 0..1: (100 / 9) * soul * 0.01, e.g. soul 4.5 gives 0.5.
 				float defaultValue = 100f / maxValue;
 				float checkValue = defaultValue * soulValue;
-				checkValue *= 0.1f;
+				checkValue *= 0.01f;
 				// Stops the running tween first so two tweens never fight over the same fill.
 				this.StopCoroutine ("SoulGageAmountRator");
 				this.StartCoroutine ("SoulGageAmountRator", checkValue);
@@ -585,12 +585,15 @@ public class InterfaceGiantArea : Common_Cached
 		if (true == isGiantOn)
 		{
 			// Giant Mode On
+			this.StopCoroutine ("UpdateGiantStatus");
+			this.StartCoroutine ("UpdateGiantStatus");
 			SwitchGiantSoulAndHp(EnumSwitchGiant.HpView);
 			SwitchGiantButtonMode(EnumSwitchGiant.TimerView);
 		}
 		else
 		{
 			// Giant Mode Off
+			this.StopCoroutine ("UpdateGiantStatus");
 			SwitchGiantSoulAndHp(EnumSwitchGiant.SoulView);
 			SwitchGiantButtonMode(EnumSwitchGiant.ButtonView);
 		}

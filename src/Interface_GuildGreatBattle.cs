@@ -419,12 +419,12 @@ public class Interface_GuildGreatBattle : Common_Init {
             #endregion
 
             // The gauge value runs 0..9 and is shown as value*10 in the label. Fill is value *
-            // (100/9) * 0.1, which is about value/9 * 1.11, so it reaches 1.0 at a value of about
-            // 8.1. Example: 4.5 gives 4.5 * 11.11 * 0.1 ≈ 0.5.
+            // (100/9) * 0.01, which is value/9, so it reaches 1.0 at a value of
+            // 9. Example: 4.5 gives 4.5 * 11.11 * 0.01 ≈ 0.5.
             float toPercent = 100 / currentMaxLimit;
 
             float realTargetPercent = currentSoulValue * toPercent;
-            realTargetPercent *= 0.1f;
+            realTargetPercent *= 0.01f;
 
             if ( isAliance ) {
 

@@ -440,7 +440,7 @@ public class Rumble_Interface : Common_Cached
 
             float criteriaValue = 100f / criteria;
             float toValue = soulGageValue * criteriaValue;
-            toValue *= 0.1f;
+            toValue *= 0.01f;
 
             // Stops any gauge animation still running, so two animations never write the same
             // sprite.

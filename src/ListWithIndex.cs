@@ -14,12 +14,11 @@ public class ListWithIndex<T>
     {
         get 
         {
-            // Pulls the index back by only one step when it has run past the end, never below 0.
-            // After a single removal it lands on the new last item; after several removals it can
-            // still be out of range.
+            // Pulls the index back to the last item when it has run past the end, never below 0.
+            // After any number of removals it lands on the new last item.
             if (this.iIndex >= this.arrays.Count)
             {
-                --this.iIndex;
+                this.iIndex = this.arrays.Count - 1;
                 if (this.iIndex < 0)
                 {
                     this.iIndex = 0;

@@ -314,6 +314,17 @@ public class MonsterInfoAlert : Common_Cached
 		inAni0.Add("position", 			StartEdgeRightPos);							
 		inAni0.Add("delay",				inDelayTime);							
 		inAni0.Add("oncompleteparams", 	EdgeRight.cachedGameObject);
+
+		Hashtable inAniBg = (Hashtable)Param.Clone();
+		inAniBg.Add("position", 		StartBgLineSpritePos);
+		inAniBg.Add("delay",			inDelayTime);
+		iTween.MoveTo(BgLineSprite.cachedGameObject, inAniBg);
+
+		Hashtable inAniLine = (Hashtable)Param.Clone();
+		inAniLine.Add("position", 		StartTextLineSpritePos);
+		inAniLine.Add("delay",			inDelayTime);
+		iTween.MoveTo(TextLineSprite.cachedGameObject, inAniLine);
+
 		inDelayTime += inOverDelayTime;
 		iTween.MoveTo(EdgeRight.cachedGameObject, inAni0);								
 

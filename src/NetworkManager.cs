@@ -374,6 +374,9 @@ public class NetworkManager : SingleInstance<NetworkManager>
             }
         }
 
+        if ( !isSuccess && wwwEx.WWWLoading )
+            PopupInstance<Popup_Loading>.Hide();
+
         if ( !isSuccess )
             PopupInstance<Popup_Message>.Show().setMessage( SingleInstance<StringManager>.Instance.getBuildString( "MessageDataError" ), null );
 

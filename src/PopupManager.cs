@@ -367,7 +367,10 @@ public class PopupManager : SingleInstance<PopupManager>
         // Iterates over a copy because each exit removes its popup from the list.
         foreach (PopupScript popup in this.PopupList.ToArray())
         {
-			popup.Popup.ClickExit (IsImmediate);
+			if (popup.Popup != null)
+			{
+				popup.Popup.ClickExit (IsImmediate);
+			}
 		}
 	}
 

@@ -58,6 +58,8 @@ public class Popup_AdventDungeonEnter : PopupInstance<Popup_AdventDungeonEnter> 
     public void SetPopup(AdventTower _Tower, AdventDungeonData _DungeonData) {
         mEnterType = E_EnterType.Tower;
         mAdventTower = _Tower;
+        adventBossData = null;
+        iBossId = 0;
 
         staminaInfo = _DungeonData;
         SetAtribute(_Tower._myAtribute);
@@ -91,8 +93,7 @@ public class Popup_AdventDungeonEnter : PopupInstance<Popup_AdventDungeonEnter> 
     }
 
     /// <summary>
-    /// The current boss is set before the enter check; on a tower entry adventBossData may be null
-    /// or left over from an earlier boss entry.
+    /// The current boss is set before the enter check; on a tower entry adventBossData is null.
     /// </summary>
     public void OnClickEnter() {
         SingleInstance<SpecialDungeonMgr>.Instance.GetAdventDungeon().SetCurrentBoss(adventBossData);

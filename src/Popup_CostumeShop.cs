@@ -99,7 +99,7 @@ public class Popup_CostumeShop : PopupInstance<Popup_CostumeShop> {
 				}
 			}
 		});
-        m_ultiScroll.InvalidateList(m_listCostume, true);
+        m_ultiScroll.InvalidateList(m_listCostume, IsReset);
     }
 #endregion
 

@@ -380,6 +380,7 @@ public class Popup_CreatureBook : PopupInstance<Popup_CreatureBook>
     void onClickFixedSummon()
     {
         Creature TempUserChar = UserChar;
+        UserChar = null;
         base.onClickExit();
     }
 

@@ -279,7 +279,7 @@ public class Popup_CreatureCostumeInfo : PopupInstance<Popup_CreatureCostumeInfo
 		else if (_costumeCard.GetCostume().getCostumeStatus(UserChar) == CreatureCostume.ENUM_COSTUME_STATUS.ENABLE)
 		{
 			c_btnBuy.cachedGameObject.SetActive(false);
-			c_btnEquip.cachedGameObject.SetActive(_costumeCard.GetCostume().CostumeNo != m_CostumeTempOrigin.CostumeNo);
+			c_btnEquip.cachedGameObject.SetActive(m_CostumeTempOrigin == null || _costumeCard.GetCostume().CostumeNo != m_CostumeTempOrigin.CostumeNo);
 			c_btnCantEquip.cachedGameObject.SetActive(false);
 		}
 		else if (_costumeCard.GetCostume().getCostumeStatus(UserChar) == CreatureCostume.ENUM_COSTUME_STATUS.DENY)

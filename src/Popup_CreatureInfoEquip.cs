@@ -271,8 +271,8 @@ public class Popup_CreatureInfoEquip : PopupInstance<Popup_CreatureInfoEquip>
 				{
 					// The flag makes ResponseEquipClear go on to equip SelectedEquip once the paid
 					// clear succeeds.
-					this.clearAndEquip = true;
 					this.onClickClear();
+					this.clearAndEquip = true;
 				}),
 				new Popup_Guide.GuideBtnData(SingleInstance<StringManager>.Instance.getString("CreatureInfoEquipEquippedGuideBtn2"), delegate
 				{
@@ -291,6 +291,7 @@ public class Popup_CreatureInfoEquip : PopupInstance<Popup_CreatureInfoEquip>
 	{
 		// Assumes an item is equipped; the clear button only shows when the equipped cell is
 		// active.
+		this.clearAndEquip = false;
 		Equip userEquip = this.EquippedEquip.UserEquip;
 		Popup_Confirm confirmPopup = PopupInstance<Popup_Confirm>.Show();
 		confirmPopup.setPopupConfirmPrice(userEquip.ItemName, Color.white, SingleInstance<StringManager>.Instance.getString("CreatureInfoEquipEquippedClear"), SingleInstance<StringManager>.Instance.getString("CreatureInfoEquipEquippedClearBtn"), new Action(this.ResponseClickClear), Item.ENUM_ITEM_BUY_TYPE.GOLD, (float)userEquip.EquipClearPrice, 1);
@@ -300,8 +301,8 @@ public class Popup_CreatureInfoEquip : PopupInstance<Popup_CreatureInfoEquip>
 	{
 		Equip userEquip = this.EquippedEquip.UserEquip;
 
-		// Nothing is sent when gold is short; clearAndEquip then stays set until a later clear
-		// response uses it.
+		// Nothing is sent when gold is short; clearAndEquip then stays set until the next clear
+		// confirm is opened.
 		if (MonoSingleInstance<AccountManager>.Instance.checkForResource(Item.ENUM_ITEM_BUY_TYPE.GOLD, userEquip.EquipClearPrice, true))
 		{
 			Dictionary<string, string> parameters = new Dictionary<string, string>();

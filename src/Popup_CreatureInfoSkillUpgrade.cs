@@ -140,8 +140,7 @@ public class Popup_CreatureInfoSkillUpgrade : PopupInstance<Popup_CreatureInfoSk
 
 	protected override void onUse() {
 		base.onUse();
-		IsEventChange = false;
-		IsPreventChangeEvent = false;
+		ResponseUpgradeEnd(false);
 	}
 	protected override void onNotUse() {
 		base.onNotUse();

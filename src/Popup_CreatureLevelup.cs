@@ -1144,7 +1144,7 @@ public class Popup_CreatureLevelup : Popup_UpDownAnimation<Popup_CreatureLevelup
 	/// </summary>
 	private bool checkMaterialEnable(Creature materialCreature)
 	{
-		int materialExp = getMatrialExp(materialCreature);
+		int materialExp = materialCreature.CharRarity <= materialAsExpArr.Length ? getMatrialExp(materialCreature) : 0;
 		int materialTotalExp = 0;
 		
 		for (int i = 0; i < MaterialList.Count; ++i)

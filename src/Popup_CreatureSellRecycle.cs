@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Same flow as the gold sale, but the picks are recycled for recycle currency and the price grows
@@ -59,9 +60,9 @@ public class Popup_CreatureSellRecycle : PopupInstance<Popup_CreatureSellRecycle
         }
 
         // Throws if any weight is not a parseable float.
-        priceWeight1 = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("CreatureRecycleSellWeight1"));
-        priceWeight2 = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("CreatureRecycleSellWeight2"));
-        priceWeight3 = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("CreatureRecycleSellWeight3"));
+        priceWeight1 = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("CreatureRecycleSellWeight1"), CultureInfo.InvariantCulture);
+        priceWeight2 = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("CreatureRecycleSellWeight2"), CultureInfo.InvariantCulture);
+        priceWeight3 = float.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("CreatureRecycleSellWeight3"), CultureInfo.InvariantCulture);
 	}
 
     protected override void onStart()

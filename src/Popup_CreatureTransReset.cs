@@ -71,8 +71,9 @@ public class Popup_CreatureTransReset : PopupInstance< Popup_CreatureTransReset 
 				this.selectedBtn = null;
 				// Clearing selectedBtn first forces onClickOptionBtn past its same-button check,
 				// so the first button is always reselected and selectedType refreshed. If no other
-				// option exists, the first button is hidden and selectedType takes its stale type.
-				this.onClickOptionBtn( OptionList[0] );
+				// option exists, nothing is selected and reset does nothing.
+				if(availables.Count > 0)
+					this.onClickOptionBtn( OptionList[0] );
 			}
 		}
 	}
@@ -146,6 +147,7 @@ public class Popup_CreatureTransReset : PopupInstance< Popup_CreatureTransReset 
 
 	void onClickReset()
 	{
+		if(this.selectedBtn == null) return;
 		float cost = int.Parse(SingleInstance<ClientDataManager>.Instance.getClientData("CreatureTransRestCostWeight")) * this._targetCreature.CharRarity;
 		// The balance is checked only on the client; the server response is not inspected before
 		// the success message.

@@ -613,10 +613,9 @@ public class Popup_CreatureTransmission : PopupInstance<Popup_CreatureTransmissi
 		if(cell.UserCreature == null)
 		{ return; }
 		
-		// Detaching returns the material to the bag, so it is refused when the list count equals
-		// CreatureMax. CreatureList excludes the target and is filtered, so this compares against
-		// a subset of the bag.
-		if ( CreatureList.Count == MonoSingleInstance<AccountManager>.Instance.Player.Bag.CreatureMax)
+		// Detaching returns the material to the bag, so it is refused when the bag's full creature
+		// count has reached CreatureMax, regardless of any filter on the shown list.
+		if ( MonoSingleInstance<AccountManager>.Instance.Player.Bag.CreatureList.Count >= MonoSingleInstance<AccountManager>.Instance.Player.Bag.CreatureMax)
 		{
 			PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("MessageBagFull"));
 			return;

@@ -114,12 +114,14 @@ public class Popup_EquipUpgrade : PopupInstance<Popup_EquipUpgrade>
 				float equipNowExpPercent = getEquipNowExpPercent(UserUpgradeEquip);
 				EquipNowUpgradeExpSprite.fillAmount = equipNowExpPercent;
 				EquipResultUpgradeExpSprite.fillAmount = equipNowExpPercent;
-				// The else branch indexes past the label array's length, so it is only reachable
-				// without throwing while the option count is within EquipOptionLabel.Length.
-				for (i = 0; i < UserUpgradeEquip.OptionList.Count; i++)
+				// Labels past the item's option count are hidden; options past the label count
+				// are not shown.
+				for (i = 0; i < EquipOptionLabel.Length; i++)
 				{
-					if (EquipOptionLabel.Length > i)
+					if (UserUpgradeEquip.OptionList.Count > i)
 					{
+						EquipOptionLabel[i].cachedGameObject.SetActive(true);
+						EquipOptionValueLabel[i].cachedGameObject.SetActive(true);
 						EquipOptionLabel[i].text = UserUpgradeEquip.OptionList[i].OptionName;
 						EquipOptionValueLabel[i].text = UserUpgradeEquip.OptionList[i].OptionValueComment;
 					}

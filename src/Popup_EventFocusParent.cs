@@ -46,6 +46,7 @@ public class Popup_EventFocusParent<T> : PopupInstance<T> where T : Popup_EventF
 		{
 
 			private int _PanelOriginDepth;
+			private int _PanelOriginSortingOrder;
 			private UIPanel _panel;
 			
 			protected EventObjectPanel()
@@ -55,15 +56,16 @@ public class Popup_EventFocusParent<T> : PopupInstance<T> where T : Popup_EventF
 			public EventObjectPanel(UIPanel panel)
 			{
 				_panel = panel;
-				_PanelOriginDepth  = panel.sortingOrder;
+				_PanelOriginDepth  = panel.depth;
+				_PanelOriginSortingOrder = panel.sortingOrder;
 			}
 			
 			/// <summary>
-			/// Writes the saved sortingOrder back into both sortingOrder and depth.
+			/// Writes the saved sortingOrder and depth back into the panel.
 			/// </summary>
 			public void Rollback()
 			{
-				_panel.sortingOrder = _PanelOriginDepth;
+				_panel.sortingOrder = _PanelOriginSortingOrder;
 				_panel.depth = _PanelOriginDepth;
 			}
 		}
@@ -135,8 +137,8 @@ public class Popup_EventFocusParent<T> : PopupInstance<T> where T : Popup_EventF
 		{
 			_Type = ENUM_EVENT_TYPE.ORIGIN;
 			BeforeParent = Obj.transform.parent;
-			// ORIGIN moves the real object under the focus panel. Panel sortingOrder values are
-			// stored first so RollBack can reset them.
+			// ORIGIN moves the real object under the focus panel. Panel depth and sortingOrder
+			// values are stored first so RollBack can reset them.
 			Obj.transform.parent = Parent;
 
 			UIPanel[] panels = Obj.GetComponentsInChildren<UIPanel>(true);

@@ -55,7 +55,6 @@ public class AdventBossAltar : MonoBehaviour, IUsePrcieValue
 	void OnEnable()
 	{
 		CheckThereBoss();
-		StartCoroutine(IncreaseValue());
 	}
 
 	void Start()
@@ -124,6 +123,8 @@ public class AdventBossAltar : MonoBehaviour, IUsePrcieValue
 
 	#region Summon Percent Value
 
+	Coroutine increaseRoutine;
+
 	// 일반 뽑기 확률 올리는 거
 	IEnumerator IncreaseValue()
 	{
@@ -180,8 +181,8 @@ public class AdventBossAltar : MonoBehaviour, IUsePrcieValue
 
 		mAdventDungeonData.BossData.AnimationType = null;
 
-		StopCoroutine(IncreaseValue());
-		StartCoroutine(IncreaseValue());
+		if(increaseRoutine != null) StopCoroutine(increaseRoutine);
+		increaseRoutine = StartCoroutine(IncreaseValue());
 
 		// 보스 지역 아직 나오지 않음
 		if(false == mAdventDungeonData.BossData.bIsBossApear)

@@ -36,6 +36,7 @@ public class Popup_GiantBattle : Popup_Battle<Popup_GiantBattle>
     List<Cell_ItemDefaultInfo> RewardCellList;
     //라우틴 (시간)갱신    
     bool IsEnableRoutine = false;
+    Coroutine timeRoutine;
 
     //코-오퍼 선택 콜라이더
     public BoxCollider f_colliderFriendPopup;
@@ -174,10 +175,9 @@ public class Popup_GiantBattle : Popup_Battle<Popup_GiantBattle>
 
         if (IsEnableRoutine == true)
         {
-            // StopCoroutine with a new enumerator instance does not stop the running one, so
-            // several timer loops can run at the same time.
-            StopCoroutine(TimeCoroutine());
-            StartCoroutine(TimeCoroutine());
+            // The running timer loop is stopped before a new one starts.
+            if (timeRoutine != null) StopCoroutine(timeRoutine);
+            timeRoutine = StartCoroutine(TimeCoroutine());
         }
     }
 
@@ -334,8 +334,9 @@ public class Popup_GiantBattle : Popup_Battle<Popup_GiantBattle>
                 RewardCellList[i].UserObj = targetReward1;
             }
         }
-        // Each view response starts another timer loop alongside any that are already running.
-        StartCoroutine(TimeCoroutine());
+        // Each view response replaces the running timer loop with a new one.
+        if (timeRoutine != null) StopCoroutine(timeRoutine);
+        timeRoutine = StartCoroutine(TimeCoroutine());
         NGUIManager.WidgetsSort(GiantRemainTimeObj, 10, UIWidget.Pivot.Center);
     }
 

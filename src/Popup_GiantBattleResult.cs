@@ -124,13 +124,13 @@ public class Popup_GiantBattleResult : PopupInstance<Popup_GiantBattleResult>
 				// Hours are not wrapped at 24. For example, 90061 s shows as "25:01:01".
 				changeTimeValuieLabel.text = CommonNew.StrBuilder.AppendFormat(
 					"{0}:{1}:{2}",
-					(int)span.TotalHours, 
+					((int)span.TotalHours).ToString("00"), 
 					span.Minutes.ToString("00"), 
 					span.Seconds.ToString("00"))
 					.ToString();
 				
-				// This ends the loop only if the formatted text exactly matches "00:00:00". A
-				// single-digit hour renders as "0:00:00", which does not match.
+				// This ends the loop only if the formatted text exactly matches "00:00:00". Hours
+				// are padded to two digits, so zero time renders as "00:00:00".
 				if( changeTimeValuieLabel.text.CompareTo(strOverTime) == 0 )
 				{
 					this.isGiantTimeOver = true;
@@ -211,9 +211,6 @@ public class Popup_GiantBattleResult : PopupInstance<Popup_GiantBattleResult>
         trans.localPosition = new Vector3(0, -250f, 0f);
 
         double giantRemainTime = MonoSingleInstance<AccountManager>.Instance.Player.BattleGiantData.GiantRemainTime;
-        // The stored value is treated as an absolute end time, and this converts it to seconds
-        // left.
-        giantRemainTime -= SingleInstance<GameManager>.Instance.NowTime;
         StartCoroutine(this.TimeCoroutine(giantRemainTime));
     }
     
@@ -529,6 +526,7 @@ public class Popup_GiantBattleResult : PopupInstance<Popup_GiantBattleResult>
 
         StartCoroutine(TargetWigetsFadeInRator(hpAreaWidgets, 0.5f));
         StartCoroutine(TargetWigetsFadeInRator(rewardDataAreaWidgets, 0.5f));
+        StartCoroutine(TargetWigetsFadeInRator(remainTimeAreaWidgets, 0.5f));
 		// The fade has finished before the bar and counter start moving.
 		yield return new WaitForSeconds(0.5f);
 		StartCoroutine(SpriteAmountRator(giantHpSprite, startAmount, endAmount, 1f));

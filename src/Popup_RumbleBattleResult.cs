@@ -400,11 +400,11 @@ public class Popup_RumbleBattleResult : PopupInstance<Popup_RumbleBattleResult>
 
 	/// <summary>
 	/// There is no counting animation: the label jumps straight to endValue and startValue is not
-	/// used. The "#.#" format makes a value of 0 show as blank.
+	/// used. A value of 0 shows as 0.
 	/// </summary>
 	private IEnumerator ValueCountRator(UILabel targetLabel, string strFormat, int startValue, int endValue)
 	{
-		targetLabel.text = CommonNew.StrBuilder.AppendFormat(strFormat, endValue.ToString("#.#")).ToString();
+		targetLabel.text = CommonNew.StrBuilder.AppendFormat(strFormat, endValue.ToString("0")).ToString();
 		yield return null;
 	}
 }

@@ -63,13 +63,18 @@ public abstract class Popup_ScrollHorizonAnimation<T> : PopupInstance<T> where T
 			// releases the touch block.
 			ht.Add("delay", 0.1f * i);
 			ht.Add("position", PosList[i]);
-			// With no active cells no tween has a completion, so Popup_Prevent stays shown.
+			// With no active cells there is no tween, so the block is released after this loop.
 			if (i == PosList.Count - 1)
 			{
 				ht.Add("oncompletetarget", this.cachedGameObject);
 				ht.Add("oncomplete", "onFinishMoveEvent");
 			}
 			iTween.MoveTo(CellList[i].cachedGameObject, ht);
+		}
+
+		if (PosList.Count == 0)
+		{
+			onFinishMoveEvent();
 		}
 	}
 

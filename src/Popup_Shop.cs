@@ -548,7 +548,7 @@ public class Popup_Shop : PopupInstance<Popup_Shop>
 
     /// <summary>
     /// Clears the tab choice and undoes the bonus flags set on the shared shop items. Cash items
-    /// are not in this list.
+    /// are in this list too.
     /// </summary>
     protected override void onClickExit()
     { 
@@ -556,6 +556,7 @@ public class Popup_Shop : PopupInstance<Popup_Shop>
         FirstSelectTab = null;
 
         List<ResourceShop.ENUM_CURRENCY_TYPE> types = new List<ResourceShop.ENUM_CURRENCY_TYPE>();
+        types.Add(ResourceShop.ENUM_CURRENCY_TYPE.CASH);
         types.Add(ResourceShop.ENUM_CURRENCY_TYPE.GOLD);
         types.Add(ResourceShop.ENUM_CURRENCY_TYPE.STAMINA);
         types.Add(ResourceShop.ENUM_CURRENCY_TYPE.EVO_STONE);
@@ -572,7 +573,9 @@ public class Popup_Shop : PopupInstance<Popup_Shop>
                 // Only items that had a positive bonus were changed, so only those are reset.
                 if (currencyEventDic.ContainsKey(item.ItemNo) && currencyEventDic[item.ItemNo] > 0)
                 {
-                    item.BonusCount = 0;
+                    // A cash item goes back to its stored bonus, any other item to none.
+                    Dictionary<string, int> bonusData = SingleInstance<ClientDataManager>.Instance.getShopItemBonusData(item.ItemNo);
+                    item.BonusCount = bonusData != null ? bonusData["bonus_count"] : 0;
                     item.IsEnableEvent = false;
                 }
             }

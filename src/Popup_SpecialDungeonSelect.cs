@@ -131,12 +131,14 @@ public class Popup_SpecialDungeonSelect : PopupInstance<Popup_SpecialDungeonSele
 
 	/// <summary>
 	/// A missing key in the reply means no change: the dungeon counts as open only if the event
-	/// data cached before still holds that key. This checks fullDataEvent even for the advent key.
+	/// data cached before still holds that key. The advent key is checked against fullDataAdvent.
 	/// </summary>
 	private E_CACHED EventDungeonChangeInit( JSONNode obj, string key )
 	{
 		if( obj[ key ] == null )
 		{
+			if( key == "advent_dungeon" )
+				return ( SingleInstance<SpecialDungeonMgr>.Instance.fullDataAdvent != null && SingleInstance<SpecialDungeonMgr>.Instance.fullDataAdvent[ key ] != null ) ? E_CACHED.CHANGE_TRUE : E_CACHED.CHANGE_FALSE;
 			if( SingleInstance<SpecialDungeonMgr>.Instance.fullDataEvent != null && SingleInstance<SpecialDungeonMgr>.Instance.fullDataEvent[ key ] != null )
 				return E_CACHED.CHANGE_TRUE;
 			else

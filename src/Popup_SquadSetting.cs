@@ -150,8 +150,8 @@ public abstract class Popup_SquadSetting<T> : Popup_UpDownAnimation<T> where T :
 
         if (!OriginTeamTagList.ContainsKey(TeamType))
         {
-            // The snapshot array is sized by the currently selected team's slot count.
-            OriginTeamTagList.Add(TeamType, new Creature[JoinCreatureInfoList.Count]);
+            // The snapshot array is sized by this team's slot count.
+            OriginTeamTagList.Add(TeamType, new Creature[getJoinCreatureInfoList(TeamType).Count]);
             IsOriginTag = true;
         }
 

@@ -224,7 +224,8 @@ public class Popup_SummonResult : PopupInstance<Popup_SummonResult>
 			iRewardIndex++;
 		}
 
-		ShineForSummonCardResult();
+		if (bActiveShine)
+			ShineForSummonCardResult();
 		setReward(_RewardList, null, _RewardList.Count);
 	}
 

@@ -246,10 +246,10 @@ public class PrologueMaker : Common_Cached
 
         string strFile = string.Empty;
 
-        if(voiceDataList.Count > 0 )
+        if(voiceCount < voiceDataList.Count )
         {
-            // voiceCount is reset only in scene 8; replaying or stepping scenes out of order can
-            // move it past the 34 entries.
+            // voiceCount is reset in scenes 1 and 8; stepping scenes out of order can move it past
+            // the 34 entries, and then no voice plays.
             string[] strVoice = voiceDataList[voiceCount].Split(',');
 
             for( int i = 0 ; i < strVoice.Length ; ++i )
@@ -488,6 +488,7 @@ public class PrologueMaker : Common_Cached
 		case 1:
             m_iNextStoryIndex = 9;
             ClearPrologueObjs();
+            voiceCount = 0;
             yield return new WaitForSeconds(m_fTimeMustRest);
 
             StartCoroutine("VoiceTalkRator");

@@ -128,7 +128,8 @@ public class QuestBeginer
 	{
 		get
 		{
-			return this._QuickIndex >= this._QuestQuickList.Count;
+			List<List<QuestBeginer.QuestQuickData>> list = (this.LinkQuest != null && this._QuestLinkQuickList.Count > 0 && (this.IsLinkQuestComplete || this._IsQuestLinkStart)) ? this._QuestLinkQuickList : this._QuestQuickList;
+			return this._QuickIndex >= list.Count;
 		}
 	}
 

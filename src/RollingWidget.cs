@@ -46,6 +46,7 @@ public class RollingWidget : Common_Init
 			{
 				(rollingWidgetClone as UILabel).text = (rollingWidget as UILabel).text;
 			}
+			rollingWidgetClone.cachedGameObject.SetActive(true);
 			if(!isMoving)
 			{
 				startMove();
@@ -56,6 +57,8 @@ public class RollingWidget : Common_Init
 		{
 			rollingWidget.cachedTransform.localPosition = new Vector3(-1.0f*clipPanel.finalClipRegion.z*0.5f, rollingWidget.cachedTransform.localPosition.y, 0);
 			rollingWidgetClone.cachedGameObject.SetActive(false);
+			iTween.Stop(rollingWidget.cachedGameObject);
+			isMoving = false;
 		}
 	}
 

@@ -683,15 +683,17 @@ public class Rumble_Interface : Common_Cached
     }
 
     /// <summary>
-    /// Starts health polling, then a countdown for each side that begins at index 1.
+    /// Starts health polling, then a countdown beginning at index 1 for each side with a fighter waiting.
     /// </summary>
     public void StartRumbleBattleTimer()
     {
         SetRumbleHpUpdate();
         nextAlianceWaveInterfaceNo = 1;
         nextEnemyWaveInterfaceNo = 1;
-        StartCoroutine(rumbleTimerRator(nextAlianceWaveInterfaceNo, true));
-        StartCoroutine(rumbleTimerRator(nextEnemyWaveInterfaceNo, false));
+        if (nextAlianceWaveInterfaceNo < alianceList.Count)
+            StartCoroutine(rumbleTimerRator(nextAlianceWaveInterfaceNo, true));
+        if (nextEnemyWaveInterfaceNo < enemyList.Count)
+            StartCoroutine(rumbleTimerRator(nextEnemyWaveInterfaceNo, false));
     }
 
     /// <summary>

@@ -64,7 +64,7 @@ public class ScenarioBasicData
 		// settings below are still replaced.
 		if(!string.IsNullOrEmpty(toAction) && spineSkeleton.state.isExistAnimation(toAction) != null) 
         {
-            spineSkeleton.state.SetAnimation(0, toAction, isLoop);
+            spineSkeleton.state.SetAnimation(0, toAction, isLoop || animationCount > 1);
         }
 
 		isReoverAction = recoverAction;

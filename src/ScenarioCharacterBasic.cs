@@ -380,7 +380,7 @@ public class ScenarioCharacterBasic : PopupInstance<ScenarioCharacterBasic>
 	{
 		// A relative target is made absolute here because MoveHash and the move coroutine only
 		// work with absolute positions.
-		toPos = toPos + GetCharacterData(-1).spineTransform.localPosition;
+		toPos = toPos - GetCharacterData(-1).spineTransform.localPosition;
 		MoveHash(ScenarioMoveType.moveBy, GetCharacterData(-1), toPos, duration, easeType, false);
 	}
 
@@ -425,7 +425,6 @@ public class ScenarioCharacterBasic : PopupInstance<ScenarioCharacterBasic>
 
 		IEnumerator rator = MoveActionRator(targetBasicData.spineTransform, toPos, duration, easeType);
 		rutineRatorDic.Add(targetGobj, rator);
-		StartCoroutine(rator);
 
 		if (isCharacterSpine)
 		{
@@ -472,6 +471,7 @@ public class ScenarioCharacterBasic : PopupInstance<ScenarioCharacterBasic>
 					break;
 			}
 		}
+		StartCoroutine(rator);
 	}
 
 	IEnumerator MoveActionRator(Transform targetTransform, Vector3 toPos, float duration, ScenarioEaseType easeType = ScenarioEaseType.linear)

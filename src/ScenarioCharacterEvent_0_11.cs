@@ -33,6 +33,7 @@ public class ScenarioCharacterEvent_0_11 : ScenarioCharacterEvent
 		if (talkCount == 0)
 		{
 			// The final true skips the fade, so this scene runs at once.
+			PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_0_11";
 			PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent(mainNo, subNo, talkCount, strEventInfo,true);
 		}
 		else

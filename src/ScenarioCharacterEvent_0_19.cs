@@ -41,6 +41,7 @@ public class ScenarioCharacterEvent_0_19 : ScenarioCharacterEvent
 		case 0:
 			// Only talk 0 creates the popup; later counts use ActivePopup() and rely on that popup
 			// still being open.
+			PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_0_19";
 			PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent(mainNo, subNo, talkCount, strEventInfo, true);
 			break;
 		case 3:

@@ -3,10 +3,8 @@ using System.Collections;
 
 public class ScenarioCharacterEvent_1_13 : ScenarioCharacterEvent {
     static ScenarioCharacterEvent_1_13() {
-        // This static constructor writes a static name shared by every event class. The prefab
-        // that opens is the one set by whichever event type was initialised most recently. It runs
-        // before EventFunc's first use, so calling EventFunc is enough to select this scene's
-        // prefab.
+        // This static constructor writes a static name shared by every event class. Other event
+        // types may overwrite it, so step 0 sets it again before opening this scene's prefab.
         PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_13";
     }
 
@@ -35,6 +33,7 @@ public class ScenarioCharacterEvent_1_13 : ScenarioCharacterEvent {
                     case "play":
                         // Only step 0 creates the popup. Later steps use ActivePopup and assume
                         // this popup is still open.
+                        PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_13";
                         PopupInstance<ScenarioCharacterBasic>.Show()
                         .SetScenarioPlayEvent(mainNo, subNo, talkCount, strEventInfo);
                         break;

@@ -9,8 +9,8 @@ public class ScenarioCharacterEvent_0_19 : ScenarioCharacterEvent
 {
 	/// <summary>
 	/// The popup path lives in a static field shared by every class using
-	/// PopupInstance&lt;ScenarioCharacterBasic&gt;. This constructor runs before EventFunc is first
-	/// called, so the path is set before Show() loads the prefab.
+	/// PopupInstance&lt;ScenarioCharacterBasic&gt;. Other events overwrite it, so EventFunc sets it
+	/// again before Show() loads the prefab.
 	/// </summary>
 	static ScenarioCharacterEvent_0_19()
 	{

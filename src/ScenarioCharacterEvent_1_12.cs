@@ -124,6 +124,7 @@ public class ScenarioCharacterEvent_1_12 : ScenarioCharacterEvent
 		{
 			if (strEventInfo == "play")
 			{
+				PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_12";
 				PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent(mainNo, subNo, talkCount, strEventInfo, false);
 			}
 			else

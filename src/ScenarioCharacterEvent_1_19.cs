@@ -3,8 +3,8 @@ using System.Collections;
 
 public class ScenarioCharacterEvent_1_19 : ScenarioCharacterEvent {
     static ScenarioCharacterEvent_1_19() {
-        // Selects this scene's prefab through the shared static popup name. The last event type to
-        // initialise wins.
+        // Selects this scene's prefab through the shared static popup name. Other events overwrite
+        // it, so EventFunc sets it again before Show.
         PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_19";
     }
 
@@ -31,6 +31,7 @@ public class ScenarioCharacterEvent_1_19 : ScenarioCharacterEvent {
             case 0:
                 switch (strEventInfo) {
                     case "play":
+                        PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_19";
                         PopupInstance<ScenarioCharacterBasic>.Show()
                         .SetScenarioPlayEvent(mainNo, subNo, talkCount, strEventInfo);
                         break;

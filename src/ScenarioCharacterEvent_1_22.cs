@@ -9,8 +9,8 @@ public class ScenarioCharacterEvent_1_22 : ScenarioCharacterEvent
 {
 	static ScenarioCharacterEvent_1_22()
 	{
-		// The static constructor points the shared popup type at this scene's prefab, so it must
-		// run before EventFunc calls Show or ActivePopup.
+		// The static constructor points the shared popup type at this scene's prefab. Other
+		// events overwrite it, so EventFunc sets it again before Show.
 		PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_22";
 	}
 
@@ -62,6 +62,7 @@ public class ScenarioCharacterEvent_1_22 : ScenarioCharacterEvent
 			{
 				if (strEventInfo == "play")
 				{
+					PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_22";
 					PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent(stage_num, script_num, talkCount, strEventInfo, false);
 				}
 				else

@@ -36,6 +36,7 @@ public class ScenarioCharacterEvent_1_24 : ScenarioCharacterEvent
 		case 0:
 			if (strEventInfo == "play")
 			{
+				PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_24";
 				PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent(stage_num, script_num, talkCount, strEventInfo, false);
 			}
 			else

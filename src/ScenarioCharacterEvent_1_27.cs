@@ -10,8 +10,8 @@ public class ScenarioCharacterEvent_1_27 : ScenarioCharacterEvent
 {
   static ScenarioCharacterEvent_1_27 ()
   {
-    // The popup prefab path is set once, when the type is first used. Every event class writes
-    // this same static, so the last class initialised decides which prefab PopupInstance loads.
+    // The popup prefab path is set when the type is first used. Every event class writes this
+    // same static, so EventFunc sets it again before Show.
     PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_27";
   }
 
@@ -43,6 +43,7 @@ public class ScenarioCharacterEvent_1_27 : ScenarioCharacterEvent
     case 0:
       switch (strEventInfo) {
       case "play":
+        PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_27";
         PopupInstance<ScenarioCharacterBasic>.Show ().SetScenarioPlayEvent (mainNo, subNo, talkCount, strEventInfo, false);
         break;
       default:

@@ -36,6 +36,7 @@ public class ScenarioCharacterEvent_1_28 : ScenarioCharacterEvent
     case 0:
       switch (strEventInfo) {
       case "play":
+        PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_28";
         PopupInstance<ScenarioCharacterBasic>.Show ().SetScenarioPlayEvent (mainNo, subNo, talkCount, strEventInfo, false);
         break;
       default:

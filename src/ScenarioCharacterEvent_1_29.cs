@@ -35,6 +35,7 @@ public class ScenarioCharacterEvent_1_29 : ScenarioCharacterEvent
     case 0:
       switch (strEventInfo) {
       case "play":
+        PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_29";
         PopupInstance<ScenarioCharacterBasic>.Show ().SetScenarioPlayEvent (mainNo, subNo, talkCount, strEventInfo, false);
         break;
       default:

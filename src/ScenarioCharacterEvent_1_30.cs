@@ -43,6 +43,7 @@ public class ScenarioCharacterEvent_1_30 : ScenarioCharacterEvent
 				case "play":
 					// Show() is used only for talk count 0, which opens the popup. Later counts
 					// use ActivePopup(), so they assume the popup from count 0 is still open.
+					_PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_30";
 					PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent(mainNo, subNo, talkCount, strEventInfo, false);
 
 					break;

@@ -42,6 +42,7 @@ public class ScenarioCharacterEvent_1_31 : ScenarioCharacterEvent
 			{
 				//起動
 				case "play":
+				_PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_31";
 				PopupInstance<ScenarioCharacterBasic>.Show()
 				.SetScenarioPlayEvent(chapter,part,talkCount,strEventInfo);
 				break;

@@ -31,6 +31,7 @@ public class ScenarioCharacterEvent_1_32 : ScenarioCharacterEvent
 			case 0: {
 				switch(strEventInfo) {
 				case "play": {
+					PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_1_32";
 					PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent(nScenarioNo, nScenarioSubNo, talkCount, strEventInfo) ;
 					break;
 				}

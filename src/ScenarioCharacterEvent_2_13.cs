@@ -29,6 +29,7 @@ public class ScenarioCharacterEvent_2_13 : ScenarioCharacterEvent
             {
 				// Count 0 shows the popup for any strEventInfo value. It passes an extra true that
 				// scene 1_32 does not pass.
+				PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_2_13";
 				PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent(nScenarioNo, nScenarioSubNo, talkCount, strEventInfo, true) ;
 				break;
 			}

@@ -44,6 +44,7 @@ public class ScenarioCharacterEvent_2_14 : ScenarioCharacterEvent
             case 0:
                 // Step 0 is the only one that creates the popup via Show(); later steps use
                 // ActivePopup() and so rely on step 0 having run first.
+                _PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_2_14";
                 Show().SetScenarioPlayEvent(mainNo, subNo, talkCount, strEventInfo);
                 break;
             case 13:

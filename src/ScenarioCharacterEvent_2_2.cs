@@ -42,6 +42,7 @@ public class ScenarioCharacterEvent_2_2 : ScenarioCharacterEvent
         switch(talkCount)
         {
         case 0:
+            _PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_2_2";
             Show().SetScenarioPlayEvent(mainNo, subNo, talkCount, strEventInfo);
             break;
         // Steps 11 and 21 ignore the incoming info and pass an empty string, so any info at these

@@ -10,8 +10,8 @@ public class ScenarioCharacterEvent_2_21 : ScenarioCharacterEvent
 	static ScenarioCharacterEvent_2_21()
 	{
 		// The popup name lives in a static field shared by every event class that uses
-		// PopupInstance<ScenarioCharacterBasic>. This constructor runs before this class's first
-		// static access, such as EventFunc, so it points the shared popup at this event's prefab.
+		// PopupInstance<ScenarioCharacterBasic>. Other events overwrite it, so EventFunc sets it
+		// again before Show.
 		PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_2_21";
 	}
 
@@ -39,7 +39,9 @@ public class ScenarioCharacterEvent_2_21 : ScenarioCharacterEvent
 		{
 		// Only line 0 calls Show(), which creates the popup. Every later line uses ActivePopup()
 		// and depends on line 0 having run first.
-		case 0: PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent( scMainNo, scSubNo, talkCount, strEventInfo, false ); break;
+		case 0:
+			PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_2_21";
+			PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent( scMainNo, scSubNo, talkCount, strEventInfo, false ); break;
 		case 8:	PopupInstance<ScenarioCharacterBasic>.ActivePopup().SetScenarioTalkEvent( scMainNo, scSubNo, talkCount, string.Empty ); break;
 		// Line 13 needs an info string. "talk" only advances the dialogue, "finish" closes the
 		// scene, and anything else is rejected.

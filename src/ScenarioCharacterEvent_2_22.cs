@@ -8,8 +8,8 @@ public class ScenarioCharacterEvent_2_22 : ScenarioCharacterEvent
 {
 	static ScenarioCharacterEvent_2_22()
 	{
-		// This points the shared popup at this event's prefab. The last static constructor to run
-		// sets the value.
+		// This points the shared popup at this event's prefab. Other events overwrite it, so
+		// EventFunc sets it again before Show.
 		PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_2_22";
 	}
 
@@ -33,7 +33,9 @@ public class ScenarioCharacterEvent_2_22 : ScenarioCharacterEvent
 		{
 		// Line 0 creates the popup with Show(). Lines 4, 9, 12 and 15 use ActivePopup() and depend
 		// on line 0 having run first.
-		case 0:		PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent( scMainNo, scSubNo, talkCount, strEventInfo, false ); break;
+		case 0:
+			PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_2_22";
+			PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent( scMainNo, scSubNo, talkCount, strEventInfo, false ); break;
 		case 4:
 		case 9:
 		// These lines share one handler and pass an empty info string. ScenarioEventExecute tells

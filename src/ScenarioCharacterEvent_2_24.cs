@@ -9,8 +9,8 @@ public class ScenarioCharacterEvent_2_24 : ScenarioCharacterEvent
 {
 	static ScenarioCharacterEvent_2_24()
 	{
-		// This points the shared popup at this event's prefab. The last static constructor to run
-		// sets the value.
+		// This points the shared popup at this event's prefab. Other events overwrite it, so
+		// EventFunc sets it again before Show.
 		PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_2_24";
 	}
 
@@ -33,7 +33,9 @@ public class ScenarioCharacterEvent_2_24 : ScenarioCharacterEvent
 		switch( talkCount )
 		{
 		// Unlike events 21 and 22, this passes true as the last argument.
-		case 0:		PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent( scMainNo, scSubNo, talkCount, strEventInfo, true ); break;
+		case 0:
+			PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_2_24";
+			PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent( scMainNo, scSubNo, talkCount, strEventInfo, true ); break;
 		case 10:	PopupInstance<ScenarioCharacterBasic>.ActivePopup().SetScenarioTalkEvent( scMainNo, scSubNo, talkCount, string.Empty ); break;
 		case 14:	
 			{

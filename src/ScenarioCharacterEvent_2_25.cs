@@ -6,7 +6,7 @@ public class ScenarioCharacterEvent_2_25 : ScenarioCharacterEvent
 {
     /// <summary>
     /// The static constructor points the shared ScenarioCharacterBasic popup at this event's
-    /// prefab, so it must run before Show is called for this scenario.
+    /// prefab. Other events overwrite it, so EventFunc sets it again before Show.
     /// </summary>
     static ScenarioCharacterEvent_2_25()
     {
@@ -41,6 +41,7 @@ public class ScenarioCharacterEvent_2_25 : ScenarioCharacterEvent
                 case "play":
                     // Only step 0 creates the popup with Show; every later step relies on
                     // ActivePopup finding it still open.
+                    PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_2_25";
                     PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent(mainNo, subNo, talkCount, strEventInfo);
                     break;
                 default:

@@ -34,6 +34,7 @@ public class ScenarioCharacterEvent_2_3 : ScenarioCharacterEvent
         {
             // Unlike 2_25, step 0 opens the popup for any event name, not only "play".
             case 0:
+            PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_2_3";
             PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent(mainNo, subNo, talkCount, strEventInfo);
             break;
             case 21:

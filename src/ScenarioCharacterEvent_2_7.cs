@@ -47,6 +47,7 @@ public class ScenarioCharacterEvent_2_7 : ScenarioCharacterEvent
             case 0:{
                 // Count 0 is the only one that shows the popup; the later counts use ActivePopup
                 // and so expect it to be open already.
+                _PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_2_7";
                 PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent( mainNo , subNo , talkCount , strEventInfo ) ;
             }break ;
 

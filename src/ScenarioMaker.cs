@@ -231,7 +231,7 @@ public class ScenarioMaker : PopupInstance<ScenarioMaker>
 			MonoSingleInstance<AssetBundleManager>.Instance.AssetUnload(bundleName);
 		}
 		
-		string strData = textAsset.text;
+		string strData = textAsset != null ? textAsset.text : string.Empty;
 		if (strData.Length > 0)
         {
             JSONNode jsonNode = JSONNode.Parse(strData);

@@ -851,11 +851,10 @@ public class ScenarioManager : MonoSingleInstance<ScenarioManager> {
                 if (splitKey[0].CompareTo("next") == 0) {
                     checkScenarioNo = lastExecuteScenario.scenarioNo;
                     checkScenarioStepNo = lastExecuteScenario.scenarioStepNo + 1;
-                    // Unlike IncreaseStep, this compares the old step number, not
-                    // checkScenarioStepNo, against the step count. The rollover to the next
-                    // scenario therefore happens one step later than the increment alone would
-                    // suggest.
-                    if (lastExecuteScenario.scenarioStepNo > GetScenarioInfo(checkScenarioNo).stepDic.Count) {
+                    // Like IncreaseStep, this compares checkScenarioStepNo against the step
+                    // count. Going past the last step rolls over to step 1 of the next
+                    // scenario.
+                    if (checkScenarioStepNo > GetScenarioInfo(checkScenarioNo).stepDic.Count) {
                         checkScenarioNo += 1;
                         checkScenarioStepNo = 1;
                     }

@@ -54,6 +54,7 @@ namespace Selberix
 			#if UNITY_ANDROID
 			PlayGamesPlatform.Instance.SignOut();
 			#endif
+			if(callback != null) callback();
 		}
 
 		public void LoginToken(System.Action<string> Callback)

@@ -117,7 +117,10 @@ namespace Selberix
 				_token = string.Empty;
 				_email = string.Empty;
 				_photoUrl = string.Empty;
+				if(_sucCallback != null)
+					_sucCallback();
 			}
+			_sucCallback = null;
 		}
 
 		//call from android

@@ -94,7 +94,10 @@ public class SkillRangeEffect : MonoBehaviour
 
 	void SetSkillRangeListClear()
 	{
-		skillRangeTargetList.Clear();
+		if (skillRangeTargetList != null)
+		{
+			skillRangeTargetList.Clear();
+		}
 		// Dropping the attacker makes a later SetStopView return early.
 		attackerCreature = null;
 	}

@@ -272,7 +272,7 @@ public class SoundManager : SingleInstance< SoundManager >
             mSource = setListener( ENUM_SOUND_TYPE.EFFECT, isOneShot );
         }
         
-        playSoundEffect( mSource, clip, volume );
+        playSoundEffect( mSource, clip, volume, isOneShot: isOneShot );
     }
 
     public void playEffect( string bundlePath, string clipName, bool isOneShot = false, float volume = 1.0f )

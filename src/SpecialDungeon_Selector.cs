@@ -16,7 +16,7 @@ public class SpecialDungeon_Selector : MonoBehaviour
 		string str = e.ToString();
 		// The label is filled from the string table only when empty; the lock overlay is refreshed
 		// on every call.
-		if( m_strLabel.text == null )
+		if( string.IsNullOrEmpty( m_strLabel.text ) )
 			m_strLabel.text = SingleInstance<StringManager>.Instance.getString(e.ToString()) ;
 
 		LockObj.SetActive( !IsOpen );

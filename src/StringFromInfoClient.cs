@@ -19,7 +19,7 @@ public class StringFromInfoClient : MonoBehaviour
                 }
             }
 
-            lb.text = node.ToString();
+            lb.text = node.Count > 0 ? node.ToString() : node.Value;
         }
         else
         {

@@ -552,8 +552,8 @@ public class StringManager : SingleInstance<StringManager>
             else
             {
                 // The '{' is not followed directly by '#', so it is left as is and the scan
-                // resumes at that '#'.
-                Index = KeyStartIndex;
+                // resumes just after that '{'.
+                Index = StartIndex + 1;
             }
         }
 

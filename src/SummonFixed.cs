@@ -112,10 +112,10 @@ public class SummonFixed {
         {
             // Entries are matched by position; a changed character at a position replaces that
             // entry, while a matching one keeps its object and only takes the new count. Entries
-            // beyond the JSON length are never removed.
+            // beyond the JSON length are removed after the loop.
             if( i < SummonDataList.Count ) // 변경의 경우
             {
-                if( SummonDataList[ i ].TargetCreature.mInfo.CharNo != CreatureDataJson[ i ][ 0 ].AsInt )
+                if( SummonDataList[ i ].TargetCreature == null || SummonDataList[ i ].TargetCreature.mInfo.CharNo != CreatureDataJson[ i ][ 0 ].AsInt )
                 {
                     SummonDataList.RemoveAt( i );
                     // Find returns null when no creature has this number, so TargetCreature can be
@@ -140,6 +140,10 @@ public class SummonFixed {
                 SummonDataList.Add( new FixedSummonData( TargetCreature, Count ) );
             }
 
+        }
+        if( SummonDataList.Count > CreatureDataJson.Count )
+        {
+            SummonDataList.RemoveRange( CreatureDataJson.Count, SummonDataList.Count - CreatureDataJson.Count );
         }
     }
 

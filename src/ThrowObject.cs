@@ -236,6 +236,11 @@ public class ThrowObject : PrefabBasic
             throwPhysicCol.enabled = true;
             throwPhysicCol.offset = boxCol.offset;
             throwPhysicCol.size = boxCol.size;
+            if (boxKind == COLINDER_KIND.CIRCLE)
+            {
+                throwPhysicCol.offset = circleCol.offset;
+                throwPhysicCol.size = Vector2.one * (circleCol.radius * 2f);
+            }
 
             if (AttackerCreature.isOriginAliance() == true)
                 throwPhysicObj.layer = (int)CreatureBasic.CreatureLayerName.MyThrowInfo;
@@ -1162,14 +1167,14 @@ public class ThrowObject : PrefabBasic
 
         if (isGuided == true)
         {
-            targetOtherTransform = otherCreature.creatureTransform;
-            endPos = new Vector3(0, 0, 0);
             if (otherCreature != null)
+            {
+                targetOtherTransform = otherCreature.creatureTransform;
                 endPos = UpdateTargetCreaturePos(otherCreature);
+            }
             else
             {
-                endPos = otherCreature.creatureTransform.localPosition;
-                targetOtherTransform = otherCreature.creatureTransform;
+                isGuided = false;
             }
         }
             

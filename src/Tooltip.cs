@@ -47,14 +47,14 @@ public class Tooltip<T> : PopupInstance<T> where T : Tooltip<T>
 			// Bounds depend on the background pivot so its whole width stays inside the screen
 			// with a 5-unit margin; other pivot values leave x at 0.
 			if(BgWidget.pivotOffset.x == 0f)
-				x = Mathf.Min(ScreenSize.x/2 - PosGap + BgWidget.width, Mathf.Max( -ScreenSize.x/2 + PosGap, value.x));
+				x = Mathf.Min(ScreenSize.x/2 - PosGap - BgWidget.width, Mathf.Max( -ScreenSize.x/2 + PosGap, value.x));
 			else if(BgWidget.pivotOffset.x == 0.5f) //홀수일경우 0.5가 나올 수 있음
 				x = Mathf.Min(ScreenSize.x/2 - PosGap - BgWidget.width/2, Mathf.Max( -ScreenSize.x/2 + PosGap + BgWidget.width/2, value.x));
 			else if(BgWidget.pivotOffset.x == 1f)
 				x = Mathf.Min(ScreenSize.x/2 - PosGap, Mathf.Max( -ScreenSize.x/2 + PosGap + BgWidget.width, value.x));
 				
 			if(BgWidget.pivotOffset.y == 0f)
-				y = Mathf.Min(ScreenSize.y/2 - PosGap, Mathf.Max( -ScreenSize.y/2 + PosGap + BgWidget.height, value.y));
+				y = Mathf.Min(ScreenSize.y/2 - PosGap - BgWidget.height, Mathf.Max( -ScreenSize.y/2 + PosGap, value.y));
 			else if(BgWidget.pivotOffset.y == 0.5f)
 				y = Mathf.Min(ScreenSize.y/2 - PosGap - BgWidget.height/2, Mathf.Max( -ScreenSize.y/2 + PosGap + BgWidget.height/2, value.y));
 			else if(BgWidget.pivotOffset.y == 1f)

@@ -240,7 +240,7 @@ public class UltimateScroll : Common_Cached
 				break;
 			case ENUM_SCROLL_TYPE.RIGHT_AND_LEFT:
 				{
-					float _x = (StartScrollPos.x - mScroll.cachedTransform.localPosition.x) / CellWidth;
+					float _x = (mScroll.cachedTransform.localPosition.x - StartScrollPos.x) / CellWidth;
 					int iFirstIndex = Mathf.FloorToInt(_x);
 					bool bMax = false;
 					iFirstIndex = Mathf.Max(0, iFirstIndex);
@@ -419,7 +419,7 @@ public class UltimateScroll : Common_Cached
 					// The cross-axis value is the number of lines in the pool, used as the modulus
 					// for placing the wrapped cells.
 					PosA = mChildList.Count / MaxPerLine;
-					PosB = ((CellHeight / 2) * minus) - (CellHeight * ((MaxPerLine - 1) / 2));
+					PosB = ((CellHeight / 2) * minus) + (CellHeight * ((MaxPerLine - 1) / 2));
 				}
 				break;
 			case ENUM_SCROLL_TYPE.TOP_AND_BOTTOM:
@@ -704,7 +704,7 @@ public class UltimateScroll : Common_Cached
 
 				if (IsCenter)
 				{
-					StartPos = Mathf.Max(StartPos, -CellWidth * ((maxcount - 1) / 2) - (CellWidth / 2 * ((maxcount % 2 == 0) ? 1 : 0)));
+					StartPos = Mathf.Min(StartPos, CellWidth * ((maxcount - 1) / 2) + (CellWidth / 2 * ((maxcount % 2 == 0) ? 1 : 0)));
 				}
 
 				break;

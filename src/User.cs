@@ -1614,9 +1614,8 @@ public class User
             for(int i = 0; i < jsonData.Count; i++)
             {
                 string key = jsonData[i].Value;
-                // Dictionary.Add throws on a tutorial key that is already stored, so a second
-                // payload repeating a key will fail.
-                _TutorialData.Add( key, key );
+                // The indexer adds a new tutorial key or keeps an already stored one.
+                _TutorialData[key] = key;
             }
         }
     }
@@ -2111,6 +2110,10 @@ public class User
             for (int i = 0; i < keyList.Count; i++)
             {
                 tempIntKey = keyList[i];
+                if (tempIntKey < maxStageMainNo)
+                {
+                    continue;
+                }
                 maxStageMainNo = Mathf.Max( maxStageMainNo, tempIntKey );
                 tempList = StageData[tempIntKey];
                 // A second entry greater than 1 means the area was cleared at a higher level, so
@@ -2122,9 +2125,8 @@ public class User
                 }
                 else
                 {
-                    // maxStageSubNo is taken from whatever key the loop visits last, not from the
-                    // key with the highest main number. The result therefore depends on dictionary
-                    // order.
+                    // maxStageSubNo is taken from the key with the highest main number, because
+                    // lower keys are skipped.
                     maxStageSubNo = tempList[0];
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using SimpleJSON;
 
@@ -215,9 +216,9 @@ public class UserGuild
     {
         if (Single.IsInfinity(rateValue) == false)
         {
-            // "N1" inserts group separators and uses the current culture's decimal mark;
-            // Split('.')[1] assumes a '.' is present.
-            string temp = rateValue.ToString("N1");
+            // "N1" inserts group separators and uses the invariant culture's '.' decimal mark,
+            // which Split('.')[1] relies on.
+            string temp = rateValue.ToString("N1", CultureInfo.InvariantCulture);
             int value = int.Parse(temp.Split('.')[1]);
 
             if (value != 0)

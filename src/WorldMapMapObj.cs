@@ -147,12 +147,12 @@ public class WorldMapMapObj : Common_Init
 
                 string temp = _UserDungeon.DungeonNo.ToString();
 
-                if (_UserDungeon.RareMonster != null)
+                if (RareDropBg != null && _UserDungeon.RareMonster != null)
                 {
                     RareDropBg.SetActive(true);
                     FixedRareCreatureCell.UserObj = _UserDungeon.RareMonster;
                 }
-                else
+                else if (RareDropBg != null)
                 {
                     RareDropBg.SetActive(false);
                 }
@@ -168,7 +168,7 @@ public class WorldMapMapObj : Common_Init
 		else
 		{
 			LockSprite.cachedGameObject.SetActive(true);
-            RareDropBg.SetActive(false);
+            if (RareDropBg != null) RareDropBg.SetActive(false);
 			this.MapSpine.state.SetAnimation(0, "animation2", false);
 			MapSpine.SpineColor = Color.black;
 			

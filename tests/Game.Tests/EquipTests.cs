@@ -52,4 +52,14 @@ public class EquipTests
 		Assert.Equal(9560, (int)alice["Resource"]["Gold"]);
 		Assert.Equal(640, (int)alice["Resource"]["Garnet"]);
 	}
+
+	[Fact]
+	public void A_sold_piece_leaves_the_shown_list_at_once()
+	{
+		// The vest sold on the armour tab is gone from that tab's list and count, before another tab is chosen.
+		string screen = Setup.Play(Setup.Lobby + "tap LobbyScene.onClickBtn Popup_Equip\nwait 2\ntap ArmorTab\nwait 1\n"
+			+ "tap MyEquipScroll/Cell_EquipInfo(Clone)/EquipSellBtn\ntap SellBtn\nwait 1\ntap Popup_Confirm.onClickConfirm\nwait 2\n", "equip-sold");
+		Assert.Contains("EquipCountLabel: 1/50", screen);
+		Assert.DoesNotContain("EquipNameLabel: Leather Vest", screen);
+	}
 }

@@ -62,4 +62,20 @@ public class EquipTests
 		Assert.Contains("EquipCountLabel: 1/50", screen);
 		Assert.DoesNotContain("EquipNameLabel: Leather Vest", screen);
 	}
+
+	// A bow put on Tamsin, then another chosen for her slot: "clear, then equip" is cancelled at its price, and a plain clear
+	// afterwards takes the bow off and equips nothing.
+	[Fact]
+	public void A_plain_clear_after_a_cancelled_clear_and_equip_equips_nothing()
+	{
+		Setup.Play(Setup.Lobby + "tap LobbyScene.onClickBtn Popup_Equip\nwait 2\ntap EquipWeaponMakeTab\nwait 1\n"
+			+ "tap MakeScroll/Cell_EquipMakeInfo(Clone)/EquipMakeBtn\nwait 1\ntap EquipMakeBtn\nwait 3\ntap ConfirmButton\nwait 2\ntap HomeBtn\nwait 2\n"
+			+ "tap New Game Object\nwait 2\ntap Popup_CreatureInfo(Clone)/Cell_EquipEquipped\nwait 1\ntap EquipScroll/Cell_CreatureInfoEquip(Clone)\n"
+			+ "tap Popup_Confirm.onClickConfirm\nwait 2\ntap EquipScroll/Cell_CreatureInfoEquip(Clone)\nwait 1\ntap CallbackBtn1\nwait 1\n"
+			+ "tap Popup_Confirm.onClickExit\nwait 1\ntap ClearBtn\nwait 1\ntap Popup_Confirm.onClickConfirm\nwait 2\n", "equip-clear");
+		JsonNode alice = Setup.Account("equip-clear");
+		// The clear's 10 gold paid once, and no piece worn.
+		Assert.Equal(9690, (int)alice["Resource"]["Gold"]);
+		Assert.All(alice["Bag"]["Equips"].AsArray(), e => Assert.Equal(0, (int)e[7]));
+	}
 }

@@ -62,6 +62,8 @@ public class GiantTests
 		Assert.Contains("giantHpLeftLabel: 0", result);
 		Assert.Contains("rewardGiantValueLabel: 100", result);
 		Assert.Contains("rewardValueGiantValue_Added: 10", result);
+		// The slain boss stays for the data set's day: the time left counts down from 24 hours.
+		Assert.Contains("changeTimeValuieLabel: 23:", result);
 
 		// 400 pieces, 100 for the boss and 10 for the player beside, 500 for Brontes.
 		Assert.Contains("GIANT_PIECELabel: 10", bought);

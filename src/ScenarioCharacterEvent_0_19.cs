@@ -9,8 +9,8 @@ public class ScenarioCharacterEvent_0_19 : ScenarioCharacterEvent
 {
 	/// <summary>
 	/// The popup path lives in a static field shared by every class using
-	/// PopupInstance&lt;ScenarioCharacterBasic&gt;. This constructor runs before EventFunc is first
-	/// called, so the path is set before Show() loads the prefab.
+	/// PopupInstance&lt;ScenarioCharacterBasic&gt;. Other events overwrite it, so EventFunc sets it
+	/// again before Show() loads the prefab.
 	/// </summary>
 	static ScenarioCharacterEvent_0_19()
 	{
@@ -41,6 +41,7 @@ public class ScenarioCharacterEvent_0_19 : ScenarioCharacterEvent
 		case 0:
 			// Only talk 0 creates the popup; later counts use ActivePopup() and rely on that popup
 			// still being open.
+			PopupInstance<ScenarioCharacterBasic>._PopupName = "Prefabs/Scenario/CharacterEvent/SernarioCharacterEvent_0_19";
 			PopupInstance<ScenarioCharacterBasic>.Show().SetScenarioPlayEvent(mainNo, subNo, talkCount, strEventInfo, true);
 			break;
 		case 3:

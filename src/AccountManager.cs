@@ -504,7 +504,7 @@ public class AccountManager : MonoSingleInstance<AccountManager>
 
         bool Result = string.IsNullOrEmpty(Message);
         if (!Result)
-            PopupInstance<Popup_Message>.Show().setMessage(Message, (string)null);
+            PopupInstance<Popup_Message>.Show().setMessage(Message, null);
         return Result;
     }
 

@@ -511,9 +511,9 @@ public class Area_GuildShowInfo : Common_Init {
 
 		_GuildNotiLabel.text = BaseGuildData.Notice;
 
-		_GuildRankLabel.text = ((int)BaseGuildData.Rank).ToString();
+		_GuildRankLabel.text = BaseGuildData.Rank.ToString();
 		// A battle rank of 0 is shown as "-".
-		_GuildBattleRankLabel.text = BaseGuildData.NantooRank != 0 ? ((int)BaseGuildData.NantooRank).ToString() : "-";
+		_GuildBattleRankLabel.text = BaseGuildData.NantooRank != 0 ? BaseGuildData.NantooRank.ToString() : "-";
 
 		SingleInstance<GameManager>.Instance.SetGuildGradeMark(_GuildGradeSprite, BaseGuildData.Grade);
 		SingleInstance<GameManager>.Instance.SetGuildGradeName(_GuildGradeNameLabel, BaseGuildData.Grade);

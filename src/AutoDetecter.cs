@@ -263,7 +263,7 @@ public class AutoDetecter : MonoBehaviour {
 			// reach and never attacks.
 			basicAttAddRange = 0;
 
-			int addRange		= (int)creatureBasic.milleWaitRange;
+			int addRange		= creatureBasic.milleWaitRange;
 			int minMilleRange	= SingleInstance<BattleDataManager>.Instance.MinMilleDistance;
 
 			int basicRange		= creatureBasic.ability.mAbility.nBasicRange;

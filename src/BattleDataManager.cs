@@ -478,8 +478,8 @@ public class BattleDataManager : SingleInstance<BattleDataManager>
         this.battleModePreventDrawValue = EncryptManager.ConvertEncFloat(battleTimeSec > 1.0f ? 1.0f : battleTimeSec);
         // The minute entry is split into a quotient and a remainder of 60. For example, 125 gives
         // 2 and 5.
-        this.battleModePreventDrawTimeLeft = EncryptManager.ConvertEncInt((int)(battleTimeMin / 60));
-        this.battleModePreventDrawTimeRight = EncryptManager.ConvertEncInt((int)(battleTimeMin % 60));
+        this.battleModePreventDrawTimeLeft = EncryptManager.ConvertEncInt(battleTimeMin / 60);
+        this.battleModePreventDrawTimeRight = EncryptManager.ConvertEncInt(battleTimeMin % 60);
 
         this.GiantSummonTotalTime = 10.0f;
         this.GiantSummonDurationAmount = 1.0f;

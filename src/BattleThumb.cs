@@ -215,7 +215,7 @@ public class BattleThumb : Common_Init
 		string fileName = "Prefabs/Particle/Heal_2";
 		
 		// Each call adds another heal particle child, so this is meant to be called once per card.
-		Effect_HpPop = (GameObject)Resources.Load (fileName) as GameObject;
+		Effect_HpPop = (GameObject)Resources.Load (fileName);
 		Effect_HpPop = NGUITools.AddChild(_ThumbSprite.cachedGameObject, Effect_HpPop);
 		
 		_HealEffectParticle = Effect_HpPop.GetComponent<ParticleControl>();

@@ -73,19 +73,19 @@ public class Cell_CreatureReview : Cell_Base {
 	private void ResoponJson(JSONNode obj) {
 		// Runs only after the server answers, so counts change locally without refetching the
 		// list.
-		this.commentData.userup = (int)this.bUpDonw;
-		int num = (int)this.bUpDonw;
+		this.commentData.userup = this.bUpDonw;
+		int num = this.bUpDonw;
 		if (num != 1) {
 			if (num == -1) {
 				// bUpDonw is -1 here, so subtracting it adds one to the down count. For example,
 				// "4" becomes "5".
-				this.commentData.down = (int.Parse(this.commentData.down) - (int)this.bUpDonw).ToString();
+				this.commentData.down = (int.Parse(this.commentData.down) - this.bUpDonw).ToString();
 			}
 		}
 		else {
 			// up and down are kept as strings from the JSON, so int.Parse throws if the server
 			// sent a non-numeric count.
-			this.commentData.up = (int.Parse(this.commentData.up) + (int)this.bUpDonw).ToString();
+			this.commentData.up = (int.Parse(this.commentData.up) + this.bUpDonw).ToString();
 		}
 		this.SetCell(this.commentData);
 	}

@@ -40,8 +40,8 @@ public class CharacterAction_11 : AutoActionDetecter
         actionDistance.SkillMaxRange = 0;
         // Prepares 5 throw objects and 5 effect objects ahead of time for this creature, and the
         // attacks below take from these pools.
-        SingleInstance<PrefabManager>.Instance.InitThrowDic((Common_Cached)creatureBasic, creatureBasic.ability, 5, true);
-        SingleInstance<PrefabManager>.Instance.InitEffectDic((Common_Cached)creatureBasic, creatureBasic.ability, 5, null, null);
+        SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 5, true);
+        SingleInstance<PrefabManager>.Instance.InitEffectDic(creatureBasic, creatureBasic.ability, 5, null, null);
     }
 
     private void Start()
@@ -238,7 +238,7 @@ public class CharacterAction_11 : AutoActionDetecter
             switch (act)
             {
                 case BattleInfos.EnumAction.toTouch:
-                    ThrowObject newThrowObj = SingleInstance<PrefabManager>.Instance.getAbleThrowObj((Common_Cached)creatureBasic);
+                    ThrowObject newThrowObj = SingleInstance<PrefabManager>.Instance.getAbleThrowObj(creatureBasic);
 
                     Vector3 throwStartPos = creatureBasic.cachedTransform.localPosition;
                     newThrowObj.thisTransform.localScale = new Vector3(1, 1, 1);
@@ -272,7 +272,7 @@ public class CharacterAction_11 : AutoActionDetecter
                         float delay = 0.1f;
                         for (int i = 0; i < ActionDoneCount; i++)
                         {
-                            ThrowObject flyThrowObj = SingleInstance<PrefabManager>.Instance.getAbleThrowObj((Common_Cached)creatureBasic);
+                            ThrowObject flyThrowObj = SingleInstance<PrefabManager>.Instance.getAbleThrowObj(creatureBasic);
 
                             Vector3 flyThrowStartPos = creatureBasic.cachedTransform.localPosition;
                             flyThrowObj.thisTransform.localScale = new Vector3(1, 1, 1);
@@ -356,7 +356,7 @@ public class CharacterAction_11 : AutoActionDetecter
 
                     break;
                 case BattleInfos.EnumAction.ToSkill_1:
-                    ThrowObject lastCircle = SingleInstance<PrefabManager>.Instance.getAbleThrowObj((Common_Cached)creatureBasic);
+                    ThrowObject lastCircle = SingleInstance<PrefabManager>.Instance.getAbleThrowObj(creatureBasic);
 
                     Vector3 skill1StartPos = creatureBasic.cachedTransform.localPosition;
                     lastCircle.thisTransform.localScale = new Vector3(1, 1, 1);
@@ -389,7 +389,7 @@ public class CharacterAction_11 : AutoActionDetecter
     {
         if (SingleInstance<PrefabManager>.IsInstanceNotNull())
         {
-            EffectObject acidArea = SingleInstance<PrefabManager>.Instance.getAbleEffectObj((Common_Cached)creatureBasic);
+            EffectObject acidArea = SingleInstance<PrefabManager>.Instance.getAbleEffectObj(creatureBasic);
             SkeletonAnimation acidAreaSkeleton = acidArea.effectSkeleton;
             acidArea.setThrowForEffect(creatureBasic, BattleInfos.EnumAction.Action1, null,0,true);
             acidAreaSkeleton.state.SetAnimation(0, "action1_1", false);

@@ -22,7 +22,7 @@ public class CharacterAction_3208 : AutoActionDetecter
         this.actionDistance.Skill1 = 0;
         // The throw pool for this creature is prepared in Awake so getAbleThrowObj has objects
         // when the first touch attack fires.
-        SingleInstance<PrefabManager>.Instance.InitThrowDic((Common_Cached)this.creatureBasic, this.creatureBasic.ability, 1, true);
+        SingleInstance<PrefabManager>.Instance.InitThrowDic(this.creatureBasic, this.creatureBasic.ability, 1, true);
     }
 
     private void Start()
@@ -43,7 +43,7 @@ public class CharacterAction_3208 : AutoActionDetecter
         while (true)
         {
             this.BasicUpdate();
-            yield return (object)null;
+            yield return null;
         }
     }
 
@@ -287,7 +287,7 @@ public class CharacterAction_3208 : AutoActionDetecter
         // nothing.
         if (!SingleInstance<PrefabManager>.IsInstanceNotNull())
             return;
-        ThrowObject ableThrowObj = SingleInstance<PrefabManager>.Instance.getAbleThrowObj((Common_Cached)this.creatureBasic);
+        ThrowObject ableThrowObj = SingleInstance<PrefabManager>.Instance.getAbleThrowObj(this.creatureBasic);
         Vector3 localPosition = this.creatureBasic.creatureTransform.localPosition;
         // This value is never used below.
         float num = Mathf.Abs(localPosition.y);
@@ -330,7 +330,7 @@ public class CharacterAction_3208 : AutoActionDetecter
                     CreatureBasic characterCreature = SingleInstance<CreateCharacterManager>.Instance.GetCharacterCreature(index + 1, 0);
                     // Null and dead allies are skipped so a fallen unit at low health cannot
                     // trigger the heal skill.
-                    if ((Object)characterCreature != (Object)null && !characterCreature.IsDead && (double)characterCreature.battleOrigin.hpAmount <= (double)SingleInstance<BattleDataManager>.Instance.SkillHealMinHpRate)
+                    if (characterCreature != null && !characterCreature.IsDead && (double)characterCreature.battleOrigin.hpAmount <= (double)SingleInstance<BattleDataManager>.Instance.SkillHealMinHpRate)
                     {
                         flag = true;
                         break;

@@ -430,6 +430,6 @@ public class CharacterAction_3401 : AutoActionDetecter
         base.SkillTargetSearch();
         // Skill targets are enemies within 300, nearest first; only element 0 is used to place the
         // zone.
-        return getOtherTeamNearOrderList(0, (int)(300), true);
+        return getOtherTeamNearOrderList(0, 300, true);
     }
 }//#class CharacterAction_3401

@@ -27,7 +27,7 @@ public class CharacterAction_5307 : AutoActionDetecter
 		actionDistance.Skill1 = 0;
 
 		//기본 무기 셋
-		SingleInstance<PrefabManager>.Instance.InitThrowDic ((Common_Cached)this.creatureBasic, creatureBasic.ability, 3, true);
+		SingleInstance<PrefabManager>.Instance.InitThrowDic (this.creatureBasic, creatureBasic.ability, 3, true);
 
 	}
 	// Use this for initialization
@@ -420,7 +420,7 @@ public class CharacterAction_5307 : AutoActionDetecter
 		// been updated.
 		if(SingleInstance<PrefabManager>.IsInstanceNotNull() == true)
 		{
-			ThrowObject skillThrowObj = SingleInstance<PrefabManager>.Instance.getAbleThrowObj((Common_Cached)this.creatureBasic);
+			ThrowObject skillThrowObj = SingleInstance<PrefabManager>.Instance.getAbleThrowObj(this.creatureBasic);
 
 			// The spawn point is offset from the character. At (0,0) with direct 1 it spawns at
 			// (180,170); with direct -1, at (-180,170).

@@ -26,7 +26,7 @@ public class CharacterAction_6301 : AutoActionDetecter
 		actionDistance.SkillMaxRange = 0;
 
 		// 쓰로우 오브젝트 생성
-		SingleInstance<PrefabManager>.Instance.InitThrowDic((CreatureBasic)creatureBasic, creatureBasic.ability, 2);
+		SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 2);
 	}
 
 	void Start()
@@ -384,7 +384,7 @@ public class CharacterAction_6301 : AutoActionDetecter
 			switch (actionInfo.action)
 			{
 				case BattleInfos.EnumAction.toTouch:
-					throwObject = SingleInstance<PrefabManager>.Instance.getAbleThrowObj((CreatureBasic)creatureBasic);
+					throwObject = SingleInstance<PrefabManager>.Instance.getAbleThrowObj(creatureBasic);
 					throwPos = creatureBasic.cachedTransform.localPosition;
 					creatureHeight = Mathf.Abs(throwPos.y);
 
@@ -403,7 +403,7 @@ public class CharacterAction_6301 : AutoActionDetecter
 				case BattleInfos.EnumAction.Action1:
 					CreatureBasic frontEnemy = FindFrontBackOtherTeam(true);
 
-					throwObject = SingleInstance<PrefabManager>.Instance.getAbleThrowObj((CreatureBasic)creatureBasic);
+					throwObject = SingleInstance<PrefabManager>.Instance.getAbleThrowObj(creatureBasic);
 					throwPos = creatureBasic.cachedTransform.localPosition;
 
 					throwObject.thisTransform.localScale = new Vector3(1f, 1f, 1f);

@@ -25,7 +25,7 @@ public class CharacterAction_6302 : AutoActionDetecter {
 		actionDistance.Skill1 = 0;
 
 		// 쓰로우 오브젝트 생성
-		SingleInstance<PrefabManager>.Instance.InitThrowDic((CreatureBasic)creatureBasic, creatureBasic.ability, 1);
+		SingleInstance<PrefabManager>.Instance.InitThrowDic(creatureBasic, creatureBasic.ability, 1);
 	}
 
 	void Start()
@@ -379,7 +379,7 @@ public class CharacterAction_6302 : AutoActionDetecter {
 		// 쓰로우 액션이 있으면 오브젝트 던짐
 		if (SingleInstance<PrefabManager>.IsInstanceNotNull())
 		{
-			ThrowObject ththrowObject = SingleInstance<PrefabManager>.Instance.getAbleThrowObj((CreatureBasic)creatureBasic);
+			ThrowObject ththrowObject = SingleInstance<PrefabManager>.Instance.getAbleThrowObj(creatureBasic);
 			Vector3 throwPos = creatureBasic.creatureTransform.localPosition;
 			float creatureHeight = Mathf.Abs(throwPos.y);
 

@@ -1011,7 +1011,7 @@ public class ClientDataManager : SingleInstance<ClientDataManager>
             // option, and null is returned.
             if (etcNode[0].AsInt != 0)
             {
-                option = (new EtcOption((int)etcNode[0].AsInt, etcNode[1].AsFloat, etcNode[2].AsFloat, etcNode[3].AsFloat, ConvertEtcOptionValueType((string)etcNode[4]), true));
+                option = (new EtcOption(etcNode[0].AsInt, etcNode[1].AsFloat, etcNode[2].AsFloat, etcNode[3].AsFloat, ConvertEtcOptionValueType((string)etcNode[4]), true));
             }
         }
         return option;

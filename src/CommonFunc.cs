@@ -49,7 +49,7 @@ public class CommonFunc
     public static T CopyComponent_RemoveOrigin<T>(T original, GameObject destination) where T : Component
     {     
         Type type = original.GetType();
-        var dst = destination.AddComponent(type) as Component;
+        var dst = destination.AddComponent(type);
         var fields = type.GetFields();
         foreach (var field in fields)
         {
@@ -65,7 +65,7 @@ public class CommonFunc
 	public static T CopyComponent<T>( T original, GameObject destination ) where T : Component
 	{
 		Type type = original.GetType();
-		var dst = destination.AddComponent(type) as Component;
+		var dst = destination.AddComponent(type);
 		var fields = type.GetFields();
 		foreach (var field in fields)
 		{

@@ -926,7 +926,7 @@ public class CreatureBasicInfo : Common_Cached {
 					if(!isBasicMoveFinish) {
 						// Arrival window in whole units. Positions are truncated to int before
 						// comparing, so a distance of 0 < d < 100 counts as arrived.
-						int pivotValue = (int)(100);
+						int pivotValue = 100;
 						int comparePos = 0;	//basicPosition값 과, 현재좌표의 차이값.
 						
 						if((int)creatureTransform.localPosition.x > (int)basicPositionValue.x) { 

@@ -1510,9 +1510,9 @@ public partial class CreatureBasic : BuffControl
 		bool EtcCheck = false;
 		if(IsExtrardinaryStatus)
 			EtcCheck = true;
-		if(((CreatureBasicInfo)this).isExistEtcOption(ENUM_ETC_OPTION.DEBUFF_STUN))
+		if(isExistEtcOption(ENUM_ETC_OPTION.DEBUFF_STUN))
 			EtcCheck = true;
-		if(((CreatureBasicInfo)this).isExistEtcOption(ENUM_ETC_OPTION.DEBUFF_FREEZ))
+		if(isExistEtcOption(ENUM_ETC_OPTION.DEBUFF_FREEZ))
 			EtcCheck = true;
 		return EtcCheck;
 	}

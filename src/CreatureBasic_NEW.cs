@@ -1528,7 +1528,7 @@ public partial class CreatureBasic : BuffControl
 		if(IsDead || !cachedGameObject.activeSelf)
 			return;
 
-		if(attInfos.attackerCreature != null && ((CreatureBasicInfo)attInfos.attackerCreature).isExistEtcOption(ENUM_ETC_OPTION.DEBUFF_PROVOKE))
+		if(attInfos.attackerCreature != null && attInfos.attackerCreature.isExistEtcOption(ENUM_ETC_OPTION.DEBUFF_PROVOKE))
 		{
 			if(attInfos.attType != AttackEffectType.REFLECT_DAMAGE && attInfos.attType != AttackEffectType.WAVE)
 			{

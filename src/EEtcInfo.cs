@@ -87,7 +87,7 @@ public struct EEtcInfo
 		else
 		{
 			// 예전 이펙트의 경우.
-			ee = (ExcuteOldEtc)goCreatureOwner.AddComponent<ExcuteOldEtc>();
+			ee = goCreatureOwner.AddComponent<ExcuteOldEtc>();
 		}
 		
 		ee.Init(_cdf, this);

@@ -39,7 +39,7 @@ public class GateDefence {
             {
                 // Reward entries that MakeObj does not turn into ITEM are dropped, so
                 // RewardList may hold fewer entries than the JSON array.
-                CommonObj obj = (CommonObj)SingleInstance<GameManager>.Instance.MakeObj(RewardJsonNode[i]);
+                CommonObj obj = SingleInstance<GameManager>.Instance.MakeObj(RewardJsonNode[i]);
                 if (obj.Type == CommonObj.ENUM_COMMON_TYPE.ITEM)
                 {
                     RewardList.Add((Item)obj);

@@ -559,7 +559,7 @@ public class InterFace : Common_Cached
                     maxX = (int)liveCreateTargetPos.x;
                 }
 
-                targetCre.cachedTransform.localPosition = new Vector3(Random.Range(minX, maxX), (int)SingleInstance<BattleDataManager>.Instance.GroundBasicY, 0.0f);
+                targetCre.cachedTransform.localPosition = new Vector3(Random.Range(minX, maxX), SingleInstance<BattleDataManager>.Instance.GroundBasicY, 0.0f);
                 // Scale is zeroed here so the creature stays hidden until the incoming scale
                 // effect grows it.
                 targetCre.cachedTransform.localScale = new Vector3(0, 0, 0);

@@ -51,7 +51,7 @@ public class PLWebViewPlugin : MonoBehaviour
 
 	public void runActivityComplete(PLWebViewType webType = PLWebViewType.NO_TITLE_BAR) {
 		
-		WebViewObject webViewObject = (WebViewObject) gameObject.AddComponent<WebViewObject>();
+		WebViewObject webViewObject = gameObject.AddComponent<WebViewObject>();
 		webViewObject.Init(webType.ToString(), (msg) => {	}, false);
 		
 		// 웹뷰 준비 완료 되는 시점에 요걸 호출 해준다.

@@ -65,7 +65,7 @@ public abstract class Popup_Battle<T> : Popup_SquadSetting<T> where T : Popup_Sq
 			
 			for(int i = 0; i < BuffCreatureList.Count; i++)
 			{
-				var Bufficon = (NGUITools.AddChild(BuffBg.cachedGameObject,CellObj) as GameObject).GetComponent<Cell_BattleBuff>();
+				var Bufficon = NGUITools.AddChild(BuffBg.cachedGameObject,CellObj).GetComponent<Cell_BattleBuff>();
 				// Two-column grid: cell i goes to column i % 2 and row i / 2, so cell 3 lands at x
 				// 65, y -80.
 				Bufficon.cachedTransform.localPosition = new Vector3( StartX + XWork * (i % 2), StartY - YWork * (i / 2),0.0f);
@@ -81,7 +81,7 @@ public abstract class Popup_Battle<T> : Popup_SquadSetting<T> where T : Popup_Sq
 			
 			for(int i = 0; i < BuffPotionList.Count; i++)
 			{
-				var Bufficon = (NGUITools.AddChild(PotionBg.cachedGameObject,CellObj) as GameObject).GetComponent<Cell_BattleBuff>();
+				var Bufficon = NGUITools.AddChild(PotionBg.cachedGameObject,CellObj).GetComponent<Cell_BattleBuff>();
 				Bufficon.cachedTransform.localPosition = new Vector3(StartX + XWork * (i % 2),StartY- YWork * (i / 2),0.0f);
 				var ButtonDelegate = new EventDelegate();
 				ButtonDelegate.Set(this, "onClickBuff");

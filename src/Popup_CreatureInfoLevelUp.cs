@@ -267,7 +267,7 @@ public class Popup_CreatureInfoLevelUp : PopupInstance<Popup_CreatureInfoLevelUp
 	{
 		base.onStart();
 
-		GameObject ExpUpParticleObj = (GameObject)Resources.Load("Prefabs/Particle/ExpUpParticle") as GameObject;
+		GameObject ExpUpParticleObj = (GameObject)Resources.Load("Prefabs/Particle/ExpUpParticle");
 		for( int i = 0; i < 3; ++i )
 		{
 			ParticleControl _ExpUpParticle = NGUITools.AddChild(ParticlePanel.cachedGameObject, ExpUpParticleObj).GetComponent<ParticleControl>();

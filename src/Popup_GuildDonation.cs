@@ -662,7 +662,7 @@ public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>
         bool isMin = false; // 최소값 도달
         // The snapped total may not fall below the amount already donated today. Otherwise the
         // slider would let the player pick a negative extra gift.
-        if (calcValue >= (int)minDominateGold)
+        if (calcValue >= minDominateGold)
         {
             isMin = true;
         }
@@ -679,7 +679,7 @@ public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>
         {
             // Stores only the extra amount beyond today's donation. This is the donation_count
             // sent to the server.
-            lastSlideGold = (int)calcValue - myUserGuildData.getDailyDonationData(1);
+            lastSlideGold = calcValue - myUserGuildData.getDailyDonationData(1);
             todayDonateGoldLabel.text = lastSlideGold.ToString();
             // Stores the snapped position so a later rejected move can put the slider back here.
             this.maxRageGold = (float)roundValue / (float)increaseMax;
@@ -708,7 +708,7 @@ public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>
             else if (isValue)
             {
                 // 최소기부를 안했을 경우
-                lastSlideGold = (int)0;
+                lastSlideGold = 0;
                 todayDonateGoldLabel.text = lastSlideGold.ToString();
             }
         }
@@ -728,7 +728,7 @@ public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>
         int calcValue = (int)(roundValue * SingleInstance<ClientDataManager>.Instance.getGuildDonationData(2).Min);
 
         bool isMin = false; // 최소값 도달
-        if (calcValue >= (int)minDominateMedal)
+        if (calcValue >= minDominateMedal)
         {
             isMin = true;
         }
@@ -743,7 +743,7 @@ public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>
 
         if (isMin && (isValue == true))
         {
-            lastSlideMedal = (int)calcValue - myUserGuildData.getDailyDonationData(2);
+            lastSlideMedal = calcValue - myUserGuildData.getDailyDonationData(2);
             todayDonateMedalLabel.text = lastSlideMedal.ToString();
             this.maxRageMedal = (float)roundValue / (float)increaseMax;
             this.slideMedal.value = maxRageMedal;
@@ -768,7 +768,7 @@ public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>
             else if (isValue)
             {
                 // 최소기부를 안했을 경우
-                lastSlideMedal = (int)0;
+                lastSlideMedal = 0;
                 todayDonateMedalLabel.text = lastSlideMedal.ToString();
             }
         }
@@ -789,7 +789,7 @@ public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>
         int calcValue = (int)(roundValue * SingleInstance<ClientDataManager>.Instance.getGuildDonationData(3).Min);
 
         bool isMin = false; // 최소값 도달
-        if (calcValue >= (int)minDominateDia)
+        if (calcValue >= minDominateDia)
         {
             isMin = true;
         }
@@ -803,7 +803,7 @@ public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>
 
         if (isMin && (isValue == true))
         {
-            lastSlideCash = (int)calcValue - myUserGuildData.getDailyDonationData(3);
+            lastSlideCash = calcValue - myUserGuildData.getDailyDonationData(3);
             todayDonateDiaLabel.text = lastSlideCash.ToString();
             this.maxRageCash = (float)roundValue / (float)increaseMax;
             this.slideDia.value = maxRageCash;
@@ -828,7 +828,7 @@ public class Popup_GuildDonation : Popup_UpDownAnimation<Popup_GuildDonation>
             else if (isValue)
             {
                 // 최소기부를 안했을 경우
-                lastSlideCash = (int)0;
+                lastSlideCash = 0;
                 todayDonateDiaLabel.text = lastSlideCash.ToString();
             }
         }

@@ -251,7 +251,7 @@ public class Popup_StageInfo : PopupInstance<Popup_StageInfo>
             Cell_StageLevel Level_Script = LevelTabCell.GetComponent<Cell_StageLevel>();
 
             EventDelegate LevelEvent = new EventDelegate();
-            LevelEvent.Set((MonoBehaviour)this, "onClickLevelTab");
+            LevelEvent.Set(this, "onClickLevelTab");
             // The button is passed as the event argument, so onClickLevelTab can find which tab
             // was pressed.
             LevelEvent.parameters[0].value = Level_Script.StageTabButton;
@@ -275,7 +275,7 @@ public class Popup_StageInfo : PopupInstance<Popup_StageInfo>
 
 
         EventDelegate StageInEvent = new EventDelegate();
-        StageInEvent.Set((MonoBehaviour)this, "onClickStageIn");
+        StageInEvent.Set(this, "onClickStageIn");
         StageInBtn.onClick.Add(StageInEvent);
 
         BossMonsterCell.AddGradeDepth = 20;
@@ -482,7 +482,7 @@ public class Popup_StageInfo : PopupInstance<Popup_StageInfo>
             {
                 Cell_StageInfo StageCell = StageInfoCellList[i];
                 EventDelegate StageEvent = new EventDelegate();
-                StageEvent.Set((MonoBehaviour)this, "onClickStage");
+                StageEvent.Set(this, "onClickStage");
                 StageEvent.parameters[0].value = StageCell;
                 StageCell.Button.onClick.Add(StageEvent);
             }

@@ -26,10 +26,10 @@ public class Popup_StageRepeat : PopupInstance<Popup_StageRepeat>
         base.onInit();
 
         EventDelegate ExitEvent = new EventDelegate();
-        ExitEvent.Set((MonoBehaviour)this, "onClickStart");
+        ExitEvent.Set(this, "onClickStart");
         StartBtn.onClick.Add(ExitEvent);
         EventDelegate NoChangeEvent = new EventDelegate();
-        NoChangeEvent.Set((MonoBehaviour)this, "onClickExit");
+        NoChangeEvent.Set(this, "onClickExit");
         CancelBtn.onClick.Add(NoChangeEvent);
     }
 

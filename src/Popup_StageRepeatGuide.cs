@@ -20,7 +20,7 @@ public class Popup_StageRepeatGuide : PopupInstance<Popup_StageRepeatGuide>
         base.onInit();
 
         EventDelegate KeepEvent = new EventDelegate();
-        KeepEvent.Set((MonoBehaviour)this, "onClickExit");
+        KeepEvent.Set(this, "onClickExit");
         CancelButton.onClick.Add(KeepEvent);
     }
 }

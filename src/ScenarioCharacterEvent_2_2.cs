@@ -177,11 +177,11 @@ public class ScenarioCharacterEvent_2_2 : ScenarioCharacterEvent
                 // Waits for the foes' 2.5 s walk before the illustrations appear.
                 yield return new WaitForSeconds(3f);
                 {
-                    ScenarioEffectObj illust1 = GetUsedObjectTag(1) as ScenarioEffectObj;
+                    ScenarioEffectObj illust1 = GetUsedObjectTag(1);
                     {
-                        ScenarioEffectObj illust2 = GetUsedObjectTag(2) as ScenarioEffectObj;
+                        ScenarioEffectObj illust2 = GetUsedObjectTag(2);
                         {
-                            ScenarioEffectObj illust3 = GetUsedObjectTag(3) as ScenarioEffectObj;
+                            ScenarioEffectObj illust3 = GetUsedObjectTag(3);
                             illust1.ThisSprite.alpha = 1f;
                             illust2.ThisSprite.alpha = 1f;
                             illust3.ThisSprite.alpha = 1f;
@@ -285,11 +285,11 @@ public class ScenarioCharacterEvent_2_2 : ScenarioCharacterEvent
                 ScenarioManager.Instance.lastExecuteMaker.SetScenarioViewControl (false,false);
 
                 {
-                    ScenarioEffectObj illust1 = GetUsedObjectTag(1) as ScenarioEffectObj;
+                    ScenarioEffectObj illust1 = GetUsedObjectTag(1);
                     {
-                        ScenarioEffectObj illust2 = GetUsedObjectTag(2) as ScenarioEffectObj;
+                        ScenarioEffectObj illust2 = GetUsedObjectTag(2);
                         {
-                            ScenarioEffectObj illust3 = GetUsedObjectTag(3) as ScenarioEffectObj;
+                            ScenarioEffectObj illust3 = GetUsedObjectTag(3);
                             illust1.ThisCommonAction.ActionMove(ActionKind.move,ActionType.actionBy,ActionEaseType.easeOut,illust1,new Vector3(0f,800f,0f),0f,0.5f,null,false,true,1.0f);
                             yield return new WaitForSeconds(0.2f);
                             illust2.ThisCommonAction.ActionMove(ActionKind.move,ActionType.actionBy,ActionEaseType.easeOut,illust2,new Vector3(0f,800f,0f),0f,0.5f,null,false,true,1.0f);

@@ -105,7 +105,7 @@ public class ShopItem<T> : ShopItemInterface, ProductInterface where T : Item
     {
         get
         {
-            return _TargetItem as Item;
+            return _TargetItem;
         }
     }
     public float ProductBuyPrice

@@ -373,7 +373,7 @@ public class StageBgEffect : Common_Cached
 		}
 		case BattleStageMode.RUMBLE_BATTLE:
 		{
-			if ((UnityEngine.Object)FrontTrans != (UnityEngine.Object)null)
+			if (FrontTrans != null)
 			{
 				Transform frontTrans = FrontTrans;
 				// A negative factor moves the front layer against the camera. Camera x 100 gives
@@ -422,7 +422,7 @@ public class StageBgEffect : Common_Cached
 		// Arena and gate defense never move layers 2 and 3 here.
 		case BattleStageMode.ARENA_BATTLE:
 		{
-			if ((UnityEngine.Object)FrontTrans != (UnityEngine.Object)null)
+			if (FrontTrans != null)
 			{
 				Transform frontTrans2 = FrontTrans;
 				float x12 = localPosition.x * 1.1f * -1f;
@@ -454,7 +454,7 @@ public class StageBgEffect : Common_Cached
 		}
 		case BattleStageMode.GATE_DEFENSE:
 		{
-			if ((UnityEngine.Object)FrontTrans != (UnityEngine.Object)null)
+			if (FrontTrans != null)
 			{
 				Transform frontTrans3 = FrontTrans;
 				float x16 = localPosition.x * 0.4f - 1800f;
@@ -485,7 +485,7 @@ public class StageBgEffect : Common_Cached
 			break;
 		}
 		case BattleStageMode.GIANT_BATTLE:
-			if ((UnityEngine.Object)FrontTrans != (UnityEngine.Object)null)
+			if (FrontTrans != null)
 			{
 				Transform frontTrans4 = FrontTrans;
 				float x20 = localPosition.x * 0.02f;
@@ -536,7 +536,7 @@ public class StageBgEffect : Common_Cached
 			case 1:
 			case 3:
 			case 4:
-				if ((UnityEngine.Object)FrontTrans != (UnityEngine.Object)null)
+				if (FrontTrans != null)
 				{
 					Transform frontTrans5 = FrontTrans;
 					float x26 = localPosition.x * 0.02f;
@@ -608,7 +608,7 @@ public class StageBgEffect : Common_Cached
 					}
 					break;
 				case 2:
-					if ((UnityEngine.Object)FrontTrans != (UnityEngine.Object)null)
+					if (FrontTrans != null)
 					{
 						Transform frontTrans7 = FrontTrans;
 						float x37 = localPosition.x * 0.3f;
@@ -655,7 +655,7 @@ public class StageBgEffect : Common_Cached
 				break;
 			case 5:
 			case 6:
-				if ((UnityEngine.Object)FrontTrans != (UnityEngine.Object)null)
+				if (FrontTrans != null)
 				{
 					Transform frontTrans8 = FrontTrans;
 					float x43 = localPosition.x * 0.02f;
@@ -700,7 +700,7 @@ public class StageBgEffect : Common_Cached
 				break;
 			// Unlisted stage numbers keep the layers' z, unlike the branches above.
 			default:
-				if ((UnityEngine.Object)FrontTrans != (UnityEngine.Object)null)
+				if (FrontTrans != null)
 				{
 					FrontTrans.localPosition = new Vector3(localPosition.x * 0.02f, FrontTrans.localPosition.y, FrontTrans.localPosition.z);
 				}

@@ -51,8 +51,7 @@ public class GiantBurstBuffObj : BuffDebuffObj
 
 	private int CheckStatus_Low(float fRate)
 	{
-		int num = (int)((fRate - 0.25f) % 0.25f);
-		return num;
+		return (int)((fRate - 0.25f) % 0.25f);
 	}
 
 	private IEnumerator normal()

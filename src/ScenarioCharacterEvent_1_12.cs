@@ -144,8 +144,7 @@ public class ScenarioCharacterEvent_1_12 : ScenarioCharacterEvent
 	{
 		// Characters are loaded and positioned only on "play". Talk-driven entries reuse the
 		// characters already placed.
-		string text = scEventInfo;
-		if (text == "play")
+		if (scEventInfo == "play")
 		{
 			ReadyBg(1, 2);
 			float scale = 1f;

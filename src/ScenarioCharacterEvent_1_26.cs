@@ -82,8 +82,7 @@ public class ScenarioCharacterEvent_1_26 : ScenarioCharacterEvent
 	{
 		// On "play", the background, characters, item and fires are built before base.StartEvent
 		// runs.
-		string text = this.scEventInfo;
-		if (text == "play")
+		if (this.scEventInfo == "play")
 		{
 			this.ReadyBg(1, 1);
 			this.ReadySpineAdd(1, 4, 1, 0, 1f);

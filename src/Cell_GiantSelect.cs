@@ -58,10 +58,10 @@ public class Cell_GiantSelect : UpdatePopup
 				if (UserGiant.IsEnableGiant)
 				{
 					// Compares by reference, so only the same Giant instance counts as selected.
-					bool flag = (object)MonoSingleInstance<AccountManager>.Instance.Player.SelectedGiant == (object)UserGiant;
-					GiantIllustSprite.color = ((!flag) ? new global::UnityEngine.Color(0.39215687f, 0.39215687f, 0.39215687f) : global::UnityEngine.Color.white);
-					GiantUsedButton.SetActive(flag);
-					GiantSelectButton.cachedGameObject.SetActive(!flag);
+					bool isSelectedGiant = (object)MonoSingleInstance<AccountManager>.Instance.Player.SelectedGiant == (object)UserGiant;
+					GiantIllustSprite.color = ((!isSelectedGiant) ? new global::UnityEngine.Color(0.39215687f, 0.39215687f, 0.39215687f) : global::UnityEngine.Color.white);
+					GiantUsedButton.SetActive(isSelectedGiant);
+					GiantSelectButton.cachedGameObject.SetActive(!isSelectedGiant);
 					GiantNameLabel.color = global::UnityEngine.Color.white;
 					GiantTitleLabel.color = global::UnityEngine.Color.white;
 				}

@@ -114,10 +114,10 @@ public class Cell_GuildExchangeShop : Common_Init
 				this.pieceCountLabel.text = this._piece.NeedCount.ToString("N0");
 				// The button is enabled only when owned pieces reach the cost; for example 120
 				// owned against 150 needed shows a black, disabled button.
-				bool flag = pieceCount >= needCount;
-				this.exchangeBtn.isEnabled = flag;
-				this.btnSprite.color = ((!flag) ? Color.black : Color.white);
-				this.btnLabel.color = ((!flag) ? new Color(0.6392157f, 0.6392157f, 0.6392157f) : new Color(0.99607843f, 0.95686275f, 0.80784315f));
+				bool canExchange = pieceCount >= needCount;
+				this.exchangeBtn.isEnabled = canExchange;
+				this.btnSprite.color = ((!canExchange) ? Color.black : Color.white);
+				this.btnLabel.color = ((!canExchange) ? new Color(0.6392157f, 0.6392157f, 0.6392157f) : new Color(0.99607843f, 0.95686275f, 0.80784315f));
 				// Always shows 5 stars whatever the target's grade; stars past index 4 are hidden.
 				int num = 5;
 				for (int i = 0; i < this.starsList.Count; i++)

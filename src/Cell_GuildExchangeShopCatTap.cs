@@ -48,9 +48,9 @@ public class Cell_GuildExchangeShopCatTap : Common_Init
 	public void setCell(Popup_Squad.BookTab BookTab, Popup_Squad.BookTab SelectBookTab)
 	{
 		this.UserBookTab = BookTab;
-		bool flag = this.UserBookTab == SelectBookTab;
-		this.BgSprite.cachedGameObject.SetActive(flag);
-		this.AreaNameLabel.color = ((!flag) ? Cell_GuildExchangeShopCatTap.UnSelectColor : Cell_GuildExchangeShopCatTap.SelectColor);
+		bool isSelected = this.UserBookTab == SelectBookTab;
+		this.BgSprite.cachedGameObject.SetActive(isSelected);
+		this.AreaNameLabel.color = ((!isSelected) ? Cell_GuildExchangeShopCatTap.UnSelectColor : Cell_GuildExchangeShopCatTap.SelectColor);
 	}
 
 	public void selected(bool isSelected)

@@ -23,11 +23,11 @@ public class Popup_CreatureReview : PopupInstance<Popup_CreatureReview>, IUseUlt
 	public GameObject usersReviewPoint;
 	public override bool IsEnablePopup {
 		get {
-			bool flag = SingleInstance<ClientDataManager>.Instance.IsContentOpen("CREATURE_GRADE");
-			if (!flag) {
+			bool isOpen = SingleInstance<ClientDataManager>.Instance.IsContentOpen("CREATURE_GRADE");
+			if (!isOpen) {
 				PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("Notice_ComingSoon"), null);
 			}
-			return flag;
+			return isOpen;
 		}
 	}
 	public UltimateScrollForPrefab.LastIndexCallback LastIndexCallback {

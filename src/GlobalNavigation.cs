@@ -427,7 +427,7 @@ public class GlobalNavigation : UpdatePopup
 		ParentData data = ParentList.Find(target => target.parent == parent);
 		if(data == null)
 		{
-			bool flag = SingleInstance<GameManager>.Instance.IsScenarioTutorialOn;
+			bool isTutorialOn = SingleInstance<GameManager>.Instance.IsScenarioTutorialOn;
 			data = new ParentData();
 			data.parent = parent;
 			data.Type = Type;
@@ -435,7 +435,7 @@ public class GlobalNavigation : UpdatePopup
 			data.IsEnableBtn = IsEnableBtn;
 			data.ShowHomeBtn = ShowHomeBtn;
 			// The menu button stays hidden while the scenario tutorial is on.
-			data.ShowMenuBtn = !flag ? ShowMenuBtn : false;     
+			data.ShowMenuBtn = !isTutorialOn ? ShowMenuBtn : false;     
 		}
 
 		NaviObj.SetParent(data);

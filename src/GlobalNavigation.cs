@@ -485,8 +485,8 @@ public class GlobalNavigation : UpdatePopup
 		}
 
 		ParentData data = ParentList.Find(target => target.parent == parent);
-		bool flag = ParentList.Remove(data);
-		if(flag)
+		bool removed = ParentList.Remove(data);
+		if(removed)
 		{
 			if(ParentList.Count > 0)
 			{

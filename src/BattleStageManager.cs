@@ -1399,10 +1399,10 @@ public class BattleStageManager : SingleInstance<BattleStageManager>
 			
                 case BattleStageMode.DEMO_CREATURE:
                 {
-                    List<Creature> Thel = new List<Creature>();
-                    Thel.Add(SingleInstance<PlayGameManager>.Instance.demoAbility);
+                    List<Creature> demoList = new List<Creature>();
+                    demoList.Add(SingleInstance<PlayGameManager>.Instance.demoAbility);
 
-					MergeAbilityListInfo( abList, AddBattleReadyAbility( Thel ), true );
+					MergeAbilityListInfo( abList, AddBattleReadyAbility( demoList ), true );
                 } break;
 			case BattleStageMode.TEST_MODE:
 				MergeAbilityListInfo( abList, AddBattleReadyAbility( MonoSingleInstance<AccountManager>.Instance.Player.Bag.SelectCreatureList ( ENUM_TEAM_TYPE.PVE_1 ) ), true );

@@ -693,7 +693,7 @@ public class Popup_Chat : Popup_UpDownAnimation<Popup_Chat>
     #region 방 타이틀 설정
     public void UpdatelChannelTitle(string strChannel)
     {
-        // StrBuilder2 is shared, and AppendFormat adds to whatever it already holds.
+        // StrBuilder2 is shared; its getter empties it, so the title holds only this text.
         ChannelLabel.text = CommonNew.StrBuilder2.AppendFormat("{0} {1}", SingleInstance<StringManager>.Instance.getString("ChatChannel"), strChannel).ToString();
     }
     #endregion

@@ -1268,6 +1268,12 @@ public class BuffControl:CreatureBasicInfo {
 		}
 	}
 	
+	// An HP passive fires when the last hit took the HP from at or above its value to at or below it.
+	bool IsHpPassiveCrossed(Passive passiveTarget)
+	{
+		return this.battleOrigin.hpAmount <= passiveTarget.PassiveValue && this.prevHpAmount >= passiveTarget.PassiveValue;
+	}
+
 	//2014-10-29 Passive 관련 처리 Trigger를 예외 처리하여 있는것만 불러옴.
 	protected void SetPassiveEventHpBuffDebuff(CreatureBasic attackerCreature)
 	{
@@ -1284,8 +1290,7 @@ public class BuffControl:CreatureBasicInfo {
 			
 			if (passiveTarget.PassiveTrigger == Passive.ENUM_PASSIVE_TRIGGER.HP &&
 				//체력 에서 체력값 보다 낮아졌을때 발동.
-				this.battleOrigin.hpAmount <= passiveTarget.PassiveValue &&
-				this.prevHpAmount >= passiveTarget.PassiveValue)
+				IsHpPassiveCrossed(passiveTarget))
 			{
 				//버프인지 Kind ==1 체력값 발동 버프 개시 
 				if (passiveTarget.PassiveEtcOption.OptionKind == (int)ENUM_ETC_KIND.BUFF)
@@ -1330,9 +1335,7 @@ public class BuffControl:CreatureBasicInfo {
 			{
 				continue;
 			}
-			if (trigger == Passive.ENUM_PASSIVE_TRIGGER.HP &&
-				!(this.battleOrigin.hpAmount <= passiveTarget.PassiveValue &&
-				  this.prevHpAmount >= passiveTarget.PassiveValue))
+			if (trigger == Passive.ENUM_PASSIVE_TRIGGER.HP && !IsHpPassiveCrossed(passiveTarget))
 			{
 				continue;
 			}
@@ -1401,9 +1404,7 @@ public class BuffControl:CreatureBasicInfo {
 			{
 				continue;
 			}
-			if (trigger == Passive.ENUM_PASSIVE_TRIGGER.HP &&
-				!(this.battleOrigin.hpAmount <= passiveTarget.PassiveValue &&
-				  this.prevHpAmount >= passiveTarget.PassiveValue))
+			if (trigger == Passive.ENUM_PASSIVE_TRIGGER.HP && !IsHpPassiveCrossed(passiveTarget))
 			{
 				continue;
 			}

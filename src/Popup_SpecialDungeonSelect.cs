@@ -137,9 +137,8 @@ public class Popup_SpecialDungeonSelect : PopupInstance<Popup_SpecialDungeonSele
 	{
 		if( obj[ key ] == null )
 		{
-			if( key == "advent_dungeon" )
-				return ( SingleInstance<SpecialDungeonMgr>.Instance.fullDataAdvent != null && SingleInstance<SpecialDungeonMgr>.Instance.fullDataAdvent[ key ] != null ) ? E_CACHED.CHANGE_TRUE : E_CACHED.CHANGE_FALSE;
-			if( SingleInstance<SpecialDungeonMgr>.Instance.fullDataEvent != null && SingleInstance<SpecialDungeonMgr>.Instance.fullDataEvent[ key ] != null )
+			JSONNode cached = key == "advent_dungeon" ? SingleInstance<SpecialDungeonMgr>.Instance.fullDataAdvent : SingleInstance<SpecialDungeonMgr>.Instance.fullDataEvent;
+			if( cached != null && cached[ key ] != null )
 				return E_CACHED.CHANGE_TRUE;
 			else
 				return E_CACHED.CHANGE_FALSE;

@@ -73,6 +73,8 @@ public class FunctionReserver : MonoSingleInstance<FunctionReserver>
     /// </summary>
     private void Update()
     {
+        if (this.UpdateList.Count == 0)
+            return;
         List<CustomEvent> list = new List<CustomEvent>(this.UpdateList);
         this.UpdateList.Clear();
         for (int i = 0; i < list.Count; i++)

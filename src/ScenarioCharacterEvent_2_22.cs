@@ -26,7 +26,7 @@ public class ScenarioCharacterEvent_2_22 : ScenarioCharacterEvent
 	public static bool EventFunc( int talkCount, string strEventInfo )
 	{
 		int scMainNo = 2;
-		int scSubNo  = 14;
+		int scSubNo  = 22;
 		bool success = true;
 		
 		switch( talkCount )

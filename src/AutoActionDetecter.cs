@@ -973,15 +973,15 @@ public class AutoActionDetecter : MonoBehaviour
     }
 
     //일반 액션들 : 셋팅하는 함수.   근거리 리모트 등 다양하게 사용함.
-    public List<DistanceCreature> GetTargetDistanceCreature(bool isMyTeam, int cnt) //디스턴스 메쉬값을 반환하는 함수로 하나뿐임  수정 불요함.
+    public List<DistanceCreature> GetTargetDistanceCreature(bool isMyTeam, int cnt) //디스턴스 메쉬값을 반환하는 함수로 하나뿐임
     {
         if (isMyTeam)
         {
-            return getCreatureListCount(otherTeamCreature, cnt, false);
+            return getCreatureListCount(myTeamCreature, cnt, false);
         }
         else
         {
-            return getCreatureListCount(myTeamCreature, cnt, false);
+            return getCreatureListCount(otherTeamCreature, cnt, false);
         }
     }
 

@@ -1716,8 +1716,8 @@ public class AutoActionDetecter : MonoBehaviour
                 skillRangeTargetList.Add(data);
                 return skillRangeTargetList;
             case TargetType.FirstOption.all:
-                List<DistanceCreature> allienceList = getTeamList(true, 0);
-                List<DistanceCreature> enemyList = getTeamList(false, 0);
+                List<DistanceCreature> allienceList = getTeamList(true, 0, true, false);
+                List<DistanceCreature> enemyList = getTeamList(false, 0, true, false);
                 skillRangeTargetList.AddRange(allienceList);
                 skillRangeTargetList.AddRange(enemyList);
                 return skillRangeTargetList;

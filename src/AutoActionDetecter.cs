@@ -1756,7 +1756,11 @@ public class AutoActionDetecter : MonoBehaviour
             case TargetType.Option.near:
                 if (isAllience)
                 {
-                    return getTeamNear(count);
+                    List<DistanceCreature> nearList = getTeamList(isAllience);
+                    nearList.Reverse();
+                    if (count > 0 && nearList.Count > count)
+                        nearList.RemoveRange(count, nearList.Count - count);
+                    return nearList;
                 }
                 skillRangeTargetList = getOtherTeamNearOrderListInTargets(count, _type.Range, true);
                 break;

@@ -55,7 +55,7 @@ public class EtcEffectObject : PrefabBasic
     public void SetStartEffect(CreatureBasic targetCreature, EtcOption data, string strBundle, string strData, bool isLoop = true, string strAction = "play")
     {
         basicTargetCreature = targetCreature;
-        basicTargetCreature.AddEtcEffect(etcInfo, this);
+        basicTargetCreature.AddEtcEffect(data, this);
         etcInfo = data;
         // Flips the skeleton on x when the creature faces right, so the effect points the other
         // way from the default art.

@@ -293,7 +293,9 @@ namespace SocketIO
 		//Socket IO AllEvent
 		void ResponseSocketData(SocketIOEvent receveData = null) {
 
-			// Any received event, including "disconnect", ends the connecting state first.
+			// Any received event, including "disconnect", ends the connecting state first; the
+			// "disconnect" case tests the state from before.
+			bool isConnectIng = _isConnectIng;
 			_isConnectIng = false;
 
 			JSONObject datajs = receveData.data;
@@ -317,9 +319,10 @@ namespace SocketIO
 				case "disconnect":
 					Close();
 
-					// Since _isConnectIng was just cleared above, this test is false on the
-					// "disconnect" path and the reconnect coroutine does not start here.
-					if (_isConnectIng == true && cachedGameObject.activeSelf == true) {
+					// A disconnect that comes while a connect or an emit waits for its answer,
+					// with the chat object active, reconnects once the network is reachable. A
+					// deliberate Close clears the state first, so it does not reconnect.
+					if (isConnectIng == true && cachedGameObject.activeSelf == true) {
 						StopCoroutine("DisconnectCheck");
 						StartCoroutine("DisconnectCheck");
 					}

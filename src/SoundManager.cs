@@ -332,12 +332,13 @@ public class SoundManager : SingleInstance< SoundManager >
         }
 
         AudioSource mSource = setListener( ENUM_SOUND_TYPE.EFFECT, true );
-        // This compares against the clip last assigned with Play. PlayOneShot never sets
-        // source.clip, so this check only skips clips started by a normal play on source 0.
-        if( mSource.clip == mClip )
+        // PlayOneShot never sets source.clip, so the clip is set here: a clip that is still
+        // playing on the shared source 0 is skipped.
+        if( mSource.clip == mClip && mSource.isPlaying )
         {
             return;
         }
+        mSource.clip = mClip;
 
         //한번만 플레이 하고 사라질 효과음은 중첩을 계속허용한다.
         playSoundEffect( mSource, mClip, volume, isOneShot: true );

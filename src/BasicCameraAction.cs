@@ -82,11 +82,6 @@ public class BasicCameraAction : MonoBehaviour {
 
 	protected virtual bool CheckAllActionFinish()
 	{
-		// Runs on every check, not only when all queues are empty. It resets every registered
-		// skeleton to rate 1 and empties the list, so a time-scale effect still running afterwards
-		// updates no skeletons.
-		ClearSkeletonRate();
-
 		bool isFinish = false;
 		// FinishAllCamera fires only when all four queues are empty. Each queue calls this check
 		// when it runs dry.
@@ -98,6 +93,7 @@ public class BasicCameraAction : MonoBehaviour {
 		}
 
 		if(isFinish){
+			ClearSkeletonRate();
 			FinishAllCamera();
 		}
 		return isFinish;

@@ -326,8 +326,7 @@ public class BattleThumb : Common_Init
 	
 	/// <summary>
 	/// Marks the card as spawned and moves the shared counter on by one, then shows that value on
-	/// the badge. StopEvents comes first, so the SetSpawnOrderNo call inside it does nothing and
-	/// the label keeps its earlier value.
+	/// the badge before StopEvents freezes the card.
 	/// </summary>
 	public void SetCreaturePlayOn(ref int orderNo)
 	{
@@ -336,13 +335,13 @@ public class BattleThumb : Common_Init
 			return;
 		}
 
-		StopEvents();
-		
 		_IsSpawed = true;
 		
 		orderNo += 1;
 		
 		SetSpawnOrderNo(orderNo);
+		
+		StopEvents();
 		
 		_OrderSprite.cachedGameObject.SetActive(true);
 

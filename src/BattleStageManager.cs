@@ -1018,9 +1018,9 @@ public class BattleStageManager : SingleInstance<BattleStageManager>
 	{
 		for (int i = 0; i<SingleInstance<BattleStageManager>.Instance.readyMonsterList.Count; ++i) {
 			MonsterInfo monInfo = SingleInstance<BattleStageManager>.Instance.readyMonsterList [i];
-            // In an advent dungeon, meeting a boss entry empties the whole ready list, and the
-            // index loop then ends since the count is 0.
-            if (this.stageMode == BattleStageMode.AdventDungeon && monInfo.monSpecialType == MonsterInfo.E_MonSpecailType.Boss)
+            // In an advent dungeon, removing the boss empties the whole ready list, its respawning
+            // minions' entries with it, and the loop then breaks below.
+            if (this.stageMode == BattleStageMode.AdventDungeon && monInfo.monSpecialType == MonsterInfo.E_MonSpecailType.Boss && tag == monInfo.monTag)
             {
                 SingleInstance<BattleStageManager>.Instance.readyMonsterList.Clear();
             }

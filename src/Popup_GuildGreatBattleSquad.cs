@@ -749,10 +749,6 @@ public class Popup_GuildGreatBattleSquad : PopupInstance<Popup_GuildGreatBattleS
 
 		SingleInstance<NetworkManager>.Instance.requestApi("game_guild/guild_nantoo_insert.php", param, (obj) =>
 		{
-			// This message is shown before the error is checked, so on failure an error popup
-			// follows it.
-			PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("GuildJoinGreatBattle"), null);
-
 			if (obj["error"] != null)
 			{
 				var errorCode = obj["error"].Value;
@@ -768,6 +764,7 @@ public class Popup_GuildGreatBattleSquad : PopupInstance<Popup_GuildGreatBattleS
 			}
 			else
 			{
+				PopupInstance<Popup_Message>.Show().setMessage(SingleInstance<StringManager>.Instance.getString("GuildJoinGreatBattle"), null);
 				setGuildGreatBattleData(obj);
                 // After success, the whole UI is rebuilt from the saved state. The countdown is
                 // not restarted, since its coroutine is still running.

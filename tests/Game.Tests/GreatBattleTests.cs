@@ -15,11 +15,15 @@ public class GreatBattleTests
 		"tap ulScrollView2/Cell_GuildGreatBattleBasic(Clone)\nwait 2\ntap startBattleButton\nscreen\n" +
 		"tap Popup_Message.onClickConfirm\ntap squadButton\nwait 1\ntap button#1\ntap button#2\ntap button#4\ntap button#5\ntap button#3\n" +
 		"tap backButton\nwait 1\ntap startBattleButton\nwait 95\nscreen\ntap resultOkButton\nwait 3\n";
+	// Then the master closes the guild and signs up another squad (Kael swapped for Lio): refused.
+	const string Closed = "screen\ntap ExitBtn\nwait 2\ntap GuildLobbyScene.onClickBtn Popup_GuildInfo\nwait 3\ntap _guildInfoTab\nwait 2\ntap GuildClosed\n" +
+		"wait 2\ntap ConfirmButton\nwait 2\ntap ExitBtn\nwait 2\ntap GuildLobbyScene.onClickBtn Popup_GuildGreatBattleSquad\nwait 3\ntap squadButton\nwait 1\n" +
+		"tap addButton\ntap button#6\ntap joinButton\ntap Popup_Confirm.onClickConfirm\nwait 2\n";
 
 	[Fact]
 	public void A_signed_up_member_fights_a_defender_of_the_opposing_guild_to_the_result_that_the_status_shows_and_an_empty_squad_starts_no_fight()
 	{
-		string[] screens = Setup.Play(Setup.Lobby + Session, "greatbattle").Split("> screen").Skip(1).ToArray();
+		string[] screens = Setup.Play(Setup.Lobby + Session + Closed, "greatbattle").Split("> screen").Skip(1).ToArray();
 		Assert.Contains("MessageLabel: Your squad is signed up for the great battle.", screens[0]);
 		Assert.Contains("joinMemberLabel: [FCFB75]1[-]/30", screens[0]);
 
@@ -40,6 +44,10 @@ public class GreatBattleTests
 		Assert.Contains("guildNameLabel2: Greyfang", screens[3]);
 		Assert.Contains("badgeCountLabel1: 10", screens[3]);
 		Assert.Contains("remainAttackCountLabel: 1", screens[3]);
+
+		// A closing guild's sign-up: the game's message only, no success.
+		Assert.Contains("MessageLabel: The guild is closing.", screens[4]);
+		Assert.DoesNotContain("signed up", screens[4]);
 
 		// Vesk lost a badge; Alice spent an attack and earned the coins. Kael (9601) is the defence squad's fifth.
 		JsonNode alice = Setup.Account("greatbattle");
